@@ -1,0 +1,686 @@
+#region NAMESPACE
+// 引用命名空间
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Security;
+using System.Security.Permissions;
+using ScanEngine.Utils;
+using System.Text.RegularExpressions;
+using System.Security.AccessControl;
+using System.ServiceProcess;
+using System.Windows.Forms;
+using System.Management;
+using Microsoft.Win32.TaskScheduler;
+#endregion
+
+namespace ScanEngine.Core
+{
+    public partial class cScanEngine
+    {
+        #region OBJECT MEMBERS
+
+        #region METHODS
+
+        /// <summary>
+        /// Parses one lower-cased switch, records its effect on this engine and returns false when
+        /// the switch is unknown, malformed or conflicts with switches already seen. Because
+        /// several branches depend on m_ScanType and flags set by earlier switches, the result can
+        /// change with argument order.
+        /// </summary>
+        private bool ParseCommandLineArgument(String arg, List<string> args)
+        {
+            // Convert to lower case for comparison
+            arg = arg.ToLower();
+
+            // If drag and drop, remove quotation marks
+            if (arg.IndexOf(@"""") == 0)
+            {
+                arg = @"""" + arg.Substring(1).ToLower();
+            }
+
+            // The patterns passed to IsValidParam are unanchored regexes, so they match anywhere
+            // in the argument. An argument is taken by the first branch in this chain whose
+            // pattern it contains, so the order of these branches decides which switch wins.
+            if (IsValidParam(arg, @"-l|--loadconfig", @"/LoadConfig"))
+            {
+                // User wants to select load configuration option
+                int charIndex = arg.IndexOf(':');
+
+                // Only text after the first colon counts. "-l:0" selects system performance,
+                // "-l:1" selects application performance, and a missing or other value returns
+                // false.
+                if (charIndex != -1)
+                {
+                    string sConfig = arg.Substring(charIndex + 1);
+
+                    if (sConfig == "0")
+                    {
+                        cGlobal.LOAD_CONFIGURATION = cEnums.eLoadConfiguration.BEST_SYSTEM_PERFORMANCE;
+                        return true;
+                    }
+                    else if (sConfig == "1")
+                    {
+                        cGlobal.LOAD_CONFIGURATION = cEnums.eLoadConfiguration.BEST_APPLICATION_PERFORMANCE;
+                        return true;
+                    }
+                }
+
+                return false;
+            }
+            else if (arg.Equals("-t") || arg.Equals(@"/Thorough"))
+            {
+                // User wants thorough scanning,scan all drives
+                this.m_ScanType = cEnums.eScanType.DeepScan;
+                // A thorough scan turns on all four scan areas and starts from the Windows
+                // directory.
+                this.VmZjKT8gbS = this.Klrj4VNkAW = this.DyTjET6wag = this.hKsjF7Pj7m = true;
+                this.UVxjGkiUU5 = Environment.GetEnvironmentVariable(cGlobal.WINDIR_KEY) + @"\";
+                
+                //Check for correct location
+                return nQBm5eHl2C.ValidatePath(UVxjGkiUU5, out uZpjPqHdM1);
+            }
+            else if (arg.Equals("-h") || arg.Equals(@"/Help"))// Show help
+            {
+                this.m_ScanType = cEnums.eScanType.None;
+                // Help clears the scan type so that no scan runs alongside the help output.
+                F4OjUipiUh = true;
+                return true;
+            }
+            else if (arg.Equals("-s") || arg.Equals(@"/CustomScan"))
+            {
+                // User wants select custom scan
+                this.m_ScanType = cEnums.eScanType.CustomScan;
+                hKsjF7Pj7m = true;
+                return true;
+            }
+            else if (arg.Equals("-r") || arg.Equals(@"/RegistryScan"))
+            {
+                // User wants to scan registry
+                m_ScanType = cEnums.eScanType.CustomScan;
+                DyTjET6wag = true;
+                return true;
+            }
+            else if (arg.Equals("-m") || arg.Equals(@"/QuickScan"))
+            {
+                //User wants to scan Memory Quick scan
+                m_ScanType = cEnums.eScanType.CustomScan;
+                Klrj4VNkAW = true;
+                return true;
+            }
+            else if (arg.Equals("-st") || arg.Equals(@"/StartUpFolderScan"))
+            {
+                //User wants to scan Startup Folder
+                cGlobal.oScanParams.ScanType = this.m_ScanType = cEnums.eScanType.StarupFolderScan;
+                this.VmZjKT8gbS = this.Klrj4VNkAW = this.DyTjET6wag = this.hKsjF7Pj7m = true;
+                cGlobal.oScanParams.ScanCookies = cGlobal.oScanParams.ScanMemory = cGlobal.oScanParams.ScanRegistry = cGlobal.oScanParams.ScanFileSystem = cGlobal.oScanParams.ScanWindowsSettings = true;
+                // The startup-folder scan reuses the quick-scan directory list as its custom
+                // paths.
+                this.CustomFilePathList = QuickScanDirectoryList.ToArray();
+
+                return true;
+            }
+
+            else if (IsValidParam(arg, @"-sf|--scanfile", @"/ScanFile"))
+            {
+                //May or may not receive additional parameters
+                m_ScanType = cEnums.eScanType.SingleFileScan;
+
+                // IndexOf finds the first colon, so a drive letter stays in the path. For
+                // "-sf:c:\a.exe" the path is "c:\a.exe".
+                int charIndex = arg.IndexOf(':');
+
+                //Check if user has supplied path of file
+                VmZjKT8gbS = lICmNpGbW6.AllowStoreLogInFile = true;
+                if (charIndex != -1)
+                {
+                    this.UVxjGkiUU5 = arg.Substring(charIndex + 1);
+                    return nQBm5eHl2C.ValidateFilePath(UVxjGkiUU5, out uZpjPqHdM1);
+                }
+                // A single-file scan with no path fails, unlike a folder scan, which falls back to
+                // a default.
+                return false;
+            }
+            else if (IsValidParam(arg, @"-sc|--scanfoldertype", @"/ScanFolder"))
+            {
+                m_ScanType = cEnums.eScanType.CustomScan;
+
+                int charIndex = arg.IndexOf(':');
+                //Check if user has supplied path of file
+                VmZjKT8gbS = lICmNpGbW6.AllowStoreLogInFile = true;
+
+                if (charIndex != -1)
+                {
+                    this.UVxjGkiUU5 = arg.Substring(charIndex + 1);
+                    return nQBm5eHl2C.ValidatePath(UVxjGkiUU5, out uZpjPqHdM1);
+                }
+                else
+                {
+                    // Without a path, the folder scan starts at the directory named by the
+                    // UNIX_KEY environment variable.
+                    UVxjGkiUU5 = Environment.GetEnvironmentVariable(cGlobal.UNIX_KEY) + "\\";
+                    // Check the correct location.
+                    return nQBm5eHl2C.ValidatePath(UVxjGkiUU5, out uZpjPqHdM1);
+                }
+            }
+            else if ((arg.Equals("-q") || arg.Equals(@"/Quarantine")) && this.ShowQuarantineOptions == true)
+            {
+                //Show Quarentine items
+                if (m_ScanType != cEnums.eScanType.None)
+                {
+                    // Listing quarantine is refused when a scan type is already chosen and other
+                    // arguments are present.
+                    if ((args).Count > 1)//If more than one arguments but specified -q then show error
+                    {
+                        return false;
+                    }
+                }
+
+                m_ScanType = cEnums.eScanType.None;
+                QuarantineList = true;
+                return true;
+            }
+            else if (IsValidParam(arg, @"-qr", @"/QuarantineRestore") && this.ShowQuarantineOptions == true)
+            {
+                //User Specified -qr switch
+
+                if (apCjm7Jo3M == true)
+                {
+                    return false;
+                }
+
+                if (m_ScanType != cEnums.eScanType.None)
+                {
+                    if ((args).Count > 1)//If more than one arguments but specified -q then show error
+                    {
+                        return false;
+                    }
+                }
+
+                m_ScanType = cEnums.eScanType.None;
+                d2tjqhe92u = true;
+
+                int location = arg.IndexOf(':');
+
+                if (location != -1)
+                {
+                    // The text after the first colon names the item to restore. Without a colon
+                    // the name is empty.
+                    this.d7UjMqQn4m = arg.Substring(location + 1);
+                }
+                else
+                {
+                    this.d7UjMqQn4m = String.Empty;
+                }
+
+                return true;
+            }
+            else if (IsValidParam(arg, @"-qrl", @"/QuarantineRestoreLocation") && this.ShowQuarantineOptions == true)
+            {
+                //User Specified -qrl switch
+
+                if (d2tjqhe92u == true)
+                {
+                    return false;
+                }
+
+                // Restore-to-location is accepted only while no scan type has been chosen,
+                // whatever the argument count.
+                if (m_ScanType != cEnums.eScanType.None)
+                {
+                    return false;
+                }
+
+                m_ScanType = cEnums.eScanType.None;
+                apCjm7Jo3M = true;
+
+                int location = arg.IndexOf(':');
+
+                if (location != -1)
+                {
+                    this.iEmj2dqr6R = arg.Substring(location + 1);
+                }
+                else
+                {
+                    this.iEmj2dqr6R = String.Empty;
+                }
+
+                return true;
+            }
+            else if (IsValidParam(arg, @"-qf|--forcerestore", @"/forcerestore") && this.ShowQuarantineOptions == true)
+            {
+                // A forced restore needs a scan switch earlier on the command line. Placed first,
+                // it fails.
+                if (m_ScanType == cEnums.eScanType.None)
+                {
+                    return false;
+                }
+
+                s3vjWcFmR1 = true;
+
+                int location = arg.IndexOf(':');
+
+                if (location != -1)
+                {
+                    this.GyGjT88FlJ = arg.Substring(location + 1);
+                    return nQBm5eHl2C.ValidatePath(GyGjT88FlJ, true, 0);
+                }
+
+                // Without an explicit folder, the default quarantine folder name is used.
+                this.GyGjT88FlJ = cGlobal.QUARANTINE_FOLDERNAME;
+
+                // Success...
+                return true;
+            }
+            else if ((arg.Equals("<option-a>") || arg.Equals(@"<OptionA>")) && this.ShowQuarantineOptions == true)
+            {
+                // This switch is accepted only after a scan type has been chosen.
+                if (m_ScanType == cEnums.eScanType.None)
+                {
+                    return false;
+                }
+
+                No7jZYJTRA = true;
+                return true;
+            }
+            else if (IsValidParam(arg, @"<option-b>", @"<OptionB>"))
+            {
+                // This switch must be the only argument. It also clears the scan type so that no
+                // scan runs.
+                if (args.Count > 1)
+                {
+                    return false;
+                }
+
+                m_ScanType = cEnums.eScanType.None;
+
+                int charIndex = arg.IndexOf(':');
+
+                if (charIndex != -1)
+                {
+                    this.JAejruoFCO = true;
+                    // The flag is set before validation, so it stays set even when the file path
+                    // is rejected.
+                    return nQBm5eHl2C.ValidateFilePath(arg.Substring(charIndex + 1), out tOcjyWdC2X);
+                }
+
+                this.JAejruoFCO = true;
+                return true;
+            }
+            else if (IsValidParam(arg, @"<option-c>", @"<OptionC>"))
+            {
+                if (args.Count > 1)
+                {
+                    return false;
+                }
+
+                m_ScanType = cEnums.eScanType.None;
+
+                int charIndex = arg.IndexOf(':');
+
+                if (charIndex != -1)
+                {
+                    this.VTFj7omsFR = true;
+                    // The flag is set before validation, so it stays set even when the path is
+                    // rejected.
+                    return nQBm5eHl2C.ValidatePath(arg.Substring(charIndex + 1), out xZIjVrxdIE);
+                }
+
+                this.VTFj7omsFR = true;
+                return true;
+            }
+            else if (IsValidParam(arg, @"<option-d>", @"<OptionD>"))
+            {
+                if (args.Count > 1)
+                {
+                    return false;
+                }
+
+                m_ScanType = cEnums.eScanType.None;
+                this.TuMjQRH0eH = true;
+                return true;
+            }
+            else if (arg.Equals("-qra") || arg.Equals(@"/QuarantineRestoreAll"))
+            {
+                // Restoring everything must be the only argument. Unlike the other quarantine
+                // switches, it does not depend on ShowQuarantineOptions.
+                if (args.Count > 1)//If more than one arguments but specified -q then show error
+                {
+                    return false;
+                }
+
+                m_ScanType = cEnums.eScanType.None;
+                this.o2CjaDDjGk = true;
+                return true;
+            }
+            else if (IsValidParam(arg, @"-qa|--addignorefile", @"/AddIgnoreFile"))
+            {
+                //User wants to ignore a file from scanning
+                if (args.Count > 1)//If more than one arguments but specified -q then show error
+                {
+                    return false;
+                }
+
+                m_ScanType = cEnums.eScanType.None;
+
+                int charIndex = arg.IndexOf(':');
+
+                // An ignore entry needs a path after the colon. A bare switch returns false.
+                if (charIndex != -1)
+                {
+                    this.PHVjcsxyGU = arg.Substring(charIndex + 1);
+                    this.AddIgnoreFileList = true;
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+            else if (IsValidParam(arg, @"-qd|--addignorefolder", @"/AddIgnoreFolder"))
+            {
+                //User  wants to ignore a folder from scanning
+                if (args.Count > 1)//If more than one arguments but specified -q then show error
+                {
+                    return false;
+                }
+
+                m_ScanType = cEnums.eScanType.None;
+
+                int charIndex = arg.IndexOf(':');
+
+                if (charIndex != -1)
+                {
+                    this.NY6jBU3pJj = arg.Substring(charIndex + 1);
+                    AddIgnoreFolderList = true;
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+            else if (IsValidParam(arg, @"-ol|--outputlogfile", @"/OutputLogFile"))
+            {
+                // Get specified output log file argument. 
+                int charIndex = arg.IndexOf(':');
+
+                // The output-log flag is set even when the path that follows is then rejected.
+                this.MohjCTEupO = true;
+
+                if (charIndex != -1)
+                {
+                    // Set specified log file path.
+                    this.QNxj0peiXY = arg.Substring(charIndex + 1);
+
+                    // A file that already exists is emptied so that this run's log does not follow
+                    // an older one.
+                    if (nQBm5eHl2C.ValidatePath(QNxj0peiXY, true, 1))
+                    {
+                        if (File.Exists(QNxj0peiXY))
+                        {
+                            // Clear log file content. 
+                            try { new FileStream(QNxj0peiXY, FileMode.Truncate, FileAccess.ReadWrite, FileShare.Read).Close(); }
+                            catch (Exception ex)
+                            {
+                                // Invalid parameter so just write to log file
+                                nQBm5eHl2C.WriteToFile(string.Format("| {0} | Argument: {1} | Truncation failed for log file: {2}", this, arg, ex.Message));
+                            }
+                        }
+
+                        return true;
+                    }
+                    else
+                    {
+                        return false;
+                    }
+                }
+                else
+                {
+                    // Set default log file path. 
+                    QNxj0peiXY = Path.Combine(Environment.GetEnvironmentVariable(cGlobal.WINDIR_KEY) + @"\", cGlobal.LOG_FILENAME + DateTime.Now.ToString(cGlobal.LOGDATEFORMAT) + "." + cGlobal.LOG_FILEEXTENSION);
+                    return true;
+                }
+            }
+            else if (IsValidParam(arg, @"-lp|--logprogress", @"/LogProgress"))
+            {
+                //Apps wants to get scan progress information in log file
+                if (zEnjISiJWl)
+                {
+                    return false;
+                }
+
+                int charIndex = arg.IndexOf(':');
+
+
+                this.zEnjISiJWl = lICmNpGbW6.AllowStoreLogInFile = true;
+                // This switch and the next differ only in this value: false here, true there.
+                this.MOMj1gebAe = false;
+
+                if (charIndex != -1)
+                {
+                    this.qRSjYJjUFb = lICmNpGbW6.CustomLogFilePath = arg.Substring(charIndex + 1);
+
+                    if (nQBm5eHl2C.ValidatePath(qRSjYJjUFb, true, 1))
+                    {
+                        if (File.Exists(qRSjYJjUFb))
+                        {
+                            // Clear log file content.
+                            try { new FileStream(qRSjYJjUFb, FileMode.Truncate, FileAccess.ReadWrite, FileShare.ReadWrite).Close(); }
+                            catch (Exception ex)
+                            {
+                                // Invalid parameter so just write to log file
+                                nQBm5eHl2C.WriteToFile(string.Format("| {0} | Argument: {1} | Truncation failed for log file: {2}", this, arg, ex.Message));
+                            }
+                        }
+
+                        return true;
+                    }
+                    else
+                    {
+                        return false;
+                    }
+                }
+                else
+                {
+                    this.qRSjYJjUFb = lICmNpGbW6.CustomLogFilePath = Path.Combine(Environment.GetEnvironmentVariable(cGlobal.WINDIR_KEY) + @"\", cGlobal.LOG_FILENAME + DateTime.Now.ToString(cGlobal.LOGDATEFORMAT) + "." + cGlobal.LOG_FILEEXTENSION);
+                    return true;
+                }
+            }
+            else if (IsValidParam(arg, @"<option-e>", @"<OptionE>"))
+            {
+                int charIndex = arg.IndexOf(':');
+
+                // This switch is refused when progress logging was already requested by either
+                // switch.
+                if (zEnjISiJWl)
+                {
+                    return false;
+                }
+
+                this.MOMj1gebAe = this.zEnjISiJWl = lICmNpGbW6.AllowStoreLogInFile = true;
+
+                if (charIndex != -1)
+                {
+                    this.qRSjYJjUFb = lICmNpGbW6.CustomLogFilePath = arg.Substring(charIndex + 1);
+
+                    if (nQBm5eHl2C.ValidatePath(qRSjYJjUFb, true, 1))
+                    {
+                        if (File.Exists(qRSjYJjUFb))
+                        {
+                            // Clear log file content.
+                            try { new FileStream(qRSjYJjUFb, FileMode.Truncate, FileAccess.ReadWrite, FileShare.ReadWrite).Close(); }
+                            catch (Exception ex)
+                            {
+                                // Invalid parameter so just write to log file
+                                nQBm5eHl2C.WriteToFile(string.Format("| {0} | Argument: {1} | Truncation failed for log file: {2}", this, arg, ex.Message));
+                            }
+                        }
+
+                        return true;
+                    }
+                    else
+                    {
+                        return false;
+                    }
+                }
+                else
+                {
+                    this.qRSjYJjUFb = lICmNpGbW6.CustomLogFilePath = Path.Combine(Environment.GetEnvironmentVariable(cGlobal.WINDIR_KEY) + @"\", cGlobal.LOG_FILENAME + DateTime.Now.ToString(cGlobal.LOGDATEFORMAT) + "." + cGlobal.LOG_FILEEXTENSION);
+                    return true;
+                }
+            }
+            else if (IsValidParam(arg, @"-ls|--logscanresults", @"/LogScanResults"))
+            {
+                // When a scan type is chosen, result logging needs at least one other argument
+                // beside it.
+                if (m_ScanType != cEnums.eScanType.None)
+                {
+                    if (args.Count < 2)//If no other argument is specified then show error
+                    {
+                        return false;
+                    }
+                }
+
+                int charIndex = arg.IndexOf(':');
+
+                if (charIndex != -1)
+                {
+                    String str = arg.Substring(charIndex + 1);
+                    // The text after the colon is turned into a regex pattern. A bare switch
+                    // returns false.
+                    lu8jDF0V8W = nQBm5eHl2C.ConvertListToRegexPattern(str);
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+
+            }
+            else if (IsValidParam(arg, @"-lq|--logquarantine", @"/LogQuarantine"))
+            {
+                //Apps wants to get quarantined item information in log file
+                if (m_ScanType == cEnums.eScanType.None)
+                {
+                    return false;
+                }
+
+                int charIndex = arg.IndexOf(':');
+
+                if (charIndex != -1)
+                {
+                    String str = arg.Substring(charIndex + 1);
+                    oMsjLQpay2 = nQBm5eHl2C.ConvertListToRegexPattern(str);
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+
+            }
+            else if (arg.Equals(@"-rm"))
+            {
+                //If removing quarantined items
+
+                if (m_ScanType == cEnums.eScanType.None)
+                {
+                    return false;
+                }
+
+                FZAji8bKd3 = true;
+                return true;
+            }
+
+            // Any argument that matched no branch is rejected.
+            return false;
+        }
+
+        /// <summary>
+        /// Method is used to look for a match of the specified string
+        /// in a list of strings
+        /// </summary>
+        /// <param name="sParam">String to look for</param>
+        /// <param name="sShortPattern">
+        /// Short Pattern to for a match					
+        /// </param>
+        /// <param name="sLongPattern">Long patter to look for the match</param>
+        /// <returns></returns>
+        public bool IsValidParam(string sParam, string sShortPattern, string sLongPattern)
+        {
+            // An invalid pattern makes Regex throw. The error is logged and treated as no match.
+            try
+            {
+                return Regex.IsMatch(sParam, string.Format("{0}", sShortPattern)) ||
+                    Regex.IsMatch(sParam, string.Format("{0}", sShortPattern)) ||
+                    Regex.IsMatch(sParam, string.Format("{0}", sLongPattern)) ||
+                    Regex.IsMatch(sParam, string.Format("{0}", sLongPattern));
+            }
+            catch (Exception ex)
+            {
+                nQBm5eHl2C.WriteToFile(string.Format("| {0} | Param: {1} | Short: {2} | Long: {3} | Error: {4} | ", this, sParam, sShortPattern, sLongPattern, ex.Message));
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Method is used to extract the database
+        /// </summary>
+        /// <returns></returns>
+        public bool ExtractDatabase()
+        {
+            // The flag starts false and becomes true only after an extraction succeeds.
+            tMljXNpAiS = false;
+            // With no archive present nothing needs unpacking, so the method still reports
+            // success.
+            Boolean retVal = true;
+
+            string databasePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
+            string extractionPath = nQBm5eHl2C.GetDatabasePath();
+
+            // The progress object is created once and reused by later calls.
+            if (O7222gfQKw == null)
+            {
+                this.O7222gfQKw = new cProgressArgs();
+            }
+
+            this.O7222gfQKw.CustomMessage = cResourceManager.LoadString("EXTRACTINGDATABASE");
+            this.O7222gfQKw.PrintOnNewLine = true;
+            this.O7222gfQKw.StartTime = DateTime.Now;
+
+            if (File.Exists(databasePath))
+            {
+                // The handler is optional. Without one, extraction runs with no progress report.
+                if (KhR2jX8dN7 != null)
+                {
+                    this.O7222gfQKw.CustomMessage = cResourceManager.LoadString("UPDATINGDATABASE");
+                    KhR2jX8dN7(O7222gfQKw);
+                }
+
+                // The archive is deleted only after a successful extraction, so a failed attempt
+                // leaves it in place for the next run.
+                if (x9f2vPQGky.ExtractArchive(databasePath, extractionPath, MZ82GLaEsF))
+                {
+                    File.Delete(databasePath);
+                    tMljXNpAiS = true;
+                    // The engine switches to the new database path only after extraction succeeds.
+                    lICmNpGbW6.DatabasePath = extractionPath;
+                    retVal = true;
+                }
+                else
+                {
+                    retVal = false;
+                }
+
+            }
+
+            return retVal;
+        } 
+
+        #endregion
+
+        #endregion
+
+    }
+}

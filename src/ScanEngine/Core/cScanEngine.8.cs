@@ -1,0 +1,636 @@
+using ScanDll;
+using ScanEngine.Logger;
+using ScanEngine.Utils;
+using Microsoft.Win32;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Diagnostics.Eventing.Reader;
+using System.Windows.Forms;
+using System.Security;
+using System.Security.Permissions;
+
+
+#pragma warning disable 162, 618, 1030, 1591, 1685
+
+namespace ScanEngine.Core
+{
+    public partial class cScanEngine
+    {
+        #region "Scan File"
+
+        /// <summary>
+        /// Returns true only when a hash, path or YARA match survives the exclusions. oFiles and
+        /// the out values are filled only on true. Lookup order is MD5, then string hash, then YARA
+        /// (only for a SUCCESS result with neither hash type), then path CRC. Exclusions, no match
+        /// and exceptions all return false.
+        /// </summary>
+        private bool ScanFilesInSystem(string sFilePathToScan, ref cFoundItems oFiles, out UInt64 nFileHashCode, out cEnums.eDbType oDbTypeToSearch, string sCookies, out cMalwareInfo<UInt64> oBaseResult, bool SearchInYaraCache = false)
+        {
+            VtLNBEvRvjvcwXg6vi1x oExclusion = new VtLNBEvRvjvcwXg6vi1x();
+            oExclusion.te4vR6aGmVY = sCookies;
+            oExclusion.nJevRRRbuxA = sFilePathToScan;
+
+            oBaseResult = null;
+            nFileHashCode = 0;
+            oDbTypeToSearch = cEnums.eDbType.None;
+
+            try
+            {
+                // Both paths are lower-cased before the exclusion lookups and the path hash. The
+                // exclusion lists must therefore hold lower-case entries, and BinarySearch needs
+                // them sorted in that form.
+                oExclusion.nJevRRRbuxA = oExclusion.nJevRRRbuxA.ToLower();
+                oExclusion.te4vR6aGmVY = oExclusion.te4vR6aGmVY.ToLower();
+                string sFullName = oExclusion.nJevRRRbuxA;
+                // Pass temporary file path which stores current compress file content
+                // Scan file path and temp file path for exclusion (if inside folder is found scanned file path will be ignored)
+                if (!string.IsNullOrEmpty(oExclusion.te4vR6aGmVY))
+                {
+                    // For a file taken out of an archive, the archive path is checked first, so
+                    // excluding an archive skips every entry scanned from it.
+                    if (e1Bj9Eau6i.BinarySearch(oExclusion.te4vR6aGmVY) > -1) return false;
+                    if (gZFjO3h7KF.Count(new Func<string, bool>(oExclusion.StxvRbYMbA8)) > 0) return false;
+
+                    // Builds the display name from the archive path, the separator, the entry's
+                    // file name and a closing brace. For example, with cookies "c:\a.zip" and path
+                    // "c:\tmp\x.exe" it is "c:\a.zip" + separator + "x.exe" + brace. When the path
+                    // has no backslash, LastIndexOf gives -1, so +1 keeps the whole path.
+                    sFullName = oExclusion.te4vR6aGmVY + cGlobal.STRING_COOKIESEPERATOR + oExclusion.nJevRRRbuxA.Substring(oExclusion.nJevRRRbuxA.LastIndexOf(cGlobal.STRING_BACKSLASH) + 1) + cGlobal.STRING_BRACESCLOSE;
+                    // Marks the item as compressed. Value_1 then holds the archive path, and the
+                    // Packed/Setup flags below do not overwrite it.
+                    oFiles.PackedType = cEnums.ePackedType.CompressedZip;
+                }
+
+                if (e1Bj9Eau6i.BinarySearch(oExclusion.nJevRRRbuxA) > -1) return false;
+                if (gZFjO3h7KF.Count(new Func<string, bool>(oExclusion.HUdvRJha8tc)) > 0) return false;
+
+                eScanResult oResult = eScanResult.SCAN_RESULT_UNDEFINED;
+                try
+                {
+                    cScanFile oScanFile = new cScanFile();
+                    oScanFile.FileName = oExclusion.nJevRRRbuxA;
+
+                    // If file type is PE
+                    oResult = oScanFile.ScanFile();
+
+                    if (oResult == eScanResult.SCAN_RESULT_SUCCESS)
+                    {
+                        // If PE Scanning is successful, get the signature type
+                        if (oScanFile.SignatureType == eSignatureType.MD5HASH)
+                        {
+                            oBaseResult = SearchInGenericCollection<ulong>(oScanFile.Md5Signature, ref D7R2K8q7ZC);
+
+                            if (oBaseResult != null)
+                            {
+                                // verify digital signature while Malware found 
+                                oScanFile.VerifyDigitalSignature();
+                                if (oScanFile.IsDigitallySigned)
+                                {
+                                    // A match is dropped when the file's signer public key is in
+                                    // w842ee7bTn. BinarySearch needs that list sorted.
+                                    if (w842ee7bTn.BinarySearch(oScanFile.PublicKey) > -1)
+                                    {
+                                        oScanFile = null;
+                                        return false;
+                                    }
+
+                                }
+
+                                nFileHashCode = oScanFile.Signature;
+                                // For an archive entry, the archive path is stored instead of the
+                                // temporary extracted path.
+                                oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.te4vR6aGmVY : oExclusion.nJevRRRbuxA;
+                                oFiles.Value_2 = oScanFile.Md5Signature.ToString();
+                                oFiles.Value_3 = oScanFile.Signature.ToString();
+
+                                oFiles.Value_4 = nQBm5eHl2C.getMD5(oExclusion.nJevRRRbuxA);
+                                oFiles.Value_5 = string.Format(Resources.frmMain.STRING_SIGNATURENAMECAPTION, oScanFile.PublicKey.ToString(), oScanFile.DigSignSubject);
+                                oFiles.DisplayValue = sFullName;
+                                oFiles.FoundType = cEnums.eDbType.Md5;
+
+                                oDbTypeToSearch = cEnums.eDbType.Md5;
+
+                                // The compressed state takes precedence; Packed is checked before
+                                // Setup.
+                                if (oFiles.PackedType != cEnums.ePackedType.CompressedZip)
+                                {
+                                    if (oScanFile.Packed)
+                                        oFiles.PackedType = cEnums.ePackedType.Packed;
+                                    else if (oScanFile.Setup)
+                                        oFiles.PackedType = cEnums.ePackedType.Setup;
+                                }
+                                oScanFile = null;
+                                return true;
+                            }
+                        }
+                        else if (oScanFile.SignatureType == eSignatureType.STRINGHASH)
+                        {
+                            oBaseResult = SearchInGenericCollection<ulong>(oScanFile.Signature, ref DRT24apeTB);
+                            if (oBaseResult != null)
+                            {
+                                // verify digital signature while Malware found 
+                                oScanFile.VerifyDigitalSignature();
+                                if (oScanFile.IsDigitallySigned)
+                                {
+                                    if (w842ee7bTn.BinarySearch(oScanFile.PublicKey) > -1)
+                                    {
+                                        oScanFile = null;
+                                        return false; ;
+                                    }
+
+                                }
+
+                                nFileHashCode = oScanFile.Signature;
+                                oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.te4vR6aGmVY : oExclusion.nJevRRRbuxA;
+                                oFiles.Value_2 = oScanFile.Md5Signature.ToString();
+                                oFiles.Value_3 = oScanFile.Signature.ToString();
+                                oFiles.DisplayValue = sFullName;
+                                oFiles.FoundType = cEnums.eDbType.FileSignature;
+                                oFiles.Value_4 = nQBm5eHl2C.getMD5(oExclusion.nJevRRRbuxA);
+                                oFiles.Value_5 = string.Format(Resources.frmMain.STRING_SIGNATURENAMECAPTION, oScanFile.PublicKey.ToString(), oScanFile.DigSignSubject);
+                                oDbTypeToSearch = cEnums.eDbType.FileSignature;
+
+                                if (oFiles.PackedType != cEnums.ePackedType.CompressedZip)
+                                {
+                                    if (oScanFile.Packed)
+                                        oFiles.PackedType = cEnums.ePackedType.Packed;
+                                    else if (oScanFile.Setup)
+                                        oFiles.PackedType = cEnums.ePackedType.Setup;
+                                }
+
+                                oScanFile = null;
+                                return true;
+                            }
+                        }
+                        else if (cGlobal.bIsWindows7SP1OrAbove && SearchInYaraCache)
+                        {
+                            if (ujsmc2DUof(oExclusion.nJevRRRbuxA, ref oFiles, oExclusion.te4vR6aGmVY, sFullName))
+                            {
+                                oDbTypeToSearch = cEnums.eDbType.YARARuleSet;
+                                oScanFile = null;
+                                return true;
+                            }
+                        }
+                    }
+
+                    // If file type is non PE
+                    if (oResult != eScanResult.SCAN_RESULT_FAIL)
+                    {
+                        ulong nCrc = 0;
+                        string sFilePath = oExclusion.nJevRRRbuxA.ToLower();
+                        // The CRC is taken over the normalized, lower-cased path, so path database
+                        // entries only match if they were hashed the same way.
+                        nBTmz84iLb.ValidateFilePath(ref sFilePath);
+
+                        // Encoding.Default is the system ANSI code page, so characters outside it
+                        // become '?' before hashing. The resulting CRC depends on the machine's
+                        // code page.
+                        byte[] bytes = System.Text.Encoding.Default.GetBytes(sFilePath);
+                        nCrc = Crc64New.Compute(0, bytes);
+                        bytes = null;
+
+                        if (!string.IsNullOrEmpty(sFilePath))
+                        {
+                            oBaseResult = SearchInGenericCollection<ulong>(nCrc, ref CdR2sQ2q2c);
+
+                            if (oBaseResult != null)
+                            {
+                                // verify digital signature while Malware found 
+                                oScanFile.VerifyDigitalSignature();
+                                if (oScanFile.IsDigitallySigned)
+                                {
+                                    if (w842ee7bTn.BinarySearch(oScanFile.PublicKey) > -1)
+                                    {
+                                        oScanFile = null;
+                                        return false;
+                                    }
+
+                                }
+
+                                nFileHashCode = nCrc;
+                                oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.te4vR6aGmVY : oExclusion.nJevRRRbuxA;
+                                oFiles.Value_2 = oScanFile.Md5Signature.ToString();
+                                oFiles.Value_3 = oScanFile.Signature.ToString();
+                                oFiles.Value_4 = nQBm5eHl2C.getMD5(oExclusion.nJevRRRbuxA);
+                                oFiles.Value_5 = string.Format(Resources.frmMain.STRING_SIGNATURENAMECAPTION, oScanFile.PublicKey.ToString(), oScanFile.DigSignSubject);
+                                oFiles.DisplayValue = sFullName;
+                                oFiles.FoundType = cEnums.eDbType.FilePaths;
+
+                                oDbTypeToSearch = cEnums.eDbType.FilePaths;
+                                // When swS0BriLtv accepts the matched path, its shortcut target is
+                                // also reported. This happens only if the target is local and
+                                // exists, and it uses the same hash and malware info as the
+                                // shortcut.
+                                if (nQBm5eHl2C.swS0BriLtv(oExclusion.nJevRRRbuxA))
+                                {
+                                    string sTargetPath = nQBm5eHl2C.GetShortcutTargetFile(oExclusion.nJevRRRbuxA);
+
+                                    if (!string.IsNullOrEmpty(sTargetPath))
+                                    {
+                                        if (!cWin32APIs.PathIsNetworkPath(sTargetPath) && File.Exists(sTargetPath))
+                                        {
+                                            ulong nHashCode = nFileHashCode;
+
+                                            cFoundItems cf = new cFoundItems();
+                                            cf.Value_1 = sTargetPath;
+                                            cf.Value_2 = nQBm5eHl2C.getMD5(sTargetPath);
+                                            cf.Value_3 = string.Empty;
+                                            cf.DisplayValue = sTargetPath;
+                                            cf.FoundType = cEnums.eDbType.FilePaths;
+
+                                            cEnums.eDbType dbType = cEnums.eDbType.FilePaths;
+                                            // The target goes into the results directly, while the
+                                            // shortcut itself is still returned through oFiles.
+                                            xPZmny3qaT<UInt64>(cf, nHashCode, dbType, cEnums.eScanArea.FileSystem, oBaseResult);
+                                        }
+                                    }
+                                }
+
+                                oScanFile = null;
+                                return true;
+                            }
+
+                            else if (cGlobal.bIsWindows7SP1OrAbove && SearchInYaraCache)
+                            {
+                                // A YARA failure here returns false directly instead of reaching
+                                // the outer log.
+                                try
+                                {
+                                    if (ujsmc2DUof(oExclusion.nJevRRRbuxA, ref oFiles, oExclusion.te4vR6aGmVY, sFullName))
+                                    {
+                                        oDbTypeToSearch = cEnums.eDbType.YARARuleSet;
+                                        oScanFile = null;
+                                        return true;
+                                    }
+                                }
+                                catch (Exception)
+                                {
+                                    return false;
+                                }
+                            }
+                        }
+                    }
+                    oScanFile = null;
+                }
+                catch (Exception ex)
+                {
+                    // Any failure while scanning is logged and treated as no detection.
+                    nQBm5eHl2C.WriteToFile(string.Format(Resources.frmMain.LOGS_ERROR_CODE, this.ToString(), ex.Message));
+                    return false;
+                }
+            }
+            catch (Exception ex)
+            {
+                nQBm5eHl2C.WriteToFile(string.Format(Resources.frmMain.LOGS_ERROR_CODE, this.ToString(), ex.Message));
+                return false;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Works like ScanFilesInSystem but computes the hashes itself. It has no signer check and
+        /// no YARA step. Order is MD5, then file signature (PE only), then path CRC.
+        /// </summary>
+        private bool ScanFilesInSystemByCrc(string sFilePathToScan, ref cFoundItems oFiles, out ulong nFileHashCode, out cEnums.eDbType oDbTypeToSearch, string sCookies, out cMalwareInfo<ulong> oBaseResult)
+        {
+            cScanEngine.i3IMSmvRABELDTbZB0lx oExclusion = new cScanEngine.i3IMSmvRABELDTbZB0lx();
+            oExclusion.gDBvR45lDst = sCookies;
+            oExclusion.TonvRFQp2Mm = sFilePathToScan;
+            oBaseResult = null;
+            nFileHashCode = 0uL;
+            oDbTypeToSearch = cEnums.eDbType.None;
+            try
+            {
+                oExclusion.TonvRFQp2Mm = oExclusion.TonvRFQp2Mm.ToLower();
+                oExclusion.gDBvR45lDst = oExclusion.gDBvR45lDst.ToLower();
+                string sFullName = oExclusion.TonvRFQp2Mm;
+                if (!string.IsNullOrEmpty(oExclusion.gDBvR45lDst))
+                {
+                    if (this.e1Bj9Eau6i.BinarySearch(oExclusion.gDBvR45lDst) > -1)
+                    {
+                        return false;
+                    }
+                    if (this.gZFjO3h7KF.Count(new Func<string, bool>(oExclusion.ad0vRsLM7yW)) > 0)
+                    {
+                        return false;
+                    }
+                    sFullName = oExclusion.gDBvR45lDst + cGlobal.STRING_COOKIESEPERATOR + oExclusion.TonvRFQp2Mm.Substring(oExclusion.TonvRFQp2Mm.LastIndexOf(cGlobal.STRING_BACKSLASH) + 1) + cGlobal.STRING_BRACESCLOSE;
+                    oFiles.PackedType = cEnums.ePackedType.CompressedZip;
+                }
+                if (this.e1Bj9Eau6i.BinarySearch(oExclusion.TonvRFQp2Mm) > -1)
+                {
+                    return false;
+                }
+                if (this.gZFjO3h7KF.Count(new Func<string, bool>(oExclusion.s7KvRK8iNnO)) > 0)
+                {
+                    return false;
+                }
+                ulong nMd5Crc = 0uL;
+                ulong nSignCrc = 0uL;
+                string sMd5 = string.Empty;
+                string sFileSign = string.Empty;
+                long nFileSize = 0L;
+
+                cEnums.eFileType oFileType = nQBm5eHl2C.isFilePE(oExclusion.TonvRFQp2Mm, out nFileSize);
+                // Hash lookups run only for files not typed NONPE and strictly smaller than
+                // cGlobal.nMaxFileSize. Other files go straight to the path lookup.
+                if (!oFileType.Equals(cEnums.eFileType.NONPE) && nFileSize < cGlobal.nMaxFileSize)
+                {
+                    // A system-protected file returns false at once, so it also skips the path
+                    // lookup.
+                    if (cWin32APIs.isFileSystemProtected(oExclusion.TonvRFQp2Mm))
+                    {
+                        return false;
+                    }
+                    sMd5 = nQBm5eHl2C.getMD5(oExclusion.TonvRFQp2Mm);
+                    if (!string.IsNullOrEmpty(sMd5))
+                    {
+                        nMd5Crc = nQBm5eHl2C.getUnmanagedFileCrc(sMd5);
+                        // The MD5 text is reduced to a CRC before lookup, so D7R2K8q7ZC must hold
+                        // CRCs computed by getUnmanagedFileCrc.
+                        oBaseResult = this.SearchInGenericCollection<ulong>(nMd5Crc, ref this.D7R2K8q7ZC);
+                        if (oBaseResult != null)
+                        {
+                            nFileHashCode = nMd5Crc;
+                            oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.gDBvR45lDst : oExclusion.TonvRFQp2Mm;
+                            oFiles.Value_2 = sMd5;
+                            oFiles.Value_3 = nQBm5eHl2C.getFileSign(oExclusion.TonvRFQp2Mm);
+                            oFiles.DisplayValue = sFullName;
+                            oFiles.FoundType = cEnums.eDbType.Md5;
+                            oDbTypeToSearch = cEnums.eDbType.Md5;
+                            return true;
+                        }
+                    }
+                    // The signature lookup needs both a PE type and a non-empty MD5. Other types
+                    // that are not NONPE get only the MD5 lookup.
+                    if (oFileType.Equals(cEnums.eFileType.PE) && !string.IsNullOrEmpty(sMd5))
+                    {
+                        sFileSign = nQBm5eHl2C.getFileSign(oExclusion.TonvRFQp2Mm);
+                        if (!string.IsNullOrEmpty(sFileSign))
+                        {
+                            nSignCrc = nQBm5eHl2C.getUnmanagedFileCrc(sFileSign);
+                            oBaseResult = this.SearchInGenericCollection<ulong>(nSignCrc, ref this.DRT24apeTB);
+                            if (oBaseResult != null)
+                            {
+                                nFileHashCode = nSignCrc;
+                                oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.gDBvR45lDst : oExclusion.TonvRFQp2Mm;
+                                oFiles.Value_2 = sMd5;
+                                oFiles.Value_3 = sFileSign;
+                                oFiles.DisplayValue = sFullName;
+                                oFiles.FoundType = cEnums.eDbType.FileSignature;
+                                oDbTypeToSearch = cEnums.eDbType.FileSignature;
+                                return true;
+                            }
+                        }
+                    }
+                }
+                ulong nPathCrc = 0uL;
+                string sFilePath = oExclusion.TonvRFQp2Mm.ToLower();
+                this.nBTmz84iLb.ValidateFilePath(ref sFilePath);
+                // This uses getUnmanagedFileCrc on the path, while ScanFilesInSystem uses Crc64New
+                // over ANSI bytes.
+                nPathCrc = nQBm5eHl2C.getUnmanagedFileCrc(sFilePath);
+                if (!string.IsNullOrEmpty(sFilePath))
+                {
+                    oBaseResult = this.SearchInGenericCollection<ulong>(nPathCrc, ref this.CdR2sQ2q2c);
+                    if (oBaseResult != null)
+                    {
+                        nFileHashCode = nPathCrc;
+                        oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.gDBvR45lDst : oExclusion.TonvRFQp2Mm;
+                        // sMd5 and sFileSign stay empty when the hash stage was skipped or failed.
+                        oFiles.Value_2 = sMd5;
+                        oFiles.Value_3 = sFileSign;
+                        oFiles.DisplayValue = sFullName;
+                        oFiles.FoundType = cEnums.eDbType.FilePaths;
+                        oDbTypeToSearch = cEnums.eDbType.FilePaths;
+                        if (nQBm5eHl2C.swS0BriLtv(oExclusion.TonvRFQp2Mm))
+                        {
+                            string sTargetPath = nQBm5eHl2C.GetShortcutTargetFile(oExclusion.TonvRFQp2Mm);
+                            if (!string.IsNullOrEmpty(sTargetPath) && !cWin32APIs.PathIsNetworkPath(sTargetPath) && File.Exists(sTargetPath))
+                            {
+                                ulong nHashCode = nPathCrc;
+                                cFoundItems oTargetFile = new cFoundItems
+                                {
+                                    Value_1 = sTargetPath,
+                                    Value_2 = nQBm5eHl2C.getMD5(sTargetPath),
+                                    Value_3 = string.Empty,
+                                    DisplayValue = sTargetPath,
+                                    FoundType = cEnums.eDbType.FilePaths
+                                };
+                                cEnums.eDbType oTargetDbType = cEnums.eDbType.FilePaths;
+                                // Same as above: the target is added directly, under the path CRC
+                                // of the shortcut.
+                                this.xPZmny3qaT<ulong>(oTargetFile, nHashCode, oTargetDbType, cEnums.eScanArea.FileSystem, oBaseResult);
+                            }
+                        }
+                        return true;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                nQBm5eHl2C.WriteToFile(string.Format(Resources.frmMain.LOGS_ERROR_CODE, this.ToString(), ex.Message));
+                return false;
+            }
+            return false;
+        }
+        /// <summary>
+        /// Works only on exact List&lt;UInt64&gt; or HashSet&lt;UInt64&gt; instances. Any other
+        /// collection type, including subclasses, returns false. A List must be sorted ascending
+        /// for BinarySearch to be valid, and a null collection throws.
+        /// </summary>
+        public bool SearchInICollection(ref ICollection<UInt64> oCollection, UInt64 SearchValue)
+        {
+            if (oCollection.GetType().Equals(typeof(List<UInt64>)))
+            {
+                List<UInt64> oList = oCollection as List<UInt64>;
+
+                if (oList.BinarySearch(SearchValue) > -1)
+                    return true;
+                else
+                    return false;
+            }
+            else if (oCollection.GetType().Equals(typeof(HashSet<UInt64>)))
+            {
+                if (oCollection.Contains(SearchValue))
+                    return true;
+                else
+                    return false;
+            }
+            return false;
+            
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Does nothing when no scan type is set. Each result set is loaded and merged into the
+        /// final list before any of them is cleared. Archive-entry keys are removed last.
+        /// </summary>
+        public void LoadResults()
+        {
+            try
+            {
+                if (m_ScanType == cEnums.eScanType.None)
+                    return;
+
+                if (O7222gfQKw == null)
+                    O7222gfQKw = new cProgressArgs();
+
+                if (KhR2jX8dN7 != null)
+                {
+                    O7222gfQKw.PrintOnNewLine = true;
+                    O7222gfQKw.CustomMessage = cResourceManager.LoadString(17549);
+                    KhR2jX8dN7(O7222gfQKw);
+                }
+
+                lICmNpGbW6.oShowResultProgress += new cLoadDatabase.delLoadResultProgress(Syjm2OGoun);
+
+                lICmNpGbW6.LoadResultSetArray<System.String>(ref aYq2XPwnCe, cEnums.eDbType.Cookies);
+                lICmNpGbW6.LoadResultSetArray<System.String>(ref Xwk2xgvAVe, cEnums.eDbType.FilePathFIX);                    
+
+                lICmNpGbW6.LoadResultSetArray<UInt64>(ref d4X2ZJW37q, cEnums.eDbType.Md5);                
+                lICmNpGbW6.LoadResultSetArray<UInt64>(ref CZx2IJmGAX, cEnums.eDbType.FilePaths);
+                lICmNpGbW6.LoadResultSetArray<UInt64>(ref up921Tf2W6, cEnums.eDbType.Folders);
+                lICmNpGbW6.LoadResultSetArray<UInt64>(ref PBA2CbmYKB, cEnums.eDbType.FileSignature);
+                lICmNpGbW6.LoadResultSetArray<System.String>(ref CXG2wMEOAy, cEnums.eDbType.Registry);
+                         
+                if (uMp2DEwvcI != null)
+                {
+                    string sDetail = string.Format(Resources.frmMain.LOGS_CLOSING_DATABASE, DateTime.Now);
+                    uMp2DEwvcI(sDetail);
+                }
+
+                // String-keyed and hash-keyed result sets all merge into the same final
+                // dictionary.
+                lICmNpGbW6.CreateFinalList<System.String>(aYq2XPwnCe, ref gpF2oJpb7e);
+                lICmNpGbW6.CreateFinalList<System.String>(Xwk2xgvAVe, ref gpF2oJpb7e);                    
+                
+                lICmNpGbW6.CreateFinalList<UInt64>(d4X2ZJW37q, ref gpF2oJpb7e);
+                lICmNpGbW6.CreateFinalList<UInt64>(CZx2IJmGAX, ref gpF2oJpb7e);
+                lICmNpGbW6.CreateFinalList<UInt64>(up921Tf2W6, ref gpF2oJpb7e);
+                lICmNpGbW6.CreateFinalList<UInt64>(PBA2CbmYKB, ref gpF2oJpb7e);
+                lICmNpGbW6.CreateFinalList<System.String>(CXG2wMEOAy, ref gpF2oJpb7e);
+
+                // The Windows settings group is added after all database result sets. It uses
+                // Dictionary.Add, so an existing entry with the same key makes the merge fail
+                // inside the callee, and the failure is only logged.
+                Merge_WindowsSettings_ResultIn_FinalList(ref gpF2oJpb7e);
+
+                // Cleared only after CreateFinalList has consumed them.
+                aYq2XPwnCe.Clear();
+                d4X2ZJW37q.Clear();
+                CZx2IJmGAX.Clear();
+                Xwk2xgvAVe.Clear();
+                up921Tf2W6.Clear();
+                PBA2CbmYKB.Clear();
+                CXG2wMEOAy.Clear();
+
+                // Drops every final-list entry whose key contains the cookie separator. Except
+                // compares whole key/value pairs, which match because both sides come from the
+                // same dictionary.
+                Dictionary<string, List<cFoundItems>> toBePurged = gpF2oJpb7e.Where(rowresults => rowresults.Key.Contains(Resources.frmMain.STRING_COOKIESEPERATOR)).ToDictionary(r => r.Key, r => r.Value);
+                gpF2oJpb7e = gpF2oJpb7e.Except(toBePurged).ToDictionary(r => r.Key, r => r.Value);
+
+                toBePurged = null;
+                GC.Collect();
+
+                if (yb62iMMaNe != null)
+                    yb62iMMaNe(String.Format(Resources.frmMain.LOGS_SCAN_SUMMARY_INFECTIONCOUNTS, m892rX1WAh, DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()));
+            }
+            catch (Exception ex)
+            {
+                nQBm5eHl2C.WriteToFile(string.Format(Resources.frmMain.LOGS_SEARCHSCAN_COMPLETED, ex.Message));
+            }
+        }                
+
+        /// <summary>
+        /// Turns lstErrorRegDetails into one group keyed by MalwareName_For_WindowsSettings.
+        /// Returns true only if that group was added. The counter is reset on every call, so it
+        /// reflects only the latest merge.
+        /// </summary>
+        public bool Merge_WindowsSettings_ResultIn_FinalList(ref Dictionary<string, List<cFoundItems>> dFinalResultList)
+        {
+            bool bMerged = false;
+
+            try
+            {
+                WindowsSettingInfectionCount = 0;
+
+                // An empty detail list adds nothing and returns false.
+                if (ScanEngine.RegistryUtils.cRegistrySections.lstErrorRegDetails.Count > 0)
+                {
+                    List<cFoundItems> lstRegIssue = new List<cFoundItems>(ScanEngine.RegistryUtils.cRegistrySections.lstErrorRegDetails.Count);
+
+                    foreach (ScanEngine.RegistryUtils.cRegistryDetails item in ScanEngine.RegistryUtils.cRegistrySections.lstErrorRegDetails)
+                    {
+                        cFoundItems _oFoundItems = new cFoundItems();
+                        _oFoundItems.Value_1 = item.RootKey;
+                        _oFoundItems.Value_2 = item.RegKey;
+                        _oFoundItems.Value_3 = item.RegValueName;
+                        _oFoundItems.Value_5 = item.RegDefaultValueData;
+                        _oFoundItems.WindowsSettingSection = item.Section;
+                        _oFoundItems.FoundArea = cEnums.eScanArea.WindowsSettings;
+                        _oFoundItems.FoundType = cEnums.eDbType.Registry;
+                        _oFoundItems.ActionPerformed = item.Action;
+                        _oFoundItems.ActionToPerform = item.ActionToPerform;
+                        _oFoundItems.ThreatLevel = 4;
+                        _oFoundItems.IsParentId = true;
+                        _oFoundItems.RebootType = item.RebootType;
+                        _oFoundItems.ScanIn64View = item.ScanIn64View;
+
+                        _oFoundItems.Category = 33;
+                        _oFoundItems.SpywareName = ScanEngine.RegistryUtils.cRegistrySections.MalwareName_For_WindowsSettings;
+                        WindowsSettingInfectionCount++;
+                        lstRegIssue.Add(_oFoundItems);
+                    }
+
+                    // Add throws when this key is already present. The exception is logged,
+                    // bMerged stays false, and WindowsSettingInfectionCount keeps the items
+                    // counted before the throw.
+                    dFinalResultList.Add(ScanEngine.RegistryUtils.cRegistrySections.MalwareName_For_WindowsSettings, lstRegIssue);
+                    bMerged = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                nQBm5eHl2C.WriteToFile(string.Format(Resources.frmMain.LOGS_ERROR_CODE, ex.Message));
+            }
+            return bMerged;
+        }
+
+        /// <summary>
+        /// This function is used to generate final resultset dictionary which is to be used for cleaning of malware
+        /// </summary>
+        public bool AddFoundItemsInGenericArray<TKey>(ref Dictionary<TKey, List<cFoundItems>> oResultDict, object oKeyItem, cFoundItems oFoundItems)
+        {
+            bool bAdded = false;
+            
+            // A null dictionary is created here, and the caller sees it through ref.
+            if (oResultDict == null)
+                oResultDict = new Dictionary<TKey, List<cFoundItems>>();
+
+            // oKeyItem must be convertible to TKey through IConvertible. For example, "42" with
+            // TKey ulong gives 42. A failed conversion throws out of this method.
+            TKey oKey = (TKey)Convert.ChangeType(oKeyItem, typeof(TKey));
+
+            if (!oResultDict.ContainsKey(oKey))
+            {
+                List<cFoundItems> lstFoundItems = new List<cFoundItems>();
+                lstFoundItems.Add(oFoundItems);
+                oResultDict.Add(oKey, lstFoundItems);
+                bAdded = true;
+            }
+            else if (!oResultDict[oKey].Contains(oFoundItems))
+            {
+                oResultDict[oKey].Add(oFoundItems);
+                bAdded = true;
+            }
+            return bAdded;
+        }
+
+    }
+}
