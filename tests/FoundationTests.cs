@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ScanEngine.Core;
+using ScanEngine.RegistryUtils;
 using Xunit;
 
 namespace Tests
@@ -43,6 +44,44 @@ namespace Tests
 
             Assert.Single(lstChanged);
             Assert.Equal(@"Software\B", lstChanged[0].Value_2);
+        }
+
+        [Fact]
+        public void WindowsSettingsCatalogueListsEachCheckForBothHives()
+        {
+            // The Windows-settings scan starts from this catalogue: the Task Manager policy is
+            // checked under the current user and the machine, and is set back by changing it.
+            cRegistrySections.lstRegDetails.Clear();
+            try
+            {
+                cRegistrySections.FillRegistryDetails();
+
+                List<cRegistryDetails> lstTaskManager = cRegistrySections.lstRegDetails.Where(o => o.Section == cEnums.eWindowsSettingSection.Task_Manager).ToList();
+                Assert.Contains(lstTaskManager, o => o.RootKey == "HKEY_CURRENT_USER" && o.RegValueName == "DisableTaskMgr");
+                Assert.Contains(lstTaskManager, o => o.RootKey == "HKEY_LOCAL_MACHINE" && o.RegValueName == "DisableTaskMgr");
+                Assert.All(lstTaskManager, o => Assert.Equal(cEnums.eActionToPerform.ChangeValue, o.ActionToPerform));
+            }
+            finally
+            {
+                cRegistrySections.lstRegDetails.Clear();
+            }
+        }
+
+        [Fact]
+        public void WindowsSettingsCatalogueStaysEmptyWhenTheSettingsAreNotLoaded()
+        {
+            cRegistrySections.lstRegDetails.Clear();
+            cRegistrySections.bLoadWindowsSettings = false;
+            try
+            {
+                cRegistrySections.FillRegistryDetails();
+
+                Assert.Empty(cRegistrySections.lstRegDetails);
+            }
+            finally
+            {
+                cRegistrySections.bLoadWindowsSettings = true;
+            }
         }
     }
 }

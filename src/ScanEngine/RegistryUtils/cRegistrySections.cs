@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using ScanEngine.Core;
 using System.Security.AccessControl;
 using Microsoft.Win32;
-using Xceed.Zip;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using System.Resources;
-using Microsoft.Win32.TaskScheduler;
-using ScanEngine.Properties;
 
 namespace ScanEngine.RegistryUtils
 {

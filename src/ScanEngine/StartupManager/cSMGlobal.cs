@@ -6,6 +6,7 @@ using Microsoft.Win32;
 using System.Reflection;
 using System.Drawing;
 using System.Windows.Forms;
+using cLogger = BrowserCleaner.cLogger;
 
 namespace ScanEngine.StartupManager
 {
