@@ -328,6 +328,39 @@ namespace ScanEngine.Core
                 cWin32APIs.IniWriteValue(sectionNames[0], keyValuePair.Key, keyValuePair.Value, Path.Combine(Application.StartupPath, "English.ini"));
         }
         
+        /// <summary>
+        /// A hidden string of the program: only its number comes back, as text.
+        /// </summary>
+        public static string stringBlasapixlOws9nvs8oy8sv(int nId)
+        {
+            return nId.ToString();
+        }
+
+        /// <summary>
+        /// Numbered strings are kept in the language INI under their number as the key.
+        /// </summary>
+        public static string LoadString(int nId)
+        {
+            return LoadString(nId.ToString());
+        }
+
+        /// <summary>
+        /// The list strings of a language are the section of RE2.ini named by its abbreviation;
+        /// they join cGlobal.dResStrings under upper-cased keys, replacing a string of the same key.
+        /// </summary>
+        public void LoadListStringsFromIni(string sNameAbbv)
+        {
+            try
+            {
+                foreach (KeyValuePair<string, string> item in new cIniFile(Path.Combine(Application.StartupPath, "RE2.ini")).GetSectionValuesAsList(sNameAbbv))
+                    cGlobal.dResStrings[item.Key.ToUpper()] = item.Value;
+            }
+            catch (Exception ex)
+            {
+                this.utils.WriteToFile(string.Format("LoadListStringsFromIni: Message : {0}", (object)ex.Message));
+            }
+        }
+
         public static string LoadString(string sKey)
         {
             // Upper-cased to match the keys stored by LoadStringsFromIni.
