@@ -1,8 +1,7 @@
 // Stands in for the Windows Task Scheduler client (namespace Microsoft.Win32.TaskScheduler), which
 // drives the Windows service over COM, missing here: only the members that the program calls. The
-// host is a plain one: each registered task is an XML file in a folder under LocalApplicationData
-// (or the folder named by the TASKSCHEDULER_FOLDER environment variable), where it can be found,
-// enabled, disabled and deleted again; nothing runs the tasks.
+// host is a plain one: each registered task is an XML file in a folder under LocalApplicationData,
+// where it can be found, enabled, disabled and deleted again; nothing runs the tasks.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -398,14 +397,7 @@ namespace Microsoft.Win32.TaskScheduler
     public class TaskService : IDisposable
     {
         /// <summary>The folder that holds the registered tasks.</summary>
-        public static string StoreFolder
-        {
-            get
-            {
-                string sFolder = Environment.GetEnvironmentVariable("TASKSCHEDULER_FOLDER");
-                return string.IsNullOrEmpty(sFolder) ? System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TaskScheduler") : sFolder;
-            }
-        }
+        internal static string StoreFolder => System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TaskScheduler");
 
         public TaskFolder RootFolder => new TaskFolder(StoreFolder, "\\");
 
