@@ -2,12 +2,6 @@ using System.Collections.Generic;
 
 using System.Windows.Forms;
 using System.ServiceProcess;
-using CalveVan.UI.Dialog;
-using CalveVan.Core;
-using CalveVan.MonitorEngine.Core;
-using CalveVan.MonitorEngine.Core.RealtimeMonitoring;
-using CalveVan.MonitorEngine.Core.UpdateManager;
-using CalveVan.ProcessRunTime_Block.Core;
 
 namespace ScanEngine.Core
 {

@@ -141,7 +141,7 @@ namespace ScanEngine.Data
 		/// </summary>
 		public void CreateConnection(string databaseName, bool IsCompressed, bool CreateNew)
 		{
-			this.CreateConnection(ScanEngine.Data.cGlobal.DATABASE_PATH, databaseName, IsCompressed, CreateNew, m_strUserName, m_strPassword);
+			this.CreateConnection(ScanEngine.cGlobal.DATABASE_PATH, databaseName, IsCompressed, CreateNew, m_strUserName, m_strPassword);
 		}
 
 		public void CreateConnection(string DatabasePath, string databaseName, bool IsCompressed, bool CreateNew)
@@ -171,7 +171,7 @@ namespace ScanEngine.Data
 			}
 			else
 			{
-				DatabasePath = ScanEngine.Data.cGlobal.DATABASE_PATH;
+				DatabasePath = ScanEngine.cGlobal.DATABASE_PATH;
 				DatabaseName = DatabaseFullPath;
 			}
 			this.CreateConnection(DatabasePath, DatabaseName, m_bCompressDatabase, m_bCreateNew, m_strUserName, m_strPassword);
@@ -201,7 +201,7 @@ namespace ScanEngine.Data
 
 		public string CreateConnectionString(string databaseName, bool IsCompressed, bool CreateNew)
 		{
-			return this.CreateConnectionString(ScanEngine.Data.cGlobal.DATABASE_PATH, databaseName, IsCompressed, CreateNew, m_strUserName, m_strPassword);
+			return this.CreateConnectionString(ScanEngine.cGlobal.DATABASE_PATH, databaseName, IsCompressed, CreateNew, m_strUserName, m_strPassword);
 		}
 
 		public string CreateConnectionString(string DatabasePath, string databaseName, bool IsCompressed, bool CreateNew)
@@ -229,7 +229,7 @@ namespace ScanEngine.Data
 			}
 			else
 			{
-				DatabasePath = ScanEngine.Data.cGlobal.DATABASE_PATH;
+				DatabasePath = ScanEngine.cGlobal.DATABASE_PATH;
 				DatabaseName = DatabaseFullPath;
 			}
 			return this.CreateConnectionString(DatabasePath, DatabaseName, m_bCompressDatabase, m_bCreateNew, m_strUserName, m_strPassword);
