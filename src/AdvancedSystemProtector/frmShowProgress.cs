@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using AVDecides.CommonControls;
 using ScanEngine.Utils;
 
 namespace AdvancedSystemProtector

@@ -58,6 +58,15 @@ namespace AdvancedSystemProtector
             Show(owner, sMessage, false, null, ShowCloseButton);
         }
 
+        /// <summary>
+        /// Shows the overlay and its progress message over the form already set as Owner (callers
+        /// set Owner first), as Show(owner, sMessage) does.
+        /// </summary>
+        public void ShowTransDialog(string sMessage)
+        {
+            Show(Owner, sMessage);
+        }
+
         public void Show(IWin32Window owner, ref Form oDisplayForm, bool ShowAsDialog)
         {
             try
