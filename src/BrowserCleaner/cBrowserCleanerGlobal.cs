@@ -17,7 +17,6 @@ using Microsoft.Win32;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
 using ScanEngine.Utils;
-using ScanDll;
 using System.Security.Principal;
 
 namespace BrowserCleaner

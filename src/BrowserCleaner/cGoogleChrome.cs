@@ -160,7 +160,7 @@ namespace BrowserCleaner
         #region public functions
 
         /// <summary>
-        /// Sets Installed, the exe path, icon, Preferences path and product version. The product
+        /// Sets Installed, the exe path, icon, User Data folder (its subfolders are the profiles) and product version. The product
         /// version names the version subfolder used for chrome.dll and the default plugin lookups.
         /// </summary>
         public void GetDirandProfilePath()
@@ -170,7 +170,7 @@ namespace BrowserCleaner
                 string lpAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                 string chromeUserDataPath = System.IO.Path.Combine(lpAppDataPath, "Google\\Chrome\\User Data");
                 this.mexePath = System.IO.Path.Combine(chromeUserDataPath, "Default");
-                if (System.IO.File.Exists(this.mexePath))
+                if (System.IO.Directory.Exists(this.mexePath))
                 {
                     this.mbInstalled = true;
                 }
@@ -201,7 +201,7 @@ namespace BrowserCleaner
                 {
                     this.mIcon = cIcon.GetIcon(this.mexePath, cIcon.IconSize.Small);
 
-                    this.mDataPath = System.IO.Path.Combine(lpAppDataPath, "Google\\Chrome\\User Data\\Default\\Preferences");
+                    this.mDataPath = System.IO.Path.Combine(lpAppDataPath, "Google\\Chrome\\User Data");
 
                     //Get product version
                     System.Diagnostics.FileVersionInfo lpversionDescriptionGoogleChrome = System.Diagnostics.FileVersionInfo.GetVersionInfo(this.mexePath);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using CalveVan;
 using System.Drawing;
 using System.Diagnostics;
 using System.Runtime.InteropServices;

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Web.Security;
 using System.Web;
 using System.Drawing;
-using CalveVan;
 namespace BrowserCleaner
 {
     /// <summary>

@@ -5,7 +5,6 @@ using System.Linq;
 using Xceed.Zip;
 using Xceed.FileSystem;
 using Xceed.Compression;
-using CalveVan;
 
 namespace BrowserCleaner
 {

@@ -7,7 +7,6 @@ using ScanEngine.Core;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
-using Microsoft.Win32.TaskScheduler;
 using System.ComponentModel;
 using System.Management;
 using System.Linq;

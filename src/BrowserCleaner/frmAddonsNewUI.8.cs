@@ -4,13 +4,11 @@ using System.Data;
 using System.Windows.Forms;
 using System.ServiceProcess;
 
-using Microsoft.Win32.TaskScheduler;
 
 using ScanEngine.Core;
 
 using System.Data.SQLite;
 
-using MwpNotification;
 using Microsoft.Win32;
 using ScanEngine;
 
@@ -18,13 +16,6 @@ using System.Management;
 
 using Scanner;
 
-using VBR;
-using VBR.Core;
-using VBR.Core.Managers;
-using VBR.DetectionEngine.Modules;
-using VBR.Notification;
-using VBR.Protection;
-using VBR.Scanner.NewEngine;
 
 using System.Web;
 using System.Security.Principal;
