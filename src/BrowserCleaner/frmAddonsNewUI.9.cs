@@ -489,7 +489,7 @@ namespace BrowserCleaner
             chkUseOwnBrowserSearch.Size = new Size(15, 14);
             chkUseOwnBrowserSearch.TabIndex = 36;
             chkUseOwnBrowserSearch.UseVisualStyleBackColor = true;
-            chkUseOwnBrowserSearch.CheckedChanged += new EventHandler(chkUseOwnBrowserSearch_CheckedChanged);
+            chkUseOwnBrowserSearch.CheckedChanged += new EventHandler(chkDefaultSearch_CheckedChanged);
             // 
             // chkSetHomePage
             // 
@@ -719,7 +719,7 @@ namespace BrowserCleaner
             tvList.Size = new Size(716, 275);
             tvList.TabIndex = 0;
             tvList.AfterCheck += new TreeViewEventHandler(tvList_AfterCheck);
-            tvList.MouseClick += new MouseEventHandler(tvList_MouseClick);
+            tvList.MouseClick += new MouseEventHandler(_tvAddons_MouseDown);
             tvList.DrawNode += new DrawTreeNodeEventHandler(tvList_DrawNode);
             tvList.MouseMove += new MouseEventHandler(tvList_MouseMove);
             tvList.MouseLeave += new EventHandler(tvList_MouseLeave);

@@ -44,7 +44,7 @@ namespace BrowserCleaner
 
 		private bool showRegistrationNag;
 
-		private int intState3;
+		private int rC3HlT68Z5;
 
 		private frmShowTransDialog transDialog;
 
@@ -199,7 +199,7 @@ namespace BrowserCleaner
 			this.dataTable3 = new DataTable();
 			// Designer setup runs before the try block, so every control used below exists; a
 			// failure there is not caught here.
-			this.Eg8HPZmD5G();
+			this.InitializeComponent();
 			// Everything after this point is wrapped so that a missing font, string or resource
 			// only logs and leaves the window usable with whatever was applied before the failure.
 			try
