@@ -1,0 +1,294 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using BrowserCleaner;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The browser add-on manager on browser profiles and registry keys made where it looks
+    /// (Mono's folders and registry): a Chrome profile, a Firefox profile, Internet Explorer's
+    /// add-on keys, an Opera and a Safari install. Everything made is removed afterwards.
+    /// </summary>
+    public class BrowserCleanerTests : IDisposable
+    {
+        private const string BHO_ID = "{B0B0B0B0-0000-4000-8000-000000000001}";
+        private const string TOOLBAR_ID = "{B0B0B0B0-0000-4000-8000-000000000002}";
+        private const string ACTIVEX_ID = "{B0B0B0B0-0000-4000-8000-000000000003}";
+        private const string SCOPE_ID = "{B0B0B0B0-0000-4000-8000-000000000004}";
+        private const string APP_PATHS = @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\";
+
+        private readonly string sTemp = Path.Combine(Path.GetTempPath(), "bctest" + Guid.NewGuid().ToString("N"));
+        private readonly string sLocal = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        private readonly string sRoaming = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+        private readonly List<string> oMadeFolders = new List<string>();
+        private readonly List<Tuple<RegistryKey, string, string>> oMadeRegistry = new List<Tuple<RegistryKey, string, string>>();
+        private readonly string sChromeProfile;
+        private readonly string sFirefoxProfile;
+        private readonly string sFirefoxExtension;
+
+        public BrowserCleanerTests()
+        {
+            Directory.CreateDirectory(sTemp);
+
+            // Chrome: the profile "Default" with two extensions and a default plugin file, and a
+            // second profile whose Preferences is not JSON (a harmless mistake the reader skips).
+            sChromeProfile = MakeFolder(sLocal, "Google", "Chrome", "User Data", "Default");
+            File.WriteAllText(Path.Combine(sChromeProfile, "Preferences"), "{\"homepage\":\"http://chrome.example/\",\"extensions\":{\"settings\":{" +
+                "\"aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa\":{\"manifest\":{\"name\":\"Chrome Helper One\",\"description\":\"first\",\"version\":\"1.0\"},\"path\":\"aaaa\",\"state\":1,\"install_time\":\"13000000000000000\"}," +
+                "\"bbbbbbbbbbbbbbbbbbbbbbbbbbbbbbbb\":{\"manifest\":{\"name\":\"Chrome Helper Two\",\"version\":\"2.0\"},\"path\":\"bbbb\",\"state\":0,\"install_time\":\"13000000000000000\"}}}}");
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(sChromeProfile), "WebKit WMP Plug-in.dll"), "plugin");
+            File.WriteAllText(Path.Combine(MakeFolder(sLocal, "Google", "Chrome", "User Data", "Profile 1"), "Preferences"), "{ not json");
+
+            // Firefox: profiles.ini naming one profile with two extensions, a home page and two
+            // search engines, and a plugin in MozillaPlugins.
+            string sFirefoxData = MakeFolder(sRoaming, "Mozilla", "Firefox");
+            File.WriteAllText(Path.Combine(sFirefoxData, "profiles.ini"), "[General]\nStartWithLastProfile=1\n\n[Profile0]\nName=default\nIsRelative=1\nPath=Profiles/test.default\n");
+            sFirefoxProfile = MakeFolder(sFirefoxData, "Profiles", "test.default");
+            sFirefoxExtension = Path.Combine(sFirefoxProfile, "extensions", "fox@example.org.xpi");
+            Directory.CreateDirectory(Path.GetDirectoryName(sFirefoxExtension));
+            File.WriteAllText(sFirefoxExtension, "xpi bytes");
+            File.WriteAllText(Path.Combine(sFirefoxProfile, "extensions.json"), "{\"schemaVersion\":16,\"addons\":[" +
+                "{\"id\":\"fox@example.org\",\"type\":\"extension\",\"version\":\"3.1\",\"active\":true,\"userDisabled\":false,\"appDisabled\":false,\"installDate\":1400000000000,\"path\":\"" + sFirefoxExtension.Replace("\\", "\\\\") + "\",\"defaultLocale\":{\"name\":\"Fox Helper\",\"creator\":\"Fox Maker\"}}," +
+                "{\"id\":\"quiet@example.org\",\"type\":\"extension\",\"version\":\"1.0\",\"active\":false,\"userDisabled\":true,\"defaultLocale\":{\"name\":\"Quiet Fox\"}}," +
+                "{\"id\":\"theme@example.org\",\"type\":\"theme\",\"defaultLocale\":{\"name\":\"A Theme\"}}]}");
+            File.WriteAllText(Path.Combine(sFirefoxProfile, "prefs.js"), "user_pref(\"browser.startup.homepage\", \"http://fox.example/\");\nuser_pref(\"browser.search.selectedEngine\", \"Fox Search\");\n");
+            string sSearchPlugins = MakeFolder(sFirefoxProfile, "searchplugins");
+            File.WriteAllText(Path.Combine(sSearchPlugins, "fox.xml"), "<SearchPlugin xmlns=\"http://www.mozilla.org/2006/browser/search/\"><ShortName>Fox Search</ShortName></SearchPlugin>");
+            File.WriteAllText(Path.Combine(sSearchPlugins, "other.xml"), "<OpenSearchDescription xmlns=\"http://a9.com/-/spec/opensearch/1.1/\"><ShortName>Other Search</ShortName></OpenSearchDescription>");
+            string sPlugin = MakeFile("npTestPlayer32_1_2.dll");
+            SetValue(Registry.CurrentUser, @"SOFTWARE\MozillaPlugins\@example.org-testplayer", "Path", sPlugin);
+            SetValue(Registry.CurrentUser, @"SOFTWARE\MozillaPlugins\@example.org-testplayer", "ProductName", "Test Player");
+            SetValue(Registry.LocalMachine, APP_PATHS + "firefox.exe", string.Empty, MakeFile("firefox.exe"));
+
+            // Internet Explorer: a BHO named by its class, a toolbar and an ActiveX control, its
+            // start page and two search scopes.
+            SetValue(Registry.LocalMachine, APP_PATHS + "IEXPLORE.EXE", string.Empty, MakeFile("iexplore.exe"));
+            SetValue(Registry.LocalMachine, @"SOFTWARE\Microsoft\Windows\CurrentVersion\Explorer\Browser Helper Objects\" + BHO_ID, "NoExplorer", "1");
+            SetValue(Registry.ClassesRoot, @"CLSID\" + BHO_ID, string.Empty, "Test Helper Object");
+            SetValue(Registry.ClassesRoot, @"CLSID\" + BHO_ID + @"\InprocServer32", string.Empty, MakeFile("testbho.dll"));
+            SetValue(Registry.LocalMachine, @"SOFTWARE\Microsoft\Internet Explorer\Toolbar", TOOLBAR_ID, new byte[] { 0 });
+            SetValue(Registry.ClassesRoot, @"CLSID\" + TOOLBAR_ID, string.Empty, "Test Toolbar");
+            SetValue(Registry.LocalMachine, @"SOFTWARE\Microsoft\Code Store Database\Distribution Units\" + ACTIVEX_ID, "Installer", "test");
+            SetValue(Registry.CurrentUser, @"Software\Microsoft\Internet Explorer\Main", "Start Page", "http://ie.example/");
+            SetValue(Registry.CurrentUser, @"Software\Microsoft\Internet Explorer\SearchScopes\" + SCOPE_ID, "DisplayName", "IE Search");
+            SetValue(Registry.CurrentUser, @"Software\Microsoft\Internet Explorer\SearchScopes\{B0B0B0B0-0000-4000-8000-000000000005}", "DisplayName", "Other Scope");
+
+            // Opera: the install folder with launcher.exe and a plugin, widgets.xml with one
+            // extension in the profile folder.
+            string sOperaDir = Path.Combine(sTemp, "Opera");
+            Directory.CreateDirectory(Path.Combine(sOperaDir, "plugins"));
+            File.WriteAllText(Path.Combine(sOperaDir, "launcher.exe"), "exe");
+            File.WriteAllText(Path.Combine(sOperaDir, "plugins", "npOperaTest.dll"), "dll");
+            SetValue(Registry.LocalMachine, @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\Opera Stable", "InstallLocation", sOperaDir);
+            string sOperaProfile = MakeFolder(sRoaming, "Opera Software");
+            File.WriteAllText(Path.Combine(sOperaProfile, "widgets.xml"), "<widgets><widget_container id=\"wuid-1234\"><setting name=\"name\">Opera Notes</setting><setting name=\"path\">%PROFILE%notes.oex</setting></widget_container></widgets>");
+
+            // Safari: the program, its preferences and one installed extension.
+            SetValue(Registry.LocalMachine, APP_PATHS + "Safari", "Path", MakeFile("Safari.exe"));
+            MakeFolder(sLocal, "Apple Computer");
+            string sSafariExtensions = MakeFolder(sRoaming, "Apple Computer", "Safari", "Extensions");
+            File.WriteAllText(Path.Combine(MakeFolder(sRoaming, "Apple Computer", "Preferences"), "com.apple.Safari.plist"), Plist("<key>ExtensionsEnabled</key><true/><key>HomePage</key><string>http://safari.example/</string>"));
+            File.WriteAllText(Path.Combine(sSafariExtensions, "Extensions.plist"), Plist("<key>Installed Extensions</key><array><dict><key>Bundle Directory Name</key><string>Clipper.safariextension</string><key>Archive File Name</key><string>Clipper.safariextz</string><key>Enabled</key><true/></dict></array>"));
+            File.WriteAllText(Path.Combine(sSafariExtensions, "Clipper.safariextz"), "archive");
+            File.WriteAllText(Path.Combine(MakeFolder(sLocal, "Apple Computer", "Safari", "Clipper.safariextension"), "Info.plist"), Plist("<key>Author</key><string>Clip Maker</string><key>Description</key><string>clips</string><key>CFBundleDisplayName</key><string>Safari Clipper</string><key>CFBundleShortVersionString</key><string>1.2</string>"));
+        }
+
+        public void Dispose()
+        {
+            foreach (Tuple<RegistryKey, string, string> oItem in oMadeRegistry)
+            {
+                RegistryKey oKey = oItem.Item1.OpenSubKey(oItem.Item2, true);
+                if (oKey != null)
+                {
+                    oKey.DeleteValue(oItem.Item3, false);
+                    bool bEmpty = oKey.GetValueNames().Length == 0 && oKey.SubKeyCount == 0;
+                    oKey.Close();
+                    // The key and the parents left empty are removed.
+                    for (string sPath = oItem.Item2; bEmpty && sPath.Length > 0; sPath = sPath.Substring(0, Math.Max(0, sPath.LastIndexOf('\\'))))
+                    {
+                        oItem.Item1.DeleteSubKeyTree(sPath, false);
+                        RegistryKey oParent = oItem.Item1.OpenSubKey(sPath.Substring(0, Math.Max(0, sPath.LastIndexOf('\\'))), false);
+                        bEmpty = oParent != null && oParent.GetValueNames().Length == 0 && oParent.SubKeyCount == 0;
+                        if (oParent != null)
+                            oParent.Close();
+                    }
+                }
+            }
+            foreach (string sFolder in oMadeFolders)
+            {
+                if (Directory.Exists(sFolder))
+                    Directory.Delete(sFolder, true);
+            }
+            Directory.Delete(sTemp, true);
+        }
+
+        private string MakeFolder(string sBase, params string[] asParts)
+        {
+            string sTop = Path.Combine(sBase, asParts[0]);
+            if (!Directory.Exists(sTop))
+                oMadeFolders.Add(sTop);
+            string sFolder = Path.Combine(sBase, Path.Combine(asParts));
+            Directory.CreateDirectory(sFolder);
+            return sFolder;
+        }
+
+        private string MakeFile(string sName)
+        {
+            string sFile = Path.Combine(sTemp, sName);
+            File.WriteAllText(sFile, "MZ");
+            return sFile;
+        }
+
+        private void SetValue(RegistryKey oHive, string sPath, string sName, object oValue)
+        {
+            RegistryKey oKey = oHive.CreateSubKey(sPath);
+            oKey.SetValue(sName, oValue);
+            oKey.Close();
+            oMadeRegistry.Insert(0, Tuple.Create(oHive, sPath, sName));
+        }
+
+        private static string Plist(string sBody)
+        {
+            return "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict>" + sBody + "</dict></plist>";
+        }
+
+        private static cBrowsers ListAll()
+        {
+            cBrowsers oBrowsers = new cBrowsers();
+            oBrowsers.ListAllAddons();
+            return oBrowsers;
+        }
+
+        [Fact]
+        public void Job1_ListsTheAddonsOfEveryInstalledBrowser()
+        {
+            cBrowsers oBrowsers = ListAll();
+
+            Assert.True(oBrowsers.IeInstalled && oBrowsers.FFInstalled && oBrowsers.GoogleChromeInstalled && oBrowsers.OperaInstalled && oBrowsers.SafariInstalled);
+            Assert.Contains("chrome helper one_extension", oBrowsers.GoogleChromeAddonList.Keys);
+            Assert.Contains("chrome helper two_extension", oBrowsers.GoogleChromeAddonList.Keys);
+            Assert.False(oBrowsers.GoogleChromeAddonList["chrome helper two_extension"][0].AddonEnabled);
+            Assert.Contains("silverlight plug-in_plugin", oBrowsers.GoogleChromeAddonList.Keys);
+            Assert.Contains("fox helper_extension", oBrowsers.FFAddonList.Keys);
+            Assert.False(oBrowsers.FFAddonList["quiet fox_extension"][0].AddonEnabled);
+            Assert.DoesNotContain("a theme_extension", oBrowsers.FFAddonList.Keys);
+            Assert.Contains("test player_plugin", oBrowsers.FFAddonList.Keys);
+            Assert.Equal(enumAddonType.AddonTypeBho, oBrowsers.IEAddonList["test helper object_bho"][0].Type);
+            Assert.Contains("test toolbar_toolbar", oBrowsers.IEAddonList.Keys);
+            Assert.Contains(ACTIVEX_ID.ToLower() + "_activex", oBrowsers.IEAddonList.Keys);
+            Assert.Equal("wuid-1234", oBrowsers.OperaAddonList["opera notes_extension"][0].Id);
+            Assert.Contains("npoperatest_plugin", oBrowsers.OperaAddonList.Keys);
+            Assert.Equal("Clip Maker", oBrowsers.SafariAddonList["safari clipper_extension"][0].Publisher);
+        }
+
+        [Fact]
+        public void Job2_DisableRemovesTheAddonWhereTheBrowserKeepsIt_EnableBringsItBack()
+        {
+            cBrowsers oBrowsers = ListAll();
+            cAddonDetailFF oExtension = oBrowsers.FFAddonList["fox helper_extension"][0];
+            cFireFox oFirefox = new cFireFox();
+            byte[] abBackup = null;
+            string sBackupFile = Path.Combine(sTemp, "fox.backup");
+
+            Assert.True(oFirefox.BackupExtensions(oExtension.Id, oExtension.Path, ref abBackup, sBackupFile));
+            Assert.True(oBrowsers.DisableAddon("Fox Helper", "Extension"));
+            Assert.False(File.Exists(sFirefoxExtension));
+            Assert.DoesNotContain("fox helper_extension", ListAll().FFAddonList.Keys);
+
+            Assert.True(oFirefox.RestoreExtensions(oExtension.Path, ref abBackup, sBackupFile));
+            Assert.Equal("xpi bytes", File.ReadAllText(sFirefoxExtension));
+            Assert.Contains("fox helper_extension", ListAll().FFAddonList.Keys);
+        }
+
+        [Fact]
+        public void Job3_ReadsAndSetsHomePageAndSearchEngine_LeavesARunningBrowserAlone()
+        {
+            // Firefox is the program that opens .htm files.
+            SetValue(Registry.CurrentUser, @"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\.htm\UserChoice", "Progid", "TestFirefoxHTML");
+            SetValue(Registry.ClassesRoot, @"TestFirefoxHTML\shell\open\command", string.Empty, "\"C:\\Program Files\\Mozilla Firefox\\firefox.exe\" -osint -url \"%1\"");
+            SetValue(Registry.ClassesRoot, @"htmlfile\shell\open\command", string.Empty, "\"C:\\Program Files\\Mozilla Firefox\\firefox.exe\" -osint -url \"%1\"");
+            cBrowsers oBrowsers = new cBrowsers();
+            string sDefaultEngine;
+
+            Assert.Equal(enumBrowser.Firefox, oBrowsers.GetDefaultBrowser());
+            Assert.Equal("http://fox.example/", oBrowsers.GetHomePage());
+            Assert.Equal(new[] { "Fox Search", "Other Search" }, oBrowsers.GetSearchEngines(out sDefaultEngine).Keys.OrderBy(x => x));
+            Assert.Equal("Fox Search", sDefaultEngine);
+
+            Assert.True(oBrowsers.SetHomePage("http://home.example/"));
+            oBrowsers.SetSearchEngine("Other Search");
+            Assert.Equal("http://home.example/", oBrowsers.GetHomePage());
+            oBrowsers.GetSearchEngines(out sDefaultEngine);
+            Assert.Equal("Other Search", sDefaultEngine);
+            Assert.Equal("http://home.example/", new cInternetExplorer().GetStartPageUrl());
+            Assert.False(new cInternetExplorer().SetSearchEngine("No Such Scope"));
+
+            // A running Firefox (a process of that name) is neither read nor written.
+            string sFakeFirefox = Path.Combine(sTemp, "firefox");
+            File.Copy("/bin/sleep", sFakeFirefox);
+            Process.Start("chmod", "+x " + sFakeFirefox).WaitForExit();
+            Process oRunning = Process.Start(sFakeFirefox, "30");
+            try
+            {
+                System.Threading.Thread.Sleep(300);
+                Assert.Equal(string.Empty, oBrowsers.GetHomePage());
+                oBrowsers.SetHomePage("http://other.example/");
+                Assert.Contains("http://home.example/", File.ReadAllText(Path.Combine(sFirefoxProfile, "prefs.js")));
+                Assert.True(ListAll().FFOpen);
+            }
+            finally
+            {
+                oRunning.Kill();
+                oRunning.WaitForExit();
+            }
+        }
+
+        [Fact]
+        public void Job4_HidesTheSafeAddonsOfTheWhiteListDatabase()
+        {
+            string sWhiteList = Path.Combine(cBrowserCleanerGlobal.m_AddonWhitelistPath, cBrowserCleanerGlobal.m_AddonWhitelistFileName);
+            bool bExisted = File.Exists(sWhiteList);
+            string sSaved = sWhiteList + ".testsave";
+            if (bExisted)
+                File.Move(sWhiteList, sSaved);
+            try
+            {
+                cData oData = new cData();
+                oData.DatabasePath = cBrowserCleanerGlobal.m_AddonWhitelistPath;
+                oData.DatabaseName = cBrowserCleanerGlobal.m_AddonWhitelistFileName;
+                oData.CreateDatabase();
+                oData.OpenDatabase();
+                oData.oSQLitecommand.CommandText = "CREATE TABLE tblWhitelist (ID INTEGER, BrowserName INTEGER, AddonType INTEGER, AddonName TEXT); CREATE TABLE tblWhitelistExInfoForLike (ID INTEGER, BrowserName INTEGER, AddonType INTEGER, AddonName TEXT);" +
+                    "INSERT INTO tblWhitelist VALUES (1, 2, 3, 'FoxHelper'); INSERT INTO tblWhitelistExInfoForLike VALUES (1, 3, 3, 'ChromeHelperOne');";
+                oData.oSQLitecommand.ExecuteNonQuery();
+                oData.CloseDatabase();
+                oData.Dispose();
+
+                Assert.True(cBrowserCleanerGlobal.LoadAllSafeLists());
+                enumSafeListType oList;
+                Assert.False(cBrowserCleanerGlobal.CanAddItemToList("2", enumAddonType.AddonTypeExtension, "Fox Helper", out oList));
+                Assert.Equal(enumSafeListType.WhiteList, oList);
+                // The "like" list drops the digits of the name: version 7 matches too.
+                Assert.False(cBrowserCleanerGlobal.CanAddItemToList("3", enumAddonType.AddonTypeExtension, "Chrome Helper One 7", out oList));
+                Assert.Equal(enumSafeListType.Top50ListLike, oList);
+                Assert.True(cBrowserCleanerGlobal.CanAddItemToList("2", enumAddonType.AddonTypeExtension, "Quiet Fox", out oList));
+                // A browser name that is not a number is a mistake the check survives: the item
+                // stays listed.
+                Assert.True(cBrowserCleanerGlobal.CanAddItemToList("Firefox", enumAddonType.AddonTypeExtension, "Fox Helper", out oList));
+            }
+            finally
+            {
+                File.Delete(sWhiteList);
+                if (bExisted)
+                    File.Move(sSaved, sWhiteList);
+                cBrowserCleanerGlobal.oAddonWhiteList.Clear();
+                cBrowserCleanerGlobal.oAddonSafeLikeList.Clear();
+            }
+        }
+    }
+}
