@@ -9,7 +9,6 @@ using System.Linq;
 
 using ScanEngine.Utils;
 
-using CalveVan.SiteResources;
 using System.IO;
 using System.Text.RegularExpressions;
 using ScanEngine.Data;

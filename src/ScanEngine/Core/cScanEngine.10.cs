@@ -10,15 +10,9 @@ using System.Data.Common;
 using System.Web;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
-using ScanEngine.Properties;
 using ScanEngine.Data;
 using ScanEngine.Utils;
-using ScanEngine.YaraInfo;
-using ScanEngine.Yara;
-using ScanEngine.Varyara;
 using ScanEngine.RegistryUtils;
-using ScanEngine.Scheduler;
-using ScanEngine.IPC;
 using System.Security.Principal;
 
 namespace ScanEngine.Core

@@ -70,26 +70,26 @@ namespace ScanEngine.Core
 				}
 
 				l0c26wV1y6.oAskForConfirmationEvent +=
-					new cQuarantineSpyware.delAskForConfirmation(HandleAskForConfirmationEvent);
+					new cQuarantineSpyware.delAskForConfirmation(Raise_EV_AskForConfirmation);
 				l0c26wV1y6.oShowQuarantineProgressEvent +=
-					new cQuarantineSpyware.delShowQuarantineProgress(HandleShowQuarantineProgressEvent);
+					new cQuarantineSpyware.delShowQuarantineProgress(Raise_EV_QProgressUpdate);
 				l0c26wV1y6.oShowQuarantineProgressFinishedEvent +=
-					new cQuarantineSpyware.delShowQuarantineProgressFinished(HandleShowQuarantineProgressFinishedEvent);
+					new cQuarantineSpyware.delShowQuarantineProgressFinished(Raise_EV_ShowQuarantineProgressFinished);
 				l0c26wV1y6.oShowQuarantineRestoreInitEvent +=
-					new cQuarantineSpyware.delShowQuarantineRestoreInit(HandleShowQuarantineRestoreInitEvent);
+					new cQuarantineSpyware.delShowQuarantineRestoreInit(Raise_EV_ShowQuarantineRestoreInit);
 				l0c26wV1y6.oShowQuarantineRestoreProgressEvent +=
-					new cQuarantineSpyware.delShowQuarantineRestoreProgress(HandleShowQuarantineRestoreProgressEvent);
+					new cQuarantineSpyware.delShowQuarantineRestoreProgress(Raise_EV_ShowQuarantineRestoreProgress);
 				l0c26wV1y6.oShowQuarantineRestoreFinishedEvent +=
-					new cQuarantineSpyware.delShowQuarantineRestoreFinished(HandleShowQuarantineRestoreFinishedEvent);
+					new cQuarantineSpyware.delShowQuarantineRestoreFinished(Raise_EV_ShowQuarantineRestoreFinished);
 				l0c26wV1y6.oShowQuarantineDeleteInitEvent +=
-					new cQuarantineSpyware.delShowQuarantineDeleteInit(HandleShowQuarantineDeleteInitEvent);
+					new cQuarantineSpyware.delShowQuarantineDeleteInit(Raise_EV_ShowQuarantineDeleteInit);
 				l0c26wV1y6.oShowQuarantineDeleteProgressEvent +=
-					new cQuarantineSpyware.delShowQuarantineDeleteProgress(HandleShowQuarantineDeleteProgressEvent);
+					new cQuarantineSpyware.delShowQuarantineDeleteProgress(Raise_EV_ShowQuarantineDeleteProgress);
 				l0c26wV1y6.oShowQuarantineDeleteFinishedEvent +=
-					new cQuarantineSpyware.delShowQuarantineDeleteFinished(HandleShowQuarantineDeleteFinishedEvent);
+					new cQuarantineSpyware.delShowQuarantineDeleteFinished(Raise_EV_ShowQuarantineDeleteFinished);
 				l0c26wV1y6.oAskForCompressedDelConfirmationEvent +=
 					new cQuarantineSpyware.delAskForCompressedDelConfirmation(
-						HandleAskForCompressedDelConfirmationEvent);
+						Raise_EV_AskForCompressedDelConfirmation);
 
 				// The "" + a + b concatenates the two numbers as text rather than adding them,
 				// giving the key seed "282599721281910097". The same seed is used for both
@@ -132,7 +132,7 @@ namespace ScanEngine.Core
 			// argument stops the loop. An empty array returns true, and a null array throws.
 			for (int index = 0; index < args.Length; index++)
 			{
-				if (HandleScanTypeParam(args[index], args.ToList<string>()) == false)
+				if (ParseCommandLineArgument(args[index], args.ToList<string>()) == false)
 				{
 					return false;
 				}

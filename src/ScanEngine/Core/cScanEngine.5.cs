@@ -8,7 +8,6 @@ using System.Threading;
 
 using libyaraNET;
 using ScanEngine.Updator;
-using ScanEngine.Core.ThreatRemoval;
 using ScanEngine.RegistryUtils;
 using ScanEngine.Utils;
 using ScanEngine.Data;
@@ -324,7 +323,7 @@ namespace ScanEngine.Core
         {
             try
             {
-                Action<string, cMalwareInfo<string>> actScanPath = new Action<string, cMalwareInfo<string>>(ScanFileFIXReversePath);
+                Action<string, cMalwareInfo<string>> actScanPath = new Action<string, cMalwareInfo<string>>(AddFixFilePathFound);
                 IEnumerator<cMalwareInfo<string>> oEnumerator = Ps023Vuk3i.GetEnumerator();
 
                 while (oEnumerator.MoveNext())

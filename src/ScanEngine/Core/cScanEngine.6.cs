@@ -236,9 +236,9 @@ namespace ScanEngine.Core
                 if ( AllowScanCompressedFiles && Regex.IsMatch( sFile.Name, cGlobal.COMPRESSED_FILE_EXT, RegexOptions.IgnoreCase ) )
                 {
                     if ( string.IsNullOrEmpty( PathIfFileIsCompressed ) )
-                        ScanCompressedFiles( sFile.FullName, sFile.FullName );
+                        ExtractArchive( sFile.FullName, sFile.FullName );
                     else
-                        ScanCompressedFiles( sFile.FullName, PathIfFileIsCompressed );
+                        ExtractArchive( sFile.FullName, PathIfFileIsCompressed );
                 }
 
                 // eUj27oOeFw counts files that passed the filters, including ones that no longer
@@ -252,7 +252,7 @@ namespace ScanEngine.Core
 
                 if ( sFile.Exists )
                 {
-                    if ( FindMalwareFileInDatabase( sFile.FullName, ref oScanResults, out sCrc64, out eFoundType,
+                    if ( ScanFilesInSystem( sFile.FullName, ref oScanResults, out sCrc64, out eFoundType,
                         PathIfFileIsCompressed, out oMatchedInfo, bPerformYaraScan ) )
                     {
                         CheckIfDatabaseMatchesTheItem( oScanResults, sCrc64, eFoundType, cEnums.eScanArea.FileSystem, oMatchedInfo );
@@ -273,7 +273,7 @@ namespace ScanEngine.Core
                             cFoundItems oScanResults_a = new cFoundItems( );
                             cEnums.eDbType eFoundType_a;
                             cMalwareInfo<UInt64> oMatchedInfo_a = null;
-                            if ( FindMalwareFileInDatabase( sShortcutPath, ref oScanResults_a, out sScCrc64, out eFoundType_a,
+                            if ( ScanFilesInSystem( sShortcutPath, ref oScanResults_a, out sScCrc64, out eFoundType_a,
                                 PathIfFileIsCompressed, out oMatchedInfo_a, bPerformYaraScan ) )
                             {
                                 cFoundItems oAlreadAdded = null;
@@ -354,7 +354,7 @@ namespace ScanEngine.Core
                     cFoundItems oScanResults = new cFoundItems( );
                     cEnums.eDbType eFoundType;
                     cMalwareInfo<UInt64> oMatchedInfo = null;
-                    if ( FindMalwareFileInDatabase( sFile.FullName, ref oScanResults, out sCrc64, out eFoundType,
+                    if ( ScanFilesInSystem( sFile.FullName, ref oScanResults, out sCrc64, out eFoundType,
                         PathIfFileIsCompressed, out oMatchedInfo, bPerformYaraScan ) )
                     {
                         CheckIfDatabaseMatchesTheItem( oScanResults, sCrc64, eFoundType, cEnums.eScanArea.FileSystem, oMatchedInfo );
@@ -368,11 +368,13 @@ namespace ScanEngine.Core
             }
         }
 
+#if false // YRuleMatched is built from cScanEngine.10.cs (List<string> RuleTag, as libyaraNET's Tags)
         private class YRuleMatched
         {
             public string[] RuleTag = null;
             public string RuleName = null;
         }
+#endif
 
         /// <summary>
         /// Compiles every file in the YARA folder beside the entry assembly. Any compile error is

@@ -9,8 +9,6 @@ using System.Security.Principal;
 using System.Security.Permissions;
 using System.Text.RegularExpressions;
 using static ScanEngine.Utils.CUtils;
-using CalveVan.Utils.Global;
-using ScanEngine.Utils.Encrypt;
 using System.Data;
 using System.Data.SQLite;
 using System.Text;
@@ -75,7 +73,7 @@ namespace ScanEngine.Core
 
                     eUj27oOeFw++;
 
-                    FillFoundItemsCollection<ulong>(oFoundItem, iHashDirInfo, cEnums.eDbType.Folders, cEnums.eScanArea.FileSystem, oFoundMalwareInfo);
+                    CheckIfDatabaseMatchesTheItem<ulong>(oFoundItem, iHashDirInfo, cEnums.eDbType.Folders, cEnums.eScanArea.FileSystem, oFoundMalwareInfo);
 
                     // Everything below a matched folder is recorded against the same hash and
                     // malware info. Returning true tells the caller the folder was matched and
@@ -228,7 +226,7 @@ namespace ScanEngine.Core
 
 
                         eUj27oOeFw++;
-                        FillFoundItemsCollection<T>(oFoundItem, oKeyValue, cEnums.eDbType.Folders, cEnums.eScanArea.FileSystem, oFoundMalwareInfo);
+                        CheckIfDatabaseMatchesTheItem<T>(oFoundItem, oKeyValue, cEnums.eDbType.Folders, cEnums.eScanArea.FileSystem, oFoundMalwareInfo);
 
                         oFoundItem = null;
                     }
@@ -255,7 +253,7 @@ namespace ScanEngine.Core
                     oFoundItem.FoundType = cEnums.eDbType.Folders;
                     oFoundItem.IsParentId = false;
 
-                    FillFoundItemsCollection<T>(oFoundItem, oKeyItem, cEnums.eDbType.Folders, cEnums.eScanArea.FileSystem, oFoundMalwareInfo);
+                    CheckIfDatabaseMatchesTheItem<T>(oFoundItem, oKeyItem, cEnums.eDbType.Folders, cEnums.eScanArea.FileSystem, oFoundMalwareInfo);
                     oFoundItem = null;
                     ScanFolderRecursive<T>(sSubDir, oKeyItem, oFoundMalwareInfo);
                 }

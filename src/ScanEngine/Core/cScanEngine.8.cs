@@ -1,5 +1,4 @@
 using ScanDll;
-using ScanEngine.Logger;
 using ScanEngine.Utils;
 using Microsoft.Win32;
 using System;
@@ -52,7 +51,7 @@ namespace ScanEngine.Core
                     // For a file taken out of an archive, the archive path is checked first, so
                     // excluding an archive skips every entry scanned from it.
                     if (e1Bj9Eau6i.BinarySearch(oExclusion.te4vR6aGmVY) > -1) return false;
-                    if (gZFjO3h7KF.Count(new Func<string, bool>(oExclusion.StxvRbYMbA8)) > 0) return false;
+                    if (gZFjO3h7KF.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.te4vR6aGmVY, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0) return false;
 
                     // Builds the display name from the archive path, the separator, the entry's
                     // file name and a closing brace. For example, with cookies "c:\a.zip" and path
@@ -65,7 +64,7 @@ namespace ScanEngine.Core
                 }
 
                 if (e1Bj9Eau6i.BinarySearch(oExclusion.nJevRRRbuxA) > -1) return false;
-                if (gZFjO3h7KF.Count(new Func<string, bool>(oExclusion.HUdvRJha8tc)) > 0) return false;
+                if (gZFjO3h7KF.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.nJevRRRbuxA, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0) return false;
 
                 eScanResult oResult = eScanResult.SCAN_RESULT_UNDEFINED;
                 try
@@ -167,7 +166,7 @@ namespace ScanEngine.Core
                         }
                         else if (cGlobal.bIsWindows7SP1OrAbove && SearchInYaraCache)
                         {
-                            if (ujsmc2DUof(oExclusion.nJevRRRbuxA, ref oFiles, oExclusion.te4vR6aGmVY, sFullName))
+                            if (ScanFile_YARA(oExclusion.nJevRRRbuxA, ref oFiles, oExclusion.te4vR6aGmVY, sFullName))
                             {
                                 oDbTypeToSearch = cEnums.eDbType.YARARuleSet;
                                 oScanFile = null;
@@ -244,7 +243,7 @@ namespace ScanEngine.Core
                                             cEnums.eDbType dbType = cEnums.eDbType.FilePaths;
                                             // The target goes into the results directly, while the
                                             // shortcut itself is still returned through oFiles.
-                                            xPZmny3qaT<UInt64>(cf, nHashCode, dbType, cEnums.eScanArea.FileSystem, oBaseResult);
+                                            CheckIfDatabaseMatchesTheItem<UInt64>(cf, nHashCode, dbType, cEnums.eScanArea.FileSystem, oBaseResult);
                                         }
                                     }
                                 }
@@ -259,7 +258,7 @@ namespace ScanEngine.Core
                                 // the outer log.
                                 try
                                 {
-                                    if (ujsmc2DUof(oExclusion.nJevRRRbuxA, ref oFiles, oExclusion.te4vR6aGmVY, sFullName))
+                                    if (ScanFile_YARA(oExclusion.nJevRRRbuxA, ref oFiles, oExclusion.te4vR6aGmVY, sFullName))
                                     {
                                         oDbTypeToSearch = cEnums.eDbType.YARARuleSet;
                                         oScanFile = null;
@@ -313,7 +312,7 @@ namespace ScanEngine.Core
                     {
                         return false;
                     }
-                    if (this.gZFjO3h7KF.Count(new Func<string, bool>(oExclusion.ad0vRsLM7yW)) > 0)
+                    if (this.gZFjO3h7KF.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.gDBvR45lDst, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0)
                     {
                         return false;
                     }
@@ -324,7 +323,7 @@ namespace ScanEngine.Core
                 {
                     return false;
                 }
-                if (this.gZFjO3h7KF.Count(new Func<string, bool>(oExclusion.s7KvRK8iNnO)) > 0)
+                if (this.gZFjO3h7KF.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.TonvRFQp2Mm, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0)
                 {
                     return false;
                 }
@@ -423,7 +422,7 @@ namespace ScanEngine.Core
                                 cEnums.eDbType oTargetDbType = cEnums.eDbType.FilePaths;
                                 // Same as above: the target is added directly, under the path CRC
                                 // of the shortcut.
-                                this.xPZmny3qaT<ulong>(oTargetFile, nHashCode, oTargetDbType, cEnums.eScanArea.FileSystem, oBaseResult);
+                                this.CheckIfDatabaseMatchesTheItem<ulong>(oTargetFile, nHashCode, oTargetDbType, cEnums.eScanArea.FileSystem, oBaseResult);
                             }
                         }
                         return true;
@@ -487,7 +486,7 @@ namespace ScanEngine.Core
                     KhR2jX8dN7(O7222gfQKw);
                 }
 
-                lICmNpGbW6.oShowResultProgress += new cLoadDatabase.delLoadResultProgress(Syjm2OGoun);
+                lICmNpGbW6.oShowResultProgress += new cLoadDatabase.delLoadResultProgress(oUnrar_oShowProgress);
 
                 lICmNpGbW6.LoadResultSetArray<System.String>(ref aYq2XPwnCe, cEnums.eDbType.Cookies);
                 lICmNpGbW6.LoadResultSetArray<System.String>(ref Xwk2xgvAVe, cEnums.eDbType.FilePathFIX);                    

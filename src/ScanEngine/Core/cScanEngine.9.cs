@@ -9,16 +9,10 @@ using System.Text;
 using System.Xml.Linq;
 using Microsoft.Win32;
 using ScanDll;
-using libyara.NET;
 
 using ScanEngine.Data;
 using ScanEngine.Utils;
-using ScanEngine.Core.Scan;
-using Quarantine_DEBUG;
-using CalveVan;
 
-using Solreno.Scan;
-using Solreno.Utils;
 #endregion
 
 namespace ScanEngine.Core

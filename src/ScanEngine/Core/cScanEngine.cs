@@ -12,61 +12,61 @@ namespace ScanEngine.Core
     {
         #region Variables
 
-        private cLoadDatabase m_BuildDatabase;
-        private CUtils m_Utils;
-        private cFileCacheManager m_FileCacheManager;
-        private cXceedZip m_XceedZip;
-        private cUnrarWrapper m_UnrarWrapper;
-        private cSerializer m_Serializer;
+        private cLoadDatabase lICmNpGbW6;
+        private CUtils nQBm5eHl2C;
+        private cFileCacheManager nBTmz84iLb;
+        private cXceedZip i8A2uPL0yI;
+        private cUnrarWrapper x9f2vPQGky;
+        private cSerializer bZQ2b84eYk;
         private cUI m_UI;
-        private cQuarantineSpyware m_QuarantineSpyware;
-        private cSQliteFunction m_SqliteFuction;
+        private cQuarantineSpyware l0c26wV1y6;
+        private cSQliteFunction gUq2RhqF9x;
         private cReportTaskResult m_ReportResult;
 
         /// <summary>
         /// The signature collections for file names, paths, checksums and registry entries use
         /// ulong keys. Memory process names and Windows settings use string keys.
         /// </summary>
-        private ICollection<cMalwareInfo<ulong>> m_FileNameKeys;
-        private ICollection<cMalwareInfo<ulong>> m_FilePathKeys;
-        private ICollection<cMalwareInfo<ulong>> m_FileChecksumKeys;
-        private ICollection<cMalwareInfo<ulong>> m_RegistryHive;
-        private ICollection<cMalwareInfo<string>> m_MemoryProcNames;
-        private ICollection<cMalwareInfo<string>> m_MemoryProcNamesRef;
-        private ICollection<cMalwareInfo<string>> m_WindowsSettingsInfo;
+        private ICollection<cMalwareInfo<ulong>> DRT24apeTB;
+        private ICollection<cMalwareInfo<ulong>> CdR2sQ2q2c;
+        private ICollection<cMalwareInfo<ulong>> D7R2K8q7ZC;
+        private ICollection<cMalwareInfo<ulong>> GMO2FcJEpJ;
+        private ICollection<cMalwareInfo<string>> PI52EMc7NT;
+        private ICollection<cMalwareInfo<string>> APL28bmlqe;
+        private ICollection<cMalwareInfo<string>> Ps023Vuk3i;
 
-        private List<cFoundItems> m_CachedKeyValues;
-        private List<cSpywareDetails> m_SpywareInfo;
-        private List<ulong> m_MemoryHashTable;
-        private List<ulong> m_FileHashTable;
-        private List<string> m_ProcNames;
+        private List<cFoundItems> pND2WTsaM2;
+        private List<cSpywareDetails> zu22TjqxEc;
+        private List<ulong> w842ee7bTn;
+        private List<ulong> Dpo2qf0pnd;
+        private List<string> loJ2M7ZtEP;
 
         /// <summary>
         /// Found items are grouped per ulong signature key for each scan area. The string-keyed
         /// dictionaries below group found items under a text key instead.
         /// </summary>
-        private Dictionary<ulong, List<cFoundItems>> m_FileResultsByKey;
-        private Dictionary<ulong, List<cFoundItems>> m_RegistryResultsByKey;
-        private Dictionary<ulong, List<cFoundItems>> m_MemoryResultsByKey;
-        private Dictionary<ulong, List<cFoundItems>> m_WinSettingResultsByKey;
+        private Dictionary<ulong, List<cFoundItems>> d4X2ZJW37q;
+        private Dictionary<ulong, List<cFoundItems>> CZx2IJmGAX;
+        private Dictionary<ulong, List<cFoundItems>> PBA2CbmYKB;
+        private Dictionary<ulong, List<cFoundItems>> up921Tf2W6;
 
-        private Dictionary<string, List<cFoundItems>> m_DCookiesFoundItems;
-        private Dictionary<string, List<cFoundItems>> m_DFileFoundItems;
-        private Dictionary<string, List<cFoundItems>> m_DRegistryFoundItems;
-        private Dictionary<string, List<cFoundItems>> m_DFinalResultList;
+        private Dictionary<string, List<cFoundItems>> aYq2XPwnCe;
+        private Dictionary<string, List<cFoundItems>> Xwk2xgvAVe;
+        private Dictionary<string, List<cFoundItems>> CXG2wMEOAy;
+        private Dictionary<string, List<cFoundItems>> gpF2oJpb7e;
 
         private int m_NumberOfItemsScanned;
-        private int m_NumberOfItemsFound;
-        private int m_iProgressValue_FileScan;
-        private int m_iProgressValue_RegistryScan;
-        private int m_iFileInfectionCount;
-        private int m_iMemoryInfectionCount;
-        private int m_iRegistryInfectionCount;
+        private int m892rX1WAh;
+        private int eUj27oOeFw;
+        private int daH2Q0N9cR;
+        private int JqX2aAVgUo;
+        private int OJ62cnZLm1;
+        private int TWR2BR5ug5;
         private int m_iCookiesInfectionCount;
         private int m_iWinSettingsInfectionCount;
         private string m_ScanStatus;
 
-        private cProgressArgs m_ScanProgressArgs;
+        private cProgressArgs O7222gfQKw;
         private cProgressArgs m_QuarantineProgressArgs;
 
         /// <summary>
@@ -76,19 +76,19 @@ namespace ScanEngine.Core
         public cEnums.eScanType m_ScanType;
 
         private bool m_bScanInProgress;
-        private bool m_bScanCancelled;
-        private bool m_bScanPaused;
+        private bool ka5jw5WVgU;
+        private bool OptjxSMb4b;
         private bool m_bScanCompleted;
-        private bool m_bScanFiles;
-        private bool m_bScanRegistry;
-        private bool m_bScanMemory;
-        private string m_ScanPath;
-        private bool m_bScanCookies;
-        private bool m_bScanWinSettings;
+        private bool VmZjKT8gbS;
+        private bool Klrj4VNkAW;
+        private bool hKsjF7Pj7m;
+        private string UVxjGkiUU5;
+        private bool DyTjET6wag;
+        private bool SuUj8w3pMO;
         private string m_ScanTaskName;
-        private bool m_bQuarantineOn;
-        private bool m_bDeleteOn;
-        private bool m_bRestoreOn;
+        private bool s3vjWcFmR1;
+        private bool No7jZYJTRA;
+        private bool d2tjqhe92u;
         private bool m_bIgnoreListUpdating;
         private bool m_bShowProgress;
         private bool m_bResultsLoaded;
@@ -111,15 +111,15 @@ namespace ScanEngine.Core
         private bool m_bSilent;
         private string m_LastError;
         private bool m_bBusy;
-        private cEnums.eCurrentAction m_CurrentAction;
-        private string[] m_ScanDrives;
-        private List<string> m_ScanFolders;
-        private List<string> m_ExcludedFolders;
-        private List<string> m_ExcludedFiles;
+        private cEnums.eCurrentAction xKfjtDSQgl;
+        private string[] uZpjPqHdM1;
+        private List<string> hlijpO3IkO;
+        private List<string> t0LjgU0yXs;
+        private List<string> gZFjO3h7KF;
         private string[] m_FileExtensions;
         private string[] m_ArchiveExtensions;
-        private List<string> m_IgnoredFiles;
-        private List<string> m_IgnoredDirectories;
+        private List<string> e1Bj9Eau6i;
+        private List<string> itNjHiTvPd;
         private List<string> m_IgnoredRegistryKeys;
         private bool m_bIgnoreListLoaded;
 
@@ -142,8 +142,8 @@ namespace ScanEngine.Core
         /// </summary>
         public Dictionary<string, List<cFoundItems>> DCookiesFoundItems
         {
-            get => m_DCookiesFoundItems;
-            set => m_DCookiesFoundItems = value;
+            get => aYq2XPwnCe;
+            set => aYq2XPwnCe = value;
         }
 
         /// <summary>
@@ -152,8 +152,8 @@ namespace ScanEngine.Core
         /// </summary>
         public Dictionary<string, List<cFoundItems>> DFinalResultList
         {
-            get => m_DFinalResultList;
-            set => m_DFinalResultList = value;
+            get => gpF2oJpb7e;
+            set => gpF2oJpb7e = value;
         }
 
         /// <summary>
@@ -167,8 +167,8 @@ namespace ScanEngine.Core
 
         public int TotalItemsFound
         {
-            get => m_NumberOfItemsFound;
-            set => m_NumberOfItemsFound = value;
+            get => m892rX1WAh;
+            set => m892rX1WAh = value;
         }
 
         /// <summary>
@@ -176,8 +176,8 @@ namespace ScanEngine.Core
         /// </summary>
         public int FileScanCount
         {
-            get => m_iProgressValue_FileScan;
-            set => m_iProgressValue_FileScan = value;
+            get => eUj27oOeFw;
+            set => eUj27oOeFw = value;
         }
 
         /// <summary>
@@ -185,8 +185,8 @@ namespace ScanEngine.Core
         /// </summary>
         public int RegistryScanCount
         {
-            get => m_iProgressValue_RegistryScan;
-            set => m_iProgressValue_RegistryScan = value;
+            get => daH2Q0N9cR;
+            set => daH2Q0N9cR = value;
         }
 
         /// <summary>
@@ -195,20 +195,20 @@ namespace ScanEngine.Core
         /// </summary>
         public int FileInfectionCount
         {
-            get => m_iFileInfectionCount;
-            set => m_iFileInfectionCount = value;
+            get => JqX2aAVgUo;
+            set => JqX2aAVgUo = value;
         }
 
         public int MemoryInfectionCount
         {
-            get => m_iMemoryInfectionCount;
-            set => m_iMemoryInfectionCount = value;
+            get => OJ62cnZLm1;
+            set => OJ62cnZLm1 = value;
         }
 
         public int RegistryInfectionCount
         {
-            get => m_iRegistryInfectionCount;
-            set => m_iRegistryInfectionCount = value;
+            get => TWR2BR5ug5;
+            set => TWR2BR5ug5 = value;
         }
 
         public int CookiesInfectionCount
@@ -231,35 +231,49 @@ namespace ScanEngine.Core
         /// Each event stays null until a handler subscribes. Code that raises these events must
         /// check for null or use ?.Invoke.
         /// </summary>
-        public event delScanResultProgress oShowScanResultProgressEvent;
+        private delScanResultProgress Ray2LbA9Dt;
+        public event delScanResultProgress oShowScanResultProgressEvent { add { Ray2LbA9Dt += value; } remove { Ray2LbA9Dt -= value; } }
 
-        public event delScanInitializeResultLoad oInitializeScanResultEvent;
+        private delScanInitializeResultLoad uMp2DEwvcI;
+        public event delScanInitializeResultLoad oInitializeScanResultEvent { add { uMp2DEwvcI += value; } remove { uMp2DEwvcI -= value; } }
 
-        public event delScanResultLoadComplete oScanResultLoadCompleteEvent;
+        private delScanResultLoadComplete yb62iMMaNe;
+        public event delScanResultLoadComplete oScanResultLoadCompleteEvent { add { yb62iMMaNe += value; } remove { yb62iMMaNe -= value; } }
 
-        public event delScanInitialized oShowScanInitializedEvent;
+        private delScanInitialized hqw2U5dcB1;
+        public event delScanInitialized oShowScanInitializedEvent { add { hqw2U5dcB1 += value; } remove { hqw2U5dcB1 -= value; } }
 
-        public event delScanFinished oShowScanFinishedEvent;
+        private delScanFinished OA82mfuTcE;
+        public event delScanFinished oShowScanFinishedEvent { add { OA82mfuTcE += value; } remove { OA82mfuTcE -= value; } }
 
-        public event delScaningProgress oShowScanProgressEvent;
+        private delScaningProgress KhR2jX8dN7;
+        public event delScaningProgress oShowScanProgressEvent { add { KhR2jX8dN7 += value; } remove { KhR2jX8dN7 -= value; } }
 
         public event delShowQuarantineList oShowQuarantineListEvent;
 
-        public event delUpdateProgress oShowUpdateProgress;
+        private delUpdateProgress WIp2S3qe4W;
+        public event delUpdateProgress oShowUpdateProgress { add { WIp2S3qe4W += value; } remove { WIp2S3qe4W -= value; } }
 
-        public event delShowQuarantineProgress oShowQuarantineProgressEvent;
+        private delShowQuarantineProgress Wqs29xqNam;
+        public event delShowQuarantineProgress oShowQuarantineProgressEvent { add { Wqs29xqNam += value; } remove { Wqs29xqNam -= value; } }
 
-        public event delShowQuarantineProgressFinished oShowQuarantineProgressFinishedEvent;
+        private delShowQuarantineProgressFinished ddR2HRj8qF;
+        public event delShowQuarantineProgressFinished oShowQuarantineProgressFinishedEvent { add { ddR2HRj8qF += value; } remove { ddR2HRj8qF -= value; } }
 
-        public event delAskForConfirmation oAskForConfirmationEvent;
+        private delAskForConfirmation U452y0G2BM;
+        public event delAskForConfirmation oAskForConfirmationEvent { add { U452y0G2BM += value; } remove { U452y0G2BM -= value; } }
 
-        public event delShowQuarantineRestoreInit oShowQuarantineRestoreInitEvent;
+        private delShowQuarantineRestoreInit OHd2Vdl0nk;
+        public event delShowQuarantineRestoreInit oShowQuarantineRestoreInitEvent { add { OHd2Vdl0nk += value; } remove { OHd2Vdl0nk -= value; } }
 
-        public event delShowQuarantineRestoreProgress oShowQuarantineRestoreProgressEvent;
+        private delShowQuarantineRestoreProgress SJT2O3tteu;
+        public event delShowQuarantineRestoreProgress oShowQuarantineRestoreProgressEvent { add { SJT2O3tteu += value; } remove { SJT2O3tteu -= value; } }
 
-        public event delShowQuarantineRestoreFinished oShowQuarantineRestoreFinishedEvent;
+        private delShowQuarantineRestoreFinished rYj2g8hknL;
+        public event delShowQuarantineRestoreFinished oShowQuarantineRestoreFinishedEvent { add { rYj2g8hknL += value; } remove { rYj2g8hknL -= value; } }
 
-        public event delShowQuarantineDeleteInit oShowQuarantineDeleteInitEvent;
+        private delShowQuarantineDeleteInit YIf2phsbZg;
+        public event delShowQuarantineDeleteInit oShowQuarantineDeleteInitEvent { add { YIf2phsbZg += value; } remove { YIf2phsbZg -= value; } }
 
         #endregion
     }
