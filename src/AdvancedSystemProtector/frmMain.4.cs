@@ -117,7 +117,7 @@ namespace AdvancedSystemProtector
                     {
                         if (ScanEngine.cGlobal.m_bSilentPowerBundle)
                         {
-                            ShowMainForm();
+                            ShowWindow();
                         }
                         
                         ScanEngine.cGlobal.oScanParams.ScanType = ScanEngine.Core.cEnums.eScanType.QuickScan;
@@ -166,7 +166,7 @@ namespace AdvancedSystemProtector
                     {
                         if (ScanEngine.cGlobal.m_bSilentPowerBundle && this.Visible)
                         {
-                            ShowMainForm();
+                            ShowWindow();
                         }
                         oScannerUI.UseCustomScanSettings = true;
                         if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
@@ -287,7 +287,7 @@ namespace AdvancedSystemProtector
                 {
                     // The schedule work runs on its own thread so the window does not wait on it.
                     // Exceptions on that thread are not caught by the handler below.
-                    Thread oIPMThread = new Thread(_RunIPMToAdd);
+                    Thread oIPMThread = new Thread(_GenerateBundleCustomString);
                     oIPMThread.Start();
                 }
 

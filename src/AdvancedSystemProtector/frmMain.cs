@@ -62,7 +62,7 @@ namespace AdvancedSystemProtector
         private int m_iStep = 1;
         private System.Windows.Forms.Timer tmrUI;
         private System.Timers.Timer tmrBackground;
-        private int m_iCounter;
+        private int vAZ3GqwQB7;
         public bool ShowSplash
         {
             get
@@ -402,31 +402,31 @@ namespace AdvancedSystemProtector
                 // The form subscribes to the scanner screen's engine, so every scan, update,
                 // quarantine and infection event is routed through this form.
                 oScannerUI.oScanEngine.oShowScanResultProgressEvent += new ScanEngine.Core.cScanEngine.delScanResultProgress(oScanEngine_ShowScanResultProgress);
-                oScannerUI.oScanEngine.oShowScanInitializedEvent += new ScanEngine.Core.cScanEngine.delScanInitialized(oScanEngine_ShowScanInitialized);
-                oScannerUI.oScanEngine.oShowScanProgressEvent += new ScanEngine.Core.cScanEngine.delScaningProgress(oScanEngine_ShowScanProgress);
-                oScannerUI.oScanEngine.oShowScanFinishedEvent += new ScanEngine.Core.cScanEngine.delScanFinished(oScanEngine_ShowScanFinished);
-                oScannerUI.oScanEngine.oShowUpdateProgress += new ScanEngine.Core.cScanEngine.delUpdateProgress(oScanEngine_ShowUpdateProgress);
-                oScannerUI.oScanEngine.oInitializeScanResultEvent += new ScanEngine.Core.cScanEngine.delScanInitializeResultLoad(oScanEngine_InitializeScanResult);
-                oScannerUI.oScanEngine.oScanResultLoadCompleteEvent += new ScanEngine.Core.cScanEngine.delScanResultLoadComplete(oScanEngine_ScanResultLoadComplete);
-                oScannerUI.oScanEngine.oRegistryFoundEventArgs += new ScanEngine.Core.cScanEngine.delRegistryInfectionFound(oScanEngine_RegistryInfectionFound);
-                oScannerUI.oScanEngine.oMemoryFoundEventArgs += new ScanEngine.Core.cScanEngine.delMemoryInfectionFound(oScanEngine_MemoryInfectionFound);
-                oScannerUI.oScanEngine.oFileFoundEventArgs += new ScanEngine.Core.cScanEngine.delFileInfectionFound(oScanEngine_FileInfectionFound);
-                oScannerUI.oScanEngine.oCookieFoundEventArgs += new ScanEngine.Core.cScanEngine.delCookieInfectionFound(oScanEngine_CookieInfectionFound);
-                oScannerUI.oScanEngine.oWinSettingsFoundEventArgs += new ScanEngine.Core.cScanEngine.delWinSettingInfectionFound(oScanEngine_WinSettingInfectionFound);
-                oScannerUI.oScanEngine.oShowQuarantineProgressEvent += new ScanEngine.Core.cScanEngine.delShowQuarantineProgress(oScanEngine_ShowQuarantineProgress);
+                oScannerUI.oScanEngine.oShowScanInitializedEvent += new ScanEngine.Core.cScanEngine.delScanInitialized(OnScanStarted);
+                oScannerUI.oScanEngine.oShowScanProgressEvent += new ScanEngine.Core.cScanEngine.delScaningProgress(OnScanProgress);
+                oScannerUI.oScanEngine.oShowScanFinishedEvent += new ScanEngine.Core.cScanEngine.delScanFinished(OnProgressCompleted_NormalScan);
+                oScannerUI.oScanEngine.oShowUpdateProgress += new ScanEngine.Core.cScanEngine.delUpdateProgress(OnScanItemProgress);
+                oScannerUI.oScanEngine.oInitializeScanResultEvent += new ScanEngine.Core.cScanEngine.delScanInitializeResultLoad(UpdateUIAndLog);
+                oScannerUI.oScanEngine.oScanResultLoadCompleteEvent += new ScanEngine.Core.cScanEngine.delScanResultLoadComplete(UpdateUIAndLog);
+                oScannerUI.oScanEngine.oRegistryFoundEventArgs += new ScanEngine.Core.cScanEngine.delRegistryInfectionFound(OnRegItemScanned);
+                oScannerUI.oScanEngine.oMemoryFoundEventArgs += new ScanEngine.Core.cScanEngine.delMemoryInfectionFound(OnMemoryScanned);
+                oScannerUI.oScanEngine.oFileFoundEventArgs += new ScanEngine.Core.cScanEngine.delFileInfectionFound(OnItemScanned);
+                oScannerUI.oScanEngine.oCookieFoundEventArgs += new ScanEngine.Core.cScanEngine.delCookieInfectionFound(OnFileScanned);
+                oScannerUI.oScanEngine.oWinSettingsFoundEventArgs += new ScanEngine.Core.cScanEngine.delWinSettingInfectionFound(OnWindowsSettingsScanned);
+                oScannerUI.oScanEngine.oShowQuarantineProgressEvent += new ScanEngine.Core.cScanEngine.delShowQuarantineProgress(UpdateUIForCleaningStatus);
                 oScannerUI.oScanEngine.oShowQuarantineProgressFinishedEvent += new ScanEngine.Core.cScanEngine.delShowQuarantineProgressFinished(oScanEngine_ShowQuarantineProgressFinished);
                 oScannerUI.oScanEngine.oAskForCompressedDelConfirmationEvent += new ScanEngine.Core.cScanEngine.delAskForCompressedDelConfirmation(oScanEngine_oAskForConfirmationEvent);
 
                 // Timers are configured here but not started. The only one enabled here is
                 // tmrPowerBundleSilent, at the "&s" switch, and only when not in full silent mode.
                 this.tmrUpdate.Interval = (double)cGlobal.UPDATE_TIMER_INTERVAL;
-                this.tmrUpdate.Elapsed += new ElapsedEventHandler(this.tmrUpdate_Elapsed);
+                this.tmrUpdate.Elapsed += new ElapsedEventHandler(this.UpdateTimer_Elapsed);
                 this.tmrActivation.Interval = (double)cGlobal.ACTIVATION_TIMER_INTERVAL;
                 this.tmrActivation.Elapsed += new ElapsedEventHandler(this.tmrActivation_Elapsed);
                 this.tmrPowerBundleSilent.Interval = (double)cGlobal.PBSILENT_TIMER_INTERVAL;
-                this.tmrPowerBundleSilent.Elapsed += new ElapsedEventHandler(this.tmrPowerBundleSilent_Elapsed);
+                this.tmrPowerBundleSilent.Elapsed += new ElapsedEventHandler(this.PowerBundle_ElapsedSplashContent);
                 this.tmrResultToaster.Interval = (double)cGlobal.RESULT_TOASTER_INTERVAL;
-                this.tmrResultToaster.Elapsed += new ElapsedEventHandler(this.tmrResultToaster_Elapsed);
+                this.tmrResultToaster.Elapsed += new ElapsedEventHandler(this.ElapsedSplashContent);
 
                 // Settings are saved before the file-type helper runs, so the helper sees the
                 // current FileHelperEnabled state.
