@@ -47,7 +47,8 @@ namespace AdvancedSystemProtector.UserControls
         }
 
         /// <summary>
-        /// Brings this screen up and fills it with the counts of the clean just finished.
+        /// Brings this screen up and fills it with the counts of the clean just finished: the
+        /// items still left and the highest threat level of the last scan.
         /// </summary>
         public void ShowFinishScreen()
         {
@@ -55,8 +56,10 @@ namespace AdvancedSystemProtector.UserControls
             this.BringToFront();
             try
             {
-                this.Browser.Document.InvokeScript("SetUserLanguage", new string[] { cGlobal.oScanSettings.CurrentLangSettings.NameAbbv });
-                this.Browser.Document.InvokeScript("UpdateFinishStatus", this.GetStrings());
+                cLastScanLogDetails oLastScan = cGlobal.oScanSettings.ShowLastScanLogDetails();
+                this.Browser.Document.InvokeScript("Init", new object[] { cGlobal.oScanSettings.CurrentLangSettings.NameAbbv });
+                this.Browser.Document.InvokeScript("SetStrings", this.GetStrings(oLastScan));
+                this.Browser.Document.InvokeScript("SetNumbers", new object[] { ((frmMain)this.Parent).oScannerUI.TotalItemCount, oLastScan.MaxDamageLevel });
             }
             catch (Exception ex)
             {
@@ -77,17 +80,27 @@ namespace AdvancedSystemProtector.UserControls
         }
 
         /// <summary>
-        /// Read by position in the page: the caption, the items cleaned so far (last scan log)
-        /// and the items still left.
+        /// Read by position in the page: heading, items label, threat-level label, the items
+        /// cleaned so far, and the schedule button.
         /// </summary>
-        public string[] GetStrings()
+        public string[] GetStrings(cLastScanLogDetails oLastScan)
         {
             List<string> list = new List<string>();
-            cLastScanLogDetails oLastScan = cGlobal.oScanSettings.ShowLastScanLogDetails();
-            list.Add(cResourceManager.LoadString("msgTotalCleaned"));
-            list.Add(oLastScan.TotalFixedCount.ToString());
-            list.Add(((frmMain)this.Parent).oScannerUI.TotalItemCount.ToString());
+            list.Add(cResourceManager.LoadString("IDS_CLEANED"));
+            list.Add(cResourceManager.LoadString("Dlg_WecomeScreen_LastScan_ThreatsDetected"));
+            list.Add(cResourceManager.LoadString("Dlg_Home_ThreatLevel"));
+            list.Add(string.Format("{0} {1}", cResourceManager.LoadString("msgTotalCleaned"), oLastScan.TotalFixedCount));
+            list.Add(cResourceManager.LoadString("Btn_Home_ScheduledScans"));
             return list.ToArray();
+        }
+
+        /// <summary>
+        /// Called by the page: the settings screen opens on its schedule tab.
+        /// </summary>
+        public void LoadScheduler()
+        {
+            ((frmMain)this.Parent).ShowScreen(5, 5);
+            ((frmMain)this.Parent).oSettingsUI.cTabSchedule_Click(this, null);
         }
 
         protected override void Dispose(bool disposing)
