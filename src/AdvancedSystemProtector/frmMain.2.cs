@@ -1,4 +1,3 @@
-using AdvancedSystemProtector.UserControls.Components;
 using ScanEngine;
 using ScanEngine.Core;
 using ScanEngine.Utils;

@@ -118,7 +118,7 @@ public partial class frmMain : Form
         // gives the other. A licensed copy gets an empty entry so the count stays the same.
         if (!cGlobal.cRegDetails.IsRegistered || cGlobal.cRegDetails.IsExpired)
         {
-            if (this.ParseDateToTimeInHours() < 24.0)
+            if (ParseDateToTimeInHours() < 24.0)
                 p_lstMain_UIText.Add(cResourceManager.LoadString(cResourceManager.stringBlasapixlOws9nvs8oy8sv(unchecked(-1450252885 - -11001797) ^ -1440589724)));
             else
                 p_lstMain_UIText.Add(cResourceManager.LoadString(cResourceManager.stringBlasapixlOws9nvs8oy8sv(~1794437737 ^ -1793093424)));

@@ -550,7 +550,7 @@ namespace AdvancedSystemProtector
                 // This check runs before the thread marshal below, so the nag form may be created
                 // on a worker thread. An unregistered copy more than 24 hours past its stored time
                 // is stopped here.
-                if (!ScanEngine.cGlobal.cRegDetails.IsRegistered && this.ParseDateToTimeInHours() > 24)
+                if (!ScanEngine.cGlobal.cRegDetails.IsRegistered && ParseDateToTimeInHours() > 24)
                 {
                     Nags.AfterFree24HoursCleanNag Nag = new Nags.AfterFree24HoursCleanNag();
                     Nag.StartFreeClean = false;

@@ -11,8 +11,6 @@ using System.ServiceProcess;
 using Microsoft.Win32;
 using AdvancedSystemProtector;
 using AdvancedSystemProtector.Nags;
-using CalveVan.Properties;
-using ScanEngine.DriverUtils;
 using Xceed.Compression;
 using Xceed.FileSystem;
 using ScanEngine.RegistryUtils;
@@ -159,7 +157,7 @@ namespace AdvancedSystemProtector
                     oScannerUI.webScaner.Document.InvokeScript("updateCategory", new[] { oFoundItem.VirusCategory.Trim() });
                     oScannerUI.webScaner.Document.InvokeScript("updateDetails", new[] { oFoundItem.FoundKey.Trim() });
                     // The six values follow the order the page script expects for its counters.
-                    oScannerUI.webScaner.Document.InvokeScript("updateItemsFound", new[] { oScannerUI.TotalFilesFound, oScannerUI.TotalRegistryFound, oScannerUI.TotalCookiesFound, oScannerUI.TotalMemoryFound, oScannerUI.TotalWindowsSettingsFound, oScannerUI.TotalCookiesFound });
+                    oScannerUI.webScaner.Document.InvokeScript("updateItemsFound", new object[] { oScannerUI.TotalFilesFound, oScannerUI.TotalRegistryFound, oScannerUI.TotalCookiesFound, oScannerUI.TotalMemoryFound, oScannerUI.TotalWindowsSettingsFound, oScannerUI.TotalCookiesFound });
 				});
             }
             catch (Exception ex)

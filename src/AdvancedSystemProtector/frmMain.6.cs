@@ -1,5 +1,4 @@
 using AdvancedSystemProtector.UserControls;
-using DXNETWrapper;
 using ScanDll;
 using ScanEngine;
 using ScanEngine.Core;

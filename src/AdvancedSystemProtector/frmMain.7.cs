@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using AdvancedSystemProtector.Common;
 using ScanEngine;
 using ScanEngine.Core;
 using static ScanEngine.cGlobal;

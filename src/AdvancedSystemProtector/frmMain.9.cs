@@ -4,13 +4,10 @@ using System.Windows.Forms;
 using System.ServiceProcess;
 using System.Timers;
 using Microsoft.Win32;
-using MalwareProtection;
 
 using ScanEngine;
 using ScanEngine.Utils;
-using ScanEngine.ScanService;
 using ScanEngine.Core;
-using ScanEngine.Workers;
 
 namespace AdvancedSystemProtector
 {
