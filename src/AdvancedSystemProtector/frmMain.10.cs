@@ -58,7 +58,7 @@ namespace AdvancedSystemProtector
         }
 
         /// <summary>
-        /// Fills the language list (once) and the language menu from it, sets the load
+        /// Fills the language list (once) and the language menu (names and flags) from it, sets the load
         /// configuration and follows the power mode (suspend/resume).
         /// </summary>
         private void InitializeSettings()
@@ -70,7 +70,7 @@ namespace AdvancedSystemProtector
             VtE3HWx7xt.Items.Clear();
             foreach (cLanguageSettings oLanguage in cGlobal.oScanSettings.LanguageDetails)
             {
-                VtE3HWx7xt.Items.Add(oLanguage.DisplayName);
+                VtE3HWx7xt.Items.Add(oLanguage.DisplayName, oLanguage.LangFlag);
             }
             LoadConfiguration();
             oSystemEvents = new cSystemEvents();

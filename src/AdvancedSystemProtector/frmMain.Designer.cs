@@ -101,7 +101,6 @@ namespace AdvancedSystemProtector
             // ctxMenu1
             // 
             this.ctxMenu1.Name = "ctxMenu1";
-            this.ctxMenu1.ShowImageMargin = false;
             this.ctxMenu1.Size = new System.Drawing.Size(61, 4);
             this.ctxMenu1.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.cmsLanguageBar_ItemClicked);
             // 
