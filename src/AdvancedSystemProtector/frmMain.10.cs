@@ -287,9 +287,12 @@ namespace AdvancedSystemProtector
         #endregion
 
         #region Results, tabs and dialogs
+        /// <summary>
+        /// The results with the window up; read from the last scan log when the engine holds none.
+        /// </summary>
         public void LoadLastScanResults()
         {
-            LoadLastScanResults(false, true);
+            LoadLastScanResults(oScannerUI.oScanEngine.DFinalResultList == null || oScannerUI.oScanEngine.DFinalResultList.Count == 0, true);
         }
 
         /// <summary>
