@@ -142,8 +142,8 @@ namespace AdvancedSystemProtector.UserControls
 						// The scan time picker is reset to the current time each time the
 						// scheduler page is opened, not loaded from the saved settings.
 						cDeScanTime.Value = DateTime.Now;
-						EnableUpdateSchedules();
-						GetScheduledTaskInformation();
+						GetStatus();
+						LoadSettings();
 						cTabSchedule.Checked = true;
 						cTabMainSettings.SelectedIndex = 2;
 					}
@@ -240,7 +240,7 @@ namespace AdvancedSystemProtector.UserControls
 						// folder, for example C:\Windows\System32\drivers\etc.
 						if (cGlobal.oScanParams.CustomScanItems.Count > 0)
 						{
-							cGlobal.oScanParams.CustomScanItems.ForEach(AddCustomScanItem);
+							cGlobal.oScanParams.CustomScanItems.ForEach(LoadScanItems_CustomScanItems);
 						}
 						else
 							lvCSFDList.Items.Add(Environment.GetEnvironmentVariable("WINDIR") + @"\System32\drivers\etc", true);
@@ -253,8 +253,8 @@ namespace AdvancedSystemProtector.UserControls
 						// Drives are gathered only once. All stops at the first drive for which
 						// AddScanDrive returns false.
 						if (cScanDrives.Count == 0)
-							cCommonFunctions.GetSystemDrives().All(AddScanDrive);
-						cScanDrives.ForEach(AddScanDriveItem);
+							cCommonFunctions.GetSystemDrives().All(LoadExcludeItems);
+						cScanDrives.ForEach(LoadScanItems_CustomScanItems);
 						rbDeepScan_Click(this, null);
 						break;
 					case ScanEngine.Core.cEnums.eScanType.QuickScan:
@@ -329,7 +329,7 @@ namespace AdvancedSystemProtector.UserControls
 		public void StartCustomScan()
 		{
 			// Runs the scan button's handler with null EventArgs, so that handler must not read e.
-			cBtnScanNow_Click(this, null);
+			btnApplyScanSettings_Click(this, null);
 		}
 		#endregion
 	}

@@ -464,7 +464,7 @@ namespace AdvancedSystemProtector.UserControls
                 }
                 // The scan time is refreshed on both paths, whether a schedule was stored or
                 // cleared.
-                SetScanTime();
+                LoadSettings();
 
             }
             catch (Exception ex)

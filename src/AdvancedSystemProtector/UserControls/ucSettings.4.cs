@@ -138,7 +138,7 @@ namespace AdvancedSystemProtector.UserControls
                                 cTaskScheduler oScheduler = new cTaskScheduler();
                                 oScheduler.DeleteSchedule(cGlobal.GetSchedulerName());
                                 YlIImrDChQ.Checked = true;
-                                UpdateTaskSchedule(0, d);
+                                StoreSchedule(0, d);
                                 // The reload reruns this branch unless the stored type is no
                                 // longer 1. The connection is closed only after the reload
                                 // returns.
@@ -581,12 +581,12 @@ namespace AdvancedSystemProtector.UserControls
                                     oScheduler.DeleteSchedule(schedulerName);
                                     yUpIW2tk0j = false;
                                     bCreateSchedule = false;
-                                    UpdateTaskSchedule(weekDays, dateTime);
+                                    StoreSchedule(weekDays, dateTime);
                                     cGlobal.oRegSettings.PbScheduleTime = DateTime.MinValue;
                                     MessageBoxEx.Show(this, cResourceManager.LoadString("189"), cGlobal.GetProductNameFromDesc(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                 }
                             }
-                            else if (CheckScheduleDate(dateTime))
+                            else if (ValidateUpdateInterval(dateTime))
                             {
                                 // A weekly schedule with no day checked is refused before any task
                                 // is made. This return also skips saving the general options.
@@ -638,7 +638,7 @@ namespace AdvancedSystemProtector.UserControls
                                         // first.
                                         taskService.RootFolder.RegisterTaskDefinition(xml, taskDefinition);
                                         yUpIW2tk0j = true;
-                                        UpdateTaskSchedule(weekDays, dateTime);
+                                        StoreSchedule(weekDays, dateTime);
                                         Microsoft.Win32.TaskScheduler.Task task = taskService.RootFolder.Tasks[schedulerName];
                                         // The stored next-run time comes from the task as
                                         // registered, so it reflects the trigger the scheduler
@@ -664,7 +664,7 @@ namespace AdvancedSystemProtector.UserControls
                             {
                                 MessageBoxEx.Show(this, cResourceManager.LoadString("193"), cGlobal.GetProductNameFromDesc(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             }
-                            RefreshSettings();
+                            LoadSettings();
                         }
                         catch (Exception ex)
                         {

@@ -128,7 +128,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             // Called on every change, checked or not, so the shared handler always sees the final
             // radio state.
-            rbtnFrequencyOn_CheckedChanged(sender, e);
+            dateSelect_ValueChanged(sender, e);
         }
 
         private void rbtnDailyUd_CheckedChanged(object sender, EventArgs e)
@@ -149,7 +149,7 @@ namespace AdvancedSystemProtector.UserControls
                 this.LLtIGco9p2.Checked = false;
                 this.eMcI7rTwP6.Enabled = OHe1FQ5dU1.Enabled = !this.YlIImrDChQ.Checked;
             }
-            rbtnFrequencyOn_CheckedChanged(sender, e);
+            dateSelect_ValueChanged(sender, e);
         }
 
         private void rbtnOnce_CheckedChanged(object sender, EventArgs e)
@@ -171,7 +171,7 @@ namespace AdvancedSystemProtector.UserControls
                 this.LLtIGco9p2.Checked = false;
                 this.eMcI7rTwP6.Enabled = OHe1FQ5dU1.Enabled = !this.YlIImrDChQ.Checked;
             }
-            rbtnFrequencyOn_CheckedChanged(sender, e);
+            dateSelect_ValueChanged(sender, e);
         }
 
         private void rbtnAutomatically_CheckedChanged(object sender, EventArgs e)
@@ -190,7 +190,7 @@ namespace AdvancedSystemProtector.UserControls
                 this.eMcI7rTwP6.Enabled = OHe1FQ5dU1.Enabled = !this.YlIImrDChQ.Checked;
 
             }
-            rbtnFrequencyOn_CheckedChanged(sender, e);
+            dateSelect_ValueChanged(sender, e);
         }
 
         #endregion
@@ -337,7 +337,7 @@ namespace AdvancedSystemProtector.UserControls
                 {
                     if (HhTC7pclDK.Enabled)
                     {
-                        this.x4UIT0hKr3.webMainWindow.UIThread(ShowDatabaseUpdateFailed);
+                        this.x4UIT0hKr3.webMainWindow.UIThread(SaveFailed);
                         // A silent bundle run that ends without any database exits the process
                         // instead of continuing.
                         if ((cGlobal.DATABASE_VERSION == 0) && (cGlobal.m_bSilentPowerBundle == true))
@@ -350,7 +350,7 @@ namespace AdvancedSystemProtector.UserControls
                 }
 
                 HhTC7pclDK.UIThread(EnableUpdateButton);
-                this.x4UIT0hKr3.webMainWindow.UIThread(EnableMainWindowUpdate);
+                this.x4UIT0hKr3.webMainWindow.UIThread(ReloadUpdatesPage);
 
                 // A follow-up scan starts only if one was requested and a database now exists.
                 if (StartScanAfterUpdate && cGlobal.DATABASE_VERSION > 0)
@@ -448,15 +448,15 @@ namespace AdvancedSystemProtector.UserControls
         {
             try
             {
-                this.B2XCihX2m8.UIThread(SetInstallButtonState);
+                this.B2XCihX2m8.UIThread(CancelMouseClickEvent);
                 SetWizardState(eWizardState.InstallUpdates);
-                this.aDyC0HORX2.UIThread(ResetInstallFileProgress);
+                this.aDyC0HORX2.UIThread(EnableUpdateIncrementTimer);
                 this.LGcCYOiggm.UIThread(delegate
                 {
                     this.LGcCYOiggm.Text = UpdateLabel;
                 });
-                this.ReyCcHIfBi.UIThread(ResetInstallProgress);
-                this.PBRCB0Wdne.UIThread(SetInstallingStatus);
+                this.ReyCcHIfBi.UIThread(HideProgressbarVisibility);
+                this.PBRCB0Wdne.UIThread(ResetStatusMessage);
                 if (!cGlobal.m_bSilentPowerBundle)
                 {
                     System.Windows.Forms.Application.DoEvents();
@@ -479,7 +479,7 @@ namespace AdvancedSystemProtector.UserControls
                 // The download button state is not changed while the updater is paused or stopped.
                 if (!oUpdator.Pause && !oUpdator.Stop)
                 {
-                    this.B2XCihX2m8.UIThread(SetDownloadButtonState);
+                    this.B2XCihX2m8.UIThread(EnableButtonMouseClickEv);
                 }
                 this.aDyC0HORX2.UIThread(ResetDownloadFileProgress);
                 this.ReyCcHIfBi.UIThread(ResetDownloadProgress);
@@ -488,7 +488,7 @@ namespace AdvancedSystemProtector.UserControls
                 {
                     this.LGcCYOiggm.Text = DownloadLabel;
                 });
-                this.PBRCB0Wdne.UIThread(SetDownloadingStatus);
+                this.PBRCB0Wdne.UIThread(EmptyUpdateStatus);
                 cGlobal.b_UPDATER_RUNNING = true;
                 if (!cGlobal.m_bSilentPowerBundle)
                 {
@@ -522,7 +522,7 @@ namespace AdvancedSystemProtector.UserControls
                 cGlobal.b_UPDATER_RUNNING = false;
                 x4UIT0hKr3.StopTrayAnimation();
 
-                cTabUpdateSettings.UIThread(SelectUpdateTab);
+                cTabUpdateSettings.UIThread(cTabUpdateSettings_Trigger);
 
                 // Removes the progress target so later callbacks from the updater no longer reach
                 // this control.

@@ -93,7 +93,7 @@ namespace AdvancedSystemProtector.UserControls
                         this.oUpdator.StartDownloadUpdates();
                     }
                     else
-                        this.EnableMainScreen(string.Empty, true, true);
+                        this._UpdateCompleted(string.Empty, true, true);
                 }
                 else if (eUpdateStatus == cEnums.eUpdateStatus.NewUpdateAvailable || eUpdateStatus == cEnums.eUpdateStatus.NewAppUpdateAvailable)
                 {
@@ -102,7 +102,7 @@ namespace AdvancedSystemProtector.UserControls
                     this.oUpdator.StartDownloadUpdates();
                 }
                 else if (eUpdateStatus == cEnums.eUpdateStatus.UptoDate && this.NwmIZrxS2O)
-                    ControlExtensions.UIThread(this, () => this.EnableMainScreen(cGlobal.MSG_Updated, false, true));
+                    ControlExtensions.UIThread(this, () => this._UpdateCompleted(cGlobal.MSG_Updated, false, true));
                 // True means the check and the download start ran without throwing, not that an
                 // update was found or installed.
                 bResult = true;
@@ -551,7 +551,7 @@ namespace AdvancedSystemProtector.UserControls
                 triggerSettings.b_Weekly = false;
                 triggerSettings.b_Once = false;
                 triggerSettings.b_NoTask = false;
-                if (this.GetTaskFolderPath(StartDate))
+                if (this.ValidateUpdateInterval(StartDate))
                 {
                     taskDefinition.Principal.LogonType = TaskLogonType.InteractiveToken;
                     // Highest run level is set only above major version 5, where that setting is

@@ -2,12 +2,9 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using System.Collections.Generic;
 
-using ScanEngine.Scanning;
 using ScanEngine.Utils;
-using ScanEngine.ProtectorSettings;
 using System.Security.Permissions;
 using ScanEngine.Data;
-using ScanEngine.Exceptions;
 using ScanEngine.Updator;
 using System.Runtime.InteropServices;
 
@@ -231,14 +228,14 @@ namespace AdvancedSystemProtector.UserControls
 
             // Every updater event gets a handler at construction, so progress and completion reach
             // this panel even when an update starts before the settings tab has been shown.
-            oUpdator.oShowUpdateFinishedEvent += new ScanEngine.Updator.cUpdator.delUpdateFinished(Update_finished);
-            oUpdator.oShowUpdateInitializedEvent += new ScanEngine.Updator.cUpdator.delUpdateInitalized(Update_Initalized);
-            oUpdator.oShowUpdateProgress += new ScanEngine.Updator.cUpdator.delUpdateProgress(Update_Progess);
-            oUpdator.oShowUpdateTotalInitializedEvent += new ScanEngine.Updator.cUpdator.delUpdateTotalInitialized(UpdateTotal_Initialized);
-            oUpdator.oShowUpdateTotalProgress += new ScanEngine.Updator.cUpdator.delUpdateTotalProgress(UpdateTotal_Progess);
-            // The install status event is routed to the completion handler, so installation
-            // results share the path used for finished updates.
-            oUpdator.oShowUpdateInstallEvent += new ScanEngine.Updator.cUpdator.delUpdateInstallStatus(oUpdator_ompleteEvent);
+            oUpdator.oShowUpdateFinishedEvent += new ScanEngine.Updator.cUpdator.delUpdateFinished(_UpdateCompleted);
+            oUpdator.oShowUpdateInitializedEvent += new ScanEngine.Updator.cUpdator.delUpdateInitalized(_DownloadFilesStatusInit);
+            oUpdator.oShowUpdateProgress += new ScanEngine.Updator.cUpdator.delUpdateProgress(_UpdateDownloadProgress);
+            oUpdator.oShowUpdateTotalInitializedEvent += new ScanEngine.Updator.cUpdator.delUpdateTotalInitialized(_UpdateProgress);
+            oUpdator.oShowUpdateTotalProgress += new ScanEngine.Updator.cUpdator.delUpdateTotalProgress(_InitUpdateUi);
+            // The install status event, raised when installing begins, switches the panel to the
+            // install step.
+            oUpdator.oShowUpdateInstallEvent += new ScanEngine.Updator.cUpdator.delUpdateInstallStatus(_InomeUpdateFilesUI);
         }
 
         /// <summary>

@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+using ScanEngine;
+using ScanEngine.Core;
+using ScanEngine.Data;
+using ScanEngine.Utils;
+
+namespace AdvancedSystemProtector.UserControls
+{
+    public partial class ucSettings : UserControl
+    {
+        #region One object under several names
+        // The code parts name the same objects differently; each other name reads the one object.
+        private frmMain mainapp { get { return ofrmMain; } }
+        private frmMain x4UIT0hKr3 { get { return ofrmMain; } }
+        private CUtils cCommonFunctions { get { return pUtils; } }
+        private CUtils AnGI8y9fLA { get { return pUtils; } }
+        private cSQliteFunction hr5I337qbB { get { return pSQliteFunction; } }
+        private IContainer LunIC15Hon { get { return components; } }
+        private List<KeyValuePair<string, int>> iGIIeMLwUj { get { return _ExclusionFileExtList; } }
+        private List<KeyValuePair<string, int>> cScanDrives { get { return _ExclusionFileExtList; } }
+        private CheckedListBox XRR1Abjlli { get { return lvCSFDList; } }
+        private CheckBox pcCIVthu6M { get { return cCbxCSScanFileSystem; } }
+        private CheckBox pFFIgBcqpE { get { return cCbxCSScanMemory; } }
+        private CheckBox haQIOgN9bx { get { return cCbxCSScanRegistry; } }
+        private CheckBox v3kIpd5KqJ { get { return cCbxCSScanCookies; } }
+        private CheckBox nGk1aeq2bn { get { return cCbxCSScanWindowsSettings; } }
+        private RadioButton UrOIdZk657 { get { return cRbScanCustom; } }
+        private RadioButton uGcIhLFHTf { get { return cRbScanDeep; } }
+        private RadioButton vqU16klSVq { get { return cRbScanQuick; } }
+        private cMultiResButton eqY1KgwIUR { get { return cbtnCSAdd; } }
+        private cMultiResButton KhF1sHUkkM { get { return cBtnCSDelete; } }
+        private cCheckBox MonCo0BSIk { get { return cCbxAutoScan; } }
+        private cCheckBox FcKISxBJ7M { get { return cCbxAutoLaunch; } }
+        private cCheckBox k2g1BhWau2 { get { return cCbxAutoLaunch; } }
+        private cCheckBox X1w1YIEtrZ { get { return cCbxNotify; } }
+        private cCheckBox FKhCeSjYxD { get { return cCbxUpdateAutoUpdate; } }
+        private cCheckBox E9JCxM0vGJ { get { return cCbxGenScanCompressedFiles; } }
+        private cCheckBox hgw1bOASGh { get { return cCbxProxyValidate; } }
+        private ComboBox McjCXvls7m { get { return cRbMinimizedAction; } }
+        private cMultiResButton HhTC7pclDK { get { return cTabDatabaseUpdateFromServer; } }
+        #endregion
+
+        /// <summary>
+        /// True while the running update was started by the user, so its end unlocks the window.
+        /// </summary>
+        private bool NwmIZrxS2O = false;
+        /// <summary>
+        /// The status caption sent to the host during an update; emptied when a download starts.
+        /// </summary>
+        private string DHCIIg59EF = string.Empty;
+        /// <summary>
+        /// True while a scheduled scan task of this program exists.
+        /// </summary>
+        private bool yUpIW2tk0j = false;
+
+        /// <summary>
+        /// Tab id of the update page in the main window, passed when the window is locked for an
+        /// update.
+        /// </summary>
+        public enum WindowState
+        {
+            InitiateUpdate = 5
+        }
+
+        /// <summary>
+        /// Marks the update tab as the selected one and shows its page.
+        /// </summary>
+        public void UpdateMenuHighlight()
+        {
+            cTabUpdateSettings.Checked = true;
+            cTabMainSettings.SelectedIndex = 4;
+        }
+
+        /// <summary>
+        /// The full update screen: the progress panel is shown and a user-started update begins.
+        /// </summary>
+        public void btnCheckUpdates_Click(object sender, EventArgs e)
+        {
+            ShowUpdatePanel(true);
+            cBtnDownloadUpdateNow_Click(sender, e);
+        }
+
+        public void ShowUpdatePanel(bool bShow)
+        {
+            UpdateMenuHighlight();
+            pnlUpdateInProgress.Visible = bShow;
+            if (bShow)
+                pnlUpdateInProgress.BringToFront();
+        }
+
+        public void GetUpdate()
+        {
+            GetUpdateSchedule();
+        }
+
+        /// <summary>
+        /// Prepares the updater for a new run: a stop or pause left from an earlier run is cleared
+        /// and the wizard goes back to its first step.
+        /// </summary>
+        private void NewUpdate()
+        {
+            oUpdator.Stop = oUpdator.Pause = false;
+            SetWizardState(eWizardState.CheckUpdates);
+        }
+
+        /// <summary>
+        /// Checks the server without raising the progress events; the caller offers the download
+        /// when an update is available.
+        /// </summary>
+        public cEnums.eUpdateStatus CheckForUpdateAndInstallLatest()
+        {
+            return oUpdator.CheckForUpdate(false);
+        }
+
+        /// <summary>
+        /// Product messages can only be turned off on a registered, unexpired copy; otherwise they
+        /// stay on and the registration screen is shown. The startup option is saved either way.
+        /// </summary>
+        private void CheckForLicense(bool bStartupOnly)
+        {
+            if (!X1w1YIEtrZ.Checked && (!cGlobal.cRegDetails.IsRegistered || cGlobal.cRegDetails.IsExpired))
+            {
+                X1w1YIEtrZ.Checked = true;
+                x4UIT0hKr3.ShowScreen(6, 6);
+            }
+            btnOK_Click(bStartupOnly);
+        }
+
+        /// <summary>
+        /// The quiet update check: the argument tells whether a scan follows the update, and the
+        /// run is not a user-started one.
+        /// </summary>
+        private void bgwCheckForSignatureUpdate_DoWork(object sender, DoWorkEventArgs e)
+        {
+            NwmIZrxS2O = false;
+            StartScanAfterUpdate = Convert.ToBoolean(e.Argument);
+            bworkerForceUpdate_DoWork(sender, e);
+        }
+
+        private void SetCheckingForUpdatesStatus() { ReyCcHIfBi.Visible = true; }
+
+        private void ResetDownloadFileProgress()
+        {
+            aDyC0HORX2.Style = ProgressBarStyle.Continuous;
+            aDyC0HORX2.Minimum = 0;
+            aDyC0HORX2.Maximum = 100;
+            aDyC0HORX2.Value = 0;
+        }
+
+        private void ResetDownloadProgress()
+        {
+            ReyCcHIfBi.Visible = true;
+            ReyCcHIfBi.Style = ProgressBarStyle.Continuous;
+            ReyCcHIfBi.Maximum = 100;
+            ReyCcHIfBi.Value = 0;
+        }
+
+        /// <summary>
+        /// Each time the panel is shown, the custom scan page is loaded again from the saved
+        /// settings.
+        /// </summary>
+        private void this_VisibleChanged(object sender, EventArgs e)
+        {
+            if (Visible && ofrmMain != null)
+                GetCustomScanSettings();
+        }
+
+        /// <summary>
+        /// The exclusion list's menu takes the list's colours and the delete button's text.
+        /// </summary>
+        private void SetContextMenuColor()
+        {
+            cmsExclusions.BackColor = uOGCrKXCYo.BackColor;
+            cmsExclusions.ForeColor = uOGCrKXCYo.ForeColor;
+            cmsExclusions.Items[0].Text = cBtnExcDelete.Text;
+        }
+
+        /// <summary>
+        /// A change on the general settings page enables its save button.
+        /// </summary>
+        private void cGenSetting_Changed(object sender, EventArgs e)
+        {
+            cBtnGetSettings.Enabled = true;
+        }
+    }
+}
