@@ -40,6 +40,15 @@ namespace AdvancedSystemProtector.UserControls
         private string timeElapsed;
         private IContainer components;
         public WebBrowser webScaner;
+        // The progress values the main form hands to the scanner while a scan runs; the page shows
+        // its own counters, so these labels are not placed on the control.
+        public Label lblTotalFilesCount = new Label();
+        public Label lblCounter = new Label();
+        public Label lblCurrentItem = new Label();
+        public Label lblMemoryThreatLevel = new Label();
+        public Label lblRegistryThreatLevel = new Label();
+        public Label lblFileThreatLevel = new Label();
+        public Label lblCookiesThreatLevel = new Label();
 
         // Methods
         public ucScanner()
@@ -329,6 +338,53 @@ namespace AdvancedSystemProtector.UserControls
             catch (Exception exception)
             {
                 this.utils.WriteToFile(string.Format("{0}: stopScan: An error occured {1}.", this, exception.Message));
+            }
+        }
+
+        /// <summary>
+        /// Runs when a stop was asked for before the scan screen came up: the scan is stopped
+        /// without asking and the page shows the stand-by result.
+        /// </summary>
+        public void btnCancelScan_Clicked()
+        {
+            this.BStop = true;
+            this.webScaner.UIThread(new Action(this.DisplayStandByScanResult));
+            this.DisableStopScanButton(true);
+        }
+
+        /// <summary>
+        /// Cleans the found items still selected in the results; the engine quarantines or
+        /// deletes them as its settings say, without asking again.
+        /// </summary>
+        public void CleanSelected()
+        {
+            try
+            {
+                this.oScanEngine.RemoveSpywares(false);
+                Application.DoEvents();
+            }
+            catch (Exception exception)
+            {
+                this.utils.WriteToFile(string.Format("{0}: CleanSelected: {1}", this, exception.Message));
+            }
+        }
+
+        /// <summary>
+        /// The image for a category's threat level: 0 is nothing found, and the lower a non-zero
+        /// level, the more severe the threat.
+        /// </summary>
+        public Image ReturnThreatImage(int nThreatLevel)
+        {
+            switch (nThreatLevel)
+            {
+                case 0:
+                    return Properties.Resources.ok_alert;
+                case 1:
+                    return Properties.Resources.alert_red;
+                case 2:
+                    return Properties.Resources.alert_icon;
+                default:
+                    return Properties.Resources.info;
             }
         }
 

@@ -728,6 +728,17 @@ namespace AdvancedSystemProtector.UserControls
             }
         }
 
+        /// <summary>
+        /// Shows the host shield button as the saved setting stands; the main form calls it while
+        /// the monitors are stopped for a clean, so the button does not follow the stopped monitor.
+        /// </summary>
+        public void btnHostShield_enable_Click(object sender, EventArgs e)
+        {
+            cbtnHostFileBlockerVisible.LeftImage = ScanEngine.cGlobal.oScanSettings.HostShieldEnabled ? Properties.Resources.enable_left : Properties.Resources.disable_left;
+            cbtnHostFileBlockerVisible.Text = ScanEngine.Core.cResourceManager.LoadString(ScanEngine.cGlobal.oScanSettings.HostShieldEnabled ? "CAP_ENABLED" : "CAP_DISABLED");
+            cbtnHostFileBlockerVisible.Invalidate();
+        }
+
         // Delegate
         private void cbtnShields_Click(object sender, EventArgs e)
         {
