@@ -1,11 +1,9 @@
-using AdvancedSystemProtector.Core;
 using AdvancedSystemProtector.Forms;
 using AdvancedSystemProtector.Nags;
 using AdvancedSystemProtector.Properties;
 using HomeClientExports;
 using ScanEngine;
 using ScanEngine.Core;
-using ScanEngine.Protected;
 using ScanEngine.RegistryUtils;
 using ScanEngine.Utils;
 using System;

@@ -5,11 +5,9 @@ using System.Management;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using System.Windows.Forms;
-using AdvancedSystemProtector.FormsAndUI;
 using Microsoft.Win32;
 using ScanEngine;
 using ScanEngine.Core;
-using ScanEngine.Crawler;
 using ScanEngine.Utils;
 using Action = System.Action;
 

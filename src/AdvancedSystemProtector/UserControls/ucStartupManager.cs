@@ -660,7 +660,7 @@ namespace AdvancedSystemProtector.UserControls
                                 // it.
                                 oSP.Status = cSMGlobal.eCurrentStatus.Disabled;
                                 cSMGlobal.eResult eResult = oSMInstance.EnableItem(oSP);
-                                if (eResult == cSMGlobal.eResult.ERROR)
+                                if (eResult == cSMGlobal.eResult.FAIL)
                                 {
                                     MessageBoxEx.Show(this.Parent.Parent.Parent.Parent, cResourceManager.LoadString("strSMItemUpdtnFailed"),
                                     cSMGlobal.GetProductNameFromDesc(), MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -729,7 +729,7 @@ namespace AdvancedSystemProtector.UserControls
                                     oSMInstance.ItemRunning += new cStartupManager.delItemRunning(frmRemConfirmMsgBox_AbortScan);
 
                                     cSMGlobal.eResult eResult = oSMInstance.DisableItem(oSP);
-                                    if (eResult == cSMGlobal.eResult.ERROR)
+                                    if (eResult == cSMGlobal.eResult.FAIL)
                                     {
                                         MessageBoxEx.Show(this.Parent.Parent.Parent.Parent, cResourceManager.LoadString("strSMItemUpdtnFailed"),
                                         cSMGlobal.GetProductNameFromDesc(), MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -954,7 +954,7 @@ namespace AdvancedSystemProtector.UserControls
                         dgViewStartupItems.Rows[i].Cells[(int)eStartupListCol.Infected].Style.SelectionForeColor = Color.FromArgb(131, 7, 7);
                         dgViewStartupItems.Rows[i].Cells[(int)eStartupListCol.Infected].Style.ForeColor = Color.FromArgb(131, 7, 7);
                     }
-                    else if (oItem.IsInfected == cSMGlobal.eScanStatus.NotChecked)
+                    else if (oItem.IsInfected == cSMGlobal.eScanStatus.NotScanned)
                     {
                         dgViewStartupItems.Rows[i].Cells[(int)eStartupListCol.Infected].Value = cResourceManager.LoadString("StartupItemStatusUnknown");
                         dgViewStartupItems.Rows[i].Cells[(int)eStartupListCol.Infected].Tag = Properties.Resources.notscanned;
