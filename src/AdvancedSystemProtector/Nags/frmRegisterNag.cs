@@ -1,4 +1,3 @@
-using AdvancedSystemProtector.Helper;
 using AdvancedSystemProtector.keyManager;
 using AdvancedSystemProtector.Properties;
 using IfacesEnumsStructsClasses;

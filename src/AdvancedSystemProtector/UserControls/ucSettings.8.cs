@@ -6,7 +6,6 @@ using ScanEngine;
 using Xceed.Zip;
 using Xceed.FileSystem;
 using System.Management;
-using ShellRelated;
 using System.Xml.XPath;
 using ScanEngine.Core;
 using AdvancedSystemProtector.Properties;

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using System.Xml;
 
-using AdvancedSystemProtector.LanguageSupport;
 using ScanEngine;
 using ScanEngine.Core;
 using ScanEngine.StartupManager;
