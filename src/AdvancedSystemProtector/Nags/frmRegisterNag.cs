@@ -346,8 +346,8 @@ namespace AdvancedSystemProtector.Nags
 						// The shield flags are set in the settings object first, then each monitor
 						// is switched on through SetShieldSettings.
 						cGlobal.oScanSettings.HostShieldEnabled = (cGlobal.oScanSettings.IEHomeScanEnabled = true);
-						cGlobal.oScanSettings.SetShieldSettings(cEnums.eShieldType.HostFileMonitor, blnEnable: true);
-						cGlobal.oScanSettings.SetShieldSettings(cEnums.eShieldType.IEHomePageMonitor, blnEnable: true);
+						cGlobal.oScanSettings.SetShieldSettings(cEnums.eShieldType.HostFileMonitor, EnabledState: true);
+						cGlobal.oScanSettings.SetShieldSettings(cEnums.eShieldType.IEHomePageMonitor, EnabledState: true);
 						VUos0xT6JfjRCcM0jsG.qZPWTOTJqe5iV2dmcQc.VpRTW9rJAF();
 						// This must be set before Close, so the owner sees the flag once the
 						// dialog returns.
