@@ -22,7 +22,8 @@ namespace ScanEngine.Core
             get { return MaxCount > 0 ? (int)((long)Progress * 100 / MaxCount) : 0; }
         }
 
-        // The clean screen's names for members above.
+        // The UI's names for members above.
+        public string Message { get { return CustomMessage; } set { CustomMessage = value; } }
         public int TotalItemCount { get { return MaxCount; } set { MaxCount = value; } }
         public int CurrentItemCount { get { return Progress; } set { Progress = value; } }
         public string CleanObject { get { return ScanItem; } set { ScanItem = value; } }
