@@ -4,8 +4,8 @@ using System.ComponentModel;
 namespace ScanEngine.Core
 {
     /// <summary>
-    /// The enumerations the engine and the UI share. Attributes give a value its general value
-    /// (a resource key or a URL setting) and description; EnumUtils reads them.
+    /// The enumerations the engine and the UI share. Where a member's general value or description
+    /// is not its name, an attribute gives it; EnumUtils reads them.
     /// </summary>
     public class cEnums
     {
@@ -302,16 +302,16 @@ namespace ScanEngine.Core
 
         /// <summary>
         /// Threat levels as the Spyware table stores them: a lower number is a higher risk, 0 is
-        /// not classified and 5 is minimal risk. The general value is the resource key of the label.
+        /// not classified and 5 is minimal risk. The name is the resource key of the label.
         /// </summary>
         public enum eThreatLevel
         {
-            [DBGeneral("IDS_THREAT_NOT_CLASSIFIED")] NotClassified = 0,
-            [DBGeneral("IDS_THREAT_CRITICAL")] Critical = 1,
-            [DBGeneral("IDS_THREAT_HIGH")] High = 2,
-            [DBGeneral("IDS_THREAT_MEDIUM")] Medium = 3,
-            [DBGeneral("IDS_THREAT_LOW")] Low = 4,
-            [DBGeneral("IDS_THREAT_MINIMAL_RISK")] MinimalRisk = 5
+            NotClassified = 0,
+            Critical = 1,
+            High = 2,
+            Medium = 3,
+            Low = 4,
+            MinimalRisk = 5
         }
 
         public enum eUpdateStatus
