@@ -315,7 +315,7 @@ namespace ScanEngine
             return Registry.GetValue(Registry.LocalMachine.Name + @"\" + VersionIndependentCommonRegKeyNoHive, name, defaultValue) ?? defaultValue;
         }
 
-        public static void SetUserAppDataRegistryValue(string name, object value, RegistryValueKind kind)
+        public static void SetUserAppDataRegistryValue(string name, object value, RegistryValueKind kind = RegistryValueKind.Unknown)
         {
             Registry.SetValue(Registry.CurrentUser.Name + @"\" + VersionIndependentCommonRegKeyNoHive, name, RegistryValueOf(value, kind), kind);
         }
@@ -530,12 +530,27 @@ namespace ScanEngine
         public const string DB_TABLE_SHIELD_SETTINGS = "ShieldSettings";
         public const string DB_TABLE_SHIELD_EVENTS = "ShieldEvents";
 
+        // The tables are made with lower-case names, the form doesTableExist looks them up in.
+        public const string DB_SQL_CREATE_LOGDETAILS = "CREATE TABLE IF NOT EXISTS historydetails (ScanID INTEGER PRIMARY KEY AUTOINCREMENT, LastScanDate TEXT, NumProblem INTEGER, NumItemsFixed INTEGER, LogFilePath TEXT, DBVersion INTEGER, TheatLevel INTEGER, ObjectsScanned INTEGER, ElapsedTime TEXT)";
+        public const string DB_SQL_CREATE_CUSTOM_SETTINGS = "CREATE TABLE IF NOT EXISTS customscan (ScanID INTEGER PRIMARY KEY AUTOINCREMENT, ScanType INTEGER, ScanFileSystem INTEGER, ScanRegistry INTEGER, ScanCookies INTEGER, ScanMemory INTEGER, ScanWindowsSettings INTEGER)";
+        public const string DB_SQL_CREATE_CS_ITEMS = "CREATE TABLE IF NOT EXISTS customscanitems (ScanPath TEXT, ScanType INTEGER)";
+        public const string DB_SQL_CREATE_INTERNETSETTINGS = "CREATE TABLE IF NOT EXISTS internetsettings (settingID INTEGER PRIMARY KEY AUTOINCREMENT, UseProxy INTEGER, AutoDetectSettings INTEGER, IPAddress TEXT, Port TEXT, UseAuthentication INTEGER, UserName TEXT, Password TEXT)";
+        // The default language id goes between these two parts.
+        public const string DB_SQL_CREATE_GENERAL_SETTINGS = "CREATE TABLE IF NOT EXISTS generalsettings (AutoScan INTEGER, AutoUpdate INTEGER, AutoLaunch INTEGER, ScanCompressedFile INTEGER, ExitOnClose INTEGER, Language INTEGER DEFAULT ";
+        public const string DB_SQL_CREATE_GENERAL_SETTINGS_END = ", AutoSendLogs INTEGER, ProductMessages INTEGER)";
+        public const string DB_SQL_ADD_PRODUCT_MESSAGES = "ALTER TABLE GeneralSettings ADD COLUMN ProductMessages INTEGER";
+        public const string DB_SQL_CREATE_SHIELD_SETTINGS = "CREATE TABLE IF NOT EXISTS shieldsettings (RTPType INTEGER, ShieldType TEXT, Status INTEGER)";
+        public const string DB_SQL_CREATE_SHIELD_EVENTS = "CREATE TABLE IF NOT EXISTS shieldevents (id INTEGER PRIMARY KEY AUTOINCREMENT, ShieldType INTEGER, Allowed INTEGER, Path TEXT)";
+        public const string DB_SQL_CREATE_RTP_EVENTS = "CREATE TABLE IF NOT EXISTS rtpevents (id INTEGER PRIMARY KEY AUTOINCREMENT, ShieldType INTEGER, Allowed INTEGER, Path TEXT)";
+
         // The language code used when none is stored.
         public const string DB_SQL_DEFAULT = "en";
         public const string DB_SQL_CHECK_LOGPATH_EXIST = "SELECT ScanID FROM HistoryDetails WHERE LogFilePath = '{0}'";
         public const string DB_SQL_CHECK_LOG_UPDATE = "UPDATE HistoryDetails SET NumProblem = {0}, LastScanDate = '{1}', NumItemsFixed = {3}, DBVersion = {4}, TheatLevel = {5}, ObjectsScanned = {6}, ElapsedTime = '{7}' WHERE ScanID = {2}";
         // Appended to "Select ROWID, * from HistoryDetails ": the newest entry.
         public const string DB_SQL_LOGDETAILS = "ORDER BY ScanID DESC LIMIT 1";
+        // Every entry, newest first, under the column names of the log list.
+        public const string DB_SQL_ALL_LOGDETAILS = "SELECT LogFilePath AS LOGPATH, LastScanDate AS DATE, NumProblem AS TOTAL_FOUND, NumItemsFixed AS TOTAL_CLEANED, DBVersion AS DBVERSION FROM HistoryDetails ORDER BY ScanID DESC";
         public const string DB_SQL_LOG_DET_SELECT_LOGS = "SELECT ScanID, LogFilePath FROM HistoryDetails WHERE ScanID IN (SELECT ScanID FROM HistoryDetails ORDER BY ScanID LIMIT ";
         public const string DB_SQL_LOG_DET_SELECT_LOG = ")";
         public const string DB_SQL_LOG_DET_DELETELOG_SELECT = "DELETE FROM HistoryDetails WHERE ScanID IN (";
@@ -614,7 +629,8 @@ namespace ScanEngine
         public const string QUARANTINE_TABLE_SELECT_FILENAMES = "SELECT Q.*, M.l_spyname FROM QUARANTINE Q INNER JOIN QUARANTINE_MASTER M ON Q.l_spyparentid = M.l_id WHERE 1 = 1";
         // Followed by the stored type to leave out and "';".
         public const string QUARANTINE_TABLE = "SELECT Q.*, M.l_spyname FROM QUARANTINE Q INNER JOIN QUARANTINE_MASTER M ON Q.l_spyparentid = M.l_id WHERE Q.l_quantinetype <> '";
-        public const string QUARANTINE_GROUP = "SELECT 0 AS l_select, M.l_spyname, COUNT(Q.l_spyqid) AS l_count FROM QUARANTINE_MASTER M INNER JOIN QUARANTINE Q ON Q.l_spyparentid = M.l_id GROUP BY M.l_id, M.l_spyname";
+        // Columns in the order of the quarantine list: name, item count, date.
+        public const string QUARANTINE_GROUP = "SELECT M.l_spyname, COUNT(Q.l_spyqid) AS l_count, M.l_qdate FROM QUARANTINE_MASTER M INNER JOIN QUARANTINE Q ON Q.l_spyparentid = M.l_id GROUP BY M.l_id, M.l_spyname, M.l_qdate";
         #endregion
 
         #region Update database
