@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using ScanEngine.Core;
 using ScanEngine.RegistryUtils;
+using ScanEngine.Utils;
 using Xunit;
 
 namespace Tests
@@ -82,6 +85,27 @@ namespace Tests
             {
                 cRegistrySections.bLoadWindowsSettings = true;
             }
+        }
+
+        [Fact]
+        public void PathsAreTokenisedByTheirDeepestKnownFolder()
+        {
+            // Path CRCs in the signature lists are taken of paths whose machine folders are
+            // replaced by tokens. A file in the user's app data lies inside the profile too, but
+            // must get the app-data token, not the profile's.
+            string sAppDataFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "evil", "x.exe");
+            string sProfileFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "evil", "x.exe");
+            string sTail = Path.DirectorySeparatorChar + "evil" + Path.DirectorySeparatorChar + "x.exe";
+            cFileCacheManager oCache = new cFileCacheManager();
+
+            oCache.ValidateFilePath(ref sAppDataFile);
+            oCache.ValidateFilePath(ref sProfileFile);
+
+            Assert.EndsWith(sTail, sAppDataFile);
+            Assert.EndsWith(sTail, sProfileFile);
+            Assert.DoesNotContain(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), sAppDataFile);
+            Assert.DoesNotContain(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), sProfileFile);
+            Assert.NotEqual(sAppDataFile, sProfileFile);
         }
     }
 }
