@@ -454,8 +454,8 @@ namespace ScanEngine
         public static string X_AT { get { return Convert.ToString(GetCommonAppDataRegistryValue(cRegistrySettings.REGSTR_APP_X_AT, string.Empty)); } }
 
         public const string AFTER_INSTALL_URL = "afterinstall";
-        public const string RCP_PB_BUYNOW_URL = "buynow/rcp";
-        public const string ADU_PB_BUYNOW_URL = "buynow/adu";
+        public static string RCP_PB_BUYNOW_URL { get { return GetUrl("buynow/rcp", true); } }
+        public static string ADU_PB_BUYNOW_URL { get { return GetUrl("buynow/adu", true); } }
 
         /// <summary>
         /// The address of a page of the program's site, e.g. GetUrl("buynow", true) gives
@@ -492,9 +492,9 @@ namespace ScanEngine
         public static void BuyNow() { Process.Start(GetUrl("buynow", true)); }
         public static void RebateLink() { Process.Start(GetUrl("rebate", true)); }
         public static void PowerBundleBuyNow() { Process.Start(GetUrl("buynow/pb", true)); }
-        public static void PowerBundleRCPBuyNow() { Process.Start(GetUrl(RCP_PB_BUYNOW_URL, true)); }
+        public static void PowerBundleRCPBuyNow() { Process.Start(RCP_PB_BUYNOW_URL); }
         public static void PowerBundleRCPRenewNow() { Process.Start(GetUrl("renewnow/rcp", true)); }
-        public static void PowerBundleADUBuyNow() { Process.Start(GetUrl(ADU_PB_BUYNOW_URL, true)); }
+        public static void PowerBundleADUBuyNow() { Process.Start(ADU_PB_BUYNOW_URL); }
         public static void PowerBundleADURenewNow() { Process.Start(GetUrl("renewnow/adu", true)); }
         public static void PowerBundleASPBuyNow() { Process.Start(GetUrl("buynow/asp", true)); }
         public static void PowerBundleASPRenewNow() { Process.Start(GetUrl("renewnow/asp", true)); }
@@ -550,7 +550,7 @@ namespace ScanEngine
         // Appended to "Select ROWID, * from HistoryDetails ": the newest entry.
         public const string DB_SQL_LOGDETAILS = "ORDER BY ScanID DESC LIMIT 1";
         // Every entry, newest first, under the column names of the log list.
-        public const string DB_SQL_ALL_LOGDETAILS = "SELECT LogFilePath AS LOGPATH, LastScanDate AS DATE, NumProblem AS TOTAL_FOUND, NumItemsFixed AS TOTAL_CLEANED, DBVersion AS DBVERSION FROM HistoryDetails ORDER BY ScanID DESC";
+        public const string DB_SQL_ALL_LOGDETAILS = "SELECT *, LogFilePath AS LOGPATH, LastScanDate AS DATE, NumProblem AS TOTAL_FOUND, NumItemsFixed AS TOTAL_CLEANED, DBVersion AS DBVERSION FROM HistoryDetails ORDER BY ScanID DESC";
         public const string DB_SQL_LOG_DET_SELECT_LOGS = "SELECT ScanID, LogFilePath FROM HistoryDetails WHERE ScanID IN (SELECT ScanID FROM HistoryDetails ORDER BY ScanID LIMIT ";
         public const string DB_SQL_LOG_DET_SELECT_LOG = ")";
         public const string DB_SQL_LOG_DET_DELETELOG_SELECT = "DELETE FROM HistoryDetails WHERE ScanID IN (";

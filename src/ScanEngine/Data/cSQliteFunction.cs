@@ -413,7 +413,7 @@ namespace ScanEngine.Data
 			this.ds = new DataSet();
 			uint iCount = 0u;
 
-			using (SQLiteDataAdapter sqlData = new SQLiteDataAdapter(new SQLiteCommand("SELECT COUNT(" + sFieldName + ") " + "FROM " + sTableName, this.m_sqliteConnection)))
+			using (SQLiteDataAdapter sqlData = new SQLiteDataAdapter(new SQLiteCommand("SELECT COUNT(" + sFieldName + ") AS RECORDCOUNT " + "FROM " + sTableName, this.m_sqliteConnection)))
 			{
 				sqlData.Fill(this.ds);
 				if (this.ds.Tables[0].Rows.Count > 0)
@@ -578,7 +578,7 @@ namespace ScanEngine.Data
 			string qry;
 			uint iMaxId = 0u;
 
-			qry = "SELECT max(" + sFieldName + ") " + "FROM " + sTableName;
+			qry = "SELECT max(" + sFieldName + ") AS SPYWAREMAX " + "FROM " + sTableName;
 
 			// This is the max id value
 			this.m_sqliteCmd = new SQLiteCommand(qry, this.m_sqliteConnection);
