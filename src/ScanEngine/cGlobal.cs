@@ -196,20 +196,22 @@ namespace ScanEngine
         #endregion
 
         #region Names of folders, files and text pieces
-        public const string ASO_APPDIRNAME = "ASO";
-        public const string DATABASE_DIR_APP_NAME = "AdvancedSystemProtector";
-        public const string DATABASE_FOLDERNAME = "Database";
-        public const string UPDATE_FOLDERNAME = "Updates";
-        public const string LOG_FOLDERNAME = "Logs";
-        public const string TEMP_FOLDERNAME = "Temp";
-        public const string TEMP_EXT_DIRNAME = "AdvancedSystemProtectorExt";
-        public const string QUARANTINE_FOLDERNAME = "Quarantine";
+        // The program compares and stores many paths in lower case, so its own folder and file
+        // names are lower case and such paths still exist on a case-sensitive file system.
+        public const string ASO_APPDIRNAME = "aso";
+        public const string DATABASE_DIR_APP_NAME = "advancedsystemprotector";
+        public const string DATABASE_FOLDERNAME = "database";
+        public const string UPDATE_FOLDERNAME = "updates";
+        public const string LOG_FOLDERNAME = "logs";
+        public const string TEMP_FOLDERNAME = "temp";
+        public const string TEMP_EXT_DIRNAME = "advancedsystemprotectorext";
+        public const string QUARANTINE_FOLDERNAME = "quarantine";
         public const string QUARANTINE_FILE_EXT = ".qzip";
         public const string DATABASE_FILENAME = "Database.rar";
-        public const string SCAN_SETTING_DB_NAME = "Settings.db";
+        public const string SCAN_SETTING_DB_NAME = "settings.db";
         public const string REGISTRY_PARTNER_STRING = "partner.txt";
         public const string COMPRESSED_FILE_EXT = @"\.(zip|rar)$";
-        public const string LOG_FILENAME = "ScanLog_";
+        public const string LOG_FILENAME = "scanlog_";
         public const string LOG_FILEEXTENSION = "log";
         public const string LOGDATEFORMAT = "yyyyMMdd_HHmmss";
         public const string LOG_FILE_PATH = LOG_FOLDERNAME;
@@ -229,17 +231,17 @@ namespace ScanEngine
         public const string MSG_Checking = "Checking for updates...";
         public const string MSG_Updated = "Your database is up to date.";
         public const string ENCRYPT_KEY = "aSp2Key8";
-        public const string sYaraDecryptionKey = "aSpYaRaRuLeSkEy16";
+        public const string sYaraDecryptionKey = "aSpYaRaRuLeSkEy!";
 
         public static string cTitle { get { return GetProductNameFromDesc(); } }
         public static string MessageBoxCaption { get { return GetProductNameFromDesc(); } }
 
         public static string DATABASE_PATH { get { return oUtils.GetDatabasePath(); } }
         public static string FILE_PATH { get { return Path.Combine(oUtils.getUserAppDataLogPath(), DATABASE_DIR_APP_NAME + ".log"); } }
-        public static string FILE_PATH_YARA { get { return Path.Combine(oUtils.getUserAppDataLogPath(), "Yara.log"); } }
-        public static string CMD_FILE_PATH { get { return Path.Combine(oUtils.getAppDataApplicationPath(), "ProjectRunning.cmd"); } }
-        public static string sYaraRulesFilePath { get { return Path.Combine(oUtils.GetDatabasePath(), "YaraRules.dat"); } }
-        public static string YaraScanPaths { get { return Path.Combine(oUtils.getCommonAppDataApplicationPath(), "YaraScanPaths.ini"); } }
+        public static string FILE_PATH_YARA { get { return Path.Combine(oUtils.getUserAppDataLogPath(), "yara.log"); } }
+        public static string CMD_FILE_PATH { get { return Path.Combine(oUtils.getAppDataApplicationPath(), "projectrunning.cmd"); } }
+        public static string sYaraRulesFilePath { get { return Path.Combine(oUtils.GetDatabasePath(), "yararules.dat"); } }
+        public static string YaraScanPaths { get { return Path.Combine(oUtils.getCommonAppDataApplicationPath(), "yarascanpaths.ini"); } }
         // The downloaded scan-path list is written where the scan reads it.
         public static string YaraFilePathServer_IniPath { get { return YaraScanPaths; } }
         public static string DB_DATABASE_FILE_SPYWARE { get { return EnumUtils.DBFileNameValueOf(cEnums.eDbType.Spyware); } }
@@ -557,10 +559,12 @@ namespace ScanEngine
         public const string DB_SQL_LOGPATH_DEL_CONDITION = "DELETE FROM HistoryDetails WHERE LogFilePath = '{0}'";
         public const string DB_SQL_GET_CLEAN_ITEMS_COUNT = "SELECT SUM(NumItemsFixed) FROM HistoryDetails";
         public const string DB_SQL_CUSTOM_SCAN_SETTINGS = "SELECT * FROM CustomScan ORDER BY ScanID DESC LIMIT 1";
-        // Columns 1 and 2 are read by position: path, then scan type.
-        public const string DB_SQL_CUSTOM_SCAN_ITEMS_FOR_SCANTYPE = "SELECT ROWID, ScanPath, ScanType FROM CustomScanItems WHERE ScanType = ";
-        public static readonly string DB_SQL_CUSTOM_SCAN_ITEMS_DELETE = "DELETE FROM CustomScanItems WHERE ScanType = " + (int)cEnums.eScanType.CustomScan;
-        public static readonly string DB_SQL_DEEP_ITEMS_DELETE = "DELETE FROM CustomScanItems WHERE ScanType = " + (int)cEnums.eScanType.DeepScan;
+        // The custom and the deep scan share one path list (the settings page has one list box);
+        // a row's ScanType holds its check state. The scan type id (2 or 3) appended to the select
+        // therefore keeps every row. Columns 1 and 2 are read by position: path, then state.
+        public const string DB_SQL_CUSTOM_SCAN_ITEMS_FOR_SCANTYPE = "SELECT ROWID, ScanPath, ScanType FROM CustomScanItems WHERE 0 < ";
+        public const string DB_SQL_CUSTOM_SCAN_ITEMS_DELETE = "DELETE FROM CustomScanItems";
+        public const string DB_SQL_DEEP_ITEMS_DELETE = DB_SQL_CUSTOM_SCAN_ITEMS_DELETE;
         public const string DB_SQL_GENERAL_SETTINGS = "SELECT * FROM GeneralSettings ORDER BY ROWID LIMIT 1";
         public const string DB_SQL_GENERAL_SETT_INSERT = "UPDATE GeneralSettings SET AutoScan = {0}, AutoUpdate = {1}, AutoLaunch = {2}, ScanCompressedFile = {3}, ExitOnClose = {4}, Language = {5}, AutoSendLogs = {6}, ProductMessages = {7} WHERE ROWID = {8}";
         public const string DB_SQL_UPDATE_SETT_INSERT = "UPDATE GeneralSettings SET AutoUpdate = {0} WHERE ROWID = {1}";

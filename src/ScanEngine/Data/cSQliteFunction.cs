@@ -550,7 +550,8 @@ namespace ScanEngine.Data
 		/// </summary>
 		public uint getMax(string sTableName, string sFieldName, string sWhere)
 		{
-			string qry = "SELECT max(" + sFieldName + ") " + "FROM " + sTableName;
+			// With no matching row max() is NULL; ifnull makes that 0, which callers read as none.
+			string qry = "SELECT ifnull(max(" + sFieldName + "), 0) " + "FROM " + sTableName;
 			if (sWhere != "")
 			{
 				qry = qry + " " + sWhere;
