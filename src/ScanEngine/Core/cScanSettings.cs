@@ -180,39 +180,37 @@ namespace ScanEngine.Core
             // When a table is missing, its cGlobal statement is run through deleteData. deleteData
             // is used throughout this class as a general statement runner, not only for deletes.
             if (oDbconnection.DatabaseConnection.GetSchema("Tables").Select("TABLE_NAME='HistoryDetails'").Length == 0)
-                oDbconnection.deleteData(cGlobal.DB_TABLE_LOGDETAILS);
+                oDbconnection.deleteData(cGlobal.DB_SQL_CREATE_LOGDETAILS);
             if (oDbconnection.DatabaseConnection.State == ConnectionState.Closed)
                 oDbconnection.DatabaseConnection.Open();
             if (oDbconnection.DatabaseConnection.GetSchema("Tables").Select("TABLE_NAME='CustomScan'").Length == 0)
-                oDbconnection.deleteData(cGlobal.DB_TABLE_CUSTOM_SETTINGS);
+                oDbconnection.deleteData(cGlobal.DB_SQL_CREATE_CUSTOM_SETTINGS);
             if (oDbconnection.DatabaseConnection.State == ConnectionState.Closed)
                 oDbconnection.DatabaseConnection.Open();
             if (oDbconnection.DatabaseConnection.GetSchema("Tables").Select("TABLE_NAME='InternetSettings'").Length == 0)
-                oDbconnection.deleteData(cGlobal.DB_TABLE_INTERNETSETTINGS);
+                oDbconnection.deleteData(cGlobal.DB_SQL_CREATE_INTERNETSETTINGS);
             if (oDbconnection.DatabaseConnection.State == ConnectionState.Closed)
                 oDbconnection.DatabaseConnection.Open();
             if (oDbconnection.DatabaseConnection.GetSchema("Tables").Select("TABLE_NAME='ShieldEvents'").Length == 0)
-                oDbconnection.deleteData(cGlobal.DB_TABLE_SHIELD_EVENTS);
+                oDbconnection.deleteData(cGlobal.DB_SQL_CREATE_SHIELD_EVENTS);
             if (oDbconnection.DatabaseConnection.State == ConnectionState.Closed)
                 oDbconnection.DatabaseConnection.Open();
             if (oDbconnection.DatabaseConnection.GetSchema("Tables").Select("TABLE_NAME='GeneralSettings'").Length == 0)
-                oDbconnection.deleteData(string.Concat(cGlobal.DB_TABLE_GENERAL_SETTINGS, 33, cGlobal.DB_TABLE_GENERAL_SETTINGS));
+                oDbconnection.deleteData(string.Concat(cGlobal.DB_SQL_CREATE_GENERAL_SETTINGS, 33, cGlobal.DB_SQL_CREATE_GENERAL_SETTINGS_END));
             else if (!oDbconnection.IsFieldExists(cGlobal.DB_TABLE_GENERAL_SETTINGS, "ProductMessages"))
-                oDbconnection.deleteData(cGlobal.DB_TABLE_GENERAL_SETTINGS);
+                oDbconnection.deleteData(cGlobal.DB_SQL_ADD_PRODUCT_MESSAGES);
             if (oDbconnection.DatabaseConnection.State == ConnectionState.Closed)
                 oDbconnection.DatabaseConnection.Open();
             if (oDbconnection.DatabaseConnection.GetSchema("Tables").Select("TABLE_NAME='ShieldSettings'").Length == 0)
-                oDbconnection.deleteData(cGlobal.DB_TABLE_SHIELD_SETTINGS);
+                oDbconnection.deleteData(cGlobal.DB_SQL_CREATE_SHIELD_SETTINGS);
             if (oDbconnection.DatabaseConnection.State == ConnectionState.Closed)
                 oDbconnection.DatabaseConnection.Open();
             if (oDbconnection.DatabaseConnection.GetSchema("Tables").Select("TABLE_NAME='CustomScanItems'").Length == 0)
-                oDbconnection.deleteData(cGlobal.DB_TABLE_CS_ITEMS);
+                oDbconnection.deleteData(cGlobal.DB_SQL_CREATE_CS_ITEMS);
             if (oDbconnection.DatabaseConnection.State == ConnectionState.Closed)
                 oDbconnection.DatabaseConnection.Open();
-            // The RTPEvents check runs a statement concatenated from several constants and shield
-            // type names. The order of the pieces is what the resulting text depends on.
             if (oDbconnection.DatabaseConnection.GetSchema("Tables").Select("TABLE_NAME='RTPEvents'").Length == 0)
-                oDbconnection.deleteData(string.Concat(new string[] { cGlobal.DB_TABLE_SHIELD_EVENTS, cEnums.eShieldType.HostFileMonitor.ToString(), cGlobal.DB_TABLE_SHIELD_SETTINGS, cEnums.eShieldType.IEHomePageMonitor.ToString(), cGlobal.DB_TABLE_SHIELD_SETTINGS }));
+                oDbconnection.deleteData(cGlobal.DB_SQL_CREATE_RTP_EVENTS);
             // The connection is closed and replaced with a fresh, unopened one from the same
             // connection string. Later calls rely on the cSQliteFunction helpers to open it when
             // needed.
@@ -300,7 +298,7 @@ namespace ScanEngine.Core
             try
             {
                 oUtils.WriteToFile(cGlobal.EXE_MSGS.EXC_MSG_SAVE_LOG_DEL_LOG);
-                uint nCount = sqlFunc.getCount(cGlobal.DB_TABLE_LOGDETAILS, cGlobal.DB_SQL_LOGDETAILS + ".rowid");
+                uint nCount = sqlFunc.getCount(cGlobal.DB_TABLE_LOGDETAILS, cGlobal.DB_TABLE_LOGDETAILS + ".rowid");
                 // With, for example, 23 rows, nItems is 3 and the query returns the 3 oldest
                 // entries. The comparison is strict, so exactly 20 rows are left alone.
                 if (nCount > 20)
@@ -439,7 +437,7 @@ namespace ScanEngine.Core
             var lstLogDetails = new DataSet();
             try
             {
-                lstLogDetails = oDbconnection.SelectData(cGlobal.DB_SQL_LOGDETAILS);
+                lstLogDetails = oDbconnection.SelectData(cGlobal.DB_SQL_ALL_LOGDETAILS);
             }
             catch (Exception ex)
             {
@@ -547,7 +545,7 @@ namespace ScanEngine.Core
                     oDbconnection.updateData(cGlobal.DB_TABLE_CUSTOM_SETTINGS,
                         new string[] { "ScanType", "ScanFileSystem", "ScanRegistry", "ScanCookies", "ScanMemory", "ScanWindowsSettings" },
                         new byte[] { 2, 2, 2, 2, 2, 2 },
-                        new string[] { ((int)cGlobal.oScanParams.ScanType).ToString(), cGlobal.oScanParams.ScanFileSystem.ToString(), cGlobal.oScanParams.ScanRegistry.ToString(), cGlobal.oScanParams.ScanCookies.ToString(), cGlobal.oScanParams.ScanMemory.ToString(), cGlobal.oScanParams.ScanWindowsSettings.ToString() }, cGlobal.DB_TABLE_CUSTOM_SETTINGS + ".rowid", new string[] { "ScanID" }, new byte[] { 2 }, new string[] { nScanID.ToString() });
+                        new string[] { ((int)cGlobal.oScanParams.ScanType).ToString(), cGlobal.oScanParams.ScanFileSystem.ToString(), cGlobal.oScanParams.ScanRegistry.ToString(), cGlobal.oScanParams.ScanCookies.ToString(), cGlobal.oScanParams.ScanMemory.ToString(), cGlobal.oScanParams.ScanWindowsSettings.ToString() }, "WHERE ScanID = @ScanID", new string[] { "ScanID" }, new byte[] { 2 }, new string[] { nScanID.ToString() });
                 }
                 else
                     oDbconnection.insertData(cGlobal.DB_TABLE_CUSTOM_SETTINGS, new string[] { "ScanType", "ScanFileSystem", "ScanRegistry", "ScanCookies", "ScanMemory", "ScanWindowsSettings" },
@@ -833,7 +831,7 @@ namespace ScanEngine.Core
                     else
                     {
                         oDbconnection.insertData(cGlobal.DB_TABLE_GENERAL_SETTINGS, new string[] { "AutoScan", "AutoUpdate", "AutoLaunch", "ScanCompressedFile", "ExitOnClose", "Language", "AutoSendLogs", "ProductMessages" },
-                            new byte[] { 2, 2, 2, 2, 2, 2, 2 },
+                            new byte[] { 2, 2, 2, 2, 2, 2, 2, 2 },
                             new string[] { oAutoScan.ToString(), oAutoUpdate.ToString(), oAutoLaunch.ToString(), oScanCompressed.ToString(), oExitOnClose.ToString(), olanguagePref.ToString(), AutoSendLogs.ToString(), oProductMessages.ToString() });
                     }
                     bSuccess = true;
@@ -1516,7 +1514,7 @@ namespace ScanEngine.Core
                 if (oDbconnection.doesTableExist(cGlobal.DB_TABLE_SHIELD_SETTINGS))
                 {
                     // Looks up the newest row for this shield type. 0 means none exists yet.
-                    var nCount = oDbconnection.getMax(cGlobal.DB_TABLE_SHIELD_SETTINGS, cGlobal.DB_TABLE_SHIELD_SETTINGS + ".ROWID", "RTPType" + (int)oShieldType);
+                    var nCount = oDbconnection.getMax(cGlobal.DB_TABLE_SHIELD_SETTINGS, cGlobal.DB_TABLE_SHIELD_SETTINGS + ".ROWID", "WHERE RTPType = " + (int)oShieldType);
                     if (nCount > 0)
                     {
                         oDbconnection.deleteData(string.Format(cGlobal.DB_SQL_SHIELD_SETTINGS_UPDATE, Convert.ToInt32(EnabledState), nCount));
@@ -1524,7 +1522,7 @@ namespace ScanEngine.Core
                     else
                     {
                         oDbconnection.insertData(cGlobal.DB_TABLE_SHIELD_SETTINGS, new string[] { "RTPType", "ShieldType", "Status" },
-                            new byte[] { 2, 2 }, new string[] { ((int)oShieldType).ToString(), oShieldType.ToString(), EnabledState.ToString() });
+                            new byte[] { 2, 1, 2 }, new string[] { ((int)oShieldType).ToString(), oShieldType.ToString(), EnabledState.ToString() });
                     }
                     GetShieldSettings();
                     bSuccess = true;
