@@ -223,7 +223,7 @@ namespace ScanEngine.Core
                                 // also reported. This happens only if the target is local and
                                 // exists, and it uses the same hash and malware info as the
                                 // shortcut.
-                                if (nQBm5eHl2C.swS0BriLtv(oExclusion.nJevRRRbuxA))
+                                if (nQBm5eHl2C.IsShortcut(oExclusion.nJevRRRbuxA))
                                 {
                                     string sTargetPath = nQBm5eHl2C.GetShortcutTargetFile(oExclusion.nJevRRRbuxA);
 
@@ -405,7 +405,7 @@ namespace ScanEngine.Core
                         oFiles.DisplayValue = sFullName;
                         oFiles.FoundType = cEnums.eDbType.FilePaths;
                         oDbTypeToSearch = cEnums.eDbType.FilePaths;
-                        if (nQBm5eHl2C.swS0BriLtv(oExclusion.TonvRFQp2Mm))
+                        if (nQBm5eHl2C.IsShortcut(oExclusion.TonvRFQp2Mm))
                         {
                             string sTargetPath = nQBm5eHl2C.GetShortcutTargetFile(oExclusion.TonvRFQp2Mm);
                             if (!string.IsNullOrEmpty(sTargetPath) && !cWin32APIs.PathIsNetworkPath(sTargetPath) && File.Exists(sTargetPath))
