@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -61,9 +62,10 @@ namespace ScanDll
             byte[] arrData;
             try
             {
-                if (cGlobal.nMaxFileSize > 0 && new FileInfo(FileName).Length > cGlobal.nMaxFileSize)
+                string sPath = ResolvePath(FileName);
+                if (cGlobal.nMaxFileSize > 0 && new FileInfo(sPath).Length > cGlobal.nMaxFileSize)
                     return eScanResult.SCAN_RESULT_UNDEFINED;
-                using (FileStream fs = new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                using (FileStream fs = new FileStream(sPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 using (MemoryStream ms = new MemoryStream())
                 {
                     fs.CopyTo(ms);
@@ -112,6 +114,25 @@ namespace ScanDll
             IsDigitallySigned = false;
             PublicKey = 0;
             DigSignSubject = string.Empty;
+        }
+
+        /// <summary>
+        /// The engine hands over lower-cased paths, as a Windows file system ignores case. On a
+        /// file system that does not, each part of the path is matched without case.
+        /// </summary>
+        private static string ResolvePath(string sPath)
+        {
+            if (File.Exists(sPath) || !Path.IsPathRooted(sPath))
+                return sPath;
+            string sResolved = Path.GetPathRoot(sPath);
+            foreach (string sPart in sPath.Substring(sResolved.Length).Split(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string sNext = Path.Combine(sResolved, sPart);
+                if (!File.Exists(sNext) && !Directory.Exists(sNext) && Directory.Exists(sResolved))
+                    sNext = Directory.EnumerateFileSystemEntries(sResolved).FirstOrDefault(s => string.Equals(Path.GetFileName(s), sPart, StringComparison.OrdinalIgnoreCase)) ?? sNext;
+                sResolved = sNext;
+            }
+            return sResolved;
         }
 
         /// <summary>

@@ -123,7 +123,7 @@ namespace Xceed.FileSystem
             foreach (object oFilter in filters)
             {
                 string sMask = Convert.ToString(oFilter);
-                if (sMask == "*.*" || sMask == "*")
+                if (sMask.Length == 0 || sMask == "*.*" || sMask == "*")
                     return true;
                 string sPattern = "^" + Regex.Escape(sMask).Replace(@"\*", ".*").Replace(@"\?", ".") + "$";
                 if (Regex.IsMatch(sName, sPattern, RegexOptions.IgnoreCase))

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Text;
 using ScanEngine.Data;
 using ScanEngine.Utils;
 
@@ -56,7 +57,9 @@ namespace ScanEngine.Core
             {
                 cSQliteFunction oSql = new cSQliteFunction();
                 oSql.CreateConnection(DatabasePath, EnumUtils.DBFileNameValueOf(cEnums.eDbType.Spyware), false, false);
-                if (!oSql.doesTableExist(oDbType.ToString()))
+                // SelectData gives a DataSet without tables when the database or table is missing.
+                DataSet dsRows = oSql.SelectData("SELECT key, value FROM " + oDbType);
+                if (dsRows.Tables.Count == 0)
                     return false;
 
                 if (oCollection == null)
@@ -69,12 +72,14 @@ namespace ScanEngine.Core
                 if (oById == null)
                     oById = new Dictionary<int, List<T>>();
 
-                DataSet dsRows = oSql.SelectData("SELECT key, value FROM " + oDbType);
                 foreach (DataRow oRow in dsRows.Tables[0].Rows)
                 {
                     List<T> lstSignatures;
                     if (typeof(T) == typeof(string))
-                        lstSignatures = Convert.ToString(oRow["value"]).Split(',').Select(s => (T)(object)m_Utils.EncryptString(s)).ToList();
+                    {
+                        string sValue = oRow["value"] is byte[] ? Encoding.UTF8.GetString((byte[])oRow["value"]) : Convert.ToString(oRow["value"]);
+                        lstSignatures = sValue.Split(',').Select(s => (T)(object)m_Utils.EncryptString(s)).ToList();
+                    }
                     else
                     {
                         byte[] arrValue = (byte[])oRow["value"];

@@ -157,7 +157,7 @@ namespace ScanEngine.Core
         {
             Process oCurrent = Process.GetCurrentProcess();
             bool bOtherInstance = Process.GetProcessesByName(oCurrent.ProcessName).Any(p => p.Id != oCurrent.Id);
-            cGlobal.SetUserAppDataRegistryValue("IsProjectRunning", bOtherInstance ? "1" : "0");
+            cGlobal.SetUserAppDataRegistryValue("IsProjectRunning", bOtherInstance ? "1" : "0", Microsoft.Win32.RegistryValueKind.String);
         }
 
         /// <summary>

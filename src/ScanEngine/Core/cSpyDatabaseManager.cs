@@ -8,8 +8,9 @@ namespace ScanEngine.Core
 {
     /// <summary>
     /// The Windows-settings scan: walks cRegistrySections.lstRegDetails and lists in
-    /// cRegistrySections.lstErrorRegDetails every entry whose registry value is set (for an
-    /// AddValue entry: whose value is missing), telling the registered handler of each one.
+    /// cRegistrySections.lstErrorRegDetails every entry whose key exists and whose registry value
+    /// is set (not 0 or empty; for an AddValue entry: whose value is missing), telling the
+    /// registered handler of each one.
     /// </summary>
     public class cSpyDatabaseManager
     {
@@ -42,7 +43,11 @@ namespace ScanEngine.Core
                     RegistryKey oHive = RegistryKey.OpenBaseKey(HiveOf(oDetails.RootKey), oDetails.ScanIn64View ? RegistryView.Registry64 : RegistryView.Default);
                     object oValue;
                     using (RegistryKey oKey = oHive.OpenSubKey(oDetails.RegKey ?? string.Empty))
-                        oValue = oKey == null ? null : oKey.GetValue(oDetails.RegValueName);
+                    {
+                        if (oKey == null)
+                            continue;
+                        oValue = oKey.GetValue(oDetails.RegValueName);
+                    }
 
                     bool bIssue = oDetails.ActionToPerform == cEnums.eActionToPerform.AddValue
                         ? oValue == null

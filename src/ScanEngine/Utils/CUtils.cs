@@ -887,7 +887,7 @@ namespace ScanEngine.Utils
         public static string GetApplicationExecutablePath()
         {
             string sAppPath = Assembly.GetExecutingAssembly().Location;
-            sAppPath = sAppPath.Substring(0, sAppPath.LastIndexOf(@"\"));
+            sAppPath = sAppPath.Substring(0, sAppPath.LastIndexOf(Path.DirectorySeparatorChar));
             return sAppPath;
         }
         /// <summary>
