@@ -3,8 +3,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using IfacesEnumsStructsClasses;
 using System.Collections.Generic;
-using AdvancedSystemProtector.Code.CodeLibrary;
-using ScanEngine.Utils.PrivilegeManager;
 
 namespace AdvancedSystemProtector.Nags
 {
