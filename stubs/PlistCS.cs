@@ -25,7 +25,10 @@ namespace PlistCS
         /// </summary>
         public static void writeBinary(object value, string path)
         {
-            PropertyListParser.SaveAsBinary(ToNSObject(value), new FileInfo(path));
+            // Written whole, so a shorter list leaves nothing of the old file behind.
+            MemoryStream oStream = new MemoryStream();
+            PropertyListParser.SaveAsBinary(ToNSObject(value), oStream);
+            File.WriteAllBytes(path, oStream.ToArray());
         }
 
         private static object ToObject(NSObject oValue)
