@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.SQLite;
 using Microsoft.Win32;
+using ScanEngine.Utils;
 
 namespace BrowserCleaner
 {

@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using Microsoft.Win32;
+using ScanEngine.Utils;
 
 namespace BrowserCleaner
 {

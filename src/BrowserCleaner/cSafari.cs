@@ -10,6 +10,7 @@ using Xceed.FileSystem;
 using Xceed.Compression;
 using PlistCS;
 using Microsoft.Win32;
+using ScanEngine.Utils;
 
 namespace BrowserCleaner
 {

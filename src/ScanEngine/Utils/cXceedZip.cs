@@ -12,7 +12,7 @@ namespace ScanEngine.Utils
     /// Wraps Xceed Zip for creating and extracting archives. Setting Abort makes the next
     /// byte-progress callback throw, which stops the copy in progress.
     /// </summary>
-    public class cXceedZip
+    public partial class cXceedZip
     {
         private bool mv_bRecursive;
         private String mv_sSourceFileName;
