@@ -369,7 +369,7 @@ namespace BrowserCleaner
 
         public bool BackupExtension(string sId, string sBackupFileName)
         {
-            string sHive = Registry.CurrentUser.OpenSubKey(EXTENSION_PATH + @"\" + sId, false) != null ? "HKEY_CURRENT_USER" : "HKEY_LOCAL_MACHINE";
+            string sHive = this.HasValue(Registry.CurrentUser, EXTENSION_PATH + @"\" + sId, null) ? "HKEY_CURRENT_USER" : "HKEY_LOCAL_MACHINE";
             return new cRegistryBackupRestore().Backup_Restore_Registry(sBackupFileName, true, sHive + @"\" + EXTENSION_PATH + @"\" + sId, string.Empty);
         }
 
@@ -377,12 +377,25 @@ namespace BrowserCleaner
         {
             bool bRetVal = false;
             cRegistryBackupRestore oBackup = new cRegistryBackupRestore();
-            RegistryKey oKey = Registry.LocalMachine.OpenSubKey(TOOLBAR_PATH, false);
-            if (oKey != null && oKey.GetValue(sId) != null)
+            if (this.HasValue(Registry.LocalMachine, TOOLBAR_PATH, sId))
                 bRetVal = oBackup.Backup_Restore_Registry(sBackupFileName, true, @"HKEY_LOCAL_MACHINE\" + TOOLBAR_PATH, sId);
-            oKey = Registry.CurrentUser.OpenSubKey(USER_TOOLBAR_PATH, false);
-            if (oKey != null && oKey.GetValue(sId) != null)
+            if (this.HasValue(Registry.CurrentUser, USER_TOOLBAR_PATH, sId))
                 bRetVal = oBackup.Backup_Restore_Registry(sBackupFileName, true, @"HKEY_CURRENT_USER\" + USER_TOOLBAR_PATH, sId) || bRetVal;
+            return bRetVal;
+        }
+
+        /// <summary>
+        /// Whether the key exists and, when sValueName is given, holds that value.
+        /// </summary>
+        private bool HasValue(RegistryKey oHive, string sPath, string sValueName)
+        {
+            RegistryKey oKey = oHive.OpenSubKey(sPath, false);
+            if (oKey == null)
+            {
+                return false;
+            }
+            bool bRetVal = sValueName == null || oKey.GetValue(sValueName) != null;
+            oKey.Close();
             return bRetVal;
         }
 
