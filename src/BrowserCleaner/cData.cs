@@ -525,8 +525,8 @@ namespace BrowserCleaner
         /// </summary>
         ~cData()
         {
-            // Called from the finalizer with disposing false, yet the same managed objects are
-            // released. There is no difference between the two paths.
+            // Called from the finalizer with disposing false: the SQLite objects may be finalized
+            // already, so they are left to their own finalizers.
             Dispose(false);
         }
 
@@ -588,6 +588,8 @@ namespace BrowserCleaner
         /// <param name="disposing"><c>true</c> to release both managed and unmanaged resources; <c>false</c> to release only unmanaged resources.</param>
         private void Dispose(bool disposing)
         {
+            if (!disposing)
+                return;
             // Each member is checked for null and then cleared. This makes repeated Dispose calls,
             // or Dispose after CloseDatabase, do nothing.
             if (m_objSQLitecommand != null)
