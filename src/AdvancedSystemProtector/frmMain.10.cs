@@ -36,6 +36,12 @@ namespace AdvancedSystemProtector
         private int eav3BwafaX { get { return m_iStep; } set { m_iStep = value; } }
         #endregion
 
+        // ucSettings' names for the settings screen's update button, the update timer and the
+        // main page's text array.
+        public cMultiResButton cBtnDownloadUpdateNow { get { return oSettingsUI.cTabDatabaseUpdateFromServer; } }
+        public System.Timers.Timer DLUpdateTimer { get { return tmrUpdate; } }
+        public object sUpdateMain { get { return GetMainUIText(); } }
+
         // Pumps the main-page wait loop in frmMain_Shown more slowly while set.
         private bool jFW3xON4L9;
         private bool m_bSilentModeStarted;
@@ -379,7 +385,7 @@ namespace AdvancedSystemProtector
         /// <summary>
         /// A request from the help menu: the help window closes and the asked dialog opens.
         /// </summary>
-        private void ofrmHelp_oOpenForm_CloseMe_Event(cEnums.eOpenHelpMenuItem eItem)
+        public void ofrmHelp_oOpenForm_CloseMe_Event(cEnums.eOpenHelpMenuItem eItem)
         {
             if (oHelpForm != null)
             {

@@ -704,7 +704,7 @@ namespace AdvancedSystemProtector
             {
                 DialogResult ShutdownResult = DialogResult.Cancel;
                 ControlExtensions.UIThread(this, () => {
-                    MessageBoxEx msginfo = new MessageBoxEx(string.Format(par3INAv7H.GetLangValue("Rentetec_Would_you_Like_To_Shut_Down_System"), cGlobal.cTitle), cGlobal.cTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Information);
+                    MessageBoxEx msginfo = new MessageBoxEx(string.Format(cGlobal.GetLangValue("Rentetec_Would_you_Like_To_Shut_Down_System"), cGlobal.cTitle), cGlobal.cTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Information);
                     ShutdownResult = MessageBoxEx.Show(msginfo);
                 });
                 if (ShutdownResult == System.Windows.Forms.DialogResult.Yes)
@@ -723,7 +723,7 @@ namespace AdvancedSystemProtector
             {
                 DialogResult result = DialogResult.Cancel;
                 ControlExtensions.UIThread(this, () => {
-                    MessageBoxEx msginfo = new MessageBoxEx(string.Format(par3INAv7H.GetLangValue("Rentetec_Would_you_Like_To_Restart_System"), cGlobal.cTitle), cGlobal.cTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Information);
+                    MessageBoxEx msginfo = new MessageBoxEx(string.Format(cGlobal.GetLangValue("Rentetec_Would_you_Like_To_Restart_System"), cGlobal.cTitle), cGlobal.cTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Information);
                     result = MessageBoxEx.Show(msginfo);
                 });
                 if (result == System.Windows.Forms.DialogResult.Yes)

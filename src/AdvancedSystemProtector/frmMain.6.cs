@@ -1,5 +1,4 @@
 using AdvancedSystemProtector.UserControls;
-using ScanDll;
 using ScanEngine;
 using ScanEngine.Core;
 using ScanEngine.Utils;
@@ -337,7 +336,7 @@ namespace AdvancedSystemProtector
 				if (!this.oShowProgressTrans.Visible)
 				{
 					this.oShowProgressTrans.Owner = this;
-					this.oShowProgressTrans.Show(sMessage, this);
+					this.oShowProgressTrans.Show(this, sMessage);
 				}
 			});
 			this.NotifyIconContextMenu.UIThread(() => this.NotifyIconContextMenu.Items[3].Visible = true);
