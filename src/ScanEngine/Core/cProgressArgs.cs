@@ -27,7 +27,5 @@ namespace ScanEngine.Core
         public int CurrentItemCount { get { return Progress; } set { Progress = value; } }
         public string CleanObject { get { return ScanItem; } set { ScanItem = value; } }
         public string CleanObjectDesc { get { return CustomMessage; } set { CustomMessage = value; } }
-        // The settings panel's name for the message.
-        public string Message { get { return CustomMessage; } set { CustomMessage = value; } }
     }
 }
