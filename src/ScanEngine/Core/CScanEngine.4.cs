@@ -11,6 +11,7 @@ using System.Security.AccessControl;
 using System.ServiceProcess;
 using System.Windows.Forms;
 using System.Management;
+using Microsoft.Win32.TaskScheduler;
 #endregion
 
 namespace ScanEngine.Core
