@@ -207,6 +207,8 @@ namespace Tests
             cScanEngine oEngine = OnlyAreas(NewEngine(), false, bRegistry: true);
             AddSignature(4, "Test.RegistryKey", cEnums.eDbType.Registry, "hkey_current_user//!!//" + m_sRegKey + @"\badkey");
             AddSignature(5, "Test.RegistryValue", cEnums.eDbType.Registry, "hkey_current_user//!!//" + m_sRegKey + @"\run//!!//badvalue");
+            // A malformed entry (no key part) is passed over.
+            AddSignature(7, "Test.Malformed", cEnums.eDbType.Registry, "hkey_current_user");
             Scan(oEngine);
 
             List<cFoundItems> lstKey = oEngine.DFinalResultList["Test.RegistryKey"];
@@ -216,6 +218,21 @@ namespace Tests
             Assert.Equal("badvalue", oValue.Value_3);
             Assert.Equal(cEnums.eDbType.Registry, oValue.FoundType);
             Assert.True(oEngine.RegistryInfectionCount >= 3);
+            Assert.False(oEngine.DFinalResultList.ContainsKey("Test.Malformed"));
+        }
+
+        [Fact]
+        public void ExtractDatabaseUnpacksOnlyWhenTheArchiveIsThere()
+        {
+            cScanEngine oEngine = NewEngine();
+            Assert.False(File.Exists(s_ArchivePath));
+            string sDatabase = Path.Combine(new CUtils().GetDatabasePath(), EnumUtils.DBFileNameValueOf(cEnums.eDbType.Spyware));
+            Assert.True(File.Exists(sDatabase));
+
+            // Without an archive there is nothing to unpack: the database in place is kept.
+            Assert.True(oEngine.ExtractDatabase());
+            Assert.False(oEngine.DatabaseNew);
+            Assert.True(File.Exists(sDatabase));
         }
 
         [Fact]
