@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -264,6 +265,22 @@ namespace ScanEngine.Core
                     break;
                 }
             }
+        }
+
+        // The quarantine screen's calls, handed to the quarantine (l0c26wV1y6).
+        public DataSet GetGroupedQuarantineList()
+        {
+            return l0c26wV1y6.GetGroupedQuarantineList();
+        }
+
+        public bool QuarantineRestoreSpyware(string sSpywareName)
+        {
+            return l0c26wV1y6.QuarantineRestoreItems(sSpywareName);
+        }
+
+        public void QuarantineDeleteSpyware(string sSpywareName)
+        {
+            l0c26wV1y6.QuarantineDeleteItems(sSpywareName);
         }
 
         /// <summary>
