@@ -356,6 +356,13 @@ namespace ScanEngine.Utils
             }
         }
         /// <summary>
+        /// True for a shell link (.lnk), whose target GetShortcutTargetFile reads.
+        /// </summary>
+        public bool IsShortcut(string sFilePath)
+        {
+            return string.Equals(Path.GetExtension(sFilePath), ".lnk", StringComparison.OrdinalIgnoreCase);
+        }
+        /// <summary>
         /// CreateShortcut on an existing .lnk path loads it, so TargetPath reads the stored target.
         /// Returns an empty string when the link cannot be read.
         /// </summary>
