@@ -253,6 +253,10 @@ namespace Tests
             bool bChanged = false;
             try
             {
+                // An add-on already in the state asked for is left alone.
+                oForm.SaveIndividual(oData, true, "Chrome Helper One", enumAddonType.AddonTypeExtension, "chrome helper one_extension", enumBrowser.GoogleChrome, null, ref bChanged);
+                Assert.False(bChanged);
+
                 // A plugin is switched off where Firefox keeps its state, and on again.
                 oForm.SaveIndividual(oData, false, "Test Player", enumAddonType.AddonTypePlugin, "test player_plugin", enumBrowser.Firefox, null, ref bChanged);
                 Assert.True(bChanged);
@@ -394,9 +398,11 @@ namespace Tests
             {
                 cBrowsers oBrowsers = (cBrowsers)typeof(frmAddonsNewUI).GetField("browsers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oForm);
                 oBrowsers.FFAddonList["fox helper_extension"][0].Infected = eScanStatus.Infected;
+                oBrowsers.IEAddonList["test helper object_bho"][0].Infected = eScanStatus.Infected;
 
                 Assert.Contains("frmTrailNag", Press(oForm, "btnCleanInfections_Click"));
                 Assert.True(File.Exists(sFirefoxExtension));
+                Assert.Contains("test helper object_bho", ListAll().IEAddonList.Keys);
                 Assert.False(oForm.ShowRegistrationNag);
             }
             finally
