@@ -501,5 +501,20 @@ namespace ScanEngine.Core
             public ushort milliseconds;
         }
 
+        /// <summary>
+        /// The signature and malicious-document database versions of the last cleaned scan
+        /// (frmMain sets them), kept as strings in the user's app-data key; empty when never set.
+        /// </summary>
+        public string VirusDBVersion
+        {
+            get { return Convert.ToString(cGlobal.GetUserAppDataRegistryValue("VirusDBVersion", string.Empty)); }
+            set { cGlobal.SetUserAppDataRegistryValue("VirusDBVersion", value, RegistryValueKind.String); }
+        }
+
+        public string MaldocDBVersion
+        {
+            get { return Convert.ToString(cGlobal.GetUserAppDataRegistryValue("MaldocDBVersion", string.Empty)); }
+            set { cGlobal.SetUserAppDataRegistryValue("MaldocDBVersion", value, RegistryValueKind.String); }
+        }
     }
 }
