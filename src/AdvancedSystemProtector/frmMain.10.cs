@@ -56,11 +56,14 @@ namespace AdvancedSystemProtector
 
         /// <summary>
         /// The stored code is the language's abbreviation in lower case (as the language menu and
-        /// the settings screen save it).
+        /// the settings screen save it); the default code (what is read when none was stored)
+        /// selects the default language.
         /// </summary>
         private bool IsSelectedLanguage(cLanguageSettings oLanguage)
         {
-            return string.Equals(oLanguage.NameAbbv, cGlobal.oScanSettings.LanguageCode, StringComparison.OrdinalIgnoreCase);
+            string sCode = cGlobal.oScanSettings.LanguageCode;
+            return string.Equals(oLanguage.NameAbbv, sCode, StringComparison.OrdinalIgnoreCase)
+                || (string.Equals(sCode, cGlobal.DB_SQL_DEFAULT, StringComparison.OrdinalIgnoreCase) && IsDefaultLanguage(oLanguage));
         }
 
         /// <summary>
