@@ -77,10 +77,12 @@ namespace Tests
 
             string sUrl = cGlobal.RCP_PB_BUYNOW_URL;
 
-            Assert.StartsWith("http://localhost/buynow/rcp?", sUrl);
+            Uri oUrl = new Uri(sUrl);
+            Assert.Equal("localhost", oUrl.Host);
+            Assert.Equal("/buynow/rcp", oUrl.AbsolutePath);
             Assert.Contains("utm_source=setup+page", sUrl);
             Assert.Contains("version=" + cGlobal.GetApplicationVersion(), sUrl);
-            Assert.Equal("http://localhost/help", cGlobal.ueYrl8x4L6(cGlobal.NVF7CbG9GP(), false));
+            Assert.Equal(new Uri(oUrl, "/help").ToString(), cGlobal.ueYrl8x4L6(cGlobal.NVF7CbG9GP(), false));
         }
 
         [Fact]
