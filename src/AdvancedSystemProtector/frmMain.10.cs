@@ -82,8 +82,16 @@ namespace AdvancedSystemProtector
                 VtE3HWx7xt.Items.Add(oLanguage.DisplayName, oLanguage.LangFlag);
             }
             LoadConfiguration();
-            oSystemEvents = new cSystemEvents();
-            oSystemEvents.ePowerModeChanged_Event += SystemEvents_PowerModeChanged;
+            try
+            {
+                oSystemEvents = new cSystemEvents();
+                oSystemEvents.ePowerModeChanged_Event += SystemEvents_PowerModeChanged;
+            }
+            catch (Exception ex)
+            {
+                // Without power events the scan and update simply are not paused on suspend.
+                par3INAv7H.WriteToFile(string.Format("{0}:InitializeSettings::{1}", this.Name, ex.Message));
+            }
         }
 
         /// <summary>
