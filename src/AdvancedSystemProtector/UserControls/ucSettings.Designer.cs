@@ -600,6 +600,7 @@ namespace AdvancedSystemProtector.UserControls
             this.cCbxUpdateAutoUpdate.Size = new System.Drawing.Size(340, 20);
             this.cCbxUpdateAutoUpdate.Name = "cCbxUpdateAutoUpdate";
             this.cCbxUpdateAutoUpdate.Click += new System.EventHandler(this.chkboxAU_Clicked);
+            this.cCbxUpdateAutoUpdate.CheckedChanged += new System.EventHandler(this.rdbUpdateOn_CheckedChanged);
             this.tabPage5.Controls.Add(this.cCbxUpdateAutoUpdate);
             this.BB4CFdRE1s.Location = new System.Drawing.Point(10, 56);
             this.BB4CFdRE1s.Size = new System.Drawing.Size(340, 34);
