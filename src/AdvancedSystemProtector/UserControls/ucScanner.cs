@@ -370,18 +370,19 @@ namespace AdvancedSystemProtector.UserControls
         }
 
         /// <summary>
-        /// The image for a category's threat level: 0 is nothing found, and the lower a non-zero
-        /// level, the more severe the threat.
+        /// The image for a category's threat level (cEnums.eThreatLevel): nothing found, critical
+        /// or high, medium, and low or minimal risk each have their own.
         /// </summary>
         public Image ReturnThreatImage(int nThreatLevel)
         {
-            switch (nThreatLevel)
+            switch ((cEnums.eThreatLevel)nThreatLevel)
             {
-                case 0:
+                case cEnums.eThreatLevel.NotClassified:
                     return Properties.Resources.ok_alert;
-                case 1:
+                case cEnums.eThreatLevel.Critical:
+                case cEnums.eThreatLevel.High:
                     return Properties.Resources.alert_red;
-                case 2:
+                case cEnums.eThreatLevel.Medium:
                     return Properties.Resources.alert_icon;
                 default:
                     return Properties.Resources.info;
