@@ -3,23 +3,17 @@ using System.Collections.Generic;
 using System.Text;
 using System.Runtime.InteropServices;
 
-using ScanEngine.Common;
 using ScanEngine.Utils;
 
 using System.Diagnostics;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using System.IO;
-using ScanEngine.UI.IPM;
-using ScanEngine.Core.Licensing;
 
-using ScanEngine.Core.ThreatScanning;
-using ScanEngine.UI.Alert;
 
 using System.Text.RegularExpressions;
 
 #if !LARAVEL_ADMIN_INTERFACE
-using ScanEngine.Core.Events;
 #endif
 
 namespace ScanEngine.Core
@@ -222,7 +216,7 @@ namespace ScanEngine.Core
             return output;
         }
         
-        public static string GetActivationMessege(LICENSE_STATUS oMsg)
+        public static string GetActivationMessage(LICENSE_STATUS oMsg)
         {
             string sContent = string.Empty;
             try

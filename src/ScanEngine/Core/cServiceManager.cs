@@ -11,7 +11,6 @@ using System.Xml.Serialization;
 
 using AdvancedSystemProtector.AspManager;
 
-using ScanEngine.Core.Properties;
 using ScanEngine.Utils;
 
 using ScanEngine;
