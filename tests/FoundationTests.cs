@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using ScanEngine.Core;
+using ScanEngine.RegistryUtils;
+using ScanEngine.Utils;
 using Xunit;
 
 namespace Tests
@@ -43,6 +47,65 @@ namespace Tests
 
             Assert.Single(lstChanged);
             Assert.Equal(@"Software\B", lstChanged[0].Value_2);
+        }
+
+        [Fact]
+        public void WindowsSettingsCatalogueListsEachCheckForBothHives()
+        {
+            // The Windows-settings scan starts from this catalogue: the Task Manager policy is
+            // checked under the current user and the machine, and is set back by changing it.
+            cRegistrySections.lstRegDetails.Clear();
+            try
+            {
+                cRegistrySections.FillRegistryDetails();
+
+                List<cRegistryDetails> lstTaskManager = cRegistrySections.lstRegDetails.Where(o => o.Section == cEnums.eWindowsSettingSection.Task_Manager).ToList();
+                Assert.Contains(lstTaskManager, o => o.RootKey == "HKEY_CURRENT_USER" && o.RegValueName == "DisableTaskMgr");
+                Assert.Contains(lstTaskManager, o => o.RootKey == "HKEY_LOCAL_MACHINE" && o.RegValueName == "DisableTaskMgr");
+                Assert.All(lstTaskManager, o => Assert.Equal(cEnums.eActionToPerform.ChangeValue, o.ActionToPerform));
+            }
+            finally
+            {
+                cRegistrySections.lstRegDetails.Clear();
+            }
+        }
+
+        [Fact]
+        public void WindowsSettingsCatalogueStaysEmptyWhenTheSettingsAreNotLoaded()
+        {
+            cRegistrySections.lstRegDetails.Clear();
+            cRegistrySections.bLoadWindowsSettings = false;
+            try
+            {
+                cRegistrySections.FillRegistryDetails();
+
+                Assert.Empty(cRegistrySections.lstRegDetails);
+            }
+            finally
+            {
+                cRegistrySections.bLoadWindowsSettings = true;
+            }
+        }
+
+        [Fact]
+        public void PathsAreTokenisedByTheirDeepestKnownFolder()
+        {
+            // Path CRCs in the signature lists are taken of paths whose machine folders are
+            // replaced by tokens. A file in the user's app data lies inside the profile too, but
+            // must get the app-data token, not the profile's.
+            string sAppDataFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "evil", "x.exe");
+            string sProfileFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "evil", "x.exe");
+            string sTail = Path.DirectorySeparatorChar + "evil" + Path.DirectorySeparatorChar + "x.exe";
+            cFileCacheManager oCache = new cFileCacheManager();
+
+            oCache.ValidateFilePath(ref sAppDataFile);
+            oCache.ValidateFilePath(ref sProfileFile);
+
+            Assert.EndsWith(sTail, sAppDataFile);
+            Assert.EndsWith(sTail, sProfileFile);
+            Assert.DoesNotContain(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), sAppDataFile);
+            Assert.DoesNotContain(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), sProfileFile);
+            Assert.NotEqual(sAppDataFile, sProfileFile);
         }
     }
 }
