@@ -118,7 +118,7 @@ namespace ScanEngine.Core
 
                 expiration = new string(temp_expiration);
                 expiration = expiration.Remove(expiration.IndexOf('\0'));
-                if (status == Convert.ToString(ScanEngine.Utils.LICENSE_STATUS.ACTIVE))
+                if (status == Convert.ToString(LICENSE_STATUS.ACTIVE))
                 {
                     nRegistered = true;
                     nIsExpired = false;
@@ -128,7 +128,7 @@ namespace ScanEngine.Core
                         WriteSecureKeyData(nKey);
                     }
                 }
-                else if (status == Convert.ToString(ScanEngine.Utils.LICENSE_STATUS.EXPIRED))
+                else if (status == Convert.ToString(LICENSE_STATUS.EXPIRED))
                 {
                     nRegistered = true;
                     nIsExpired = true;
@@ -146,7 +146,7 @@ namespace ScanEngine.Core
                     oToday = System.DateTime.Now;
                     TimeSpan tsInstalled = Convert.ToDateTime(expiration) - oToday;
 
-                    if (status == Convert.ToString(ScanEngine.Utils.LICENSE_STATUS.EXPIRED))
+                    if (status == Convert.ToString(LICENSE_STATUS.EXPIRED))
                     {
                         nDaysLeft = 0;
                         nInstalledDays = 0;
