@@ -3,23 +3,17 @@ using System.Collections.Generic;
 using System.Text;
 using System.Runtime.InteropServices;
 
-using ScanEngine.Common;
 using ScanEngine.Utils;
 
 using System.Diagnostics;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using System.IO;
-using ScanEngine.UI.IPM;
-using ScanEngine.Core.Licensing;
 
-using ScanEngine.Core.ThreatScanning;
-using ScanEngine.UI.Alert;
 
 using System.Text.RegularExpressions;
 
 #if !LARAVEL_ADMIN_INTERFACE
-using ScanEngine.Core.Events;
 #endif
 
 namespace ScanEngine.Core
@@ -124,7 +118,7 @@ namespace ScanEngine.Core
 
                 expiration = new string(temp_expiration);
                 expiration = expiration.Remove(expiration.IndexOf('\0'));
-                if (status == Convert.ToString(ScanEngine.Utils.LICENSE_STATUS.ACTIVE))
+                if (status == Convert.ToString(LICENSE_STATUS.ACTIVE))
                 {
                     nRegistered = true;
                     nIsExpired = false;
@@ -134,7 +128,7 @@ namespace ScanEngine.Core
                         WriteSecureKeyData(nKey);
                     }
                 }
-                else if (status == Convert.ToString(ScanEngine.Utils.LICENSE_STATUS.EXPIRED))
+                else if (status == Convert.ToString(LICENSE_STATUS.EXPIRED))
                 {
                     nRegistered = true;
                     nIsExpired = true;
@@ -152,7 +146,7 @@ namespace ScanEngine.Core
                     oToday = System.DateTime.Now;
                     TimeSpan tsInstalled = Convert.ToDateTime(expiration) - oToday;
 
-                    if (status == Convert.ToString(ScanEngine.Utils.LICENSE_STATUS.EXPIRED))
+                    if (status == Convert.ToString(LICENSE_STATUS.EXPIRED))
                     {
                         nDaysLeft = 0;
                         nInstalledDays = 0;
@@ -222,7 +216,7 @@ namespace ScanEngine.Core
             return output;
         }
         
-        public static string GetActivationMessege(LICENSE_STATUS oMsg)
+        public static string GetActivationMessage(LICENSE_STATUS oMsg)
         {
             string sContent = string.Empty;
             try
