@@ -385,7 +385,13 @@ namespace Microsoft.Win32.TaskScheduler
             Directory.CreateDirectory(m_sDirectory);
             XElement x = definition.ToXml();
             x.SetAttributeValue("Name", sName);
-            x.Save(FileOf(sName));
+            // written aside and then put in place, so that a reader never sees half a file
+            string sFile = FileOf(sName), sTemp = sFile + ".tmp";
+            x.Save(sTemp);
+            if (File.Exists(sFile))
+                File.Replace(sTemp, sFile, null);
+            else
+                File.Move(sTemp, sFile);
         }
 
         private string FileOf(string sName)

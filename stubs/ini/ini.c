@@ -8,6 +8,7 @@
  * a missing key gives the default; lists are NUL-separated and end in a double NUL; a value
  * that does not fit is cut at size-1 characters, a list at size-2; a NULL value deletes the
  * key and a NULL key deletes the section. Files are read as UTF-8 (or UTF-16 with a BOM).
+ * It also gives kernel32's GetSystemTime, which cRegistrySettings calls to fill a SYSTEMTIME.
  */
 #define _GNU_SOURCE
 #include <stdio.h>
@@ -16,6 +17,8 @@
 #include <strings.h>
 #include <ctype.h>
 #include <stdint.h>
+#include <time.h>
+#include <sys/time.h>
 
 typedef uint16_t wchar16;
 
@@ -447,4 +450,24 @@ long WritePrivateProfileStringW(const wchar16 *section, const wchar16 *key, cons
 	long ok = write_string(s, k, v, f);
 	free(s); free(k); free(v); free(f);
 	return ok;
+}
+
+/* ---- GetSystemTime: the current time in UTC as a SYSTEMTIME (eight 16-bit fields) ---- */
+
+typedef struct { uint16_t wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds; } SYSTEMTIME;
+
+void GetSystemTime(SYSTEMTIME *st)
+{
+	struct timeval tv;
+	struct tm tm;
+	gettimeofday(&tv, NULL);
+	gmtime_r(&tv.tv_sec, &tm);
+	st->wYear = tm.tm_year + 1900;
+	st->wMonth = tm.tm_mon + 1;
+	st->wDayOfWeek = tm.tm_wday;
+	st->wDay = tm.tm_mday;
+	st->wHour = tm.tm_hour;
+	st->wMinute = tm.tm_min;
+	st->wSecond = tm.tm_sec;
+	st->wMilliseconds = tv.tv_usec / 1000;
 }
