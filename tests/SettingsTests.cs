@@ -350,6 +350,33 @@ namespace Tests
             Assert.True(WinSingleInstance.isApplicationRunning());
         }
 
+        // Archives (the quarantine and the browser cleaner's backups rest on them), through the Xceed stand-in.
+        [Fact]
+        public void ZipArchive_WrittenAndReadWithItsPassword()
+        {
+            string sSource = Path.Combine(m_sTemp, "source"), sZip = Path.Combine(m_sTemp, "q.zip"), sOut = Path.Combine(m_sTemp, "out");
+            Directory.CreateDirectory(Path.Combine(sSource, "sub"));
+            File.WriteAllText(Path.Combine(sSource, "a.txt"), "first");
+            File.WriteAllText(Path.Combine(sSource, "sub", "b.reg"), "second");
+            var oZip = new cXceedZip();
+            var progress = new List<int>();
+            oZip.ZipProgress += (sender, e) => progress.Add(e.Progress);
+            Assert.True(oZip.CreateArchive(sZip, sSource, "s3cret"));
+
+            // a wrong password reads nothing
+            Assert.False(oZip.ExtractArchive(sZip, sOut, "*.*", "wrong"));
+            Assert.True(oZip.ExtractArchive(sZip, sOut, "*.*", "s3cret"));
+            Assert.Equal("first", File.ReadAllText(Path.Combine(sOut, "a.txt")));
+            Assert.Equal("second", File.ReadAllText(Path.Combine(sOut, "sub", "b.reg")));
+            Assert.Equal(11, progress.Last());
+
+            // a file moved out of the archive is no longer in it
+            File.Delete(Path.Combine(sOut, "a.txt"));
+            Assert.True(oZip.ExtractArchiveFiles(sZip, sOut, "", "a.txt", "s3cret", false, true));
+            Assert.Equal("first", File.ReadAllText(Path.Combine(sOut, "a.txt")));
+            Assert.False(oZip.ExtractArchiveFiles(sZip, sOut, "", "a.txt", "s3cret", false, true));
+        }
+
         // The INI rules every INI job rests on (kernel32 functions, mapped to the native stand-in).
         [Fact]
         public void IniFile_WritesReadsListsAndDeletes_AsWindowsDoes()
