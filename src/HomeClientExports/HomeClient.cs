@@ -6,7 +6,6 @@ using System.Diagnostics;
 
 namespace HomeClientExports
 {
-    using ScanEngine.Languages;
     using ScanEngine.Utils;
 
     public class HomeClient
