@@ -20,6 +20,13 @@ namespace ScanEngine
     /// </summary>
     public static class cGlobal
     {
+        /// <summary>
+        /// The program's app settings, read when this class is first used. Under Mono the first
+        /// use of System.Web (HttpUtility) swaps the configuration system for the web one, after
+        /// which ConfigurationManager.AppSettings no longer holds the program's settings.
+        /// </summary>
+        public static readonly System.Collections.Specialized.NameValueCollection AppSettings = new System.Collections.Specialized.NameValueCollection(ConfigurationManager.AppSettings);
+
         #region Shared objects
         private static cScanSettings m_oScanSettings;
         private static cRegistrySettings m_oRegSettings;
@@ -447,7 +454,7 @@ namespace ScanEngine
         // The base address of the program's pages; app.config points it at this machine.
         private static string WEB_URL
         {
-            get { return ConfigurationManager.AppSettings["WEB_URL"] ?? "http://localhost/"; }
+            get { return AppSettings["WEB_URL"] ?? "http://localhost/"; }
         }
         public static string UTM_SOURCE { get { return Convert.ToString(GetCommonAppDataRegistryValue(cRegistrySettings.REGSTR_APP_UTM_SRC, string.Empty)); } }
         public static string UTM_CAMPAIGN { get { return Convert.ToString(GetCommonAppDataRegistryValue(cRegistrySettings.REGSTR_APP_UTM_CAMPAIGN, string.Empty)); } }

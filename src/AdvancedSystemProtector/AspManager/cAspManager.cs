@@ -1,8 +1,4 @@
 using System;
-using System.ComponentModel;
-using System.Configuration;
-using System.Web.Services;
-using System.Web.Services.Protocols;
 
 namespace AdvancedSystemProtector.AspManager
 {
@@ -18,11 +14,8 @@ namespace AdvancedSystemProtector.AspManager
     /// Client of the program's web service (logs, activation details, false-positive reports,
     /// samples and feedback). Its address is the ASP_MANAGER_URL setting.
     /// </summary>
-    [WebServiceBinding(Name = "cAspManagerSoap", Namespace = cAspManager.NAMESPACE)]
-    public class cAspManager : SoapHttpClientProtocol
+    public class cAspManager : cSoapClient
     {
-        public const string NAMESPACE = "http://tempuri.org/";
-
         public event EventHandler<GetLogXmlIP_SLCompletedEventArgs> GetLogXmlIP_SLCompleted;
         public event EventHandler<GetActivationDetailsCompletedEventArgs> GetActivationDetailsCompleted;
         public event EventHandler<GetLogAV_SLCompletedEventArgs> GetLogAV_SLCompleted;
@@ -31,120 +24,76 @@ namespace AdvancedSystemProtector.AspManager
 
         public cAspManager()
         {
-            Url = ConfigurationManager.AppSettings["ASP_MANAGER_URL"];
-        }
-
-        [SoapDocumentMethod(NAMESPACE + "GetLogXmlIP_SL", RequestNamespace = NAMESPACE, ResponseNamespace = NAMESPACE)]
-        public bool GetLogXmlIP_SL(string sLog, string sKey, bool bTrial, string sWindowsDetails, bool bSilent, ref string sError)
-        {
-            object[] results = Invoke("GetLogXmlIP_SL", new object[] { sLog, sKey, bTrial, sWindowsDetails, bSilent, sError });
-            sError = (string)results[1];
-            return (bool)results[0];
+            Url = ScanEngine.cGlobal.AppSettings["ASP_MANAGER_URL"];
         }
 
         public void GetLogXmlIP_SLAsync(string sLog, string sKey, bool bTrial, string sWindowsDetails, bool bSilent, string sError)
         {
-            InvokeAsync("GetLogXmlIP_SL", new object[] { sLog, sKey, bTrial, sWindowsDetails, bSilent, sError },
-                e => GetLogXmlIP_SLCompleted?.Invoke(this, new GetLogXmlIP_SLCompletedEventArgs((InvokeCompletedEventArgs)e)), null);
-        }
-
-        [SoapDocumentMethod(NAMESPACE + "GetLogAV_SL", RequestNamespace = NAMESPACE, ResponseNamespace = NAMESPACE)]
-        public bool GetLogAV_SL(string sLog, string sKey, bool bTrial, string sWindowsDetails, bool bSilent, ref string sError)
-        {
-            object[] results = Invoke("GetLogAV_SL", new object[] { sLog, sKey, bTrial, sWindowsDetails, bSilent, sError });
-            sError = (string)results[1];
-            return (bool)results[0];
+            InvokeAsync("GetLogXmlIP_SL", (r, ex) => GetLogXmlIP_SLCompleted?.Invoke(this, new GetLogXmlIP_SLCompletedEventArgs(r, ex)),
+                "sLog", sLog, "sKey", sKey, "bTrial", bTrial, "sWindowsDetails", sWindowsDetails, "bSilent", bSilent, "sError", sError);
         }
 
         public void GetLogAV_SLAsync(string sLog, string sKey, bool bTrial, string sWindowsDetails, bool bSilent, string sError)
         {
-            InvokeAsync("GetLogAV_SL", new object[] { sLog, sKey, bTrial, sWindowsDetails, bSilent, sError },
-                e => GetLogAV_SLCompleted?.Invoke(this, new GetLogAV_SLCompletedEventArgs((InvokeCompletedEventArgs)e)), null);
-        }
-
-        [SoapDocumentMethod(NAMESPACE + "GetActivationDetails", RequestNamespace = NAMESPACE, ResponseNamespace = NAMESPACE)]
-        public bool GetActivationDetails(string sDetails, string sKey, bool bSilent, ref string sError)
-        {
-            object[] results = Invoke("GetActivationDetails", new object[] { sDetails, sKey, bSilent, sError });
-            sError = (string)results[1];
-            return (bool)results[0];
+            InvokeAsync("GetLogAV_SL", (r, ex) => GetLogAV_SLCompleted?.Invoke(this, new GetLogAV_SLCompletedEventArgs(r, ex)),
+                "sLog", sLog, "sKey", sKey, "bTrial", bTrial, "sWindowsDetails", sWindowsDetails, "bSilent", bSilent, "sError", sError);
         }
 
         public void GetActivationDetailsAsync(string sDetails, string sKey, bool bSilent, string sError)
         {
-            InvokeAsync("GetActivationDetails", new object[] { sDetails, sKey, bSilent, sError },
-                e => GetActivationDetailsCompleted?.Invoke(this, new GetActivationDetailsCompletedEventArgs((InvokeCompletedEventArgs)e)), null);
+            InvokeAsync("GetActivationDetails", (r, ex) => GetActivationDetailsCompleted?.Invoke(this, new GetActivationDetailsCompletedEventArgs(r, ex)),
+                "sDetails", sDetails, "sKey", sKey, "bSilent", bSilent, "sError", sError);
         }
 
-        [SoapDocumentMethod(NAMESPACE + "ReportFalsePostive", RequestNamespace = NAMESPACE, ResponseNamespace = NAMESPACE)]
         public bool ReportFalsePostive(string sReport, string sKey, bool bSilent, out string sError)
         {
-            object[] results = Invoke("ReportFalsePostive", new object[] { sReport, sKey, bSilent });
+            object[] results = Invoke("ReportFalsePostive", "sReport", sReport, "sKey", sKey, "bSilent", bSilent);
             sError = (string)results[1];
             return (bool)results[0];
         }
 
-        [SoapDocumentMethod(NAMESPACE + "SubmitSamples", RequestNamespace = NAMESPACE, ResponseNamespace = NAMESPACE)]
         public bool SubmitSamples(string sDetails, string sKey, byte[] FileInBytes, string sFileName, bool bSilent, out string sError)
         {
-            object[] results = Invoke("SubmitSamples", new object[] { sDetails, sKey, FileInBytes, sFileName, bSilent });
+            object[] results = Invoke("SubmitSamples", "sDetails", sDetails, "sKey", sKey, "FileInBytes", FileInBytes, "sFileName", sFileName, "bSilent", bSilent);
             sError = (string)results[1];
             return (bool)results[0];
         }
 
-        [SoapDocumentMethod(NAMESPACE + "SendFeedback", RequestNamespace = NAMESPACE, ResponseNamespace = NAMESPACE)]
         public bool SendFeedback(string sFeedback, string sKey, out string sError)
         {
-            object[] results = Invoke("SendFeedback", new object[] { sFeedback, sKey });
+            object[] results = Invoke("SendFeedback", "sFeedback", sFeedback, "sKey", sKey);
             sError = (string)results[1];
             return (bool)results[0];
         }
-    }
-
-    /// <summary>
-    /// Result of an asynchronous call: the service's answer and its error text.
-    /// </summary>
-    public class cAspManagerCompletedEventArgs : AsyncCompletedEventArgs
-    {
-        private readonly object[] results;
-
-        public cAspManagerCompletedEventArgs(InvokeCompletedEventArgs e) : base(e.Error, e.Cancelled, e.UserState)
-        {
-            results = e.Results;
-        }
-
-        public bool Result { get { RaiseExceptionIfNecessary(); return (bool)results[0]; } }
-
-        public string sError { get { RaiseExceptionIfNecessary(); return (string)results[1]; } }
     }
 
     public class GetLogXmlIP_SLCompletedEventArgs : cAspManagerCompletedEventArgs
     {
-        public GetLogXmlIP_SLCompletedEventArgs(InvokeCompletedEventArgs e) : base(e) { }
+        public GetLogXmlIP_SLCompletedEventArgs(object[] aResults, Exception oError) : base(aResults, oError) { }
     }
 
     public class GetLogXmlIPCompletedEventArgs : cAspManagerCompletedEventArgs
     {
-        public GetLogXmlIPCompletedEventArgs(InvokeCompletedEventArgs e) : base(e) { }
+        public GetLogXmlIPCompletedEventArgs(object[] aResults, Exception oError) : base(aResults, oError) { }
     }
 
     public class GetLogAV_SLCompletedEventArgs : cAspManagerCompletedEventArgs
     {
-        public GetLogAV_SLCompletedEventArgs(InvokeCompletedEventArgs e) : base(e) { }
+        public GetLogAV_SLCompletedEventArgs(object[] aResults, Exception oError) : base(aResults, oError) { }
     }
 
     public class GetActivationDetailsCompletedEventArgs : cAspManagerCompletedEventArgs
     {
-        public GetActivationDetailsCompletedEventArgs(InvokeCompletedEventArgs e) : base(e) { }
+        public GetActivationDetailsCompletedEventArgs(object[] aResults, Exception oError) : base(aResults, oError) { }
     }
 
     public class ReportFalsePostiveCompletedEventArgs : cAspManagerCompletedEventArgs
     {
-        public ReportFalsePostiveCompletedEventArgs(InvokeCompletedEventArgs e) : base(e) { }
+        public ReportFalsePostiveCompletedEventArgs(object[] aResults, Exception oError) : base(aResults, oError) { }
     }
 
     public class SubmitSamplesCompletedEventArgs : cAspManagerCompletedEventArgs
     {
-        public SubmitSamplesCompletedEventArgs(InvokeCompletedEventArgs e) : base(e) { }
+        public SubmitSamplesCompletedEventArgs(object[] aResults, Exception oError) : base(aResults, oError) { }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Net;
 using System.Web;
 
@@ -21,7 +20,7 @@ namespace ScanEngine.Core
                 using (WebClient oClient = new WebClient())
                 {
                     string sReply = oClient.DownloadString(string.Format("{0}?key={1}&product={2}",
-                        ConfigurationManager.AppSettings["LICENSE_URL"], HttpUtility.UrlEncode(sKey), PRODUCT_CODE));
+                        cGlobal.AppSettings["LICENSE_URL"], HttpUtility.UrlEncode(sKey), PRODUCT_CODE));
                     foreach (string sLine in sReply.Split('\n'))
                     {
                         string[] pair = sLine.Trim().Split(new char[] { '=' }, 2);
