@@ -80,7 +80,7 @@ namespace Tests
             Uri oUrl = new Uri(sUrl);
             Assert.Equal("localhost", oUrl.Host);
             Assert.Equal("/buynow/rcp", oUrl.AbsolutePath);
-            Assert.Contains("utm_source=setup+page", sUrl);
+            Assert.Contains("utm_source=setup%20page", sUrl);
             Assert.Contains("version=" + cGlobal.GetApplicationVersion(), sUrl);
             Assert.Equal(new Uri(oUrl, "/help").ToString(), cGlobal.ueYrl8x4L6(cGlobal.NVF7CbG9GP(), false));
         }

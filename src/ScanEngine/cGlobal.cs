@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Reflection;
-using System.Web;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using ScanEngine.Core;
@@ -428,7 +428,7 @@ namespace ScanEngine
         /// </summary>
         public static string HttpEncode(string sSection, string sKey)
         {
-            return HttpUtility.HtmlEncode(cWin32APIs.IniReadValue(sSection, sKey, Path.Combine(Application.StartupPath, oScanSettings.CurrentLangSettings.IniName)));
+            return WebUtility.HtmlEncode(cWin32APIs.IniReadValue(sSection, sKey, Path.Combine(Application.StartupPath, oScanSettings.CurrentLangSettings.IniName)));
         }
 
         public static List<string> GetStopArguments()
@@ -469,7 +469,7 @@ namespace ScanEngine
             string sUrl = new Uri(new Uri(WEB_URL), sPage).ToString();
             if (bAddParams)
                 sUrl += string.Format("{0}utm_source={1}&utm_campaign={2}&utm_medium={3}&affiliateid={4}&x-at={5}&version={6}", sUrl.Contains("?") ? "&" : "?",
-                    HttpUtility.UrlEncode(UTM_SOURCE), HttpUtility.UrlEncode(UTM_CAMPAIGN), HttpUtility.UrlEncode(UTM_MEDIUM), HttpUtility.UrlEncode(UTM_AFFILIATE), HttpUtility.UrlEncode(X_AT), HttpUtility.UrlEncode(GetApplicationVersion()));
+                    Uri.EscapeDataString(UTM_SOURCE), Uri.EscapeDataString(UTM_CAMPAIGN), Uri.EscapeDataString(UTM_MEDIUM), Uri.EscapeDataString(UTM_AFFILIATE), Uri.EscapeDataString(X_AT), Uri.EscapeDataString(GetApplicationVersion()));
             return sUrl;
         }
         public static string ueYrl8x4L6(string sPage, bool bAddParams) { return GetUrl(sPage, bAddParams); }
