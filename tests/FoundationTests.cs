@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using System.Linq;
 using ScanEngine.Core;
 using ScanEngine.RegistryUtils;
@@ -106,6 +107,33 @@ namespace Tests
             Assert.DoesNotContain(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), sAppDataFile);
             Assert.DoesNotContain(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), sProfileFile);
             Assert.NotEqual(sAppDataFile, sProfileFile);
+        }
+
+        [Fact]
+        public void SpywareNamesBecomeFolderNamesAndBack()
+        {
+            // Quarantine keeps a spyware's items in a folder named after it, so a backslash in
+            // the name is written as "%%" (and a "%" as "!!" when there is no backslash).
+            CUtils oUtils = new CUtils();
+
+            string sWithBackslash = oUtils.EncodeSpywareName(@"Trojan\Agent%1");
+            string sWithPercent = oUtils.EncodeSpywareName("Ad%Ware");
+
+            Assert.Equal("Trojan%%Agent%1", sWithBackslash);
+            Assert.Equal("Ad!!Ware", sWithPercent);
+            Assert.Equal(@"Trojan\Agent%1", oUtils.DecodeSpywareName(sWithBackslash));
+            Assert.Equal("Ad%Ware", oUtils.DecodeSpywareName(sWithPercent));
+        }
+
+        [Fact]
+        public void APathHasOneCrcWhicheverScanTakesIt()
+        {
+            // The file scan hashes paths with Crc64New over their ANSI bytes, the CRC scan through
+            // CUtils.getUnmanagedFileCrc; both look in the same path list.
+            string sPath = @"c:\users\x\appdata\evil\x.exe";
+
+            Assert.Equal(Crc64New.Compute(0, Encoding.Default.GetBytes(sPath)), new CUtils().getUnmanagedFileCrc(sPath));
+            Assert.NotEqual(new CUtils().getUnmanagedFileCrc(sPath), new CUtils().getUnmanagedFileCrc(sPath + "."));
         }
     }
 }

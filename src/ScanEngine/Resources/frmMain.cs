@@ -32,7 +32,7 @@ namespace ScanEngine.Resources
         /// <summary>The separator between an archive and the file found inside it in a result name.</summary>
         internal static string STRING_COOKIESEPERATOR
         {
-            get { return "["; }
+            get { return cGlobal.STRING_COOKIESEPERATOR; }
         }
 
         /// <summary>{0}: the signing key; {1}: the signer's subject.</summary>
