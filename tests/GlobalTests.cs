@@ -91,9 +91,8 @@ namespace Tests
             string sDb = Path.Combine(m_sTemp, "cache.db");
             cSQliteFunction oDb = new cSQliteFunction();
             oDb.CreateConnection(sDb);
-            // the schema the quarantine statements read
-            oDb.deleteData("CREATE TABLE QUARANTINE_MASTER (l_id INTEGER PRIMARY KEY AUTOINCREMENT, l_spyname TEXT, l_qdate TEXT, l_itemcount INTEGER)");
-            oDb.deleteData("CREATE TABLE QUARANTINE (l_spyqid INTEGER PRIMARY KEY AUTOINCREMENT, l_spyparentid INTEGER, l_quarantinepath TEXT, l_qitemlocation TEXT, l_valuename TEXT, l_quantinetype TEXT, l_valuedata TEXT)");
+            oDb.deleteData(cGlobal.QUARANTINE_MASTER_CREATE);
+            oDb.deleteData(cGlobal.QUARANTINE_CREATE);
             oDb.oConnection = new SQLiteConnection(oDb.DatabaseConnectionString);
 
             // as cQuarantineSpyware.InsertQItemInDB: master row and its id in one call, then the item

@@ -616,6 +616,8 @@ namespace ScanEngine
         #region Quarantine database
         // QUARANTINE_MASTER (l_id, l_spyname, l_qdate, l_itemcount) holds one row per threat;
         // QUARANTINE holds one row per quarantined item, l_spyparentid pointing at its threat.
+        public const string QUARANTINE_MASTER_CREATE = "CREATE TABLE IF NOT EXISTS QUARANTINE_MASTER (l_id INTEGER PRIMARY KEY AUTOINCREMENT, l_spyname TEXT, l_qdate TEXT, l_itemcount INTEGER)";
+        public const string QUARANTINE_CREATE = "CREATE TABLE IF NOT EXISTS QUARANTINE (l_spyqid INTEGER PRIMARY KEY AUTOINCREMENT, l_spyparentid INTEGER, l_quarantinepath TEXT, l_qitemlocation TEXT, l_valuename TEXT, l_quantinetype TEXT, l_valuedata TEXT)";
         public const string QUARANTINE = "SELECT * FROM QUARANTINE";
         public const string QUARANTINE_PARENTID = "l_spyparentid";
         public const string QUARANTINE_PARENTID_WHERE = "WHERE l_spyparentid = ";

@@ -148,10 +148,11 @@ namespace ScanEngine.Core
                     oSQLiteFunction.DatabaseConnection.Open();
                 }
 
-                // When the table is missing, this drop is a no-op; no table is created here.
+                // When the table is missing, the drop is a no-op and the create makes it.
                 if (oSQLiteFunction.DatabaseConnection.GetSchema("Tables").Select("TABLE_NAME='QUARANTINE_MASTER'").Length == 0)
                 {
                     oSQLiteFunction.deleteData("DROP TABLE IF EXISTS 'QUARANTINE_MASTER'");
+                    oSQLiteFunction.deleteData(cGlobal.QUARANTINE_MASTER_CREATE);
                 }
 
                 if (oSQLiteFunction.DatabaseConnection.State == ConnectionState.Closed)
@@ -162,6 +163,7 @@ namespace ScanEngine.Core
                 if (oSQLiteFunction.DatabaseConnection.GetSchema("Tables").Select("TABLE_NAME='QUARANTINE'").Length == 0)
                 {
                     oSQLiteFunction.deleteData("DROP TABLE IF EXISTS 'QUARANTINE'");
+                    oSQLiteFunction.deleteData(cGlobal.QUARANTINE_CREATE);
                 }
 
                 if (oSQLiteFunction.DatabaseConnection.State == System.Data.ConnectionState.Open)
