@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Reflection;
-using System.Web;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using ScanEngine.Core;
@@ -435,7 +435,7 @@ namespace ScanEngine
         /// </summary>
         public static string HttpEncode(string sSection, string sKey)
         {
-            return HttpUtility.HtmlEncode(cWin32APIs.IniReadValue(sSection, sKey, Path.Combine(Application.StartupPath, oScanSettings.CurrentLangSettings.IniName)));
+            return WebUtility.HtmlEncode(cWin32APIs.IniReadValue(sSection, sKey, Path.Combine(Application.StartupPath, oScanSettings.CurrentLangSettings.IniName)));
         }
 
         public static List<string> GetStopArguments()
@@ -476,7 +476,7 @@ namespace ScanEngine
             string sUrl = new Uri(new Uri(WEB_URL), sPage).ToString();
             if (bAddParams)
                 sUrl += string.Format("{0}utm_source={1}&utm_campaign={2}&utm_medium={3}&affiliateid={4}&x-at={5}&version={6}", sUrl.Contains("?") ? "&" : "?",
-                    HttpUtility.UrlEncode(UTM_SOURCE), HttpUtility.UrlEncode(UTM_CAMPAIGN), HttpUtility.UrlEncode(UTM_MEDIUM), HttpUtility.UrlEncode(UTM_AFFILIATE), HttpUtility.UrlEncode(X_AT), HttpUtility.UrlEncode(GetApplicationVersion()));
+                    Uri.EscapeDataString(UTM_SOURCE), Uri.EscapeDataString(UTM_CAMPAIGN), Uri.EscapeDataString(UTM_MEDIUM), Uri.EscapeDataString(UTM_AFFILIATE), Uri.EscapeDataString(X_AT), Uri.EscapeDataString(GetApplicationVersion()));
             return sUrl;
         }
         public static string ueYrl8x4L6(string sPage, bool bAddParams) { return GetUrl(sPage, bAddParams); }
@@ -623,6 +623,8 @@ namespace ScanEngine
         #region Quarantine database
         // QUARANTINE_MASTER (l_id, l_spyname, l_qdate, l_itemcount) holds one row per threat;
         // QUARANTINE holds one row per quarantined item, l_spyparentid pointing at its threat.
+        public const string QUARANTINE_MASTER_CREATE = "CREATE TABLE IF NOT EXISTS QUARANTINE_MASTER (l_id INTEGER PRIMARY KEY AUTOINCREMENT, l_spyname TEXT, l_qdate TEXT, l_itemcount INTEGER)";
+        public const string QUARANTINE_CREATE = "CREATE TABLE IF NOT EXISTS QUARANTINE (l_spyqid INTEGER PRIMARY KEY AUTOINCREMENT, l_spyparentid INTEGER, l_quarantinepath TEXT, l_qitemlocation TEXT, l_valuename TEXT, l_quantinetype TEXT, l_valuedata TEXT)";
         public const string QUARANTINE = "SELECT * FROM QUARANTINE";
         public const string QUARANTINE_PARENTID = "l_spyparentid";
         public const string QUARANTINE_PARENTID_WHERE = "WHERE l_spyparentid = ";
