@@ -548,7 +548,7 @@ namespace ScanEngine.Core
                 List<ScanResult> oScanResult = null;
                 try
                 {
-                    Scanner oScanner = new Scanner( );
+                    libyaraNET.Scanner oScanner = new libyaraNET.Scanner( ); // qualified: the browser cleaner has a namespace Scanner
                     var oRulesMatches = new List<YRuleMatched>( );
                     // Casting a null field gives null, which triggers the lazy load. If that load
                     // also fails, the null rules make the scan throw, which is logged, and the
