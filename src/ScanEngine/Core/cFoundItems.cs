@@ -44,6 +44,11 @@ namespace ScanEngine.Core
         public string filePath { get { return Value_1; } set { Value_1 = value; } }
         [XmlIgnore]
         public string VirusCategory { get { return Category.ToString(); } }
+        // The add-on manager's names (frmAddonsNewUI.ScanObjects).
+        [XmlIgnore]
+        public string SourceFilePath { get { return Value_1; } set { Value_1 = value; } }
+        [XmlIgnore]
+        public string MalwareName { get { return SpywareName; } set { SpywareName = value; } }
 
         public cFoundItems()
         {
