@@ -35,17 +35,13 @@ namespace ScanEngine.Core
         public string ItemResourceUID { get; set; }
         public string fileKeyDetailsInfo { get; set; }
 
-        // The UI's and the browser cleaner's names for members above.
+        // The UI's names for members above.
         [XmlIgnore]
         public string FoundKey { get { return DisplayValue; } set { DisplayValue = value; } }
         [XmlIgnore]
         public string RegistryValue { get { return Value_3; } set { Value_3 = value; } }
         [XmlIgnore]
         public string filePath { get { return Value_1; } set { Value_1 = value; } }
-        [XmlIgnore]
-        public string SourceFilePath { get { return Value_1; } set { Value_1 = value; } }
-        [XmlIgnore]
-        public string MalwareName { get { return SpywareName; } set { SpywareName = value; } }
         [XmlIgnore]
         public string VirusCategory { get { return Category.ToString(); } }
         // The add-on manager's names (frmAddonsNewUI.ScanObjects).
