@@ -348,13 +348,13 @@ namespace ScanEngine
         }
 
         /// <summary>
-        /// Writes the restart flag of the product key and hands back the value written.
-        /// bSet true writes "1", false clears it.
+        /// Writes the restart flag (REG_APPUSERDATA_ARGS, set to 1 before a restart) and hands back
+        /// the value written: bSet true writes "1", false clears it to "0".
         /// </summary>
         public static void RegWrite(bool bSet, ref string sValue)
         {
             sValue = bSet ? "1" : "0";
-            SetUserAppDataRegistryValue(REG_APPUSERDATA_ARGS, sValue, RegistryValueKind.String);
+            SetUserAppDataRegistryValue(REG_APPUSERDATA_ARGS, sValue, RegistryValueKind.DWord);
         }
         #endregion
 
