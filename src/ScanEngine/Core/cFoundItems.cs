@@ -48,11 +48,6 @@ namespace ScanEngine.Core
         public string MalwareName { get { return SpywareName; } set { SpywareName = value; } }
         [XmlIgnore]
         public string VirusCategory { get { return Category.ToString(); } }
-        // The add-on manager's names (frmAddonsNewUI.ScanObjects).
-        [XmlIgnore]
-        public string SourceFilePath { get { return Value_1; } set { Value_1 = value; } }
-        [XmlIgnore]
-        public string MalwareName { get { return SpywareName; } set { SpywareName = value; } }
 
         public cFoundItems()
         {
