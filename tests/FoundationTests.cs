@@ -55,6 +55,7 @@ namespace Tests
         {
             // The Windows-settings scan starts from this catalogue: the Task Manager policy is
             // checked under the current user and the machine, and is set back by changing it.
+            List<cRegistryDetails> lstBefore = new List<cRegistryDetails>(cRegistrySections.lstRegDetails);
             cRegistrySections.lstRegDetails.Clear();
             try
             {
@@ -68,12 +69,14 @@ namespace Tests
             finally
             {
                 cRegistrySections.lstRegDetails.Clear();
+                cRegistrySections.lstRegDetails.AddRange(lstBefore);
             }
         }
 
         [Fact]
         public void WindowsSettingsCatalogueStaysEmptyWhenTheSettingsAreNotLoaded()
         {
+            List<cRegistryDetails> lstBefore = new List<cRegistryDetails>(cRegistrySections.lstRegDetails);
             cRegistrySections.lstRegDetails.Clear();
             cRegistrySections.bLoadWindowsSettings = false;
             try
@@ -85,6 +88,7 @@ namespace Tests
             finally
             {
                 cRegistrySections.bLoadWindowsSettings = true;
+                cRegistrySections.lstRegDetails.AddRange(lstBefore);
             }
         }
 
