@@ -1,5 +1,5 @@
 -- The signature database (EnumUtils.DBFileNameValueOf(cEnums.eDbType.Spyware)), in its plainest form.
--- Built into the shipped archive with:  sqlite3 Spyware.dt3 < Spyware.sql  (then zipped, see README.md).
+-- Built into the shipped archive with:  sqlite3 spyware.dt3 < Spyware.sql  (then zipped, see README.md).
 -- Spyware: one row per threat; SpywareName is stored through CUtils.EncryptString (each UTF-16 unit
 -- inverted), as InitializeSpywareDetails reads it.
 -- One table per signature type (cEnums.eDbType), as cUpdateInstall writes them: key = SpywareId,

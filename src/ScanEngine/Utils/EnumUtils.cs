@@ -12,8 +12,12 @@ namespace ScanEngine.Utils
     /// </summary>
     public static class EnumUtils
     {
-        /// <summary>File of the signature database; it holds one table per eDbType.</summary>
-        public const string SIGNATURE_DATABASE_FILE = "Spyware.dt3";
+        /// <summary>
+        /// File of the signature database; it holds one table per eDbType. Lower case, as the
+        /// program's other folders and files: cSQliteFunction.doesTableExist looks for the file
+        /// under its lower-cased path.
+        /// </summary>
+        public const string SIGNATURE_DATABASE_FILE = "spyware.dt3";
 
         public static string DBFileNameValueOf(this cEnums.eDbType oDbType)
         {
