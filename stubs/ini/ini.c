@@ -8,7 +8,8 @@
  * a missing key gives the default; lists are NUL-separated and end in a double NUL; a value
  * that does not fit is cut at size-1 characters, a list at size-2; a NULL value deletes the
  * key and a NULL key deletes the section. Files are read as UTF-8 (or UTF-16 with a BOM).
- * It also gives kernel32's GetSystemTime, which cRegistrySettings calls to fill a SYSTEMTIME.
+ * It also gives kernel32's GetSystemTime, which cRegistrySettings calls to fill a SYSTEMTIME,
+ * and the WOW64 file-system redirection pair that cStartupManager calls.
  */
 #define _GNU_SOURCE
 #include <stdio.h>
@@ -470,4 +471,18 @@ void GetSystemTime(SYSTEMTIME *st)
 	st->wMinute = tm.tm_min;
 	st->wSecond = tm.tm_sec;
 	st->wMilliseconds = tv.tv_usec / 1000;
+}
+
+/* ---- Wow64Disable/RevertWow64FsRedirection: this system redirects no paths, so there is
+   nothing to turn off or back on; both succeed, and the old value is NULL ---- */
+
+int Wow64DisableWow64FsRedirection(void **oldValue)
+{
+	*oldValue = NULL;
+	return 1;
+}
+
+int Wow64RevertWow64FsRedirection(void *oldValue)
+{
+	return 1;
 }

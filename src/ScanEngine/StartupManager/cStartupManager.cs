@@ -15,6 +15,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Linq;
 using ScanEngine;
+using ScanEngine.Core;
 using Microsoft.Win32;
 using Microsoft.Win32.TaskScheduler;
 using System.ServiceProcess;
@@ -808,10 +809,9 @@ namespace ScanEngine.StartupManager
                             {
                                 if (trigger != null)
                                 {
-                                    // The trigger type's text form is compared against these
-                                    // names. Tasks are kept only when the first action runs an
-                                    // executable.
-                                    if (trigger.TriggerType.ToString() == "MSFT_TaskLogonTrigger")
+                                    // Log-on and boot triggers are kept. Tasks are kept only
+                                    // when the first action runs an executable.
+                                    if (trigger.TriggerType == TaskTriggerType.Logon)
                                         if (oTask.Definition.Actions.Count > 0)
                                             if (oTask.Definition.Actions[0].ActionType ==
                                                 TaskActionType.Execute)
@@ -823,7 +823,7 @@ namespace ScanEngine.StartupManager
                                                 break;
                                             }
 
-                                    if (trigger.TriggerType.ToString() == "MSFT_TaskBootTrigger")
+                                    if (trigger.TriggerType == TaskTriggerType.Boot)
                                         if (oTask.Definition.Actions.Count > 0)
                                             if (oTask.Definition.Actions[0].ActionType ==
                                                 TaskActionType.Execute)
@@ -1626,7 +1626,7 @@ namespace ScanEngine.StartupManager
                     // Splits the command into an executable part (group 1, quoted or minimal) and
                     // a trailing part (group 2): switches beginning with / or -, or a file name
                     // with a 2–4 character extension. For example, "c:\app\run.exe /min" gives
-                    // group 2 = "/min".
+                    // group 1 = "c:\app\run.exe", the file checked below, and group 2 = "/min".
                     const string rPattern =
                         @"^([""].*?[""]|.+?)\s+(\/+.*|\-+.*|[^\\\/\:\*\?\<\>\|\/]+?[\.][a-zA-Z0-9]{2,4})\s*$";
                     var match = Regex.Match(startupProgram.Command, rPattern, RegexOptions.IgnoreCase);
@@ -1634,9 +1634,11 @@ namespace ScanEngine.StartupManager
                     if (match != null)
                         if (!string.IsNullOrEmpty(match.Value))
                             if (match.Groups.Count > 0)
-                                FilePathTarget = match.Groups[2].Value;
+                                FilePathTarget = match.Groups[1].Value;
+                    // A task without arguments gives "path " (ShowScheduleTasks adds the blank);
+                    // Windows drops a path's trailing blank, Mono does not.
                     if (string.IsNullOrEmpty(FilePathTarget))
-                        FilePathTarget = startupProgram.Command;
+                        FilePathTarget = startupProgram.Command.TrimEnd();
 
                     FilePathTarget = Environment.ExpandEnvironmentVariables(FilePathTarget);
                     startupProgram.FilePath = FilePathTarget;
