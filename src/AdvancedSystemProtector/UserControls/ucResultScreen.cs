@@ -193,7 +193,7 @@ namespace AdvancedSystemProtector.UserControls {
                 // name. If the setting is absent, the format call throws and the error is only
                 // logged.
                 Process.Start(string.Format(
-                    Convert.ToString(ConfigurationManager.AppSettings["SPYWARE_DETECTIONS"]), spywareName));
+                    Convert.ToString(cGlobal.AppSettings["SPYWARE_DETECTIONS"]), spywareName));
             } catch (Exception ex) {
                 _oApplicationUtils.WriteToFile(string.Format("{0} - loadLearnMore > {1}", Name, ex.Message));
             }

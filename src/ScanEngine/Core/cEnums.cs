@@ -322,10 +322,12 @@ namespace ScanEngine.Core
             NewUpdateAvailable,
             NewAppUpdateAvailable,
             NewAppUpdateAvailableMandatory,
-            NewAppUpdateDownloadMandatory,
+            // cUpdator reports a mandatory program update under these two names, the main window
+            // handles it under the two before them: one value each.
+            NewAppUpdateDownloadMandatory = NewAppUpdateAvailableMandatory,
             NewAppUpDateOpenBrowser,
             NewAppUpDateOpenBrowserMandatory,
-            NewAppUpdateOpenBrowserMandatory,
+            NewAppUpdateOpenBrowserMandatory = NewAppUpDateOpenBrowserMandatory,
             ConnectionError,
             UpdateError,
             UnKnownError

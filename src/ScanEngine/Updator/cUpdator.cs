@@ -238,15 +238,16 @@ namespace ScanEngine.Updator
 
             try
             {
-                if (oSqlFunc.doesTableExist("InfoTable"))
+                // The version rows are the ones an installed update adds (cUpdateInstall.InsertDatabaseDetail).
+                if (oSqlFunc.doesTableExist("DatabaseProperties"))
                 {
-                    nVersion = oSqlFunc.getMax("InfoTable", "Version_Id");
+                    nVersion = oSqlFunc.getMax("DatabaseProperties", "UpdateVersion");
                     if (nVersion > 0)
                     {
-                        DataSet VersionDs = oSqlFunc.SelectData("Select * from InfoTable where Version_Id = " + nVersion);
+                        DataSet VersionDs = oSqlFunc.SelectData("Select * from DatabaseProperties where UpdateVersion = " + nVersion);
                         if (VersionDs.Tables.Count > 0 && VersionDs.Tables[0].Rows.Count > 0)
                         {
-                            sDatabasedate = VersionDs.Tables[0].Rows[0]["Version_date"].ToString();
+                            sDatabasedate = VersionDs.Tables[0].Rows[0]["DownLoadDate"].ToString();
                         }
                         VersionDs.Dispose();
                     }
@@ -275,14 +276,16 @@ namespace ScanEngine.Updator
         {
             try
             {
-                string yaraIniPath = Convert.ToString(ConfigurationManager.AppSettings["YaraScanIni"]);
+                string yaraIniPath = Convert.ToString(cGlobal.AppSettings["YaraScanIni"]);
                 string pageContent = string.Empty;
                 
                 if (DownloadWebPage(yaraIniPath, out pageContent) && !string.IsNullOrEmpty(pageContent))
                 {
                     FileStream oFileStream_DB = new FileStream(cGlobal.YaraFilePathServer_IniPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
                     StreamWriter oStreamWrite_DB = new StreamWriter(oFileStream_DB);
-                    oStreamWrite_DB.Write(pageContent.ToLower());                    
+                    // Written as served: the scan matches the section names Scan_Folders and
+                    // Scan_Folders_Recursive by case (it lower-cases the paths itself).
+                    oStreamWrite_DB.Write(pageContent);                    
                     oStreamWrite_DB.Close();
                     oFileStream_DB.Close();                    
                 }
@@ -1530,7 +1533,7 @@ namespace ScanEngine.Updator
                     }
                     else
                     {
-                        string strDestinationPath = oUpdateFile.LocalDownloadPath.Substring(0, oUpdateFile.LocalDownloadPath.LastIndexOf(@"\"));
+                        string strDestinationPath = oUpdateFile.LocalDownloadPath.Substring(0, oUpdateFile.LocalDownloadPath.LastIndexOf(Path.DirectorySeparatorChar));
 
                         string sTempTextFile = Path.GetFileNameWithoutExtension(oUpdateFile.UpdateName) + ".txt";
                         if (File.Exists(Path.Combine(strDestinationPath, sTempTextFile)))
@@ -1851,7 +1854,7 @@ namespace ScanEngine.Updator
             try
             {
 
-                string strDestinationPath = cXMLUpDetails.LocalDownloadPath.Substring(0, cXMLUpDetails.LocalDownloadPath.LastIndexOf(@"\"));
+                string strDestinationPath = cXMLUpDetails.LocalDownloadPath.Substring(0, cXMLUpDetails.LocalDownloadPath.LastIndexOf(Path.DirectorySeparatorChar));
 
                 string sTempTextFile = Path.GetFileNameWithoutExtension(cXMLUpDetails.UpdateName) + ".txt";
                 if (File.Exists(Path.Combine(strDestinationPath, sTempTextFile)))

@@ -633,7 +633,7 @@ namespace ScanEngine.Updator
                     }
                     else
                     {
-                        string szReadDirectory = oUpdateDetails.LocalDownloadPath.Substring(0, oUpdateDetails.LocalDownloadPath.LastIndexOf("\\"));
+                        string szReadDirectory = oUpdateDetails.LocalDownloadPath.Substring(0, oUpdateDetails.LocalDownloadPath.LastIndexOf(Path.DirectorySeparatorChar));
                         string szDatabaseName = Path.GetFileNameWithoutExtension(oUpdateDetails.UpdateName) + ".db";
 
 

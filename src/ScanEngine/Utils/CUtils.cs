@@ -782,7 +782,7 @@ namespace ScanEngine.Utils
 
         public string GetShortProductName()
         {
-            return Convert.ToString(ConfigurationManager.AppSettings["ProductName"]);
+            return Convert.ToString(cGlobal.AppSettings["ProductName"]);
         }
 
         public string GetApplicationVersion()
@@ -794,7 +794,7 @@ namespace ScanEngine.Utils
 
         public string GetUpdateUrl()
         {
-            return Convert.ToString(ConfigurationManager.AppSettings["UPDATE_URL"]);
+            return Convert.ToString(cGlobal.AppSettings["UPDATE_URL"]);
         }
         /// <summary>
         /// Check_All_Servers reads UPDATE_URL_1 up to UPDATE_URL_&lt;UPDATE_URL_COUNT&gt;; a count
@@ -809,22 +809,22 @@ namespace ScanEngine.Utils
                 switch (oCheckForUpdateType)
                 {
                     case cEnums.eCheckForUpdateType.Check_All_Servers:
-                        int updateUrlCount = Convert.ToInt32(ConfigurationManager.AppSettings["UPDATE_URL_COUNT"]);
+                        int updateUrlCount = Convert.ToInt32(cGlobal.AppSettings["UPDATE_URL_COUNT"]);
                         for (int i = 1; i <= updateUrlCount; i++)
                         {
-                            updateUrl.Add(Convert.ToString(ConfigurationManager.AppSettings["UPDATE_URL_" + i]));
+                            updateUrl.Add(Convert.ToString(cGlobal.AppSettings["UPDATE_URL_" + i]));
                         }
                         break;
                     case cEnums.eCheckForUpdateType.Check_Primary_Server:
                         // The single-server choices map fixed to keys 1, 2 and 3. A missing key
                         // adds null to the list rather than skipping it.
-                        updateUrl.Add(Convert.ToString(ConfigurationManager.AppSettings["UPDATE_URL_" + 1]));
+                        updateUrl.Add(Convert.ToString(cGlobal.AppSettings["UPDATE_URL_" + 1]));
                         break;
                     case cEnums.eCheckForUpdateType.Check_Alternate_Server_1:
-                        updateUrl.Add(Convert.ToString(ConfigurationManager.AppSettings["UPDATE_URL_" + 2]));
+                        updateUrl.Add(Convert.ToString(cGlobal.AppSettings["UPDATE_URL_" + 2]));
                         break;
                     case cEnums.eCheckForUpdateType.Check_Alternate_Server_2:
-                        updateUrl.Add(Convert.ToString(ConfigurationManager.AppSettings["UPDATE_URL_" + 3]));
+                        updateUrl.Add(Convert.ToString(cGlobal.AppSettings["UPDATE_URL_" + 3]));
                         break;
                     default:
                         break;
@@ -873,19 +873,19 @@ namespace ScanEngine.Utils
         }
         public string GetUpdateParamsBasic()
         {
-            return Convert.ToString(ConfigurationManager.AppSettings["UPDATE_PARAMS_BASIC"]);
+            return Convert.ToString(cGlobal.AppSettings["UPDATE_PARAMS_BASIC"]);
         }
 
         public string GetUpdateParamsBasic(string m_ApplicationId, string m_ProductName, uint m_CurrentUpdateVersion)
         {
-            string sParams = Convert.ToString(ConfigurationManager.AppSettings["UPDATE_PARAMS_BASIC"]);
+            string sParams = Convert.ToString(cGlobal.AppSettings["UPDATE_PARAMS_BASIC"]);
             // Placeholder order in the setting is {0} product name, {1} application id, {2} update
             // version. This differs from this method's parameter order.
             return string.Format(sParams, m_ProductName, m_ApplicationId, m_CurrentUpdateVersion);
         }
         public string GetUpdateParamsAdvanced()
         {
-            return Convert.ToString(ConfigurationManager.AppSettings["UPDATE_PARAMS_ADVANCE"]);
+            return Convert.ToString(cGlobal.AppSettings["UPDATE_PARAMS_ADVANCE"]);
         }
         /// <summary>
         /// Folder of the executing assembly with no trailing backslash, for example "C:\App\x.dll"
