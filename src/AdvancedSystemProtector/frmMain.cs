@@ -383,7 +383,7 @@ namespace AdvancedSystemProtector
                 // The startup manager is placed inside the shields screen's start-up tab, not on
                 // the form, so it takes only the size of the shields screen.
                 oStartupManagerUI.Size = oShieldsUI.Size;
-                oShieldsUI.cTabShields.TabPages["tabCtrlStartUpManager"].Controls.Add(oStartupManagerUI);
+                oShieldsUI.cTabShields.TabPages["tabStartupManager"].Controls.Add(oStartupManagerUI);
 
                 oFinishCleanUI.Location = oHomeUI.Location;
                 oFinishCleanUI.Size = oHomeUI.Size;
