@@ -42,6 +42,11 @@ namespace ScanEngine.Core
         public string RegistryValue { get { return Value_3; } set { Value_3 = value; } }
         [XmlIgnore]
         public string filePath { get { return Value_1; } set { Value_1 = value; } }
+        // The add-on manager's names (frmAddonsNewUI.ScanObjects).
+        [XmlIgnore]
+        public string SourceFilePath { get { return Value_1; } set { Value_1 = value; } }
+        [XmlIgnore]
+        public string MalwareName { get { return SpywareName; } set { SpywareName = value; } }
         [XmlIgnore]
         public string VirusCategory { get { return Category.ToString(); } }
 
