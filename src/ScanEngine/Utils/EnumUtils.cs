@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Configuration;
 using System.Reflection;
 using ScanEngine.Core;
 
@@ -23,7 +22,7 @@ namespace ScanEngine.Utils
         /// <summary>The URL of a companion product's update INI, from the app settings.</summary>
         public static string DBGeneralValueOf(this cEnums.ePBProducts oProduct)
         {
-            return ConfigurationManager.AppSettings[DBGeneralValueOf((Enum)oProduct)] ?? string.Empty;
+            return cGlobal.AppSettings[DBGeneralValueOf((Enum)oProduct)] ?? string.Empty;
         }
 
         /// <summary>The DBGeneral attribute of the member, else its name.</summary>
@@ -43,7 +42,7 @@ namespace ScanEngine.Utils
         /// <summary>The help URL of the member from the app setting "URL_" plus its name; empty when none is set.</summary>
         public static string URLValueOf(this Enum oValue)
         {
-            return ConfigurationManager.AppSettings["URL_" + oValue.ToString()] ?? string.Empty;
+            return cGlobal.AppSettings["URL_" + oValue.ToString()] ?? string.Empty;
         }
 
         private static T GetAttribute<T>(Enum oValue) where T : Attribute
