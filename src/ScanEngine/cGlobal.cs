@@ -276,7 +276,7 @@ namespace ScanEngine
         public const string RCP_ALL_REG_TARGET_KEYVAL1 = "InstallDir";
         public const string RCP_ALL_REG_TARGET_KEYVAL3 = "Status";
         public const string RCP_ALL_REG_TARGET_KEYVAL4 = "RegSuccess";
-        public const string PRODUCT_ASOSP_RUN_REG_KEY = "AdvancedSystemProtector";
+        public const string PRODUCT_ASOSP_RUN_REG_KEY = @"Software\Microsoft\Windows\CurrentVersion\Run";
         public const string PRODUCT_ASOSP_LEGACY_REG_KEY = @"*\shell";
         public const string PRODUCT_ASOSP_SILENT_SCAN = "-INIT";
         public const string PRODUCT_ASOSP_SILENT_QUARANTIEN = "-quarantine";
