@@ -1618,19 +1618,21 @@ namespace ScanEngine.Core
 
 
                 // Built from the spyware name passed in and lower-cased, but the extraction below
-                // reads QItemLocation and the stored path instead, so changing this name alone
+                // reads the archive path stored in the row instead, so changing this name alone
                 // changes nothing restored.
                 string QFileName = Path.Combine(QuarantineLocation, sSpywareName + cGlobal.QUARANTINE_FILE_EXT).ToLower();
 
-                string sItemSpywarePath = oUtilClass.EncryptString(dr["l_quarantinepath"].ToString());
-                string QItemLocation = oUtilClass.EncryptString(dr["l_qitemlocation"].ToString().ToLower());
-                string sValueName = oUtilClass.EncryptString(dr["l_valuename"].ToString());
+                // The row as InsertQItemInDB writes it: l_valuename is the place the item is put
+                // back to, l_quarantinepath the archive and l_qitemlocation the item's name in it.
+                string sItemSpywarePath = oUtilClass.EncryptString(dr["l_valuename"].ToString());
+                string QItemLocation = oUtilClass.EncryptString(dr["l_quarantinepath"].ToString().ToLower());
+                string sValueName = oUtilClass.EncryptString(dr["l_qitemlocation"].ToString());
                 cEnums.eDbType QItemType = (cEnums.eDbType)Enum.Parse(typeof(cEnums.eDbType), oUtilClass.EncryptString(dr["l_quantinetype"].ToString()));
 
-                // The stored quarantine path must contain a backslash; without one, LastIndexOf
-                // returns -1, Substring throws, and the catch below reports this row as failed.
-                string RootDir = sItemSpywarePath.Substring(0, sItemSpywarePath.LastIndexOf(@"\"));
-                string ExZipFileName = sItemSpywarePath.Substring(sItemSpywarePath.LastIndexOf(@"\") + 1);
+                // The place must contain a path separator; without one, LastIndexOf returns -1,
+                // Substring throws, and the catch below reports this row as failed.
+                string RootDir = sItemSpywarePath.Substring(0, sItemSpywarePath.LastIndexOf(Path.DirectorySeparatorChar));
+                string ExZipFileName = sItemSpywarePath.Substring(sItemSpywarePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 
                 if (!cWin32APIs.IsMinDiskAvalaible(Path.GetPathRoot(sItemSpywarePath)))
                 {
@@ -1640,16 +1642,16 @@ namespace ScanEngine.Core
                     return false;
                 }
 
-                // oQRValue spans the whole restore run, so a second row with the same stored
-                // quarantine path is treated as already restored: its row is deleted and it counts
-                // as success without any extraction.
+                // oQRValue spans the whole restore run, so a second row with the same place to
+                // restore to is treated as already restored: its row is deleted and it counts as
+                // success without any extraction.
                 if (!oQRValue.Contains(sItemSpywarePath))
                 {
                     oQRValue.Add(sItemSpywarePath);
                 }
                 else
                 {
-                    oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + dr["l_valuename"]);
+                    oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + "'" + EscapeSqlValue(dr["l_valuename"].ToString()) + "'");
                     ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_ITEM_DELETED_DUE_TO_SAME_FILE"), (object)sSpywareName), true, sSpywareName, index + 1, count);
                     DeleteSpywareFromQMasterIfBlank(spymasterid, sSpywareName);
                     return true;
@@ -1660,7 +1662,7 @@ namespace ScanEngine.Core
                     if (!Directory.Exists(sItemSpywarePath))
                     {
                         Directory.CreateDirectory(sItemSpywarePath);
-                        oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + dr["l_valuename"]);
+                        oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + "'" + EscapeSqlValue(dr["l_valuename"].ToString()) + "'");
                         ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_DIR_NOT_FOUND"), (object)sSpywareName), true, sSpywareName, index + 1, count);
                     }
                 }
@@ -1683,7 +1685,7 @@ namespace ScanEngine.Core
                                     if (Directory.GetFiles(RootDir).Length == 0)
                                         Directory.Delete(RootDir, true);
                                 }
-                                oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + dr["l_valuename"]);
+                                oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + "'" + EscapeSqlValue(dr["l_valuename"].ToString()) + "'");
                                 ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_REG_SUCC"), (object)sSpywareName), true, sSpywareName, index + 1, count);
                             }
                             else
@@ -1694,13 +1696,13 @@ namespace ScanEngine.Core
                         }
                         else
                         {
-                            oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + dr["l_valuename"]);
+                            oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + "'" + EscapeSqlValue(dr["l_valuename"].ToString()) + "'");
                             ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_ITEM_SUCCESSFUL"), (object)sSpywareName), true, sSpywareName, index + 1, count);
                         }
                     }
                     else
                     {
-                        oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + dr["l_valuename"]);
+                        oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + "'" + EscapeSqlValue(dr["l_valuename"].ToString()) + "'");
                         ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_FAILED_ZIP_NOT_FOUND"), (object)QItemType.ToString(), (object)sSpywareName), true, sSpywareName, index + 1, count);
                         bret = false;
                     }
@@ -1723,7 +1725,7 @@ namespace ScanEngine.Core
             {
                 // The master row and its cache entry are removed only when no item row references
                 // the id.
-                if (unchecked(oSQLiteFunction.getCount(cGlobal.QUARANTINE, cGlobal.QUARANTINE_PARENTID, cGlobal.QUARANTINE_PARENTID_WHERE + sSpywareMasterId)) == 0)
+                if (unchecked(oSQLiteFunction.getCount("(" + cGlobal.QUARANTINE + ")", cGlobal.QUARANTINE_PARENTID, cGlobal.QUARANTINE_PARENTID_WHERE + sSpywareMasterId)) == 0)
                 {
                     oSQLiteFunction.deleteData(cGlobal.QUARANTINE_MASTER_DELETE + sSpywareMasterId);
                     if (dicSpywareId != null)

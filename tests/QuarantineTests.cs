@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Microsoft.Win32;
+using ScanEngine;
+using ScanEngine.Core;
+using ScanEngine.Utils;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The clean side of the engine, driven as the program drives cScanEngine after a scan:
+    /// RemoveSpywares / RemoveOptionalSpywares quarantine what the scan found, and the quarantine
+    /// screen's GetGroupedQuarantineList, QuarantineRestoreSpyware and QuarantineDeleteSpyware work
+    /// on the quarantine store (cache.db and one archive per spyware in the quarantine folder).
+    /// Each test uses spyware names of its own and removes what it quarantined.
+    /// </summary>
+    public class QuarantineTests : IDisposable
+    {
+        private static readonly string s_ArchivePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
+        private static readonly byte[] s_Archive = File.ReadAllBytes(s_ArchivePath);
+
+        private readonly string m_sDir;
+        private readonly string m_sTag = Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly string m_sRegKey;
+        private readonly List<string> m_lstNames = new List<string>();
+
+        public QuarantineTests()
+        {
+            m_sDir = Path.Combine(Path.GetTempPath(), "aspquar_" + m_sTag);
+            m_sRegKey = @"software\aspquartest_" + m_sTag;
+            Directory.CreateDirectory(m_sDir);
+            File.WriteAllBytes(s_ArchivePath, s_Archive);
+        }
+
+        public void Dispose()
+        {
+            // What a test left in quarantine goes, rows and archives.
+            if (m_lstNames.Count > 0)
+                new cScanEngine().QuarantineDeleteSpyware(string.Join(";", m_lstNames));
+            foreach (string sName in m_lstNames)
+                File.Delete(ArchiveOf(sName));
+            Directory.Delete(m_sDir, true);
+            Registry.CurrentUser.DeleteSubKeyTree(m_sRegKey, false);
+            File.WriteAllBytes(s_ArchivePath, s_Archive);
+        }
+
+        #region Helpers
+
+        private string Name(string sName)
+        {
+            string sFull = "Test." + sName + "." + m_sTag;
+            m_lstNames.Add(sFull);
+            return sFull;
+        }
+
+        private string MakeFile(string sRelativePath, byte[] arrContent)
+        {
+            string sPath = Path.Combine(m_sDir, sRelativePath);
+            Directory.CreateDirectory(Path.GetDirectoryName(sPath));
+            File.WriteAllBytes(sPath, arrContent);
+            return sPath;
+        }
+
+        private static byte[] Bytes(string sText)
+        {
+            return Encoding.UTF8.GetBytes(sText + Guid.NewGuid());
+        }
+
+        private static string QuarantineFolder
+        {
+            get { return Path.Combine(new CUtils().getAppDataApplicationPath(), cGlobal.QUARANTINE_FOLDERNAME); }
+        }
+
+        private static string ArchiveOf(string sSpywareName)
+        {
+            return Path.Combine(QuarantineFolder, sSpywareName + cGlobal.QUARANTINE_FILE_EXT);
+        }
+
+        private static void ExecuteOnDatabase(string sSql, params object[] arrValues)
+        {
+            using (SQLiteConnection oConnection = new SQLiteConnection("Data Source=" + Path.Combine(new CUtils().GetDatabasePath(), EnumUtils.DBFileNameValueOf(cEnums.eDbType.Spyware))))
+            using (SQLiteCommand oCommand = new SQLiteCommand(sSql, oConnection))
+            {
+                oConnection.Open();
+                for (int i = 0; i < arrValues.Length; i++)
+                    oCommand.Parameters.AddWithValue("@p" + i, arrValues[i]);
+                oCommand.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// A spyware entry with one signature, stored the way the updater stores them.
+        /// </summary>
+        private static void AddSignature(int nId, string sName, int nThreatLevel, cEnums.eDbType eTable, object oSignature)
+        {
+            ExecuteOnDatabase("INSERT INTO Spyware (SpywareId, ThreatLevel, Category, SpywareName) VALUES (@p0, @p1, 1, @p2)", nId, nThreatLevel, new CUtils().EncryptString(sName));
+            object oValue = oSignature is ulong ? (object)BitConverter.GetBytes((ulong)oSignature) : new CUtils().EncryptString((string)oSignature);
+            ExecuteOnDatabase("INSERT INTO " + eTable + " (key, value) VALUES (@p0, @p1)", nId, oValue);
+        }
+
+        private static ulong PathHashOf(string sPath)
+        {
+            string sNormal = sPath.ToLower();
+            new cFileCacheManager().ValidateFilePath(ref sNormal);
+            return Crc64New.Compute(0, Encoding.Default.GetBytes(sNormal));
+        }
+
+        /// <summary>
+        /// A new engine with the shipped database unpacked, set to quarantine what it cleans.
+        /// </summary>
+        private static cScanEngine NewEngine(bool bFiles, bool bRegistry = false)
+        {
+            File.WriteAllBytes(s_ArchivePath, s_Archive);
+            cScanEngine oEngine = new cScanEngine();
+            Assert.True(oEngine.ExtractDatabase());
+            oEngine.AllowScanFileSystem = bFiles;
+            oEngine.AllowScanRegistry = bRegistry;
+            oEngine.AllowScanMemory = oEngine.AllowScanCookies = oEngine.AllowScanWindowsSettings = oEngine.AllowScanFileFix = false;
+            oEngine.AllowQuarantine = true;
+            return oEngine;
+        }
+
+        private void ScanFolder(cScanEngine oEngine)
+        {
+            oEngine.ScanType = cEnums.eScanType.CustomScan;
+            oEngine.CustomFilePathList = new[] { m_sDir };
+            Scan(oEngine);
+        }
+
+        private static void Scan(cScanEngine oEngine)
+        {
+            Assert.True(oEngine.LoadPrerequisites());
+            Assert.True(oEngine.InitializeScan());
+            oEngine.LoadResults();
+        }
+
+        /// <summary>
+        /// The quarantine screen's list: spyware name → number of items.
+        /// </summary>
+        private Dictionary<string, int> GroupedList(cScanEngine oEngine)
+        {
+            DataSet ds = oEngine.GetGroupedQuarantineList();
+            return ds.Tables[0].Rows.Cast<DataRow>().Where(r => m_lstNames.Contains(r["l_spyname"].ToString()))
+                .ToDictionary(r => r["l_spyname"].ToString(), r => Convert.ToInt32(r["l_count"]));
+        }
+
+        #endregion
+
+        [Fact]
+        public void Job1_CleanQuarantinesTheFoundFilesUnderTheirSpywareNames()
+        {
+            string sOneName = Name("CleanOne"), sTwoName = Name("CleanTwo");
+            string sOne = MakeFile("clean/one.exe", Bytes("one"));
+            string sTwo = MakeFile("clean/sub/two.dll", Bytes("two"));
+            cScanEngine oEngine = NewEngine(true);
+            AddSignature(11, sOneName, 2, cEnums.eDbType.FilePaths, PathHashOf(sOne));
+            AddSignature(12, sTwoName, 1, cEnums.eDbType.FilePaths, PathHashOf(sTwo));
+            ScanFolder(oEngine);
+            Assert.Equal(2, oEngine.DFinalResultList.Count);
+
+            oEngine.RemoveSpywares(false);
+
+            Assert.False(File.Exists(sOne));
+            Assert.False(File.Exists(sTwo));
+            Assert.True(File.Exists(ArchiveOf(sOneName)));
+            Assert.True(File.Exists(ArchiveOf(sTwoName)));
+            Assert.All(oEngine.DFinalResultList.SelectMany(x => x.Value), x => Assert.Equal(cEnums.eActionType.Quarantine, x.ActionPerformed));
+            Dictionary<string, int> dicList = GroupedList(oEngine);
+            Assert.Equal(1, dicList[sOneName]);
+            Assert.Equal(1, dicList[sTwoName]);
+        }
+
+        [Fact]
+        public void Job1_RemoveOptionalSpywaresLeavesThreatLevelThree()
+        {
+            string sPuaName = Name("Pua"), sBadName = Name("Bad");
+            string sPua = MakeFile("opt/pua.exe", Bytes("pua"));
+            string sBad = MakeFile("opt/bad.exe", Bytes("bad"));
+            cScanEngine oEngine = NewEngine(true);
+            AddSignature(13, sPuaName, 3, cEnums.eDbType.FilePaths, PathHashOf(sPua));
+            AddSignature(14, sBadName, 2, cEnums.eDbType.FilePaths, PathHashOf(sBad));
+            ScanFolder(oEngine);
+
+            oEngine.RemoveOptionalSpywares();
+
+            Assert.True(File.Exists(sPua));
+            Assert.False(File.Exists(sBad));
+            Assert.False(File.Exists(ArchiveOf(sPuaName)));
+            Assert.Equal(new[] { sBadName }, GroupedList(oEngine).Keys);
+        }
+
+        [Fact]
+        public void Job2to4_ListRestoreAndDeleteBySpywareName()
+        {
+            string sAName = Name("ListA"), sBName = Name("ListB");
+            byte[] arrA1 = Bytes("a1"), arrA2 = Bytes("a2"), arrB = Bytes("b");
+            string sA1 = MakeFile("list/a1.exe", arrA1);
+            string sA2 = MakeFile("list/deeper/a2.exe", arrA2);
+            string sB = MakeFile("list/b.exe", arrB);
+            cScanEngine oEngine = NewEngine(true);
+            AddSignature(15, sAName, 2, cEnums.eDbType.FilePaths, PathHashOf(sA1));
+            AddSignature(17, sAName, 2, cEnums.eDbType.FilePaths, PathHashOf(sA2));
+            AddSignature(16, sBName, 2, cEnums.eDbType.FilePaths, PathHashOf(sB));
+            ScanFolder(oEngine);
+            oEngine.RemoveSpywares(false);
+
+            // The list groups the items by spyware.
+            Assert.Equal(new Dictionary<string, int> { { sAName, 2 }, { sBName, 1 } }, GroupedList(oEngine));
+            List<cFoundItems> lstItems = new cQuarantineSpyware().GetQuarantineList().Where(x => m_lstNames.Contains(x.SpywareName)).ToList();
+            Assert.Equal(new[] { sA1, sA2, sB }.OrderBy(x => x), lstItems.Select(x => x.DisplayValue).OrderBy(x => x));
+
+            // Restore puts both files of A back with their bytes, and A leaves the list.
+            Assert.True(oEngine.QuarantineRestoreSpyware(sAName));
+            Assert.Equal(arrA1, File.ReadAllBytes(sA1));
+            Assert.Equal(arrA2, File.ReadAllBytes(sA2));
+            Assert.Equal(new[] { sBName }, GroupedList(oEngine).Keys);
+            Assert.False(File.Exists(ArchiveOf(sAName)));
+
+            // Delete removes B's archive and rows; its file stays gone.
+            oEngine.QuarantineDeleteSpyware(sBName);
+            Assert.False(File.Exists(ArchiveOf(sBName)));
+            Assert.False(File.Exists(sB));
+            Assert.Empty(GroupedList(oEngine));
+        }
+    }
+}
