@@ -44,7 +44,11 @@ namespace Tests
             if (m_lstNames.Count > 0)
                 new cScanEngine().QuarantineDeleteSpyware(string.Join(";", m_lstNames));
             foreach (string sName in m_lstNames)
+            {
                 File.Delete(ArchiveOf(sName));
+                if (Directory.Exists(Path.Combine(QuarantineFolder, sName)))
+                    Directory.Delete(Path.Combine(QuarantineFolder, sName), true);
+            }
             Directory.Delete(m_sDir, true);
             Registry.CurrentUser.DeleteSubKeyTree(m_sRegKey, false);
             File.WriteAllBytes(s_ArchivePath, s_Archive);
@@ -227,6 +231,49 @@ namespace Tests
             Assert.False(File.Exists(ArchiveOf(sBName)));
             Assert.False(File.Exists(sB));
             Assert.Empty(GroupedList(oEngine));
+        }
+
+        [Fact]
+        public void Job5_RegistryValueIsBackedUpAndCleaned()
+        {
+            string sValueName = Name("RegValue");
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(m_sRegKey + @"\run"))
+            {
+                oKey.SetValue("badvalue", @"c:\bad.exe");
+                oKey.SetValue("goodvalue", @"c:\good.exe");
+                oKey.SetValue("badnumber", 7, RegistryValueKind.DWord);
+            }
+            cScanEngine oEngine = NewEngine(false, bRegistry: true);
+            AddSignature(21, sValueName, 2, cEnums.eDbType.Registry, "hkey_current_user//!!//" + m_sRegKey + @"\run//!!//badvalue");
+            AddSignature(22, sValueName, 2, cEnums.eDbType.Registry, "hkey_current_user//!!//" + m_sRegKey + @"\run//!!//badnumber");
+            Scan(oEngine);
+            Assert.Equal(2, oEngine.DFinalResultList[sValueName].Count);
+
+            oEngine.RemoveSpywares(false);
+
+            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(m_sRegKey + @"\run"))
+            {
+                Assert.Null(oKey.GetValue("badvalue"));
+                Assert.Null(oKey.GetValue("badnumber"));
+                Assert.Equal(@"c:\good.exe", oKey.GetValue("goodvalue"));
+            }
+            Assert.True(File.Exists(ArchiveOf(sValueName)));
+            Assert.Equal(1, GroupedList(oEngine)[sValueName]);
+            cFoundItems oListed = new cQuarantineSpyware().GetQuarantineList().Single(x => x.SpywareName == sValueName);
+            // Both values are backed up into one file, so one row stands for them.
+            Assert.Contains("badvalue=", oListed.DisplayValue);
+            Assert.Contains("badnumber dword:7", oListed.DisplayValue);
+
+            // Restore takes the backup out of the archive and imports it with reg.exe through
+            // cmd.exe, which does not exist here: the import fails, the value stays away and the
+            // row is kept for another try; the backup lies in the spyware's quarantine folder.
+            Assert.False(oEngine.QuarantineRestoreSpyware(sValueName));
+            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(m_sRegKey + @"\run"))
+                Assert.Null(oKey.GetValue("badvalue"));
+            Assert.Equal(1, GroupedList(oEngine)[sValueName]);
+            string sBackup = Path.Combine(QuarantineFolder, sValueName, "Registry.Tmp");
+            string sKey = "[HKEY_CURRENT_USER\\" + m_sRegKey + "\\run]";
+            Assert.Equal("{{()}}{New=Yes}" + sKey + "badvalue=\"c:\\\\bad.exe\"\r\n\r\n{{()}}{New=No}" + sKey + "badnumber dword:7\r\n\r\n", File.ReadAllText(sBackup), true);
         }
     }
 }

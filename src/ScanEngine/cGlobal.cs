@@ -640,6 +640,8 @@ namespace ScanEngine
         public const string QUARANTINE_DELETE = "DELETE FROM QUARANTINE_MASTER WHERE l_id NOT IN (SELECT l_spyparentid FROM QUARANTINE) --";
         // Followed by " AND l_spyname = '...'" conditions.
         public const string QUARANTINE_TABLE_SELECT_FILENAMES = "SELECT Q.*, M.l_spyname FROM QUARANTINE Q INNER JOIN QUARANTINE_MASTER M ON Q.l_spyparentid = M.l_id WHERE 1 = 1";
+        // Followed by the stored type to list and "';".
+        public const string QUARANTINE_TABLE_SELECT_TYPE = "SELECT Q.*, M.l_spyname FROM QUARANTINE Q INNER JOIN QUARANTINE_MASTER M ON Q.l_spyparentid = M.l_id WHERE Q.l_quantinetype = '";
         // Followed by the stored type to leave out and "';".
         public const string QUARANTINE_TABLE = "SELECT Q.*, M.l_spyname FROM QUARANTINE Q INNER JOIN QUARANTINE_MASTER M ON Q.l_spyparentid = M.l_id WHERE Q.l_quantinetype <> '";
         // Columns in the order of the quarantine list: name, item count, date.

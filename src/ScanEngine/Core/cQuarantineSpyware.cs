@@ -1433,7 +1433,7 @@ namespace ScanEngine.Core
                 }
                 dsQRForThisSpyware.Dispose();
 
-                DataSet dsQRForThisSpywareIndex = oSQLiteFunction.SelectData(cGlobal.QUARANTINE_TABLE_SELECT_FILENAMES + oUtilClass.EncryptString(cEnums.eDbType.Registry.ToString()) + "';");
+                DataSet dsQRForThisSpywareIndex = oSQLiteFunction.SelectData(cGlobal.QUARANTINE_TABLE_SELECT_TYPE + oUtilClass.EncryptString(cEnums.eDbType.Registry.ToString()) + "';");
 
                 for (int i = 0; i < dsQRForThisSpywareIndex.Tables[0].Rows.Count; i++)
                 {
