@@ -1785,7 +1785,7 @@ namespace ScanEngine.Updator
                             {
                                 if (Path.GetFileNameWithoutExtension(fileToDelete).StartsWith("hitman_") == false)
                                 {                                
-                                    string newFileToDelete = Path.Combine(sDatabasePath, "Spyware.dt3");
+                                    string newFileToDelete = Path.Combine(sDatabasePath, EnumUtils.DBFileNameValueOf(cEnums.eDbType.Spyware));
                                     if (File.Exists(newFileToDelete))
                                     {
                                         File.Delete(newFileToDelete);
