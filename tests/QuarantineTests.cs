@@ -154,6 +154,20 @@ namespace Tests
                 .ToDictionary(r => r["l_spyname"].ToString(), r => Convert.ToInt32(r["l_count"]));
         }
 
+        /// <summary>
+        /// The rows cache.db holds for a spyware: its master row and its item rows.
+        /// </summary>
+        private static long RowsOf(string sSpywareName)
+        {
+            using (SQLiteConnection oConnection = new SQLiteConnection("Data Source=" + Path.Combine(new CUtils().getAppDataApplicationPath(), "cache.db")))
+            using (SQLiteCommand oCommand = new SQLiteCommand("SELECT (SELECT COUNT(*) FROM QUARANTINE_MASTER WHERE l_spyname = @p0) + (SELECT COUNT(*) FROM QUARANTINE Q INNER JOIN QUARANTINE_MASTER M ON Q.l_spyparentid = M.l_id WHERE M.l_spyname = @p0)", oConnection))
+            {
+                oConnection.Open();
+                oCommand.Parameters.AddWithValue("@p0", new CUtils().EncryptString(sSpywareName));
+                return (long)oCommand.ExecuteScalar();
+            }
+        }
+
         #endregion
 
         [Fact]
@@ -225,12 +239,15 @@ namespace Tests
             Assert.Equal(arrA2, File.ReadAllBytes(sA2));
             Assert.Equal(new[] { sBName }, GroupedList(oEngine).Keys);
             Assert.False(File.Exists(ArchiveOf(sAName)));
+            Assert.Equal(0, RowsOf(sAName));
+            Assert.Equal(2, RowsOf(sBName));
 
             // Delete removes B's archive and rows; its file stays gone.
             oEngine.QuarantineDeleteSpyware(sBName);
             Assert.False(File.Exists(ArchiveOf(sBName)));
             Assert.False(File.Exists(sB));
             Assert.Empty(GroupedList(oEngine));
+            Assert.Equal(0, RowsOf(sBName));
         }
 
         [Fact]
@@ -274,6 +291,108 @@ namespace Tests
             string sBackup = Path.Combine(QuarantineFolder, sValueName, "Registry.Tmp");
             string sKey = "[HKEY_CURRENT_USER\\" + m_sRegKey + "\\run]";
             Assert.Equal("{{()}}{New=Yes}" + sKey + "badvalue=\"c:\\\\bad.exe\"\r\n\r\n{{()}}{New=No}" + sKey + "badnumber dword:7\r\n\r\n", File.ReadAllText(sBackup), true);
+        }
+
+        [Fact]
+        public void Job6_IgnoreListStopsAtItsHiddenStatements()
+        {
+            // The ignore list's database file, table, columns and statements are hidden strings;
+            // their placeholders name a file in the app-data folder and no table or statement.
+            string sIgnoreDb = Path.Combine(new CUtils().getAppDataApplicationPath(), "1379638");
+            bool bExisted = File.Exists(sIgnoreDb);
+            string sName = Name("Ignored");
+            string sFile = MakeFile("ignore/tool.exe", Bytes("ignored"));
+            try
+            {
+                cScanEngine oEngine = NewEngine(true);
+                List<string> lstMessages = new List<string>();
+                oEngine.oAddtoIgnoreList_UpdatingEvent += lstMessages.Add;
+                oEngine.oRemoveFromIgnoreList_UpdatingEvent += lstMessages.Add;
+
+                // The first statement (clearing the old data) is a placeholder: the add stops
+                // there, tells its failure, and the list stays empty.
+                Assert.False(oEngine.AddToIgnoreList(sName.ToLower() + ";" + sFile, cEnums.eIgnoreListType.Spyware, false, out bool bDuplicate));
+                Assert.False(bDuplicate);
+                Assert.Single(lstMessages);
+                Assert.Empty(oEngine.GetFromIgnoreList(cEnums.eIgnoreListType.Spyware));
+                Assert.Empty(oEngine.GetDataSetFromIgnoreList(cEnums.eIgnoreListType.Files).Tables);
+                // With no table found, removing deletes nothing and reports no failure.
+                Assert.True(oEngine.RemoveFromIgnoreList(new[] { sFile }, cEnums.eIgnoreListType.Files));
+                Assert.Single(lstMessages);
+
+                // So a scan still finds and cleans what was to be ignored.
+                AddSignature(23, sName, 2, cEnums.eDbType.FilePaths, PathHashOf(sFile));
+                ScanFolder(oEngine);
+                Assert.Equal(cEnums.eActionType.NoActionTaken, oEngine.DFinalResultList[sName].Single().ActionPerformed);
+            }
+            finally
+            {
+                if (!bExisted)
+                    File.Delete(sIgnoreDb);
+            }
+        }
+
+        [Fact]
+        public void RestoringOrDeletingWhatIsNoLongerInQuarantineChangesNothing()
+        {
+            string sName = Name("Gone"), sOtherName = Name("Kept");
+            byte[] arrKept = Bytes("kept");
+            string sFile = MakeFile("gone/x.exe", Bytes("x"));
+            string sKept = MakeFile("gone/kept.exe", arrKept);
+            cScanEngine oEngine = NewEngine(true);
+            AddSignature(24, sName, 2, cEnums.eDbType.FilePaths, PathHashOf(sFile));
+            AddSignature(25, sOtherName, 2, cEnums.eDbType.FilePaths, PathHashOf(sKept));
+            ScanFolder(oEngine);
+            oEngine.RemoveSpywares(false);
+            List<string> lstFinished = new List<string>();
+            oEngine.oShowQuarantineRestoreFinishedEvent += lstFinished.Add;
+
+            Assert.True(oEngine.QuarantineRestoreSpyware(sName));
+            File.Delete(sFile);
+            // A second restore of the same name finds no row: nothing is put back, the other
+            // spyware stays in quarantine, and the screen is told that nothing was found.
+            Assert.True(oEngine.QuarantineRestoreSpyware(sName));
+            Assert.False(File.Exists(sFile));
+            Assert.Equal(2, lstFinished.Count);
+            Assert.NotEqual(lstFinished[0], lstFinished[1]);
+            oEngine.QuarantineDeleteSpyware(sName);
+            Assert.Equal(new[] { sOtherName }, GroupedList(oEngine).Keys);
+            Assert.True(File.Exists(ArchiveOf(sOtherName)));
+        }
+
+        /// <summary>
+        /// As a new user would try it: the anti-malware test file that a scan finds is quarantined,
+        /// listed, restored with the same bytes, quarantined again and deleted.
+        /// </summary>
+        [Fact]
+        public void TheTestFileFoundByAScanGoesThroughTheWholeQuarantine()
+        {
+            const string sEicarName = "EICAR-Test-File";
+            byte[] arrEicar = Encoding.ASCII.GetBytes(@"X5O!P%@AP[4\PZX54(P^)7CC)7}$EICAR-STANDARD-ANTIVIRUS-TEST-FILE!$H+H*");
+            string sEicar = MakeFile("check/eicar.com", arrEicar);
+            m_lstNames.Add(sEicarName);
+            cScanEngine oEngine = NewEngine(true);
+            ScanFolder(oEngine);
+            Assert.Equal(sEicar, oEngine.DFinalResultList[sEicarName].Single().Value_1);
+
+            oEngine.RemoveSpywares(false);
+            Assert.False(File.Exists(sEicar));
+            Assert.Equal(1, GroupedList(oEngine)[sEicarName]);
+
+            Assert.True(oEngine.QuarantineRestoreSpyware(sEicarName));
+            Assert.Equal(arrEicar, File.ReadAllBytes(sEicar));
+            Assert.False(GroupedList(oEngine).ContainsKey(sEicarName));
+
+            cScanEngine oAgain = NewEngine(true);
+            ScanFolder(oAgain);
+            oAgain.RemoveSpywares(false);
+            Assert.False(File.Exists(sEicar));
+            Assert.True(File.Exists(ArchiveOf(sEicarName)));
+
+            oAgain.QuarantineDeleteSpyware(sEicarName);
+            Assert.False(File.Exists(ArchiveOf(sEicarName)));
+            Assert.False(GroupedList(oAgain).ContainsKey(sEicarName));
+            Assert.False(File.Exists(sEicar));
         }
     }
 }
