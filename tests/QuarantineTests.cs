@@ -251,7 +251,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_RegistryValueIsBackedUpAndCleaned()
+        public void Job5_RegistryValuesAreBackedUpAndCleaned_RegExeStepsFollowed()
         {
             string sValueName = Name("RegValue");
             using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(m_sRegKey + @"\run"))
@@ -263,6 +263,12 @@ namespace Tests
             cScanEngine oEngine = NewEngine(false, bRegistry: true);
             AddSignature(21, sValueName, 2, cEnums.eDbType.Registry, "hkey_current_user//!!//" + m_sRegKey + @"\run//!!//badvalue");
             AddSignature(22, sValueName, 2, cEnums.eDbType.Registry, "hkey_current_user//!!//" + m_sRegKey + @"\run//!!//badnumber");
+            // A whole key is backed up with reg.exe export through cmd.exe, which does not exist
+            // here: without its backup the key is left in place and not listed.
+            string sKeyName = Name("RegKey");
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(m_sRegKey + @"\badkey"))
+                oKey.SetValue("inside", "1");
+            AddSignature(26, sKeyName, 2, cEnums.eDbType.Registry, "hkey_current_user//!!//" + m_sRegKey + @"\badkey");
             Scan(oEngine);
             Assert.Equal(2, oEngine.DFinalResultList[sValueName].Count);
 
@@ -274,8 +280,10 @@ namespace Tests
                 Assert.Null(oKey.GetValue("badnumber"));
                 Assert.Equal(@"c:\good.exe", oKey.GetValue("goodvalue"));
             }
+            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(m_sRegKey + @"\badkey"))
+                Assert.Equal("1", oKey.GetValue("inside"));
             Assert.True(File.Exists(ArchiveOf(sValueName)));
-            Assert.Equal(1, GroupedList(oEngine)[sValueName]);
+            Assert.Equal(new Dictionary<string, int> { { sValueName, 1 } }, GroupedList(oEngine));
             cFoundItems oListed = new cQuarantineSpyware().GetQuarantineList().Single(x => x.SpywareName == sValueName);
             // Both values are backed up into one file, so one row stands for them.
             Assert.Contains("badvalue=", oListed.DisplayValue);
