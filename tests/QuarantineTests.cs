@@ -251,54 +251,76 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_RegistryValuesAreBackedUpAndCleaned_RegExeStepsFollowed()
+        public void Job5_RegistryKeyCleanedAndRestored_ValuesCleanedAndKeptInQuarantine()
         {
-            string sValueName = Name("RegValue");
+            string sValueName = Name("RegValue"), sKeyName = Name("RegKey");
             using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(m_sRegKey + @"\run"))
             {
                 oKey.SetValue("badvalue", @"c:\bad.exe");
                 oKey.SetValue("goodvalue", @"c:\good.exe");
                 oKey.SetValue("badnumber", 7, RegistryValueKind.DWord);
             }
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(m_sRegKey + @"\badkey\sub"))
+            {
+                oKey.SetValue("inside", @"c:\x.exe");
+                oKey.SetValue("count", 3, RegistryValueKind.DWord);
+            }
             cScanEngine oEngine = NewEngine(false, bRegistry: true);
             AddSignature(21, sValueName, 2, cEnums.eDbType.Registry, "hkey_current_user//!!//" + m_sRegKey + @"\run//!!//badvalue");
             AddSignature(22, sValueName, 2, cEnums.eDbType.Registry, "hkey_current_user//!!//" + m_sRegKey + @"\run//!!//badnumber");
-            // A whole key is backed up with reg.exe export through cmd.exe, which does not exist
-            // here: without its backup the key is left in place and not listed.
-            string sKeyName = Name("RegKey");
-            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(m_sRegKey + @"\badkey"))
-                oKey.SetValue("inside", "1");
             AddSignature(26, sKeyName, 2, cEnums.eDbType.Registry, "hkey_current_user//!!//" + m_sRegKey + @"\badkey");
             Scan(oEngine);
             Assert.Equal(2, oEngine.DFinalResultList[sValueName].Count);
 
-            oEngine.RemoveSpywares(false);
-
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(m_sRegKey + @"\run"))
+            // A whole key is backed up and restored with reg.exe (export, import) through cmd.exe,
+            // which the program starts by name from its folder: the stand-in of stubs/cmd.
+            string sOldDirectory = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            try
             {
-                Assert.Null(oKey.GetValue("badvalue"));
-                Assert.Null(oKey.GetValue("badnumber"));
-                Assert.Equal(@"c:\good.exe", oKey.GetValue("goodvalue"));
-            }
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(m_sRegKey + @"\badkey"))
-                Assert.Equal("1", oKey.GetValue("inside"));
-            Assert.True(File.Exists(ArchiveOf(sValueName)));
-            Assert.Equal(new Dictionary<string, int> { { sValueName, 1 } }, GroupedList(oEngine));
-            cFoundItems oListed = new cQuarantineSpyware().GetQuarantineList().Single(x => x.SpywareName == sValueName);
-            // Both values are backed up into one file, so one row stands for them.
-            Assert.Contains("badvalue=", oListed.DisplayValue);
-            Assert.Contains("badnumber dword:7", oListed.DisplayValue);
+                oEngine.RemoveSpywares(false);
 
-            // Restore takes the backup out of the archive and imports it with reg.exe through
-            // cmd.exe, which does not exist here: the import fails, the value stays away and the
-            // row is kept for another try; the backup lies in the spyware's quarantine folder.
-            Assert.False(oEngine.QuarantineRestoreSpyware(sValueName));
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(m_sRegKey + @"\run"))
-                Assert.Null(oKey.GetValue("badvalue"));
-            Assert.Equal(1, GroupedList(oEngine)[sValueName]);
-            string sBackup = Path.Combine(QuarantineFolder, sValueName, "Registry.Tmp");
-            string sKey = "[HKEY_CURRENT_USER\\" + m_sRegKey + "\\run]";
-            Assert.Equal("{{()}}{New=Yes}" + sKey + "badvalue=\"c:\\\\bad.exe\"\r\n\r\n{{()}}{New=No}" + sKey + "badnumber dword:7\r\n\r\n", File.ReadAllText(sBackup), true);
+                using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(m_sRegKey + @"\run"))
+                {
+                    Assert.Null(oKey.GetValue("badvalue"));
+                    Assert.Null(oKey.GetValue("badnumber"));
+                    Assert.Equal(@"c:\good.exe", oKey.GetValue("goodvalue"));
+                }
+                Assert.Null(Registry.CurrentUser.OpenSubKey(m_sRegKey + @"\badkey"));
+                Assert.True(File.Exists(ArchiveOf(sValueName)));
+                Assert.True(File.Exists(ArchiveOf(sKeyName)));
+                Assert.Equal(new Dictionary<string, int> { { sValueName, 1 }, { sKeyName, 1 } }, GroupedList(oEngine));
+                List<cFoundItems> lstListed = new cQuarantineSpyware().GetQuarantineList();
+                // Both values are backed up into one file, so one row stands for them.
+                string sValues = lstListed.Single(x => x.SpywareName == sValueName).DisplayValue;
+                Assert.Contains("badvalue=", sValues);
+                Assert.Contains("badnumber dword:7", sValues);
+                Assert.Contains("\"inside\"=\"c:\\\\x.exe\"", lstListed.Single(x => x.SpywareName == sKeyName).DisplayValue);
+
+                // The key comes back with its values and leaves the list.
+                Assert.True(oEngine.QuarantineRestoreSpyware(sKeyName));
+                using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(m_sRegKey + @"\badkey\sub"))
+                {
+                    Assert.Equal(@"c:\x.exe", oKey.GetValue("inside"));
+                    Assert.Equal(3, oKey.GetValue("count"));
+                }
+                Assert.False(GroupedList(oEngine).ContainsKey(sKeyName));
+
+                // The values' backup is written in a form of the program's own, not as a registry
+                // script, so reg.exe import refuses it: the values stay away and the row is kept for
+                // another try, the backup lying in the spyware's quarantine folder.
+                Assert.False(oEngine.QuarantineRestoreSpyware(sValueName));
+                using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(m_sRegKey + @"\run"))
+                    Assert.Null(oKey.GetValue("badvalue"));
+                Assert.Equal(1, GroupedList(oEngine)[sValueName]);
+                string sBackup = Path.Combine(QuarantineFolder, sValueName, "Registry.Tmp");
+                string sKey = "[HKEY_CURRENT_USER\\" + m_sRegKey + "\\run]";
+                Assert.Equal("{{()}}{New=Yes}" + sKey + "badvalue=\"c:\\\\bad.exe\"\r\n\r\n{{()}}{New=No}" + sKey + "badnumber dword:7\r\n\r\n", File.ReadAllText(sBackup), true);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = sOldDirectory;
+            }
         }
 
         [Fact]
@@ -379,27 +401,30 @@ namespace Tests
             byte[] arrEicar = Encoding.ASCII.GetBytes(@"X5O!P%@AP[4\PZX54(P^)7CC)7}$EICAR-STANDARD-ANTIVIRUS-TEST-FILE!$H+H*");
             string sEicar = MakeFile("check/eicar.com", arrEicar);
             m_lstNames.Add(sEicarName);
+            // Other runs may quarantine the test file too: this file's own row is looked for.
+            Func<bool> bListed = () => new cQuarantineSpyware().GetQuarantineList().Any(x => x.SpywareName == sEicarName && x.DisplayValue == sEicar);
             cScanEngine oEngine = NewEngine(true);
             ScanFolder(oEngine);
             Assert.Equal(sEicar, oEngine.DFinalResultList[sEicarName].Single().Value_1);
 
             oEngine.RemoveSpywares(false);
             Assert.False(File.Exists(sEicar));
-            Assert.Equal(1, GroupedList(oEngine)[sEicarName]);
+            Assert.True(File.Exists(ArchiveOf(sEicarName)));
+            Assert.True(GroupedList(oEngine).ContainsKey(sEicarName));
+            Assert.True(bListed());
 
             Assert.True(oEngine.QuarantineRestoreSpyware(sEicarName));
             Assert.Equal(arrEicar, File.ReadAllBytes(sEicar));
-            Assert.False(GroupedList(oEngine).ContainsKey(sEicarName));
+            Assert.False(bListed());
 
             cScanEngine oAgain = NewEngine(true);
             ScanFolder(oAgain);
             oAgain.RemoveSpywares(false);
             Assert.False(File.Exists(sEicar));
-            Assert.True(File.Exists(ArchiveOf(sEicarName)));
+            Assert.True(bListed());
 
             oAgain.QuarantineDeleteSpyware(sEicarName);
-            Assert.False(File.Exists(ArchiveOf(sEicarName)));
-            Assert.False(GroupedList(oAgain).ContainsKey(sEicarName));
+            Assert.False(bListed());
             Assert.False(File.Exists(sEicar));
         }
     }
