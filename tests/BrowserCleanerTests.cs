@@ -16,7 +16,7 @@ namespace Tests
     /// (Mono's folders and registry): a Chrome profile, a Firefox profile, Internet Explorer's
     /// add-on keys, an Opera and a Safari install. Everything made is removed afterwards.
     /// </summary>
-    public partial class BrowserCleanerTests : IDisposable
+    public class BrowserCleanerTests : IDisposable
     {
         private const string BHO_ID = "{B0B0B0B0-0000-4000-8000-000000000001}";
         private const string TOOLBAR_ID = "{B0B0B0B0-0000-4000-8000-000000000002}";
@@ -28,14 +28,17 @@ namespace Tests
         private readonly string sLocal = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
         private readonly string sRoaming = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
         private readonly List<string> oMadeFolders = new List<string>();
-        private readonly List<Tuple<RegistryKey, string, string>> oMadeRegistry = new List<Tuple<RegistryKey, string, string>>();
+        private readonly List<Tuple<RegistryKey, string, string, int>> oMadeRegistry = new List<Tuple<RegistryKey, string, string, int>>();
         private readonly string sChromeProfile;
         private readonly string sFirefoxProfile;
         private readonly string sFirefoxExtension;
+        private readonly string sDatabasePath = new ScanEngine.Utils.CUtils().GetDatabasePath();
+        private readonly string[] asDatabaseFiles;
 
         public BrowserCleanerTests()
         {
             Directory.CreateDirectory(sTemp);
+            asDatabaseFiles = Directory.Exists(sDatabasePath) ? Directory.GetFiles(sDatabasePath) : new string[0];
 
             // Chrome: the profile "Default" with two extensions and a default plugin file, and a
             // second profile whose Preferences is not JSON (a harmless mistake the reader skips).
@@ -102,23 +105,26 @@ namespace Tests
 
         public void Dispose()
         {
-            foreach (Tuple<RegistryKey, string, string> oItem in oMadeRegistry)
+            // The values set are deleted, then the keys made for them while they are empty (never
+            // a top-level key: the program keeps its own keys under them meanwhile).
+            foreach (Tuple<RegistryKey, string, string, int> oItem in oMadeRegistry)
             {
                 RegistryKey oKey = oItem.Item1.OpenSubKey(oItem.Item2, true);
-                if (oKey != null)
+                if (oKey == null)
+                    continue;
+                oKey.DeleteValue(oItem.Item3, false);
+                oKey.Close();
+                string[] asParts = oItem.Item2.Split('\\');
+                for (int i = asParts.Length; i > Math.Max(oItem.Item4, 1); i--)
                 {
-                    oKey.DeleteValue(oItem.Item3, false);
-                    bool bEmpty = oKey.GetValueNames().Length == 0 && oKey.SubKeyCount == 0;
-                    oKey.Close();
-                    // The key and the parents left empty are removed.
-                    for (string sPath = oItem.Item2; bEmpty && sPath.Length > 0; sPath = sPath.Substring(0, Math.Max(0, sPath.LastIndexOf('\\'))))
-                    {
-                        oItem.Item1.DeleteSubKeyTree(sPath, false);
-                        RegistryKey oParent = oItem.Item1.OpenSubKey(sPath.Substring(0, Math.Max(0, sPath.LastIndexOf('\\'))), false);
-                        bEmpty = oParent != null && oParent.GetValueNames().Length == 0 && oParent.SubKeyCount == 0;
-                        if (oParent != null)
-                            oParent.Close();
-                    }
+                    string sPart = string.Join("\\", asParts, 0, i);
+                    RegistryKey oMade = oItem.Item1.OpenSubKey(sPart, false);
+                    bool bEmpty = oMade != null && oMade.GetValueNames().Length == 0 && oMade.SubKeyCount == 0;
+                    if (oMade != null)
+                        oMade.Close();
+                    if (!bEmpty)
+                        break;
+                    oItem.Item1.DeleteSubKey(sPart, false);
                 }
             }
             foreach (string sFolder in oMadeFolders)
@@ -127,6 +133,10 @@ namespace Tests
                     Directory.Delete(sFolder, true);
             }
             Directory.Delete(sTemp, true);
+            // The form's scan engine leaves its signature caches beside the database.
+            if (Directory.Exists(sDatabasePath))
+                foreach (string sFile in Directory.GetFiles(sDatabasePath).Except(asDatabaseFiles))
+                    File.Delete(sFile);
         }
 
         private string MakeFolder(string sBase, params string[] asParts)
@@ -148,10 +158,15 @@ namespace Tests
 
         private void SetValue(RegistryKey oHive, string sPath, string sName, object oValue)
         {
+            // Counts the keys of the path that are there already; only the others are removed.
+            string[] asParts = sPath.Split('\\');
+            int nExisting = 0;
+            for (RegistryKey oExisting; nExisting < asParts.Length && (oExisting = oHive.OpenSubKey(string.Join("\\", asParts, 0, nExisting + 1), false)) != null; nExisting++)
+                oExisting.Close();
             RegistryKey oKey = oHive.CreateSubKey(sPath);
             oKey.SetValue(sName, oValue);
             oKey.Close();
-            oMadeRegistry.Insert(0, Tuple.Create(oHive, sPath, sName));
+            oMadeRegistry.Insert(0, Tuple.Create(oHive, sPath, sName, nExisting));
         }
 
         private static string Plist(string sBody)
@@ -292,5 +307,154 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// The form as ucShields opens it, shown, with its tree filled by its own worker.
+        /// </summary>
+        private static frmAddonsNewUI OpenForm()
+        {
+            frmAddonsNewUI oForm = new frmAddonsNewUI();
+            oForm.Show();
+            TreeView oTree = Tree(oForm);
+            DateTime dtEnd = DateTime.Now.AddSeconds(60);
+            while (oTree.Nodes.Count == 0 && DateTime.Now < dtEnd)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return oForm;
+        }
+
+        private static TreeView Tree(Form oForm)
+        {
+            return oForm.Controls.OfType<TreeView>().First();
+        }
+
+        private static TreeNode Node(TreeView oTree, enumBrowser oBrowser, enumAddonType oType, string sName)
+        {
+            return oTree.Nodes[((int)oBrowser).ToString()].Nodes[((int)oType).ToString()].Nodes[sName];
+        }
+
+        /// <summary>
+        /// Calls one of the form's own event handlers, as its control would. Dialogs the handler
+        /// opens modally are closed after a moment; their types are returned.
+        /// </summary>
+        private static List<string> Press(Form oForm, string sHandler)
+        {
+            List<string> oDialogs = new List<string>();
+            Timer oCloser = new Timer { Interval = 300 };
+            oCloser.Tick += (s, e) =>
+            {
+                foreach (Form oOpen in Application.OpenForms.Cast<Form>().Where(f => f != oForm && f.Modal).ToList())
+                {
+                    oDialogs.Add(oOpen.GetType().Name);
+                    oOpen.Close();
+                }
+            };
+            oCloser.Start();
+            oForm.GetType().GetMethod(sHandler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(oForm, new object[] { oForm, EventArgs.Empty });
+            oCloser.Stop();
+            oCloser.Dispose();
+            return oDialogs;
+        }
+
+        [Fact]
+        public void Job2_DisableBacksUpAndRemovesOrSwitchesOff_EnableSwitchesBackOn()
+        {
+            frmAddonsNewUI oForm = new frmAddonsNewUI();
+            oForm.ScanAddons(false);
+            string sPrefs = Path.Combine(sFirefoxProfile, "prefs.js");
+            string[] asBackupsBefore = Directory.GetFiles(cBrowserCleanerGlobal.sRegistryBackupPath);
+            cData oData = new cData();
+            oData.DatabasePath = sTemp;
+            oData.DatabaseName = "test.safe";
+            oData.CreateDatabase();
+            oData.OpenDatabase();
+            bool bChanged = false;
+            try
+            {
+                // An add-on already in the state asked for is left alone.
+                oForm.SaveIndividual(oData, true, "Chrome Helper One", enumAddonType.AddonTypeExtension, "chrome helper one_extension", enumBrowser.GoogleChrome, null, ref bChanged);
+                Assert.False(bChanged);
+
+                // A plugin is switched off where Firefox keeps its state, and on again.
+                oForm.SaveIndividual(oData, false, "Test Player", enumAddonType.AddonTypePlugin, "test player_plugin", enumBrowser.Firefox, null, ref bChanged);
+                Assert.True(bChanged);
+                Assert.Contains("user_pref(\"plugin.state.nptestplayer\", 0);", File.ReadAllText(sPrefs));
+                oForm.ScanAddons(false);
+                oForm.SaveIndividual(oData, true, "Test Player", enumAddonType.AddonTypePlugin, "test player_plugin", enumBrowser.Firefox, null, ref bChanged);
+                Assert.Contains("user_pref(\"plugin.state.nptestplayer\", 2);", File.ReadAllText(sPrefs));
+
+                // An extension is backed up, then removed from the profile.
+                oForm.SaveIndividual(oData, false, "Fox Helper", enumAddonType.AddonTypeExtension, "fox helper_extension", enumBrowser.Firefox, null, ref bChanged);
+                Assert.False(File.Exists(sFirefoxExtension));
+                Assert.DoesNotContain("fox helper_extension", ListAll().FFAddonList.Keys);
+                Assert.True(Directory.GetFiles(cBrowserCleanerGlobal.sRegistryBackupPath).Length > asBackupsBefore.Length);
+
+                // An add-on switched off in Internet Explorer's own manager is switched on again.
+                SetValue(Registry.CurrentUser, @"Software\Microsoft\Windows\CurrentVersion\Ext\Settings\" + BHO_ID, "Flags", 1);
+                oForm.ScanAddons(false);
+                oForm.SaveIndividual(oData, true, "Test Helper Object", enumAddonType.AddonTypeBho, "test helper object_bho", enumBrowser.InternetExplorer, null, ref bChanged);
+                Assert.True(ListAll().IEAddonList["test helper object_bho"][0].AddonEnabled);
+            }
+            finally
+            {
+                oData.CloseDatabase();
+                oData.Dispose();
+                oForm.Dispose();
+                foreach (string sFile in Directory.GetFiles(cBrowserCleanerGlobal.sRegistryBackupPath).Except(asBackupsBefore))
+                    File.Delete(sFile);
+            }
+        }
+
+        [Fact]
+        public void Job5_CleanInfectionsOpensTheTrialNagForAnUnregisteredCopy()
+        {
+            frmAddonsNewUI oForm = OpenForm();
+            try
+            {
+                cBrowsers oBrowsers = (cBrowsers)typeof(frmAddonsNewUI).GetField("browsers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oForm);
+                oBrowsers.FFAddonList["fox helper_extension"][0].Infected = eScanStatus.Infected;
+                oBrowsers.IEAddonList["test helper object_bho"][0].Infected = eScanStatus.Infected;
+
+                Assert.Contains("frmTrailNag", Press(oForm, "btnCleanInfections_Click"));
+                Assert.True(File.Exists(sFirefoxExtension));
+                Assert.Contains("test helper object_bho", ListAll().IEAddonList.Keys);
+                Assert.False(oForm.ShowRegistrationNag);
+            }
+            finally
+            {
+                oForm.Close();
+                oForm.Dispose();
+            }
+        }
+
+        [Fact]
+        public void Job6_OpensTheTreeOfBrowsersAndAddons_ApplySetsTheHomePage()
+        {
+            frmAddonsNewUI oForm = OpenForm();
+            try
+            {
+                TreeView oTree = Tree(oForm);
+                Assert.Equal(new[] { "1", "2", "3", "4", "5" }, oTree.Nodes.Cast<TreeNode>().Select(x => x.Name).OrderBy(x => x));
+                Assert.True(Node(oTree, enumBrowser.GoogleChrome, enumAddonType.AddonTypeExtension, "Chrome Helper One").Checked);
+                Assert.False(Node(oTree, enumBrowser.GoogleChrome, enumAddonType.AddonTypeExtension, "Chrome Helper Two").Checked);
+                Assert.True(Node(oTree, enumBrowser.Firefox, enumAddonType.AddonTypeExtension, "Fox Helper").Checked);
+                Assert.NotNull(Node(oTree, enumBrowser.InternetExplorer, enumAddonType.AddonTypeBho, "Test Helper Object"));
+
+                CheckBox oSetHomePage = (CheckBox)typeof(frmAddonsNewUI).GetField("checkBox2", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oForm);
+                TextBox oHomePage = (TextBox)typeof(frmAddonsNewUI).GetField("textBox1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oForm);
+                oSetHomePage.Checked = true;
+                oHomePage.Text = "apply.example";
+                Press(oForm, "btnApply_Click");
+
+                Assert.Contains("user_pref(\"browser.startup.homepage\", \"http://apply.example\");", File.ReadAllText(Path.Combine(sFirefoxProfile, "prefs.js")));
+                Assert.Equal("http://apply.example", new cInternetExplorer().GetStartPageUrl());
+            }
+            finally
+            {
+                oForm.Close();
+                oForm.Dispose();
+            }
+        }
     }
 }
