@@ -141,8 +141,11 @@ namespace Tests
 
         private string MakeFolder(string sBase, params string[] asParts)
         {
+            // These Windows-layout folders (Google, Mozilla, Opera Software, Apple Computer) are
+            // not where the browsers keep their data on Linux: they are the test's own, removed
+            // afterwards even when an earlier run left them.
             string sTop = Path.Combine(sBase, asParts[0]);
-            if (!Directory.Exists(sTop))
+            if (!oMadeFolders.Contains(sTop))
                 oMadeFolders.Add(sTop);
             string sFolder = Path.Combine(sBase, Path.Combine(asParts));
             Directory.CreateDirectory(sFolder);
