@@ -24,6 +24,8 @@ namespace Tests
         private const string SCOPE_ID = "{B0B0B0B0-0000-4000-8000-000000000004}";
         private const string APP_PATHS = @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\";
 
+        private static readonly string LOCK_FILE = Path.Combine(Path.GetTempPath(), "browsercleanertests.lock");
+        private readonly FileStream oLock = TakeLock();
         private readonly string sTemp = Path.Combine(Path.GetTempPath(), "bctest" + Guid.NewGuid().ToString("N"));
         private readonly string sLocal = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
         private readonly string sRoaming = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
@@ -137,6 +139,29 @@ namespace Tests
             if (Directory.Exists(sDatabasePath))
                 foreach (string sFile in Directory.GetFiles(sDatabasePath).Except(asDatabaseFiles))
                     File.Delete(sFile);
+            oLock.Dispose();
+        }
+
+        /// <summary>
+        /// The browsers' folders and keys are the same for every run on the machine, so runs of
+        /// these tests in other processes wait for each other (a lock older than half a minute is
+        /// taken as left by a run that ended).
+        /// </summary>
+        private static FileStream TakeLock()
+        {
+            while (true)
+            {
+                try
+                {
+                    return new FileStream(LOCK_FILE, FileMode.CreateNew, FileAccess.Write, FileShare.None, 1, FileOptions.DeleteOnClose);
+                }
+                catch (IOException)
+                {
+                    if (File.GetLastWriteTime(LOCK_FILE) < DateTime.Now.AddSeconds(-30))
+                        File.Delete(LOCK_FILE);
+                    System.Threading.Thread.Sleep(100);
+                }
+            }
         }
 
         private string MakeFolder(string sBase, params string[] asParts)
@@ -327,6 +352,22 @@ namespace Tests
             return oForm;
         }
 
+        /// <summary>
+        /// Closes the form and whatever it left open (its progress overlay), so nothing is left for
+        /// the finalizer.
+        /// </summary>
+        private static void CloseAll(Form oForm)
+        {
+            foreach (Form oOpen in Application.OpenForms.Cast<Form>().Where(f => f != oForm).ToList())
+            {
+                oOpen.Close();
+                oOpen.Dispose();
+            }
+            oForm.Close();
+            oForm.Dispose();
+            Application.DoEvents();
+        }
+
         private static TreeView Tree(Form oForm)
         {
             return oForm.Controls.OfType<TreeView>().First();
@@ -426,8 +467,7 @@ namespace Tests
             }
             finally
             {
-                oForm.Close();
-                oForm.Dispose();
+                CloseAll(oForm);
             }
         }
 
@@ -455,8 +495,7 @@ namespace Tests
             }
             finally
             {
-                oForm.Close();
-                oForm.Dispose();
+                CloseAll(oForm);
             }
         }
     }
