@@ -276,7 +276,7 @@ namespace ScanEngine
         public const string RCP_ALL_REG_TARGET_KEYVAL1 = "InstallDir";
         public const string RCP_ALL_REG_TARGET_KEYVAL3 = "Status";
         public const string RCP_ALL_REG_TARGET_KEYVAL4 = "RegSuccess";
-        public const string PRODUCT_ASOSP_RUN_REG_KEY = "AdvancedSystemProtector";
+        public const string PRODUCT_ASOSP_RUN_REG_KEY = @"Software\Microsoft\Windows\CurrentVersion\Run";
         public const string PRODUCT_ASOSP_LEGACY_REG_KEY = @"*\shell";
         public const string PRODUCT_ASOSP_SILENT_SCAN = "-INIT";
         public const string PRODUCT_ASOSP_SILENT_QUARANTIEN = "-quarantine";
@@ -348,13 +348,13 @@ namespace ScanEngine
         }
 
         /// <summary>
-        /// Writes the restart flag of the product key and hands back the value written.
-        /// bSet true writes "1", false clears it.
+        /// Writes the restart flag (REG_APPUSERDATA_ARGS, set to 1 before a restart) and hands back
+        /// the value written: bSet true writes "1", false clears it to "0".
         /// </summary>
         public static void RegWrite(bool bSet, ref string sValue)
         {
             sValue = bSet ? "1" : "0";
-            SetUserAppDataRegistryValue(REG_APPUSERDATA_ARGS, sValue, RegistryValueKind.String);
+            SetUserAppDataRegistryValue(REG_APPUSERDATA_ARGS, sValue, RegistryValueKind.DWord);
         }
         #endregion
 
@@ -640,6 +640,8 @@ namespace ScanEngine
         public const string QUARANTINE_DELETE = "DELETE FROM QUARANTINE_MASTER WHERE l_id NOT IN (SELECT l_spyparentid FROM QUARANTINE) --";
         // Followed by " AND l_spyname = '...'" conditions.
         public const string QUARANTINE_TABLE_SELECT_FILENAMES = "SELECT Q.*, M.l_spyname FROM QUARANTINE Q INNER JOIN QUARANTINE_MASTER M ON Q.l_spyparentid = M.l_id WHERE 1 = 1";
+        // Followed by the stored type to list and "';".
+        public const string QUARANTINE_TABLE_SELECT_TYPE = "SELECT Q.*, M.l_spyname FROM QUARANTINE Q INNER JOIN QUARANTINE_MASTER M ON Q.l_spyparentid = M.l_id WHERE Q.l_quantinetype = '";
         // Followed by the stored type to leave out and "';".
         public const string QUARANTINE_TABLE = "SELECT Q.*, M.l_spyname FROM QUARANTINE Q INNER JOIN QUARANTINE_MASTER M ON Q.l_spyparentid = M.l_id WHERE Q.l_quantinetype <> '";
         // Columns in the order of the quarantine list: name, item count, date.

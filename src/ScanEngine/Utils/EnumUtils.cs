@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Configuration;
 using System.Reflection;
 using ScanEngine.Core;
 
@@ -12,8 +11,12 @@ namespace ScanEngine.Utils
     /// </summary>
     public static class EnumUtils
     {
-        /// <summary>File of the signature database; it holds one table per eDbType.</summary>
-        public const string SIGNATURE_DATABASE_FILE = "Spyware.dt3";
+        /// <summary>
+        /// File of the signature database; it holds one table per eDbType. Lower case, as the
+        /// program's other folders and files: cSQliteFunction.doesTableExist looks for the file
+        /// under its lower-cased path.
+        /// </summary>
+        public const string SIGNATURE_DATABASE_FILE = "spyware.dt3";
 
         public static string DBFileNameValueOf(this cEnums.eDbType oDbType)
         {
@@ -23,7 +26,7 @@ namespace ScanEngine.Utils
         /// <summary>The URL of a companion product's update INI, from the app settings.</summary>
         public static string DBGeneralValueOf(this cEnums.ePBProducts oProduct)
         {
-            return ConfigurationManager.AppSettings[DBGeneralValueOf((Enum)oProduct)] ?? string.Empty;
+            return cGlobal.AppSettings[DBGeneralValueOf((Enum)oProduct)] ?? string.Empty;
         }
 
         /// <summary>The DBGeneral attribute of the member, else its name.</summary>
@@ -43,7 +46,7 @@ namespace ScanEngine.Utils
         /// <summary>The help URL of the member from the app setting "URL_" plus its name; empty when none is set.</summary>
         public static string URLValueOf(this Enum oValue)
         {
-            return ConfigurationManager.AppSettings["URL_" + oValue.ToString()] ?? string.Empty;
+            return cGlobal.AppSettings["URL_" + oValue.ToString()] ?? string.Empty;
         }
 
         private static T GetAttribute<T>(Enum oValue) where T : Attribute
