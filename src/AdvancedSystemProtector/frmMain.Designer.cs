@@ -24,7 +24,7 @@ namespace AdvancedSystemProtector
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.webMainWindow = new System.Windows.Forms.WebBrowser();
+            this.webMainWindow = new System.Windows.Forms.cWebBrowser();
             this.notifyIcon = new System.Windows.Forms.NotifyIcon(this.components);
             this.NotifyIconContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.mnuOpen = new System.Windows.Forms.ToolStripMenuItem();

@@ -608,7 +608,7 @@ namespace AdvancedSystemProtector
 
         private System.Timers.Timer tmrAuxiliary;
         private System.ComponentModel.IContainer components;
-        public System.Windows.Forms.WebBrowser webMainWindow;
+        public System.Windows.Forms.cWebBrowser webMainWindow;
         public System.Windows.Forms.ContextMenuStrip NotifyIconContextMenu;
         private System.Windows.Forms.ToolStripMenuItem mnuOpen;
         private System.Windows.Forms.ToolStripMenuItem mnuExit;
