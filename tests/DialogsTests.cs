@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using AdvancedSystemProtector;
 using AdvancedSystemProtector.Forms;
 using AdvancedSystemProtector.Nags;
+using AdvancedSystemProtector.UserControls;
 using Microsoft.Win32;
 using ScanEngine;
 using ScanEngine.Core;
@@ -308,6 +309,60 @@ namespace Tests
             Assert.Empty(Answering(() => Find<Button>(oNone, "btnCreateFile").PerformClick()));
             Assert.Equal(string.Empty, Find<RichTextBox>(oNone, "richTextBox1").Text);
             oNone.Close();
+        }
+
+        // Job 4
+        [Fact]
+        public void ShieldToast_BlockRevertsTheHostsFile_AllowKeepsIt()
+        {
+            string sHosts = Path.Combine(m_sTemp, "hosts");
+            const string BASELINE = "# hosts\r\n127.0.0.1 localhost\r\n10.0.0.1 intranet\r\n";
+            File.WriteAllText(sHosts, BASELINE);
+            bool bOldEnabled = cGlobal.oScanSettings.HostShieldEnabled;
+            cGlobal.oScanSettings.HostShieldEnabled = true;
+            ucShields oShields = new ucShields();
+            // Mono has no System folder, so the shield's own path is the relative drivers\etc\hosts;
+            // it watches a hosts file of the test's instead
+            typeof(ucShields).GetField("sHostFilePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(oShields, sHosts);
+            try
+            {
+                // the baseline is read before the watcher is pointed at that missing folder
+                Assert.ThrowsAny<ArgumentException>(() => oShields.InitFileMon());
+
+                // a program adds an entry: the toast names it; Block writes the baseline back
+                File.AppendAllText(sHosts, "6.6.6.6 bank.example\r\n");
+                frmShieldNotify oToast = Toast(oShields.CompareHostFiles);
+                Assert.Equal(cEnums.eShieldType.HostFileMonitor, oToast.ShieldType);
+                Assert.Equal("bank.example 6.6.6.6", oToast.ShieldActualDetail);
+                Assert.Equal(cResourceManager.LoadString("TXT_SHIELD_NAG_BLOCK_ACTION_TEXT"), oToast.cbtnBlock.Text);
+                oToast.cbtnBlock.PerformClick();
+                WaitFor(() => oToast.IsDisposed);
+                Assert.True(oToast.IsDisposed);
+                Assert.Equal(BASELINE, File.ReadAllText(sHosts));
+
+                // again, allowed: the file is kept and becomes the baseline, so no toast follows
+                File.AppendAllText(sHosts, "6.6.6.6 bank.example\r\n");
+                frmShieldNotify oAllowed = Toast(oShields.CompareHostFiles);
+                oAllowed.cbtnAllow.PerformClick();
+                WaitFor(() => oAllowed.IsDisposed);
+                Assert.True(oAllowed.IsDisposed);
+                Assert.Equal(BASELINE + "6.6.6.6 bank.example\r\n", File.ReadAllText(sHosts));
+                Assert.Null(Toast(oShields.CompareHostFiles));
+                Assert.Empty(cGlobal.oScanSettings.ShieldEventList);
+            }
+            finally
+            {
+                cGlobal.oScanSettings.HostShieldEnabled = bOldEnabled;
+                oShields.Dispose();
+            }
+        }
+
+        /// <summary>The shield's toast that an action opens, or null.</summary>
+        private static frmShieldNotify Toast(Action oAction)
+        {
+            oAction();
+            Application.DoEvents();
+            return Application.OpenForms.OfType<frmShieldNotify>().SingleOrDefault(f => !f.IsDisposed);
         }
 
         // Job 5
