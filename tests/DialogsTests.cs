@@ -26,7 +26,8 @@ namespace Tests
     public class DialogsTests : IDisposable
     {
         private const string RUNONCE_KEY = "Software\\Microsoft\\Windows\\CurrentVersion\\RunOnce";
-        private const int WEBSERVICE_PORT = 58184;
+        // the web service's replacement at the address of the program's settings (ASP_MANAGER_URL)
+        private const int WEBSERVICE_PORT = 58084;
         private readonly string m_sTemp = Path.Combine(Path.GetTempPath(), "dialogstests_" + Guid.NewGuid().ToString("N"));
         private readonly string m_sOldData = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
 
@@ -163,9 +164,6 @@ namespace Tests
         {
             string sStore = Path.Combine(m_sTemp, "store");
             Directory.CreateDirectory(sStore);
-            string sOldUrl = cGlobal.AppSettings["ASP_MANAGER_URL"];
-            cGlobal.AppSettings["ASP_MANAGER_URL"] = sOldUrl.Replace(":58084/", ":" + WEBSERVICE_PORT + "/");
-            try
             {
                 cFoundItems oItem = new cFoundItems(Path.Combine(m_sTemp, "tool.exe"), null, null, Path.Combine(m_sTemp, "tool.exe"), cEnums.eDbType.Md5, cEnums.ePackedType.NotPacked) { SpywareName = "Test.FalseAlarm", FoundArea = cEnums.eScanArea.FileSystem };
                 List<string> lstAnswers;
@@ -200,10 +198,6 @@ namespace Tests
                 Assert.True(Find<Button>(oSample, "OKButton").Enabled);
                 Assert.Empty(Directory.GetFiles(sStore, "*SubmitSamples*"));
                 oSample.Close();
-            }
-            finally
-            {
-                cGlobal.AppSettings["ASP_MANAGER_URL"] = sOldUrl;
             }
         }
 
