@@ -91,6 +91,38 @@ namespace Tests
             return sPath;
         }
 
+        [Fact]
+        public void EachDialogOpens()
+        {
+            cLanguageSettings oOldLanguage = cGlobal.oScanSettings.CurrentLangSettings;
+            cGlobal.oScanSettings.CurrentLangSettings = English();
+            cFoundItems oItem = new cFoundItems("/tmp/tool.exe", null, null, "/tmp/tool.exe", cEnums.eDbType.Md5, cEnums.ePackedType.NotPacked);
+            Form[] aForms =
+            {
+                new frmAddStartupProgram(), new frmStartupViewDetails(new cSMGlobal.STARTUP_PROGRAM { Item = "Tool", FilePath = "/tmp/tool.exe" }, "Publisher"),
+                new frmSubmitFeedback(oItem, cEnums.eFeedbackType.ReportFalsePositive), new frmSubmitFeedback(null, cEnums.eFeedbackType.SubmitSample),
+                new frmShieldNotify(cEnums.eShieldType.HostFileMonitor), new frmShieldTrial(), new frmTrailNag(1, 1), new frmTrailNagPartialClean(2, 1, 1),
+                new frmBeforeCleanNag(1, 1), new frmBeforeClose(), new Free24HoursCleanNag(1, 1), new AfterFree24HoursCleanNag(), new frmWindowsSettings(),
+                new frmShowLog(), new CreateResourceFile()
+            };
+            foreach (Form oForm in aForms)
+            {
+                oForm.Show();
+                Application.DoEvents();
+                Assert.True(oForm.Visible, oForm.GetType().Name);
+                oForm.Close();
+            }
+            // Form1 is only made: its Load downloads a video from an outside address
+            new Form1().Dispose();
+            cGlobal.oScanSettings.CurrentLangSettings = oOldLanguage;
+        }
+
+        /// <summary>The language the main window chooses at start-up on an English system.</summary>
+        private static cLanguageSettings English()
+        {
+            return new cLanguageSettings("en", "en", "English", "English.ini", string.Empty, 0, cEnums.LanguageIdentifier.Lang_English, null, "{0}: {1}");
+        }
+
         // Job 1
         [Fact]
         public void AddStartupProgram_AddsThroughTheStartupManager_EmptyPathRefused()
@@ -364,8 +396,7 @@ namespace Tests
         public void WindowsSettings_TakesTheResultsItIsGiven_AndLeavesThemForTheEnginesFix()
         {
             cLanguageSettings oOldLanguage = cGlobal.oScanSettings.CurrentLangSettings;
-            // the main window chooses the language at start-up
-            cGlobal.oScanSettings.CurrentLangSettings = new cLanguageSettings("en", "en", "English", "English.ini", string.Empty, 0, cEnums.LanguageIdentifier.Lang_English, null, "{0}: {1}");
+            cGlobal.oScanSettings.CurrentLangSettings = English();
             try
             {
                 cFoundItems oTaskManager = new cFoundItems { FoundArea = cEnums.eScanArea.WindowsSettings, WindowsSettingSection = cEnums.eWindowsSettingSection.Task_Manager, ActionPerformed = cEnums.eActionType.NoActionTaken };
