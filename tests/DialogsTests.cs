@@ -10,6 +10,7 @@ using AdvancedSystemProtector;
 using AdvancedSystemProtector.Forms;
 using AdvancedSystemProtector.Nags;
 using AdvancedSystemProtector.UserControls;
+using HomeClientExports;
 using Microsoft.Win32;
 using ScanEngine;
 using ScanEngine.Core;
@@ -389,6 +390,32 @@ namespace Tests
             oAction();
             Application.DoEvents();
             return Application.OpenForms.OfType<frmShieldNotify>().SingleOrDefault(f => !f.IsDisposed);
+        }
+
+        [Fact]
+        public void HomeClient_ReportsOnlyWhileTheBundleHostRuns()
+        {
+            // no host: nothing is sent and no error is reported
+            Assert.Equal((ulong)HomeClient.RPC_ERR_CODES.RPC_ERR_NO_ERROR, HomeClient.RpcSetStateInfo_(0, HomeClient.RPC_STATES.RPC_STATE_SCANNING, HomeClient.EXIT_CODES.EXIT_CODE_OK, 0));
+            Assert.Equal((ulong)HomeClient.RPC_ERR_CODES.RPC_ERR_NO_ERROR, HomeClient.RpcSetProgress_(0, 6, "/tmp/a.exe", string.Empty, 1, 0, 0));
+
+            // with a process of the host's name running, the calls go to Communication.dll, which
+            // is Windows-only: progress logs the failure and still answers no error, the state
+            // call hands it to its caller
+            string sHost = Path.Combine(m_sTemp, cGlobal.POWER_BUNDLE_EXE);
+            File.Copy("/bin/sleep", sHost);
+            System.Diagnostics.Process.Start("chmod", "+x " + sHost).WaitForExit();
+            System.Diagnostics.Process oHost = System.Diagnostics.Process.Start(sHost, "30");
+            try
+            {
+                Assert.Equal((ulong)HomeClient.RPC_ERR_CODES.RPC_ERR_NO_ERROR, HomeClient.RpcSetProgress_(0, 6, "/tmp/a.exe", string.Empty, 1, 0, 0));
+                Assert.Throws<DllNotFoundException>(() => HomeClient.RpcSetStateInfo_(0, HomeClient.RPC_STATES.RPC_STATE_SCANNING, HomeClient.EXIT_CODES.EXIT_CODE_OK, 0));
+            }
+            finally
+            {
+                oHost.Kill();
+                oHost.WaitForExit();
+            }
         }
 
         // Job 5
