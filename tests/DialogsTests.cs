@@ -9,6 +9,8 @@ using System.Windows.Forms;
 using AdvancedSystemProtector;
 using AdvancedSystemProtector.Forms;
 using AdvancedSystemProtector.Nags;
+using AdvancedSystemProtector.UserControls;
+using HomeClientExports;
 using Microsoft.Win32;
 using ScanEngine;
 using ScanEngine.Core;
@@ -25,7 +27,8 @@ namespace Tests
     public class DialogsTests : IDisposable
     {
         private const string RUNONCE_KEY = "Software\\Microsoft\\Windows\\CurrentVersion\\RunOnce";
-        private const int WEBSERVICE_PORT = 58184;
+        // the web service's replacement at the address of the program's settings (ASP_MANAGER_URL)
+        private const int WEBSERVICE_PORT = 58084;
         private readonly string m_sTemp = Path.Combine(Path.GetTempPath(), "dialogstests_" + Guid.NewGuid().ToString("N"));
         private readonly string m_sOldData = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
 
@@ -87,6 +90,38 @@ namespace Tests
             string sPath = Path.Combine(m_sTemp, sName);
             File.WriteAllText(sPath, "#!/bin/sh\n");
             return sPath;
+        }
+
+        [Fact]
+        public void EachDialogOpens()
+        {
+            cLanguageSettings oOldLanguage = cGlobal.oScanSettings.CurrentLangSettings;
+            cGlobal.oScanSettings.CurrentLangSettings = English();
+            cFoundItems oItem = new cFoundItems("/tmp/tool.exe", null, null, "/tmp/tool.exe", cEnums.eDbType.Md5, cEnums.ePackedType.NotPacked);
+            Form[] aForms =
+            {
+                new frmAddStartupProgram(), new frmStartupViewDetails(new cSMGlobal.STARTUP_PROGRAM { Item = "Tool", FilePath = "/tmp/tool.exe" }, "Publisher"),
+                new frmSubmitFeedback(oItem, cEnums.eFeedbackType.ReportFalsePositive), new frmSubmitFeedback(null, cEnums.eFeedbackType.SubmitSample),
+                new frmShieldNotify(cEnums.eShieldType.HostFileMonitor), new frmShieldTrial(), new frmTrailNag(1, 1), new frmTrailNagPartialClean(2, 1, 1),
+                new frmBeforeCleanNag(1, 1), new frmBeforeClose(), new Free24HoursCleanNag(1, 1), new AfterFree24HoursCleanNag(), new frmWindowsSettings(),
+                new frmShowLog(), new CreateResourceFile()
+            };
+            foreach (Form oForm in aForms)
+            {
+                oForm.Show();
+                Application.DoEvents();
+                Assert.True(oForm.Visible, oForm.GetType().Name);
+                oForm.Close();
+            }
+            // Form1 is only made: its Load downloads a video from an outside address
+            new Form1().Dispose();
+            cGlobal.oScanSettings.CurrentLangSettings = oOldLanguage;
+        }
+
+        /// <summary>The language the main window chooses at start-up on an English system.</summary>
+        private static cLanguageSettings English()
+        {
+            return new cLanguageSettings("en", "en", "English", "English.ini", string.Empty, 0, cEnums.LanguageIdentifier.Lang_English, null, "{0}: {1}");
         }
 
         // Job 1
@@ -162,9 +197,6 @@ namespace Tests
         {
             string sStore = Path.Combine(m_sTemp, "store");
             Directory.CreateDirectory(sStore);
-            string sOldUrl = cGlobal.AppSettings["ASP_MANAGER_URL"];
-            cGlobal.AppSettings["ASP_MANAGER_URL"] = sOldUrl.Replace(":58084/", ":" + WEBSERVICE_PORT + "/");
-            try
             {
                 cFoundItems oItem = new cFoundItems(Path.Combine(m_sTemp, "tool.exe"), null, null, Path.Combine(m_sTemp, "tool.exe"), cEnums.eDbType.Md5, cEnums.ePackedType.NotPacked) { SpywareName = "Test.FalseAlarm", FoundArea = cEnums.eScanArea.FileSystem };
                 List<string> lstAnswers;
@@ -199,10 +231,6 @@ namespace Tests
                 Assert.True(Find<Button>(oSample, "OKButton").Enabled);
                 Assert.Empty(Directory.GetFiles(sStore, "*SubmitSamples*"));
                 oSample.Close();
-            }
-            finally
-            {
-                cGlobal.AppSettings["ASP_MANAGER_URL"] = sOldUrl;
             }
         }
 
@@ -310,13 +338,92 @@ namespace Tests
             oNone.Close();
         }
 
+        // Job 4
+        [Fact]
+        public void ShieldToast_BlockRevertsTheHostsFile_AllowKeepsIt()
+        {
+            string sHosts = Path.Combine(m_sTemp, "hosts");
+            const string BASELINE = "# hosts\r\n127.0.0.1 localhost\r\n10.0.0.1 intranet\r\n";
+            File.WriteAllText(sHosts, BASELINE);
+            bool bOldEnabled = cGlobal.oScanSettings.HostShieldEnabled;
+            cGlobal.oScanSettings.HostShieldEnabled = true;
+            ucShields oShields = new ucShields();
+            // Mono has no System folder, so the shield's own path is the relative drivers\etc\hosts;
+            // it watches a hosts file of the test's instead
+            typeof(ucShields).GetField("sHostFilePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(oShields, sHosts);
+            try
+            {
+                // the baseline is read before the watcher is pointed at that missing folder
+                Assert.ThrowsAny<ArgumentException>(() => oShields.InitFileMon());
+
+                // a program adds an entry: the toast names it; Block writes the baseline back
+                File.AppendAllText(sHosts, "6.6.6.6 bank.example\r\n");
+                frmShieldNotify oToast = Toast(oShields.CompareHostFiles);
+                Assert.Equal(cEnums.eShieldType.HostFileMonitor, oToast.ShieldType);
+                Assert.Equal("bank.example 6.6.6.6", oToast.ShieldActualDetail);
+                Assert.Equal(cResourceManager.LoadString("TXT_SHIELD_NAG_BLOCK_ACTION_TEXT"), oToast.cbtnBlock.Text);
+                oToast.cbtnBlock.PerformClick();
+                WaitFor(() => oToast.IsDisposed);
+                Assert.True(oToast.IsDisposed);
+                Assert.Equal(BASELINE, File.ReadAllText(sHosts));
+
+                // again, allowed: the file is kept and becomes the baseline, so no toast follows
+                File.AppendAllText(sHosts, "6.6.6.6 bank.example\r\n");
+                frmShieldNotify oAllowed = Toast(oShields.CompareHostFiles);
+                oAllowed.cbtnAllow.PerformClick();
+                WaitFor(() => oAllowed.IsDisposed);
+                Assert.True(oAllowed.IsDisposed);
+                Assert.Equal(BASELINE + "6.6.6.6 bank.example\r\n", File.ReadAllText(sHosts));
+                Assert.Null(Toast(oShields.CompareHostFiles));
+                Assert.Empty(cGlobal.oScanSettings.ShieldEventList);
+            }
+            finally
+            {
+                cGlobal.oScanSettings.HostShieldEnabled = bOldEnabled;
+                oShields.Dispose();
+            }
+        }
+
+        /// <summary>The shield's toast that an action opens, or null.</summary>
+        private static frmShieldNotify Toast(Action oAction)
+        {
+            oAction();
+            Application.DoEvents();
+            return Application.OpenForms.OfType<frmShieldNotify>().SingleOrDefault(f => !f.IsDisposed);
+        }
+
+        [Fact]
+        public void HomeClient_ReportsOnlyWhileTheBundleHostRuns()
+        {
+            // no host: nothing is sent and no error is reported
+            Assert.Equal((ulong)HomeClient.RPC_ERR_CODES.RPC_ERR_NO_ERROR, HomeClient.RpcSetStateInfo_(0, HomeClient.RPC_STATES.RPC_STATE_SCANNING, HomeClient.EXIT_CODES.EXIT_CODE_OK, 0));
+            Assert.Equal((ulong)HomeClient.RPC_ERR_CODES.RPC_ERR_NO_ERROR, HomeClient.RpcSetProgress_(0, 6, "/tmp/a.exe", string.Empty, 1, 0, 0));
+
+            // with a process of the host's name running, the calls go to Communication.dll, which
+            // is Windows-only: progress logs the failure and still answers no error, the state
+            // call hands it to its caller
+            string sHost = Path.Combine(m_sTemp, cGlobal.POWER_BUNDLE_EXE);
+            File.Copy("/bin/sleep", sHost);
+            System.Diagnostics.Process.Start("chmod", "+x " + sHost).WaitForExit();
+            System.Diagnostics.Process oHost = System.Diagnostics.Process.Start(sHost, "30");
+            try
+            {
+                Assert.Equal((ulong)HomeClient.RPC_ERR_CODES.RPC_ERR_NO_ERROR, HomeClient.RpcSetProgress_(0, 6, "/tmp/a.exe", string.Empty, 1, 0, 0));
+                Assert.Throws<DllNotFoundException>(() => HomeClient.RpcSetStateInfo_(0, HomeClient.RPC_STATES.RPC_STATE_SCANNING, HomeClient.EXIT_CODES.EXIT_CODE_OK, 0));
+            }
+            finally
+            {
+                oHost.Kill();
+                oHost.WaitForExit();
+            }
+        }
+
         // Job 5
         [Fact]
         public void WindowsSettings_TakesTheResultsItIsGiven_AndLeavesThemForTheEnginesFix()
         {
             cLanguageSettings oOldLanguage = cGlobal.oScanSettings.CurrentLangSettings;
-            // the main window chooses the language at start-up
-            cGlobal.oScanSettings.CurrentLangSettings = new cLanguageSettings("en", "en", "English", "English.ini", string.Empty, 0, cEnums.LanguageIdentifier.Lang_English, null, "{0}: {1}");
+            cGlobal.oScanSettings.CurrentLangSettings = English();
             try
             {
                 cFoundItems oTaskManager = new cFoundItems { FoundArea = cEnums.eScanArea.WindowsSettings, WindowsSettingSection = cEnums.eWindowsSettingSection.Task_Manager, ActionPerformed = cEnums.eActionType.NoActionTaken };
