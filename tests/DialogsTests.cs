@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using AdvancedSystemProtector;
+using AdvancedSystemProtector.AspManager;
 using AdvancedSystemProtector.Forms;
 using AdvancedSystemProtector.Nags;
 using AdvancedSystemProtector.UserControls;
@@ -27,8 +28,8 @@ namespace Tests
     public class DialogsTests : IDisposable
     {
         private const string RUNONCE_KEY = "Software\\Microsoft\\Windows\\CurrentVersion\\RunOnce";
-        // the web service's replacement at the address of the program's settings (ASP_MANAGER_URL)
-        private const int WEBSERVICE_PORT = 58084;
+        // a port of these tests' own for the web service's replacement, so that other runs on this machine do not answer
+        private const int WEBSERVICE_PORT = 58184;
         private readonly string m_sTemp = Path.Combine(Path.GetTempPath(), "dialogstests_" + Guid.NewGuid().ToString("N"));
         private readonly string m_sOldData = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
 
@@ -197,6 +198,11 @@ namespace Tests
         {
             string sStore = Path.Combine(m_sTemp, "store");
             Directory.CreateDirectory(sStore);
+            string sOldUrl = cGlobal.AppSettings["ASP_MANAGER_URL"];
+            cGlobal.AppSettings["ASP_MANAGER_URL"] = sOldUrl.Replace(":58084/", ":" + WEBSERVICE_PORT + "/");
+            // the service client is made once and kept: made again here, and after the test
+            cAspManagerHolder.oAspManager = null;
+            try
             {
                 cFoundItems oItem = new cFoundItems(Path.Combine(m_sTemp, "tool.exe"), null, null, Path.Combine(m_sTemp, "tool.exe"), cEnums.eDbType.Md5, cEnums.ePackedType.NotPacked) { SpywareName = "Test.FalseAlarm", FoundArea = cEnums.eScanArea.FileSystem };
                 List<string> lstAnswers;
@@ -231,6 +237,11 @@ namespace Tests
                 Assert.True(Find<Button>(oSample, "OKButton").Enabled);
                 Assert.Empty(Directory.GetFiles(sStore, "*SubmitSamples*"));
                 oSample.Close();
+            }
+            finally
+            {
+                cGlobal.AppSettings["ASP_MANAGER_URL"] = sOldUrl;
+                cAspManagerHolder.oAspManager = null;
             }
         }
 
@@ -420,32 +431,69 @@ namespace Tests
 
         // Job 5
         [Fact]
-        public void WindowsSettings_TakesTheResultsItIsGiven_AndLeavesThemForTheEnginesFix()
+        public void WindowsSettings_ListsTheScansResults_AndTheEnginesFixChangesThem()
         {
+            string sKey = @"software\aspdialogstest_" + Guid.NewGuid().ToString("N").Substring(0, 8) + @"\policies\system";
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(sKey))
+            {
+                oKey.SetValue("DisableTaskMgr", 1);
+                oKey.SetValue("DisableRegistryTools", 1);
+            }
             cLanguageSettings oOldLanguage = cGlobal.oScanSettings.CurrentLangSettings;
             cGlobal.oScanSettings.CurrentLangSettings = English();
+            string sArchive = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
+            byte[] abArchive = File.ReadAllBytes(sArchive);
+            cRegistrySections.lstRegDetails.Clear();
             try
             {
-                cFoundItems oTaskManager = new cFoundItems { FoundArea = cEnums.eScanArea.WindowsSettings, WindowsSettingSection = cEnums.eWindowsSettingSection.Task_Manager, ActionPerformed = cEnums.eActionType.NoActionTaken };
-                cFoundItems oRegistryTools = new cFoundItems { FoundArea = cEnums.eScanArea.WindowsSettings, WindowsSettingSection = cEnums.eWindowsSettingSection.Registry_Tools, ActionPerformed = cEnums.eActionType.NoActionTaken };
-                Dictionary<string, List<cFoundItems>> dResults = new Dictionary<string, List<cFoundItems>> { { cRegistrySections.MalwareName_For_WindowsSettings, new List<cFoundItems> { oTaskManager, oRegistryTools } } };
-                frmWindowsSettings oForm = new frmWindowsSettings { DtResultsOfWinSettings = dResults };
+                // the scan finds the two settings (cRegistrySections' own key paths are hidden
+                // strings) and a test file (the engine cleans only where it counted infections,
+                // and it counts no Windows setting)
+                string sEicar = Path.Combine(m_sTemp, "scan", "eicar.com");
+                Directory.CreateDirectory(Path.GetDirectoryName(sEicar));
+                File.WriteAllText(sEicar, @"X5O!P%@AP[4\PZX54(P^)7CC)7}$EICAR-STANDARD-ANTIVIRUS-TEST-FILE!$H+H*");
+                cScanEngine oEngine = new cScanEngine();
+                Assert.True(oEngine.ExtractDatabase());
+                oEngine.AllowScanRegistry = oEngine.AllowScanMemory = oEngine.AllowScanCookies = oEngine.AllowScanFileFix = false;
+                oEngine.AllowScanFileSystem = oEngine.AllowScanWindowsSettings = oEngine.AllowQuarantine = true;
+                oEngine.ScanType = cEnums.eScanType.CustomScan;
+                oEngine.CustomFilePathList = new[] { Path.GetDirectoryName(sEicar) };
+                cRegistrySections.lstRegDetails.Add(new cRegistryDetails(cEnums.eWindowsSettingSection.Task_Manager, Registry.CurrentUser.ToString(), sKey, "0", "DisableTaskMgr", cEnums.eActionType.NoActionTaken, cEnums.eActionToPerform.ChangeValue, cEnums.eRestartType.None));
+                cRegistrySections.lstRegDetails.Add(new cRegistryDetails(cEnums.eWindowsSettingSection.Registry_Tools, Registry.CurrentUser.ToString(), sKey, "0", "DisableRegistryTools", cEnums.eActionType.NoActionTaken, cEnums.eActionToPerform.ChangeValue, cEnums.eRestartType.None));
+                Assert.True(oEngine.LoadPrerequisites());
+                Assert.True(oEngine.InitializeScan());
+                oEngine.LoadResults();
+
+                // as the result screen opens it: the engine's Windows-settings results
+                frmWindowsSettings oForm = new frmWindowsSettings
+                {
+                    DtResultsOfWinSettings = oEngine.DFinalResultList.Where(x => x.Value[0].FoundArea == cEnums.eScanArea.WindowsSettings).ToDictionary(x => x.Key, x => x.Value)
+                };
                 oForm.Show();
                 // the page is told the number of results
                 Assert.Equal("2", oForm.GetStrings()[4]);
                 // Mono's WebBrowser has no page, so the rows cannot be drawn and the page's close
                 // call finds no check boxes: the dialog stays open and every result stays marked
-                // for the fix, the same objects the engine holds
+                // for the fix, in the engine's own list
                 oForm.AddWindowSettingResults();
                 oForm.CloseMain();
                 Assert.False(oForm.IsDisposed);
-                Assert.Same(oTaskManager, oForm.DtResultsOfWinSettings[cRegistrySections.MalwareName_For_WindowsSettings][0]);
-                Assert.True(dResults.Values.Single().All(o => o.ActionPerformed == cEnums.eActionType.NoActionTaken));
+                Assert.Same(oEngine.DFinalResultList[cRegistrySections.MalwareName_For_WindowsSettings], oForm.DtResultsOfWinSettings[cRegistrySections.MalwareName_For_WindowsSettings]);
+                Assert.True(oForm.DtResultsOfWinSettings.Values.Single().All(o => o.ActionPerformed == cEnums.eActionType.NoActionTaken));
                 oForm.Close();
+
+                oEngine.RemoveSpywares(false);
+                using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(sKey))
+                    Assert.Equal(new object[] { 0, 0 }, new[] { oKey.GetValue("DisableTaskMgr"), oKey.GetValue("DisableRegistryTools") });
+                Assert.False(File.Exists(sEicar));
             }
             finally
             {
+                new cScanEngine().QuarantineDeleteSpyware("EICAR-Test-File;" + cRegistrySections.MalwareName_For_WindowsSettings);
+                cRegistrySections.lstRegDetails.Clear();
                 cGlobal.oScanSettings.CurrentLangSettings = oOldLanguage;
+                Registry.CurrentUser.DeleteSubKeyTree(sKey.Substring(0, sKey.IndexOf(@"\policies")), false);
+                File.WriteAllBytes(sArchive, abArchive);
             }
         }
     }
