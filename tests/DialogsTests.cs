@@ -444,6 +444,7 @@ namespace Tests
             string sArchive = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
             byte[] abArchive = File.ReadAllBytes(sArchive);
             cRegistrySections.lstRegDetails.Clear();
+            cRegistrySections.lstErrorRegDetails.Clear();
             try
             {
                 // the scan finds the two settings (cRegistrySections' own key paths are hidden
@@ -491,6 +492,7 @@ namespace Tests
             {
                 new cScanEngine().QuarantineDeleteSpyware("EICAR-Test-File;" + cRegistrySections.MalwareName_For_WindowsSettings);
                 cRegistrySections.lstRegDetails.Clear();
+                cRegistrySections.lstErrorRegDetails.Clear();
                 cGlobal.oScanSettings.CurrentLangSettings = oOldLanguage;
                 Registry.CurrentUser.DeleteSubKeyTree(sKey.Substring(0, sKey.IndexOf(@"\policies")), false);
                 File.WriteAllBytes(sArchive, abArchive);
