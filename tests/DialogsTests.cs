@@ -302,6 +302,14 @@ namespace Tests
             oFreeRegister.ShowRegistration();
             Assert.True(oFreeRegister.ShowRegistrationForm && !oFreeRegister.StartFreeClean);
 
+            // once the free clean is over: buy, or register in the main window (none is open here)
+            AfterFree24HoursCleanNag oAfter = new AfterFree24HoursCleanNag();
+            oAfter.Show();
+            fnBuy(oAfter.BuyNow);
+            Assert.False(oAfter.IsDisposed);
+            oAfter.ShowRegistration();
+            Assert.True(oAfter.IsDisposed && !oAfter.StartFreeClean);
+
             frmShieldTrial oShield = new frmShieldTrial();
             oShield.Show();
             fnBuy(oShield.BuyNow);
