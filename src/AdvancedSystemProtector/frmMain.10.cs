@@ -375,7 +375,7 @@ namespace AdvancedSystemProtector
         {
             ControlExtensions.UIThread(webMainWindow, () =>
             {
-                HtmlElement oTab = webMainWindow.Document.GetElementById(eScreenName.idTabPowerBundle.ToString());
+                var oTab = webMainWindow.Document.GetElementById(eScreenName.idTabPowerBundle.ToString());
                 if (oTab != null)
                 {
                     oTab.Style = "display:block";
@@ -431,8 +431,15 @@ namespace AdvancedSystemProtector
         /// </summary>
         private void RefreshUpdateInformation()
         {
-            ControlExtensions.UIThread(oHomeUI, () => { oHomeUI.loadDetails(); });
-            oScanStatus.LoadAllDetails();
+            try
+            {
+                ControlExtensions.UIThread(oHomeUI, () => { oHomeUI.loadDetails(); });
+                oScanStatus.LoadAllDetails();
+            }
+            catch (Exception ex)
+            {
+                par3INAv7H.WriteToFile(string.Format("{0}::Exception::RefreshUpdateInformation::{1}", this.Name, ex.Message));
+            }
         }
 
         private void ShowAlreadyUpToDateMessage()
