@@ -262,13 +262,13 @@ namespace AdvancedSystemProtector
                             {
                                 if (!cGlobal.cRegDetails.IsRegistered || !cGlobal.cRegDetails.IsExpired)
                                 {
-                                    oUtils.WriteToFile(string.Format("Autolaunch mode-{0} need activation to proceed.", new object[0]));
+                                    oUtils.WriteToFile(string.Format("Autolaunch mode-{0} need activation to proceed.", new object[] { cGlobal.oScanSettings.AutoLaunch }));
                                     Application.Exit();
                                     System.Environment.Exit(1);
                                 }
                                 // Logged when AutoLaunch is off and the registration check above
                                 // did not exit.
-                                oUtils.WriteToFile(string.Format("Autolaunch mode-{0} end process.", new object[0]));
+                                oUtils.WriteToFile(string.Format("Autolaunch mode-{0} end process.", new object[] { cGlobal.oScanSettings.AutoLaunch }));
                             }
                             Thread.Sleep(cGlobal.AUTOLAUNCH_BOOT_SLEEP);
                             this.m_bShowSplash = false;
