@@ -630,7 +630,8 @@ namespace ScanEngine
         public const string QUARANTINE_PARENTID_WHERE = "WHERE l_spyparentid = ";
         public const string QUARANTINE_MASTER_SELECT_ALL = "SELECT l_id, l_spyname FROM QUARANTINE_MASTER";
         public const string QUARANTINE_MASTER_INSERT = "INSERT INTO QUARANTINE_MASTER (l_spyname, l_qdate, l_itemcount) VALUES ('";
-        public const string QUARANTINE_MASTER_SELECT = "SELECT max(l_id) FROM QUARANTINE_MASTER;";
+        // The id of the row just inserted on this connection (max(l_id) could be another program's row).
+        public const string QUARANTINE_MASTER_SELECT = "SELECT last_insert_rowid();";
         public const string QUARANTINE_MASTER_UPDATE1 = "UPDATE QUARANTINE_MASTER SET l_itemcount = l_itemcount + ";
         public const string QUARANTINE_MASTER_UPDATE2 = " WHERE l_id = ";
         public const string QUARANTINE_MASTER_DELETE = "DELETE FROM QUARANTINE_MASTER WHERE l_id = ";
