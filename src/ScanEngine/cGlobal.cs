@@ -372,7 +372,8 @@ namespace ScanEngine
 
         public static string GetSchedulerName()
         {
-            return DATABASE_DIR_APP_NAME + "_ScanScheduler";
+            // The scan task bears the product's name: DisplayPresentSchedules finds it by that name.
+            return GetProductNameFromDesc();
         }
         #endregion
 

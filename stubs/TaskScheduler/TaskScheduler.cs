@@ -356,7 +356,9 @@ namespace Microsoft.Win32.TaskScheduler
                 if (Directory.Exists(m_sDirectory))
                     foreach (string sFile in Directory.GetFiles(m_sDirectory, "*.xml").OrderBy(f => f))
                     {
-                        XElement x = XElement.Load(sFile);
+                        XElement x;
+                        using (var r = System.Xml.XmlReader.Create(sFile, new System.Xml.XmlReaderSettings { CheckCharacters = false }))
+                            x = XElement.Load(r);
                         list.Add(new Task(this, (string)x.Attribute("Name"), TaskDefinition.FromXml(x)));
                     }
                 return new TaskCollection(list);
@@ -387,7 +389,9 @@ namespace Microsoft.Win32.TaskScheduler
             x.SetAttributeValue("Name", sName);
             // written aside and then put in place, so that a reader never sees half a file
             string sFile = FileOf(sName), sTemp = sFile + ".tmp";
-            x.Save(sTemp);
+            // any text the program gives is kept, control characters too (as character references)
+            using (var w = System.Xml.XmlWriter.Create(sTemp, new System.Xml.XmlWriterSettings { CheckCharacters = false, Indent = true }))
+                x.Save(w);
             if (File.Exists(sFile))
                 File.Replace(sTemp, sFile, null);
             else

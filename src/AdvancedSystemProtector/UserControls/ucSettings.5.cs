@@ -51,10 +51,10 @@ namespace AdvancedSystemProtector.UserControls
         private bool ValidateUpdateInterval(DateTime sSelectedDate)
         {
             bool b_ValidUpdateInterval = true;
-            // Formatting to "dd/MM/yyyy" and parsing back drops the time of day, so only the
-            // calendar dates are compared.
-            DateTime sSystemDateTime = Convert.ToDateTime(DateTime.Now.ToString("dd/MM/yyyy"));
-            sSelectedDate = Convert.ToDateTime(sSelectedDate.ToString("dd/MM/yyyy"));
+            // Only the calendar dates are compared (the text round trip through "dd/MM/yyyy" read
+            // the day as the month wherever the culture writes the month first).
+            DateTime sSystemDateTime = DateTime.Now.Date;
+            sSelectedDate = sSelectedDate.Date;
             // The selected date must be strictly after today. Today itself counts as invalid.
             if (DateTime.Compare(sSelectedDate, sSystemDateTime) > 0)
             {

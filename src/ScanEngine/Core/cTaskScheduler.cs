@@ -164,6 +164,12 @@ namespace ScanEngine.Core
                 // Stopped.
                 status = sc.Status;
             }
+            catch (NotImplementedException)
+            {
+                // No service manager here (Mono): the Task Scheduler stand-in keeps the tasks itself
+                // and is always there.
+                status = ServiceControllerStatus.Running;
+            }
             catch (Exception)
             {
             }
