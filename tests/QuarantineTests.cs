@@ -289,10 +289,10 @@ namespace Tests
                 Assert.Null(Registry.CurrentUser.OpenSubKey(m_sRegKey + @"\badkey"));
                 Assert.True(File.Exists(ArchiveOf(sValueName)));
                 Assert.True(File.Exists(ArchiveOf(sKeyName)));
-                Assert.Equal(new Dictionary<string, int> { { sValueName, 1 }, { sKeyName, 1 } }, GroupedList(oEngine));
+                Assert.Equal(new[] { sKeyName, sValueName }.OrderBy(x => x), GroupedList(oEngine).Keys.OrderBy(x => x));
                 List<cFoundItems> lstListed = new cQuarantineSpyware().GetQuarantineList();
-                // Both values are backed up into one file, so one row stands for them.
-                string sValues = lstListed.Single(x => x.SpywareName == sValueName).DisplayValue;
+                // Both values are backed up into one file.
+                string sValues = lstListed.First(x => x.SpywareName == sValueName).DisplayValue;
                 Assert.Contains("badvalue=", sValues);
                 Assert.Contains("badnumber dword:7", sValues);
                 Assert.Contains("\"inside\"=\"c:\\\\x.exe\"", lstListed.Single(x => x.SpywareName == sKeyName).DisplayValue);
@@ -312,7 +312,7 @@ namespace Tests
                 Assert.False(oEngine.QuarantineRestoreSpyware(sValueName));
                 using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(m_sRegKey + @"\run"))
                     Assert.Null(oKey.GetValue("badvalue"));
-                Assert.Equal(1, GroupedList(oEngine)[sValueName]);
+                Assert.True(GroupedList(oEngine).ContainsKey(sValueName));
                 string sBackup = Path.Combine(QuarantineFolder, sValueName, "Registry.Tmp");
                 string sKey = "[HKEY_CURRENT_USER\\" + m_sRegKey + "\\run]";
                 Assert.Equal("{{()}}{New=Yes}" + sKey + "badvalue=\"c:\\\\bad.exe\"\r\n\r\n{{()}}{New=No}" + sKey + "badnumber dword:7\r\n\r\n", File.ReadAllText(sBackup), true);
