@@ -397,13 +397,19 @@ namespace Tests
         [Fact]
         public void TheTestFileFoundByAScanGoesThroughTheWholeQuarantine()
         {
-            const string sEicarName = "EICAR-Test-File";
+            // The shipped database's entry is renamed for this run, so runs at the same time do
+            // not share its quarantine archive; the scan finds the file by its content as shipped.
+            string sEicarName = Name("EICAR-Test-File");
             byte[] arrEicar = Encoding.ASCII.GetBytes(@"X5O!P%@AP[4\PZX54(P^)7CC)7}$EICAR-STANDARD-ANTIVIRUS-TEST-FILE!$H+H*");
             string sEicar = MakeFile("check/eicar.com", arrEicar);
-            m_lstNames.Add(sEicarName);
-            // Other runs may quarantine the test file too: this file's own row is looked for.
             Func<bool> bListed = () => new cQuarantineSpyware().GetQuarantineList().Any(x => x.SpywareName == sEicarName && x.DisplayValue == sEicar);
-            cScanEngine oEngine = NewEngine(true);
+            Func<cScanEngine> fnEngine = () =>
+            {
+                cScanEngine o = NewEngine(true);
+                ExecuteOnDatabase("UPDATE Spyware SET SpywareName = @p0 WHERE SpywareName = @p1", new CUtils().EncryptString(sEicarName), new CUtils().EncryptString("EICAR-Test-File"));
+                return o;
+            };
+            cScanEngine oEngine = fnEngine();
             ScanFolder(oEngine);
             Assert.Equal(sEicar, oEngine.DFinalResultList[sEicarName].Single().Value_1);
 
@@ -417,7 +423,7 @@ namespace Tests
             Assert.Equal(arrEicar, File.ReadAllBytes(sEicar));
             Assert.False(bListed());
 
-            cScanEngine oAgain = NewEngine(true);
+            cScanEngine oAgain = fnEngine();
             ScanFolder(oAgain);
             oAgain.RemoveSpywares(false);
             Assert.False(File.Exists(sEicar));
@@ -425,6 +431,7 @@ namespace Tests
 
             oAgain.QuarantineDeleteSpyware(sEicarName);
             Assert.False(bListed());
+            Assert.False(File.Exists(ArchiveOf(sEicarName)));
             Assert.False(File.Exists(sEicar));
         }
     }
