@@ -198,17 +198,17 @@ namespace AdvancedSystemProtector.UserControls
                     // Convert.ToBoolean treats a null cell, one never clicked, as false.
                     if (Convert.ToBoolean(dgrQuarantineList.Rows[i].Cells[(int)eQuarantineListCol.CheckBox].Value) == true)
                     {
-                        // Every checked name is followed by a comma. For example, names A and B
-                        // build "A,B,", and the trailing comma is trimmed only after the user
-                        // confirms.
-                        sbSpywareList.Append(Convert.ToString(dgrQuarantineList.Rows[i].Cells[(int)eQuarantineListCol.SpywareName].Value) + ",");
+                        // Every checked name is followed by a semicolon, the separator the engine
+                        // splits the names at. For example, names A and B build "A;B;", and the
+                        // trailing one is trimmed only after the user confirms.
+                        sbSpywareList.Append(Convert.ToString(dgrQuarantineList.Rows[i].Cells[(int)eQuarantineListCol.SpywareName].Value) + ";");
                     }
                 }
                 if (!string.IsNullOrEmpty(sbSpywareList.ToString()))
                 {
                     if (DialogResult.Yes == MessageBoxEx.Show(this, cResourceManager.LoadString("msgDeleteFromQuarintine"),cGlobal.GetProductNameFromDesc() ,MessageBoxButtons.YesNo, MessageBoxIcon.Question))
                     {
-                        // This drops the single trailing comma, so the engine receives "A,B". The
+                        // This drops the single trailing separator, so the engine receives "A;B". The
                         // builder is known to be non-empty here, so the length is at least 1.
                         sbSpywareList.Remove(sbSpywareList.Length - 1, 1);
 
@@ -246,7 +246,7 @@ namespace AdvancedSystemProtector.UserControls
                 {
                     if (Convert.ToBoolean(dgrQuarantineList.Rows[i].Cells[(int)eQuarantineListCol.CheckBox].Value) == true)
                     {
-                        sbSpywareList.Append(Convert.ToString(dgrQuarantineList.Rows[i].Cells[(int)eQuarantineListCol.SpywareName].Value) + ",");
+                        sbSpywareList.Append(Convert.ToString(dgrQuarantineList.Rows[i].Cells[(int)eQuarantineListCol.SpywareName].Value) + ";");
                     }
                 }
                 if (!string.IsNullOrEmpty(sbSpywareList.ToString()))
@@ -512,11 +512,13 @@ namespace AdvancedSystemProtector.UserControls
                     DataGridViewLinkColumn linkColumnViewLog = new DataGridViewLinkColumn();
                     linkColumnViewLog.Name = cResourceManager.LoadString("lblViewDetails");
                     linkColumnViewLog.HeaderText = cResourceManager.LoadString("lblViewDetails");
+                    // The column goes into the grid before its text is set: Mono's link column
+                    // cannot take a text while it belongs to no grid.
+                    dgrLogList.Columns.Insert(dgrLogList.Columns.Count, linkColumnViewLog);
                     linkColumnViewLog.Text = cResourceManager.LoadString("lblView");
                     linkColumnViewLog.UseColumnTextForLinkValue = true;
                     linkColumnViewLog.TrackVisitedState = false;
                     linkColumnViewLog.DisplayIndex = (int)eLogListCol.ViewLog;
-                    dgrLogList.Columns.Insert(dgrLogList.Columns.Count, linkColumnViewLog);
 
                     DataGridViewTextBoxColumn txtColumnDBVersion = new DataGridViewTextBoxColumn();
                     txtColumnDBVersion.Name = txtColumnDBVersion.DataPropertyName = "DBVERSION";

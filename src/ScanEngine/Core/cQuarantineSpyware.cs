@@ -1510,11 +1510,10 @@ namespace ScanEngine.Core
                     if (sNameFromUser.Contains(";"))
                     {
                         StringBuilder sSpyNames = new StringBuilder();
-                        // Every name is prefixed with " OR ", so the condition starts as "( OR
-                        // l_spyname = ...". Only the last character, a closing quote, is removed
-                        // afterwards. The SQL this yields depends on that exact shape.
+                        // Every name is prefixed with " OR "; the first one is dropped, so the
+                        // condition reads "(l_spyname = ... OR l_spyname = ...)".
                         sNameFromUser.Split(';').All(x => { sSpyNames.Append(" OR l_spyname = '" + EscapeSqlValue(oUtilClass.EncryptString(x)) + "'"); return true; });
-                        sSpyNames.Remove(sSpyNames.Length - 1, 1);
+                        sSpyNames.Remove(0, 4);
 
                         sCondn = " AND (" + sSpyNames.ToString() + ") ";
                     }
@@ -1764,10 +1763,10 @@ namespace ScanEngine.Core
                     if (sNameFromUser.Contains(";"))
                     {
                         StringBuilder sSpyNames = new StringBuilder();
-                        // Same " OR "-prefixed construction as the restore path; the SQL relies on
-                        // the trailing quote being the only character removed.
+                        // Same " OR "-prefixed construction as the restore path, the first " OR "
+                        // dropped.
                         sNameFromUser.Split(';').All(x => { sSpyNames.Append(" OR l_spyname = '" + EscapeSqlValue(oUtilClass.EncryptString(x)) + "'"); return true; });
-                        sSpyNames.Remove(sSpyNames.Length - 1, 1);
+                        sSpyNames.Remove(0, 4);
 
                         sCondn = " AND (" + sSpyNames.ToString() + ") ";
                     }
