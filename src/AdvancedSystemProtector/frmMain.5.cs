@@ -683,6 +683,9 @@ namespace AdvancedSystemProtector
         #region SET COUNTS
         private void OnProgressCompleted_NormalScan(bool bResult)
         {
+            // The engine keeps what it found in its result sets until LoadResults merges them
+            // into DFinalResultList, which everything below reads.
+            oScannerUI.oScanEngine.LoadResults();
             SetAllCounts();
             // This counts every stored item across all result entries, which can differ from the
             // displayed TotalItemCount.

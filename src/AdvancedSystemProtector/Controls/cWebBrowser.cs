@@ -42,10 +42,15 @@ namespace System.Windows.Forms
         /// keep what is set on them; a script call runs nothing and returns null. Calls are kept in
         /// ScriptCalls (name and arguments).
         /// </summary>
-        public class cPage
+        public class cPage : IHTMLDocument2
         {
             private readonly Dictionary<string, cElement> m_dElements = new Dictionary<string, cElement>();
             public readonly List<KeyValuePair<string, object[]>> ScriptCalls = new List<KeyValuePair<string, object[]>>();
+
+            public object InvokeScript(string sName)
+            {
+                return InvokeScript(sName, new object[0]);
+            }
 
             public object InvokeScript(string sName, object[] args)
             {
@@ -67,22 +72,37 @@ namespace System.Windows.Forms
                 return new cElement[] { GetElementById("<" + sTag + ">") };
             }
 
+            public cPage DomDocument { get { return this; } }
+
+            public IHTMLStyleSheet createStyleSheet(string sHref, int nIndex)
+            {
+                return new cElement();
+            }
+
             public cElement CreateElement(string sTag)
             {
                 return new cElement();
             }
         }
 
-        public class cElement : IHTMLScriptElement
+        public class cElement : IHTMLScriptElement, IHTMLStyleSheet
         {
             public readonly Dictionary<string, string> Attributes = new Dictionary<string, string>();
             public string Style { get; set; }
             public string text { get; set; }
             public object DomElement { get { return this; } }
 
+            public string cssText { get; set; }
+
             public void SetAttribute(string sName, string sValue)
             {
                 Attributes[sName] = sValue;
+            }
+
+            public string GetAttribute(string sName)
+            {
+                string sValue;
+                return Attributes.TryGetValue(sName, out sValue) ? sValue : string.Empty;
             }
         }
     }

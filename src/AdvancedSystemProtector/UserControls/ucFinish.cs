@@ -114,7 +114,7 @@ namespace AdvancedSystemProtector.UserControls
 
         private void InitializeComponent()
         {
-            this.Browser = new WebBrowser();
+            this.Browser = new cWebBrowser();
             base.SuspendLayout();
             this.Browser.Dock = DockStyle.Fill;
             this.Browser.Location = new Point(0, 0);
@@ -134,6 +134,6 @@ namespace AdvancedSystemProtector.UserControls
 
         private IContainer components;
 
-        private WebBrowser Browser;
+        private cWebBrowser Browser;
     }
 }

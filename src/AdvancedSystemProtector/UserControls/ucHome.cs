@@ -34,7 +34,7 @@ namespace AdvancedSystemProtector.UserControls
         cEnums.PBInstalledState _oADUInstalledState;
 
         private System.ComponentModel.IContainer components = null;
-        private System.Windows.Forms.WebBrowser wbMain;
+        private System.Windows.Forms.cWebBrowser wbMain;
 
         #endregion
 
@@ -798,7 +798,7 @@ namespace AdvancedSystemProtector.UserControls
 
         private void InitializeComponent()
         {
-            this.wbMain = new System.Windows.Forms.WebBrowser();
+            this.wbMain = new System.Windows.Forms.cWebBrowser();
             this.SuspendLayout();
             // 
             // wbMain

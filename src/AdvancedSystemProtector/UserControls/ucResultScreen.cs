@@ -45,7 +45,7 @@ namespace AdvancedSystemProtector.UserControls {
 
         private IContainer components;
 
-        public WebBrowser webResult;
+        public cWebBrowser webResult;
 
 
         public ucResultScreen() {
@@ -725,7 +725,7 @@ namespace AdvancedSystemProtector.UserControls {
         }
 
         private void InitializeComponent() {
-            webResult = new WebBrowser();
+            webResult = new cWebBrowser();
             SuspendLayout();
 
 

@@ -17,7 +17,7 @@ namespace AdvancedSystemProtector.UserControls
     [ComVisible(true)]
     public class ucScanStatus : UserControl
     {
-        WebBrowser webLSRSummary;
+        cWebBrowser webLSRSummary;
 
         CUtils m_oULogger;
 
@@ -217,7 +217,7 @@ namespace AdvancedSystemProtector.UserControls
 
         private void InitializeComponent()
         {
-            this.webLSRSummary = new System.Windows.Forms.WebBrowser();
+            this.webLSRSummary = new System.Windows.Forms.cWebBrowser();
             this.SuspendLayout();
             // 
             // webTest
@@ -252,13 +252,13 @@ namespace AdvancedSystemProtector.UserControls
             {
                 bool loadingQuickScan = false, loadingDeepScan = false;
 
-                HtmlElement quickCheckbox = this.webLSRSummary.Document.GetElementById("undoQuickScanCK");
+                var quickCheckbox = this.webLSRSummary.Document.GetElementById("undoQuickScanCK");
                 loadingQuickScan = Convert.ToBoolean(quickCheckbox.GetAttribute("value"));
                  
-                HtmlElement deepCheckbox = this.webLSRSummary.Document.GetElementById("undoDeepScanCK");
+                var deepCheckbox = this.webLSRSummary.Document.GetElementById("undoDeepScanCK");
                 loadingDeepScan = Convert.ToBoolean(deepCheckbox.GetAttribute("value"));
                  
-                HtmlElement customCheckbox = this.webLSRSummary.Document.GetElementById("undoCustomScanCK");
+                var customCheckbox = this.webLSRSummary.Document.GetElementById("undoCustomScanCK");
                 Convert.ToBoolean(customCheckbox.GetAttribute("value"));
 
                 ((frmMain)this.Parent).oScannerUI.UseCustomScanSettings = true;

@@ -39,7 +39,7 @@ namespace AdvancedSystemProtector.UserControls
         private int windowsSettingsThreatLevel;
         private string timeElapsed;
         private IContainer components;
-        public WebBrowser webScaner;
+        public cWebBrowser webScaner;
         // The progress values the main form hands to the scanner while a scan runs; the page shows
         // its own counters, so these labels are not placed on the control.
         public Label lblTotalFilesCount = new Label();
@@ -547,7 +547,7 @@ namespace AdvancedSystemProtector.UserControls
 
         private void InitializeComponent()
         {
-            this.webScaner = new WebBrowser();
+            this.webScaner = new cWebBrowser();
             base.SuspendLayout();
             this.webScaner.Dock = DockStyle.Fill;
             this.webScaner.Location = new Point(0, 0);
