@@ -22,8 +22,46 @@ namespace Tests
     /// ucQuarantine's own handlers as its buttons, grid clicks and tabs call them. What it lists
     /// comes from a clean of files made for the test and from the scan history of past scans.
     /// </summary>
-    public class QuarantineScreenTests : IDisposable
+    public class QuarantineScreenTests : IDisposable, IClassFixture<QuarantineScreenTests.MainWindow>
     {
+        /// <summary>
+        /// The running main window, one for the class as the program has one: started on its STA
+        /// thread when a test first opens the screen (after that test's scans, which its start-up
+        /// work would race with), closed after the last test.
+        /// </summary>
+        public class MainWindow : IDisposable
+        {
+            private frmMain m_oMain;
+
+            public frmMain Window
+            {
+                get
+                {
+                    if (m_oMain == null)
+                    {
+                        ManualResetEvent oReady = new ManualResetEvent(false);
+                        Thread oThread = new Thread(() =>
+                        {
+                            m_oMain = new frmMain(new string[0], false);
+                            oReady.Set();
+                            Application.Run();
+                        });
+                        oThread.SetApartmentState(ApartmentState.STA);
+                        oThread.IsBackground = true;
+                        oThread.Start();
+                        oReady.WaitOne();
+                    }
+                    return m_oMain;
+                }
+            }
+
+            public void Dispose()
+            {
+                if (m_oMain != null)
+                    m_oMain.Invoke(new Action(() => { m_oMain.Dispose(); Application.ExitThread(); }));
+            }
+        }
+
         private static readonly string s_ArchivePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
         private static readonly byte[] s_Archive = File.ReadAllBytes(s_ArchivePath);
 
@@ -37,8 +75,11 @@ namespace Tests
         private frmMain m_oMain;
         private ucQuarantine m_oScreen;
 
-        public QuarantineScreenTests()
+        private readonly MainWindow m_oWindow;
+
+        public QuarantineScreenTests(MainWindow oWindow)
         {
+            m_oWindow = oWindow;
             m_sDir = Path.Combine(Path.GetTempPath(), "aspquarui_" + m_sTag);
             Directory.CreateDirectory(m_sDir);
             File.WriteAllBytes(s_ArchivePath, s_Archive);
@@ -46,8 +87,6 @@ namespace Tests
 
         public void Dispose()
         {
-            if (m_oMain != null)
-                m_oMain.Invoke(new Action(() => { m_oMain.Dispose(); Application.ExitThread(); }));
             if (m_lstNames.Count > 0)
                 new cScanEngine().QuarantineDeleteSpyware(string.Join(";", m_lstNames));
             foreach (string sLog in m_lstLogs)
@@ -58,23 +97,10 @@ namespace Tests
 
         #region Helpers
 
-        /// <summary>
-        /// Starts the main window on its STA thread (after the test's scans, which its own start-up
-        /// work would race with) and runs the steps there, the page's calls as they come.
-        /// </summary>
+        /// <summary>Runs the steps on the main window's thread, the page's calls as they come.</summary>
         private void OnScreen(Action oSteps)
         {
-            ManualResetEvent oReady = new ManualResetEvent(false);
-            Thread oThread = new Thread(() =>
-            {
-                m_oMain = new frmMain(new string[0], false);
-                oReady.Set();
-                Application.Run();
-            });
-            oThread.SetApartmentState(ApartmentState.STA);
-            oThread.IsBackground = true;
-            oThread.Start();
-            oReady.WaitOne();
+            m_oMain = m_oWindow.Window;
             m_oScreen = m_oMain.oQuarantineUI;
             Exception oError = null;
             m_oMain.Invoke(new Action(() =>
