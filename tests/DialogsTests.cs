@@ -7,8 +7,11 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using AdvancedSystemProtector;
+using AdvancedSystemProtector.AspManager;
 using AdvancedSystemProtector.Forms;
 using AdvancedSystemProtector.Nags;
+using AdvancedSystemProtector.UserControls;
+using HomeClientExports;
 using Microsoft.Win32;
 using ScanEngine;
 using ScanEngine.Core;
@@ -25,6 +28,7 @@ namespace Tests
     public class DialogsTests : IDisposable
     {
         private const string RUNONCE_KEY = "Software\\Microsoft\\Windows\\CurrentVersion\\RunOnce";
+        // a port of these tests' own for the web service's replacement, so that other runs on this machine do not answer
         private const int WEBSERVICE_PORT = 58184;
         private readonly string m_sTemp = Path.Combine(Path.GetTempPath(), "dialogstests_" + Guid.NewGuid().ToString("N"));
         private readonly string m_sOldData = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
@@ -87,6 +91,38 @@ namespace Tests
             string sPath = Path.Combine(m_sTemp, sName);
             File.WriteAllText(sPath, "#!/bin/sh\n");
             return sPath;
+        }
+
+        [Fact]
+        public void EachDialogOpens()
+        {
+            cLanguageSettings oOldLanguage = cGlobal.oScanSettings.CurrentLangSettings;
+            cGlobal.oScanSettings.CurrentLangSettings = English();
+            cFoundItems oItem = new cFoundItems("/tmp/tool.exe", null, null, "/tmp/tool.exe", cEnums.eDbType.Md5, cEnums.ePackedType.NotPacked);
+            Form[] aForms =
+            {
+                new frmAddStartupProgram(), new frmStartupViewDetails(new cSMGlobal.STARTUP_PROGRAM { Item = "Tool", FilePath = "/tmp/tool.exe" }, "Publisher"),
+                new frmSubmitFeedback(oItem, cEnums.eFeedbackType.ReportFalsePositive), new frmSubmitFeedback(null, cEnums.eFeedbackType.SubmitSample),
+                new frmShieldNotify(cEnums.eShieldType.HostFileMonitor), new frmShieldTrial(), new frmTrailNag(1, 1), new frmTrailNagPartialClean(2, 1, 1),
+                new frmBeforeCleanNag(1, 1), new frmBeforeClose(), new Free24HoursCleanNag(1, 1), new AfterFree24HoursCleanNag(), new frmWindowsSettings(),
+                new frmShowLog(), new CreateResourceFile()
+            };
+            foreach (Form oForm in aForms)
+            {
+                oForm.Show();
+                Application.DoEvents();
+                Assert.True(oForm.Visible, oForm.GetType().Name);
+                oForm.Close();
+            }
+            // Form1 is only made: its Load downloads a video from an outside address
+            new Form1().Dispose();
+            cGlobal.oScanSettings.CurrentLangSettings = oOldLanguage;
+        }
+
+        /// <summary>The language the main window chooses at start-up on an English system.</summary>
+        private static cLanguageSettings English()
+        {
+            return new cLanguageSettings("en", "en", "English", "English.ini", string.Empty, 0, cEnums.LanguageIdentifier.Lang_English, null, "{0}: {1}");
         }
 
         // Job 1
@@ -164,6 +200,8 @@ namespace Tests
             Directory.CreateDirectory(sStore);
             string sOldUrl = cGlobal.AppSettings["ASP_MANAGER_URL"];
             cGlobal.AppSettings["ASP_MANAGER_URL"] = sOldUrl.Replace(":58084/", ":" + WEBSERVICE_PORT + "/");
+            // the service client is made once and kept: made again here, and after the test
+            cAspManagerHolder.oAspManager = null;
             try
             {
                 cFoundItems oItem = new cFoundItems(Path.Combine(m_sTemp, "tool.exe"), null, null, Path.Combine(m_sTemp, "tool.exe"), cEnums.eDbType.Md5, cEnums.ePackedType.NotPacked) { SpywareName = "Test.FalseAlarm", FoundArea = cEnums.eScanArea.FileSystem };
@@ -203,6 +241,7 @@ namespace Tests
             finally
             {
                 cGlobal.AppSettings["ASP_MANAGER_URL"] = sOldUrl;
+                cAspManagerHolder.oAspManager = null;
             }
         }
 
@@ -263,6 +302,14 @@ namespace Tests
             oFreeRegister.ShowRegistration();
             Assert.True(oFreeRegister.ShowRegistrationForm && !oFreeRegister.StartFreeClean);
 
+            // once the free clean is over: buy, or register in the main window (none is open here)
+            AfterFree24HoursCleanNag oAfter = new AfterFree24HoursCleanNag();
+            oAfter.Show();
+            fnBuy(oAfter.BuyNow);
+            Assert.False(oAfter.IsDisposed);
+            oAfter.ShowRegistration();
+            Assert.True(oAfter.IsDisposed && !oAfter.StartFreeClean);
+
             frmShieldTrial oShield = new frmShieldTrial();
             oShield.Show();
             fnBuy(oShield.BuyNow);
@@ -310,35 +357,153 @@ namespace Tests
             oNone.Close();
         }
 
-        // Job 5
+        // Job 4
         [Fact]
-        public void WindowsSettings_TakesTheResultsItIsGiven_AndLeavesThemForTheEnginesFix()
+        public void ShieldToast_BlockRevertsTheHostsFile_AllowKeepsIt()
         {
-            cLanguageSettings oOldLanguage = cGlobal.oScanSettings.CurrentLangSettings;
-            // the main window chooses the language at start-up
-            cGlobal.oScanSettings.CurrentLangSettings = new cLanguageSettings("en", "en", "English", "English.ini", string.Empty, 0, cEnums.LanguageIdentifier.Lang_English, null, "{0}: {1}");
+            string sHosts = Path.Combine(m_sTemp, "hosts");
+            const string BASELINE = "# hosts\r\n127.0.0.1 localhost\r\n10.0.0.1 intranet\r\n";
+            File.WriteAllText(sHosts, BASELINE);
+            bool bOldEnabled = cGlobal.oScanSettings.HostShieldEnabled;
+            cGlobal.oScanSettings.HostShieldEnabled = true;
+            ucShields oShields = new ucShields();
+            // Mono has no System folder, so the shield's own path is the relative drivers\etc\hosts;
+            // it watches a hosts file of the test's instead
+            typeof(ucShields).GetField("sHostFilePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(oShields, sHosts);
             try
             {
-                cFoundItems oTaskManager = new cFoundItems { FoundArea = cEnums.eScanArea.WindowsSettings, WindowsSettingSection = cEnums.eWindowsSettingSection.Task_Manager, ActionPerformed = cEnums.eActionType.NoActionTaken };
-                cFoundItems oRegistryTools = new cFoundItems { FoundArea = cEnums.eScanArea.WindowsSettings, WindowsSettingSection = cEnums.eWindowsSettingSection.Registry_Tools, ActionPerformed = cEnums.eActionType.NoActionTaken };
-                Dictionary<string, List<cFoundItems>> dResults = new Dictionary<string, List<cFoundItems>> { { cRegistrySections.MalwareName_For_WindowsSettings, new List<cFoundItems> { oTaskManager, oRegistryTools } } };
-                frmWindowsSettings oForm = new frmWindowsSettings { DtResultsOfWinSettings = dResults };
+                // the baseline is read before the watcher is pointed at that missing folder
+                Assert.ThrowsAny<ArgumentException>(() => oShields.InitFileMon());
+
+                // a program adds an entry: the toast names it; Block writes the baseline back
+                File.AppendAllText(sHosts, "6.6.6.6 bank.example\r\n");
+                frmShieldNotify oToast = Toast(oShields.CompareHostFiles);
+                Assert.Equal(cEnums.eShieldType.HostFileMonitor, oToast.ShieldType);
+                Assert.Equal("bank.example 6.6.6.6", oToast.ShieldActualDetail);
+                Assert.Equal(cResourceManager.LoadString("TXT_SHIELD_NAG_BLOCK_ACTION_TEXT"), oToast.cbtnBlock.Text);
+                oToast.cbtnBlock.PerformClick();
+                WaitFor(() => oToast.IsDisposed);
+                Assert.True(oToast.IsDisposed);
+                Assert.Equal(BASELINE, File.ReadAllText(sHosts));
+
+                // again, allowed: the file is kept and becomes the baseline, so no toast follows
+                File.AppendAllText(sHosts, "6.6.6.6 bank.example\r\n");
+                frmShieldNotify oAllowed = Toast(oShields.CompareHostFiles);
+                oAllowed.cbtnAllow.PerformClick();
+                WaitFor(() => oAllowed.IsDisposed);
+                Assert.True(oAllowed.IsDisposed);
+                Assert.Equal(BASELINE + "6.6.6.6 bank.example\r\n", File.ReadAllText(sHosts));
+                Assert.Null(Toast(oShields.CompareHostFiles));
+                Assert.Empty(cGlobal.oScanSettings.ShieldEventList);
+            }
+            finally
+            {
+                cGlobal.oScanSettings.HostShieldEnabled = bOldEnabled;
+                oShields.Dispose();
+            }
+        }
+
+        /// <summary>The shield's toast that an action opens, or null.</summary>
+        private static frmShieldNotify Toast(Action oAction)
+        {
+            oAction();
+            Application.DoEvents();
+            return Application.OpenForms.OfType<frmShieldNotify>().SingleOrDefault(f => !f.IsDisposed);
+        }
+
+        [Fact]
+        public void HomeClient_ReportsOnlyWhileTheBundleHostRuns()
+        {
+            // no host: nothing is sent and no error is reported
+            Assert.Equal((ulong)HomeClient.RPC_ERR_CODES.RPC_ERR_NO_ERROR, HomeClient.RpcSetStateInfo_(0, HomeClient.RPC_STATES.RPC_STATE_SCANNING, HomeClient.EXIT_CODES.EXIT_CODE_OK, 0));
+            Assert.Equal((ulong)HomeClient.RPC_ERR_CODES.RPC_ERR_NO_ERROR, HomeClient.RpcSetProgress_(0, 6, "/tmp/a.exe", string.Empty, 1, 0, 0));
+
+            // with a process of the host's name running, the calls go to Communication.dll, which
+            // is Windows-only: progress logs the failure and still answers no error, the state
+            // call hands it to its caller
+            string sHost = Path.Combine(m_sTemp, cGlobal.POWER_BUNDLE_EXE);
+            File.Copy("/bin/sleep", sHost);
+            System.Diagnostics.Process.Start("chmod", "+x " + sHost).WaitForExit();
+            System.Diagnostics.Process oHost = System.Diagnostics.Process.Start(sHost, "30");
+            try
+            {
+                Assert.Equal((ulong)HomeClient.RPC_ERR_CODES.RPC_ERR_NO_ERROR, HomeClient.RpcSetProgress_(0, 6, "/tmp/a.exe", string.Empty, 1, 0, 0));
+                Assert.Throws<DllNotFoundException>(() => HomeClient.RpcSetStateInfo_(0, HomeClient.RPC_STATES.RPC_STATE_SCANNING, HomeClient.EXIT_CODES.EXIT_CODE_OK, 0));
+            }
+            finally
+            {
+                oHost.Kill();
+                oHost.WaitForExit();
+            }
+        }
+
+        // Job 5
+        [Fact]
+        public void WindowsSettings_ListsTheScansResults_AndTheEnginesFixChangesThem()
+        {
+            string sKey = @"software\aspdialogstest_" + Guid.NewGuid().ToString("N").Substring(0, 8) + @"\policies\system";
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(sKey))
+            {
+                oKey.SetValue("DisableTaskMgr", 1);
+                oKey.SetValue("DisableRegistryTools", 1);
+            }
+            cLanguageSettings oOldLanguage = cGlobal.oScanSettings.CurrentLangSettings;
+            cGlobal.oScanSettings.CurrentLangSettings = English();
+            string sArchive = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
+            byte[] abArchive = File.ReadAllBytes(sArchive);
+            cRegistrySections.lstRegDetails.Clear();
+            cRegistrySections.lstErrorRegDetails.Clear();
+            try
+            {
+                // the scan finds the two settings (cRegistrySections' own key paths are hidden
+                // strings) and a test file (the engine cleans only where it counted infections,
+                // and it counts no Windows setting)
+                string sEicar = Path.Combine(m_sTemp, "scan", "eicar.com");
+                Directory.CreateDirectory(Path.GetDirectoryName(sEicar));
+                File.WriteAllText(sEicar, @"X5O!P%@AP[4\PZX54(P^)7CC)7}$EICAR-STANDARD-ANTIVIRUS-TEST-FILE!$H+H*");
+                cScanEngine oEngine = new cScanEngine();
+                Assert.True(oEngine.ExtractDatabase());
+                oEngine.AllowScanRegistry = oEngine.AllowScanMemory = oEngine.AllowScanCookies = oEngine.AllowScanFileFix = false;
+                oEngine.AllowScanFileSystem = oEngine.AllowScanWindowsSettings = oEngine.AllowQuarantine = true;
+                oEngine.ScanType = cEnums.eScanType.CustomScan;
+                oEngine.CustomFilePathList = new[] { Path.GetDirectoryName(sEicar) };
+                cRegistrySections.lstRegDetails.Add(new cRegistryDetails(cEnums.eWindowsSettingSection.Task_Manager, Registry.CurrentUser.ToString(), sKey, "0", "DisableTaskMgr", cEnums.eActionType.NoActionTaken, cEnums.eActionToPerform.ChangeValue, cEnums.eRestartType.None));
+                cRegistrySections.lstRegDetails.Add(new cRegistryDetails(cEnums.eWindowsSettingSection.Registry_Tools, Registry.CurrentUser.ToString(), sKey, "0", "DisableRegistryTools", cEnums.eActionType.NoActionTaken, cEnums.eActionToPerform.ChangeValue, cEnums.eRestartType.None));
+                Assert.True(oEngine.LoadPrerequisites());
+                Assert.True(oEngine.InitializeScan());
+                oEngine.LoadResults();
+
+                // as the result screen opens it: the engine's Windows-settings results
+                frmWindowsSettings oForm = new frmWindowsSettings
+                {
+                    DtResultsOfWinSettings = oEngine.DFinalResultList.Where(x => x.Value[0].FoundArea == cEnums.eScanArea.WindowsSettings).ToDictionary(x => x.Key, x => x.Value)
+                };
                 oForm.Show();
                 // the page is told the number of results
                 Assert.Equal("2", oForm.GetStrings()[4]);
                 // Mono's WebBrowser has no page, so the rows cannot be drawn and the page's close
                 // call finds no check boxes: the dialog stays open and every result stays marked
-                // for the fix, the same objects the engine holds
+                // for the fix, in the engine's own list
                 oForm.AddWindowSettingResults();
                 oForm.CloseMain();
                 Assert.False(oForm.IsDisposed);
-                Assert.Same(oTaskManager, oForm.DtResultsOfWinSettings[cRegistrySections.MalwareName_For_WindowsSettings][0]);
-                Assert.True(dResults.Values.Single().All(o => o.ActionPerformed == cEnums.eActionType.NoActionTaken));
+                Assert.Same(oEngine.DFinalResultList[cRegistrySections.MalwareName_For_WindowsSettings], oForm.DtResultsOfWinSettings[cRegistrySections.MalwareName_For_WindowsSettings]);
+                Assert.True(oForm.DtResultsOfWinSettings.Values.Single().All(o => o.ActionPerformed == cEnums.eActionType.NoActionTaken));
                 oForm.Close();
+
+                oEngine.RemoveSpywares(false);
+                using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(sKey))
+                    Assert.Equal(new object[] { 0, 0 }, new[] { oKey.GetValue("DisableTaskMgr"), oKey.GetValue("DisableRegistryTools") });
+                Assert.False(File.Exists(sEicar));
             }
             finally
             {
+                new cScanEngine().QuarantineDeleteSpyware("EICAR-Test-File;" + cRegistrySections.MalwareName_For_WindowsSettings);
+                cRegistrySections.lstRegDetails.Clear();
+                cRegistrySections.lstErrorRegDetails.Clear();
                 cGlobal.oScanSettings.CurrentLangSettings = oOldLanguage;
+                Registry.CurrentUser.DeleteSubKeyTree(sKey.Substring(0, sKey.IndexOf(@"\policies")), false);
+                File.WriteAllBytes(sArchive, abArchive);
             }
         }
     }
