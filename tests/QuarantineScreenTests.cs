@@ -113,7 +113,7 @@ namespace Tests
                 finally { oAnswer.Stop(); oAnswer.Dispose(); }
             }));
             if (oError != null)
-                throw new Exception("On the screen: " + oError.Message, oError);
+                throw new Exception("On the screen (messages: " + string.Join(" | ", m_lstMessages) + "): " + oError.Message, oError);
         }
 
         /// <summary>
@@ -122,7 +122,8 @@ namespace Tests
         /// </summary>
         private void Answer()
         {
-            foreach (Form oOpen in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            // only the boxes of the main window's thread: another test's window may have its own
+            foreach (Form oOpen in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !f.InvokeRequired).ToList())
             {
                 if (oOpen.GetType().Name == "MessageBoxForm")
                 {
