@@ -196,28 +196,30 @@ namespace AdvancedSystemProtector.UserControls
             this.cCbxCSScanMemory.Location = new System.Drawing.Point(10, 58);
             this.cCbxCSScanMemory.Size = new System.Drawing.Size(220, 20);
             this.cCbxCSScanMemory.Name = "cCbxCSScanMemory";
-            this.cCbxCSScanMemory.CheckedChanged += new System.EventHandler(this.ScanSetting_CheckedChanged);
+            // The area boxes save on the user's click: GetCustomScanSettings sets them before the
+            // scan type, and a save on each of those changes stored the old type over the saved one.
+            this.cCbxCSScanMemory.Click += new System.EventHandler(this.ScanSetting_CheckedChanged);
             this.tabPage1.Controls.Add(this.cCbxCSScanMemory);
             this.cCbxCSScanFileSystem.Location = new System.Drawing.Point(10, 80);
             this.cCbxCSScanFileSystem.Size = new System.Drawing.Size(220, 20);
             this.cCbxCSScanFileSystem.Name = "cCbxCSScanFileSystem";
-            this.cCbxCSScanFileSystem.CheckedChanged += new System.EventHandler(this.ScanSetting_CheckedChanged);
+            this.cCbxCSScanFileSystem.Click += new System.EventHandler(this.ScanSetting_CheckedChanged);
             this.tabPage1.Controls.Add(this.cCbxCSScanFileSystem);
             this.cCbxCSScanRegistry.Location = new System.Drawing.Point(10, 102);
             this.cCbxCSScanRegistry.Size = new System.Drawing.Size(220, 20);
             this.cCbxCSScanRegistry.Name = "cCbxCSScanRegistry";
-            this.cCbxCSScanRegistry.CheckedChanged += new System.EventHandler(this.ScanSetting_CheckedChanged);
+            this.cCbxCSScanRegistry.Click += new System.EventHandler(this.ScanSetting_CheckedChanged);
             this.tabPage1.Controls.Add(this.cCbxCSScanRegistry);
             this.cCbxCSScanCookies.Location = new System.Drawing.Point(10, 124);
             this.cCbxCSScanCookies.Size = new System.Drawing.Size(220, 20);
             this.cCbxCSScanCookies.Name = "cCbxCSScanCookies";
-            this.cCbxCSScanCookies.CheckedChanged += new System.EventHandler(this.ScanSetting_CheckedChanged);
+            this.cCbxCSScanCookies.Click += new System.EventHandler(this.ScanSetting_CheckedChanged);
             this.tabPage1.Controls.Add(this.cCbxCSScanCookies);
             this.cCbxCSScanWindowsSettings.Location = new System.Drawing.Point(10, 146);
             this.cCbxCSScanWindowsSettings.Size = new System.Drawing.Size(220, 20);
             this.cCbxCSScanWindowsSettings.Name = "cCbxCSScanWindowsSettings";
             this.cCbxCSScanWindowsSettings.Text = "Windows settings";
-            this.cCbxCSScanWindowsSettings.CheckedChanged += new System.EventHandler(this.ScanSetting_CheckedChanged);
+            this.cCbxCSScanWindowsSettings.Click += new System.EventHandler(this.ScanSetting_CheckedChanged);
             this.tabPage1.Controls.Add(this.cCbxCSScanWindowsSettings);
             this.cCbxCSScanBrowserObjects.Location = new System.Drawing.Point(240, 58);
             this.cCbxCSScanBrowserObjects.Size = new System.Drawing.Size(220, 20);
