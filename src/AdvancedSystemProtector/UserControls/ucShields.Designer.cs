@@ -443,7 +443,6 @@ namespace AdvancedSystemProtector.UserControls
             this.cbtnHostFileBlockerVisible.MiddleImage = global::AdvancedSystemProtector.Properties.Resources.enable_middle;
             this.cbtnHostFileBlockerVisible.MinimumFontSize = 7F;
             this.cbtnHostFileBlockerVisible.Name = "cbtnHostFileBlockerVisible";
-            this.cbtnHostFileBlockerVisible.Click += new System.EventHandler(this.cbtnHostFileBlockerVisible_Click);
             this.cbtnHostFileBlockerVisible.NormalFont = new System.Drawing.Font("Arial", 11F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
             this.cbtnHostFileBlockerVisible.NormalForeColor = System.Drawing.Color.Black;
             this.cbtnHostFileBlockerVisible.NormalIcon = null;
@@ -619,7 +618,6 @@ namespace AdvancedSystemProtector.UserControls
             this.cbtnHomePageProtectionVisible.MiddleImage = global::AdvancedSystemProtector.Properties.Resources.enable_middle;
             this.cbtnHomePageProtectionVisible.MinimumFontSize = 7F;
             this.cbtnHomePageProtectionVisible.Name = "cbtnHomePageProtectionVisible";
-            this.cbtnHomePageProtectionVisible.Click += new System.EventHandler(this.cbtnHomePageProtectionVisible_Click);
             this.cbtnHomePageProtectionVisible.NormalFont = new System.Drawing.Font("Arial", 11F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
             this.cbtnHomePageProtectionVisible.NormalForeColor = System.Drawing.Color.Black;
             this.cbtnHomePageProtectionVisible.NormalIcon = null;

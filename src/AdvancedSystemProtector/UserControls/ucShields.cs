@@ -449,7 +449,7 @@ namespace AdvancedSystemProtector.UserControls
         public void InitIEHomeMonitor()
         {
             // Get the current value before doing anything
-            dicIEHomeValues = oUtils.GetRegistryExtWithValue(IEHOME_VALUETOWATCH, Registry.CurrentUser, ScanEngine.cGlobal.HKCR_ROOT_KEY_IEMONITOR_PATH, IEHOME_SUBKEYTOWATCH, String.Empty);
+            dicIEHomeValues = oUtils.GetRegistryExtWithValue(IEHOME_SUBKEYTOWATCH, Registry.CurrentUser, ScanEngine.cGlobal.HKCR_ROOT_KEY_IEMONITOR_PATH, IEHOME_VALUETOWATCH, String.Empty);
             if (oIEHomeMonitor != null)
             {
                 oIEHomeMonitor.Stop();
@@ -478,7 +478,7 @@ namespace AdvancedSystemProtector.UserControls
                 }
                 // The snapshot is always refreshed, so the next change is measured against the
                 // current value whether or not a nag was shown.
-                dicIEHomeValues = oUtils.GetRegistryExtWithValue(IEHOME_VALUETOWATCH, Registry.CurrentUser, ScanEngine.cGlobal.HKCR_ROOT_KEY_IEMONITOR_PATH, IEHOME_SUBKEYTOWATCH, String.Empty);
+                dicIEHomeValues = oUtils.GetRegistryExtWithValue(IEHOME_SUBKEYTOWATCH, Registry.CurrentUser, ScanEngine.cGlobal.HKCR_ROOT_KEY_IEMONITOR_PATH, IEHOME_VALUETOWATCH, String.Empty);
             }
             catch (Exception ex)
             {
@@ -572,7 +572,7 @@ namespace AdvancedSystemProtector.UserControls
             try
             {
                 Dictionary<string, string> dicReg = null;
-                dicReg = oUtils.GetRegistryExtWithValue(IEHOME_VALUETOWATCH, Registry.CurrentUser, ScanEngine.cGlobal.HKCR_ROOT_KEY_IEMONITOR_PATH, IEHOME_SUBKEYTOWATCH, String.Empty);
+                dicReg = oUtils.GetRegistryExtWithValue(IEHOME_SUBKEYTOWATCH, Registry.CurrentUser, ScanEngine.cGlobal.HKCR_ROOT_KEY_IEMONITOR_PATH, IEHOME_VALUETOWATCH, String.Empty);
                 // A value added or removed changes the count, and that is not treated as a change.
                 if (dicReg.Keys.Count == dicIEHomeValues.Count)
                 {
