@@ -194,9 +194,225 @@ namespace Tests
                 Assert.True(oMain.oScannerUI.oScanEngine.AllowScanFileSystem && oMain.oScannerUI.oScanEngine.AllowScanRegistry);
                 Assert.False(oMain.oScannerUI.oScanEngine.AllowScanMemory || oMain.oScannerUI.oScanEngine.AllowScanCookies);
                 // The scan is stopped; its run is the scanner screen's job.
-                oMain.oScannerUI.oScanEngine.AbortScan = true;
-                WaitFor(() => !cGlobal.b_SCAN_STARTED, 5);
+                Answering(DialogResult.OK, () =>
+                {
+                    oMain.oScannerUI.oScanEngine.AbortScan = true;
+                    WaitFor(() => !Get<System.ComponentModel.BackgroundWorker>(oMain, "JYC3mIJ0Wl").IsBusy, 20);
+                });
                 cGlobal.b_SCAN_STARTED = false;
+            });
+        }
+
+        [Fact]
+        public void Job2_Exclusions_AddedAndDeletedAsFarAsTheHiddenIgnoreListLets()
+        {
+            string sFolder = Path.Combine(m_sTemp, "skip me"), sFile = Path.Combine(m_sTemp, "skip.txt");
+            Directory.CreateDirectory(sFolder);
+            File.WriteAllText(sFile, "skip");
+            RunSettings((oMain, oSet) =>
+            {
+                cScanEngine oEngine = oMain.oScannerUI.oScanEngine;
+                CheckedListBox lvExclusions = Get<CheckedListBox>(oSet, "uOGCrKXCYo");
+                bool bDuplicate;
+                // As btnAddFolderToList_Click and btnAdfileToList_Click do with the chosen path: a
+                // path that does not exist is refused before the store is asked.
+                Assert.False(oEngine.AddToIgnoreList(Path.Combine(m_sTemp, "gone"), cEnums.eIgnoreListType.Folder, true, out bDuplicate));
+                Assert.False(oEngine.AddToIgnoreList(Path.Combine(m_sTemp, "gone.txt"), cEnums.eIgnoreListType.Files, true, out bDuplicate));
+                // Existing ones go to the ignore list, whose table and SQL are hidden strings: the
+                // store answers nothing, so the refilled list stays empty.
+                oEngine.AddToIgnoreList(sFolder, cEnums.eIgnoreListType.Folder, true, out bDuplicate);
+                oEngine.AddToIgnoreList(sFile, cEnums.eIgnoreListType.Files, true, out bDuplicate);
+                Assert.False(bDuplicate);
+                oSet.RefillExclusionList();
+                Assert.Empty(lvExclusions.Items);
+                Assert.False(Get<Control>(oSet, "cBtnExcDelete").Enabled);
+                // Delete with nothing checked only tells the user so.
+                Assert.Single(Answering(DialogResult.OK, () => Call(oSet, "cBtnExcDelete_Click", null, EventArgs.Empty)));
+            });
+        }
+
+        [Fact]
+        public void Job3_ScheduledScan_WeeklyKeptAndReadAfterARestart_ChangedAndDeleted()
+        {
+            TaskService oTasks = new TaskService();
+            RunSettings((oMain, oSet) =>
+            {
+                oSet.cTabSchedule_Click(null, null);
+                // Weekly on Monday and Friday.
+                Check(oSet, "tL6IjaXbfw", true);
+                Check(oSet, "sQeI0p8V0v", true);
+                Check(oSet, "IGVIavJP3R", true);
+                Assert.Equal(new[] { "191" }, Save(oSet));
+                Task oTask = oTasks.GetTask(cGlobal.GetSchedulerName());
+                Assert.Equal(DaysOfTheWeek.Monday | DaysOfTheWeek.Friday, ((WeeklyTrigger)oTask.Definition.Triggers[0]).DaysOfWeek);
+                Assert.Equal(cGlobal.GetExecutablePath(), ((Microsoft.Win32.TaskScheduler.ExecAction)oTask.Definition.Actions[0]).Path);
+            });
+            RunSettings((oMain, oSet) =>
+            {
+                // After a restart the screen reads the schedule back from the Task Scheduler.
+                cEnums.eScanType eType = cEnums.eScanType.None;
+                WeeklyTrigger oTrigger = (WeeklyTrigger)oSet.DisplayPresentSchedules(ref eType);
+                Assert.Equal(DaysOfTheWeek.Monday | DaysOfTheWeek.Friday, oTrigger.DaysOfWeek);
+                Assert.Equal(oTasks.GetTask(cGlobal.GetSchedulerName()).NextRunTime, cGlobal.oRegSettings.PbScheduleTime);
+                oSet.SaveScheduleFromTaskScheduler();
+
+                oSet.cTabSchedule_Click(null, null);
+                // Changed to daily, then to once tomorrow; today is refused for a one-time scan.
+                Check(oSet, "mdGItBTCWf", true);
+                Assert.Equal(new[] { "191" }, Save(oSet));
+                Assert.Equal(TaskTriggerType.Daily, oTasks.GetTask(cGlobal.GetSchedulerName()).Definition.Triggers[0].TriggerType);
+                Check(oSet, "g6HI24jmpV", true);
+                Get<DateTimePicker>(oSet, "VRdIDZdBeB").Value = DateTime.Now;
+                Assert.Equal(new[] { "192" }, Save(oSet));
+                Get<DateTimePicker>(oSet, "VRdIDZdBeB").Value = DateTime.Now.AddDays(1);
+                Assert.Equal(new[] { "191" }, Save(oSet));
+                Task oTask = oTasks.GetTask(cGlobal.GetSchedulerName());
+                Assert.Equal(TaskTriggerType.Time, oTask.Definition.Triggers[0].TriggerType);
+                Assert.Equal(DateTime.Now.AddDays(1).Date, oTask.Definition.Triggers[0].StartBoundary.Date);
+
+                // A weekly scan with no day is refused and the task stays as it was.
+                Check(oSet, "tL6IjaXbfw", true);
+                foreach (string sDay in new[] { "sQeI0p8V0v", "hqeIYOuxGV", "cbhIBp2sB9", "ptgIcXVoIM", "IGVIavJP3R", "fojIQo6ur6", "LLtIGco9p2" })
+                    Check(oSet, sDay, false);
+                Assert.Equal(new[] { "190" }, Save(oSet));
+                Assert.Equal(TaskTriggerType.Time, oTasks.GetTask(cGlobal.GetSchedulerName()).Definition.Triggers[0].TriggerType);
+
+                // "Never" deletes it.
+                Check(oSet, "YlIImrDChQ", true);
+                Assert.Contains("189", Save(oSet));
+                Assert.Null(oTasks.GetTask(cGlobal.GetSchedulerName()));
+                cEnums.eScanType eNone = cEnums.eScanType.None;
+                Assert.Null(oSet.DisplayPresentSchedules(ref eNone));
+            });
+        }
+
+        /// <summary>The schedule page's Save (btnSave_Click) for the schedule alone; its messages.</summary>
+        private static List<string> Save(ucSettings oSet)
+        {
+            ucSettings.bUpdateSchedule = true;
+            ucSettings.bUpdateStartupSchedule = false;
+            return Answering(DialogResult.OK, () => Call(oSet, "btnSave_Click", null, EventArgs.Empty));
+        }
+
+        [Fact]
+        public void Job4_GeneralSettings_SavedAndShownAgain_LanguageChangeAsksBeforeTheRestart()
+        {
+            RunSettings((oMain, oSet) =>
+            {
+                bool bCompressed = !cGlobal.oScanSettings.ScanCompressedFile, bExit = !cGlobal.oScanSettings.ExitOnClose;
+                oSet.cTabGenSettings_Click(null, null);
+                // Auto update stays off (it would start updates): saved off, it is shown off again.
+                Check(oSet, "cCbxUpdateAutoUpdate", false);
+                Check(oSet, "cCbxGenScanCompressedFiles", bCompressed);
+                Get<ComboBox>(oSet, "cRbMinimizedAction").SelectedIndex = Convert.ToInt32(bExit);
+                Assert.Equal(new[] { "SETTINGSSAVEDSETTINGS" }, Answering(DialogResult.OK, () => Call(oSet, "SaveSettings", null, EventArgs.Empty)));
+                // Schedule page: auto scan (auto launch and product messages are tasks: job 7).
+                oSet.cTabSchedule_Click(null, null);
+                Check(oSet, "cCbxAutoScan", true);
+                Assert.Equal(new[] { "193" }, Save(oSet));
+
+                // Read again from the store, the pages show what was saved.
+                cGlobal.oScanSettings.AutoUpdate = true;
+                cGlobal.oScanSettings.AutoScan = false;
+                cGlobal.oScanSettings.ScanCompressedFile = !bCompressed;
+                oSet.cTabGenSettings_Click(null, null);
+                Assert.False(Get<CheckBox>(oSet, "cCbxUpdateAutoUpdate").Checked, "auto update shown");
+                Assert.Equal(bCompressed, Get<CheckBox>(oSet, "cCbxGenScanCompressedFiles").Checked);
+                Assert.Equal(Convert.ToInt32(bExit), Get<ComboBox>(oSet, "cRbMinimizedAction").SelectedIndex);
+                Get<TabControl>(oSet, "cTabMainSettings").SelectedIndex = 0;
+                oSet.cTabSchedule_Click(null, null);
+                Assert.True(Get<CheckBox>(oSet, "cCbxAutoScan").Checked, "auto scan shown");
+
+                // Another language: the user is asked before the restart (Yes saves it, restarts
+                // the program and ends this process); No keeps the stored language.
+                cLanguageSettings oLanguage = cGlobal.oScanSettings.CurrentLangSettings;
+                string sCode = cGlobal.oScanSettings.LanguageCode;
+                int nLanguage = oLanguage.LangIdentifier;
+                cScanSettings oBefore = new cScanSettings();
+                oBefore.ShowGeneralSettings();
+                int nStored = oBefore.LanguagePref;
+                ComboBox cbLanguages = Get<ComboBox>(oSet, "t34Cwg1Iud");
+                cbLanguages.SelectedItem = cGlobal.oScanSettings.LanguageDetails.First(l => l.LangIdentifier != nLanguage);
+                Assert.Equal(new[] { cResourceManager.LoadString("SettingsConfirmToLoadLanguage") }, Answering(DialogResult.No, () => Call(oSet, "SaveSettings", null, EventArgs.Empty)));
+                Assert.NotEqual(nLanguage, cGlobal.oScanSettings.LanguagePref);
+                cScanSettings oStored = new cScanSettings();
+                oStored.ShowGeneralSettings();
+                Assert.Equal(nStored, oStored.LanguagePref);
+                cGlobal.oScanSettings.LanguagePref = nLanguage;
+                cGlobal.oScanSettings.CurrentLangSettings = oLanguage;
+                cGlobal.oScanSettings.LanguageCode = sCode;
+            });
+        }
+
+        [Fact]
+        public void Job6_ProxySettings_SavedAppliedAndShownAgain()
+        {
+            RunSettings((oMain, oSet) =>
+            {
+                Check(oSet, "MSUCfLHqLr", true);
+                Check(oSet, "MIkChZkRnY", false);
+                Get<TextBox>(oSet, "YJP1vthULg").Text = "10.1.2";
+                Get<TextBox>(oSet, "yqE1uaEnIZ").Text = "8080";
+                // An address without four parts is refused; so is authentication without a password.
+                Assert.Equal(new[] { "L_M_MSG_SETVALIDIP" }, Answering(DialogResult.OK, () => oSet.ApplyInternetSettings()));
+                Get<TextBox>(oSet, "YJP1vthULg").Text = "10.1.2.3";
+                Check(oSet, "cCbxProxyValidate", true);
+                Get<TextBox>(oSet, "DRTCztyri1").Text = "proxyuser";
+                Assert.Equal(new[] { "L_M_MSG_SETVALIDAUTH" }, Answering(DialogResult.OK, () => oSet.ApplyInternetSettings()));
+                Assert.NotEqual("10.1.2.3", Stored().LoadProxySettings()?.Address?.Host);
+                Get<TextBox>(oSet, "UnfC5W2uSx").Text = "secret";
+                Assert.Equal(new[] { "L_M_MSG_SETTINGSSAVED" }, Answering(DialogResult.OK, () => oSet.ApplyInternetSettings()));
+
+                // Applied: the program's web requests go through that proxy.
+                Assert.Equal(new Uri("http://10.1.2.3:8080/"), Stored().LoadProxySettings().Address);
+            });
+            RunSettings((oMain, oSet) =>
+            {
+                Assert.True(Get<RadioButton>(oSet, "MSUCfLHqLr").Checked);
+                Assert.Equal("10.1.2.3", Get<TextBox>(oSet, "YJP1vthULg").Text);
+                Assert.Equal("8080", Get<TextBox>(oSet, "yqE1uaEnIZ").Text);
+                Assert.Equal("proxyuser", Get<TextBox>(oSet, "DRTCztyri1").Text);
+            });
+        }
+
+        private static cScanSettings Stored()
+        {
+            cScanSettings oStored = new cScanSettings();
+            oStored.GetInternetSettings();
+            return oStored;
+        }
+
+        [Fact]
+        public void Job7_ProductMessagesAndAutoLaunch_GoToTheSchedulerThroughSchtasks()
+        {
+            TaskService oTasks = new TaskService();
+            RunSettings((oMain, oSet) =>
+            {
+                oSet.cTabSchedule_Click(null, null);
+                // Product messages off on an unregistered copy: they stay on and the registration
+                // dialog opens; the product-message task is made by schtasks (the stand-in here).
+                Check(oSet, "cCbxNotify", false);
+                Check(oSet, "cCbxAutoLaunch", true);
+                ucSettings.bUpdateSchedule = false;
+                List<string> lstShown = Answering(DialogResult.Cancel, () => Call(oSet, "btnSave_Click", null, EventArgs.Empty));
+                Assert.Equal(new[] { "frmRegisterNag", "ASP_SETTINGS_SAVED" }, lstShown);
+                Assert.True(Get<CheckBox>(oSet, "cCbxNotify").Checked, "notify shown");
+                Assert.True(cGlobal.oScanSettings.ProductMessages);
+                Assert.NotNull(oTasks.GetTask(cGlobal.MP_IPM_SCHEDULE_NAME_NEW));
+                Assert.NotNull(oTasks.GetTask(cGlobal.ASP_STARTUP_SCHEDULE_NAME));
+                Assert.True(cGlobal.oScanSettings.AutoLaunch);
+                // Product messages are shown again from the scheduler's task.
+                Check(oSet, "cCbxNotify", false);
+                Call(oSet, "GetStatus");
+                Assert.True(Get<CheckBox>(oSet, "cCbxNotify").Checked, "product messages shown");
+
+                // Auto launch off, with the saved notice. (Mono reports a Unix platform, so the
+                // removal takes the pre-Vista path: the Run entry goes, the task stays.)
+                Check(oSet, "cCbxAutoLaunch", false);
+                Assert.Equal(new[] { "ASP_SETTINGS_SAVED" }, Answering(DialogResult.OK, () => Call(oSet, "btnOK_Click", true)));
+                Assert.False(cGlobal.oScanSettings.AutoLaunch);
+                Call(oSet, "GetStatus");
+                Assert.False(Get<CheckBox>(oSet, "cCbxAutoLaunch").Checked);
             });
         }
     }

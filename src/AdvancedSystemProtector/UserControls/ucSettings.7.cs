@@ -29,7 +29,8 @@ namespace AdvancedSystemProtector.UserControls
 						// /f replaces an existing task with the same name, so saving again
 						// overwrites it instead of failing. The task runs as SYSTEM every 360
 						// minutes over a 24:00 window, which is four runs a day.
-						arguments = string.Format("/create /f /ru SYSTEM /sc DAILY /tn \"{2}_IPMScheduler\" /tr \"\\\"{0}_{0}\\\" \\\"{3}\\\" \\\"{4}\\\"\" /ri 360 /du 24:00", new object[]
+						// The task bears MP_IPM_SCHEDULE_NAME_NEW, the name GetStatus and Delete look for.
+						arguments = string.Format("/create /f /ru SYSTEM /sc DAILY /tn \"{2}\" /tr \"\\\"{0}_{0}\\\" \\\"{3}\\\" \\\"{4}\\\"\" /ri 360 /du 24:00", new object[]
 						{
 							ScanEngine.cGlobal.BUILDID,
 							21600,
@@ -42,7 +43,7 @@ namespace AdvancedSystemProtector.UserControls
 					}
 					else
 					{
-						arguments = string.Format("/create /f /ru SYSTEM /sc DAILY /tn \"{2}_IPMScheduler\" /tr \"\\\"{0}_{0}\\\" \\\"{3}\\\" \\\"{4}\\\"\" /ri 360 /du 24:00", new object[]
+						arguments = string.Format("/create /f /ru SYSTEM /sc DAILY /tn \"{2}\" /tr \"\\\"{0}_{0}\\\" \\\"{3}\\\" \\\"{4}\\\"\" /ri 360 /du 24:00", new object[]
 						{
 							ScanEngine.cGlobal.BUILDID,
 							21600,
