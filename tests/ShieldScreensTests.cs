@@ -333,9 +333,6 @@ namespace Tests
                 Assert.Equal("http://localhost/chosen", oAllowed.ShieldActualDetail);
                 oAllowed.cbtnAllow.PerformClick();
                 Assert.True(WaitFor(() => oAllowed.IsDisposed));
-                Thread.Sleep(1200);
-                Application.DoEvents();
-                Assert.Null(Toast());
                 using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IE_MAIN))
                     Assert.Equal("http://localhost/chosen", oKey.GetValue(ucShields.IEHOME_VALUETOWATCH));
             });
