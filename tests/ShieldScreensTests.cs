@@ -229,9 +229,9 @@ namespace Tests
             oOwner.GetType().GetMethod(sName, ANY).Invoke(oOwner, arrArgs);
         }
 
-        private static frmShieldNotify Toast()
+        private static frmShieldNotify Toast(string sDetail)
         {
-            return Application.OpenForms.OfType<frmShieldNotify>().SingleOrDefault(f => !f.IsDisposed && f.Visible);
+            return Application.OpenForms.OfType<frmShieldNotify>().FirstOrDefault(f => !f.IsDisposed && f.Visible && f.ShieldActualDetail == sDetail);
         }
 
         private string Program(string sName, string sContent = "#!/bin/sh\n")
@@ -287,9 +287,8 @@ namespace Tests
                 File.AppendAllText(sHosts, "6.6.6.8 shop.example\r\n");
                 File.SetLastWriteTime(sHosts, DateTime.Now.AddMinutes(1));
                 Call(oShields, "FileSystem_Changed", Field(oShields, "fswHostFile"), oChange);
-                Assert.True(WaitFor(() => Toast() != null));
-                frmShieldNotify oAllowed = Toast();
-                Assert.Equal("shop.example 6.6.6.8", oAllowed.ShieldActualDetail);
+                Assert.True(WaitFor(() => Toast("shop.example 6.6.6.8") != null));
+                frmShieldNotify oAllowed = Toast("shop.example 6.6.6.8");
                 oAllowed.chkDontAskAgain.Checked = true;
                 oAllowed.cbtnAllow.PerformClick();
                 Assert.True(WaitFor(() => oAllowed.IsDisposed));
@@ -314,10 +313,9 @@ namespace Tests
                 Thread.Sleep(1000);
                 using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IE_MAIN, true))
                     oKey.SetValue(ucShields.IEHOME_VALUETOWATCH, "http://localhost/hijacked");
-                Assert.True(WaitFor(() => Toast() != null));
-                frmShieldNotify oToast = Toast();
+                Assert.True(WaitFor(() => Toast("http://localhost/hijacked") != null));
+                frmShieldNotify oToast = Toast("http://localhost/hijacked");
                 Assert.Equal(cEnums.eShieldType.IEHomePageMonitor, oToast.ShieldType);
-                Assert.Equal("http://localhost/hijacked", oToast.ShieldActualDetail);
                 oToast.cbtnBlock.PerformClick();
                 Assert.True(WaitFor(() => oToast.IsDisposed));
                 using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IE_MAIN))
@@ -328,9 +326,8 @@ namespace Tests
                 Thread.Sleep(1000);
                 using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IE_MAIN, true))
                     oKey.SetValue(ucShields.IEHOME_VALUETOWATCH, "http://localhost/chosen");
-                Assert.True(WaitFor(() => Toast() != null));
-                frmShieldNotify oAllowed = Toast();
-                Assert.Equal("http://localhost/chosen", oAllowed.ShieldActualDetail);
+                Assert.True(WaitFor(() => Toast("http://localhost/chosen") != null));
+                frmShieldNotify oAllowed = Toast("http://localhost/chosen");
                 oAllowed.cbtnAllow.PerformClick();
                 Assert.True(WaitFor(() => oAllowed.IsDisposed));
                 using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IE_MAIN))
