@@ -340,6 +340,7 @@ namespace Tests
         /// </summary>
         private static frmAddonsNewUI OpenForm()
         {
+            WinFormsPosting.ToThisThread();
             frmAddonsNewUI oForm = new frmAddonsNewUI();
             oForm.Show();
             TreeView oTree = Tree(oForm);

@@ -202,6 +202,7 @@ namespace Tests
             cGlobal.AppSettings["ASP_MANAGER_URL"] = sOldUrl.Replace(":58084/", ":" + WEBSERVICE_PORT + "/");
             // the service client is made once and kept: made again here, and after the test
             cAspManagerHolder.oAspManager = null;
+            WinFormsPosting.ToThisThread();
             try
             {
                 cFoundItems oItem = new cFoundItems(Path.Combine(m_sTemp, "tool.exe"), null, null, Path.Combine(m_sTemp, "tool.exe"), cEnums.eDbType.Md5, cEnums.ePackedType.NotPacked) { SpywareName = "Test.FalseAlarm", FoundArea = cEnums.eScanArea.FileSystem };
