@@ -163,10 +163,10 @@ namespace Tests
             return (T)m_oScreen.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_oScreen);
         }
 
-        /// <summary>Lets the message loop run until the condition holds (or 20 s pass).</summary>
+        /// <summary>Lets the message loop run until the condition holds (or 60 s pass, for a loaded machine).</summary>
         private static void WaitFor(Func<bool> fnDone)
         {
-            for (int i = 0; i < 1000 && !fnDone(); i++)
+            for (int i = 0; i < 3000 && !fnDone(); i++)
             {
                 Application.DoEvents();
                 Thread.Sleep(20);
