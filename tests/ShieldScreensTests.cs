@@ -62,15 +62,47 @@ namespace Tests
 
         #region Helpers
 
+        private static Control s_oHost;
+
         /// <summary>
-        /// Makes frmMain as Program.Main does with no switches, shows it on an STA thread, lets its
+        /// A control on an STA thread of the class's own that keeps its message loop for the rest
+        /// of the run, as the program's one UI thread does: Mono's WinForms context posts through
+        /// the first thread that made a control, and a test thread that ended would take the posts
+        /// of every later test with it.
+        /// </summary>
+        private static Control Host
+        {
+            get
+            {
+                if (s_oHost == null)
+                {
+                    ManualResetEvent oReady = new ManualResetEvent(false);
+                    Thread oThread = new Thread(() =>
+                    {
+                        s_oHost = new Control();
+                        s_oHost.CreateControl();
+                        oReady.Set();
+                        Application.Run();
+                    });
+                    oThread.SetApartmentState(ApartmentState.STA);
+                    oThread.IsBackground = true;
+                    oThread.Start();
+                    oReady.WaitOne();
+                }
+                return s_oHost;
+            }
+        }
+
+        /// <summary>
+        /// Makes frmMain as Program.Main does with no switches, shows it on the host's thread, lets its
         /// start-up run, opens the shields screen as the page's tab does and hands both on.
         /// </summary>
         private static void RunShields(Action<frmMain, ucShields> oCheck)
         {
             Exception oFailure = null;
             bool bAutoUpdate = cGlobal.oScanSettings.AutoUpdate, bAutoScan = cGlobal.oScanSettings.AutoScan;
-            Thread oThread = new Thread(() =>
+            ManualResetEvent oDone = new ManualResetEvent(false);
+            Host.BeginInvoke((MethodInvoker)(() =>
             {
                 frmMain oMain = null;
                 try
@@ -109,11 +141,10 @@ namespace Tests
                             oForm.Close();
                         oMain.Dispose();
                     }
+                    oDone.Set();
                 }
-            });
-            oThread.SetApartmentState(ApartmentState.STA);
-            oThread.Start();
-            Assert.True(oThread.Join(120000));
+            }));
+            Assert.True(oDone.WaitOne(120000));
             if (oFailure != null) throw new Exception(oFailure.Message, oFailure);
         }
 
