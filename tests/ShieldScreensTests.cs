@@ -32,7 +32,8 @@ namespace Tests
         private const string IE_MAIN = cGlobal.HKCR_ROOT_KEY_IEMONITOR_PATH + "\\" + ucShields.IEHOME_SUBKEYTOWATCH;
         private const BindingFlags ANY = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
         private static readonly string s_ArchivePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
-        private readonly byte[] m_abArchive = File.ReadAllBytes(s_ArchivePath);
+        // ExtractDatabase deletes the archive beside the program once unpacked: it is put back after
+        private readonly byte[] m_abArchive = File.Exists(s_ArchivePath) ? File.ReadAllBytes(s_ArchivePath) : null;
         private readonly string m_sTemp = Path.Combine(Path.GetTempPath(), "shieldscreens_" + Guid.NewGuid().ToString("N"));
         private readonly string m_sOldData = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
         private readonly object m_oOldStartPage;
@@ -55,7 +56,8 @@ namespace Tests
                     oKey.DeleteValue(ucShields.IEHOME_VALUETOWATCH, false);
                 else
                     oKey.SetValue(ucShields.IEHOME_VALUETOWATCH, m_oOldStartPage);
-            File.WriteAllBytes(s_ArchivePath, m_abArchive);
+            if (m_abArchive != null)
+                File.WriteAllBytes(s_ArchivePath, m_abArchive);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_sOldData);
             Directory.Delete(m_sTemp, true);
         }
