@@ -32,7 +32,8 @@ namespace Tests
         private const string IE_MAIN = cGlobal.HKCR_ROOT_KEY_IEMONITOR_PATH + "\\" + ucShields.IEHOME_SUBKEYTOWATCH;
         private const BindingFlags ANY = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
         private static readonly string s_ArchivePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
-        private readonly byte[] m_abArchive = File.ReadAllBytes(s_ArchivePath);
+        // ExtractDatabase deletes the archive beside the program once unpacked: it is put back after
+        private readonly byte[] m_abArchive = File.Exists(s_ArchivePath) ? File.ReadAllBytes(s_ArchivePath) : null;
         private readonly string m_sTemp = Path.Combine(Path.GetTempPath(), "shieldscreens_" + Guid.NewGuid().ToString("N"));
         private readonly string m_sOldData = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
         private readonly object m_oOldStartPage;
@@ -55,22 +56,55 @@ namespace Tests
                     oKey.DeleteValue(ucShields.IEHOME_VALUETOWATCH, false);
                 else
                     oKey.SetValue(ucShields.IEHOME_VALUETOWATCH, m_oOldStartPage);
-            File.WriteAllBytes(s_ArchivePath, m_abArchive);
+            if (m_abArchive != null)
+                File.WriteAllBytes(s_ArchivePath, m_abArchive);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_sOldData);
             Directory.Delete(m_sTemp, true);
         }
 
         #region Helpers
 
+        private static Control s_oHost;
+
         /// <summary>
-        /// Makes frmMain as Program.Main does with no switches, shows it on an STA thread, lets its
+        /// A control on an STA thread of the class's own that keeps its message loop for the rest
+        /// of the run, as the program's one UI thread does: Mono's WinForms context posts through
+        /// the first thread that made a control, and a test thread that ended would take the posts
+        /// of every later test with it.
+        /// </summary>
+        private static Control Host
+        {
+            get
+            {
+                if (s_oHost == null)
+                {
+                    ManualResetEvent oReady = new ManualResetEvent(false);
+                    Thread oThread = new Thread(() =>
+                    {
+                        s_oHost = new Control();
+                        s_oHost.CreateControl();
+                        oReady.Set();
+                        Application.Run();
+                    });
+                    oThread.SetApartmentState(ApartmentState.STA);
+                    oThread.IsBackground = true;
+                    oThread.Start();
+                    oReady.WaitOne();
+                }
+                return s_oHost;
+            }
+        }
+
+        /// <summary>
+        /// Makes frmMain as Program.Main does with no switches, shows it on the host's thread, lets its
         /// start-up run, opens the shields screen as the page's tab does and hands both on.
         /// </summary>
         private static void RunShields(Action<frmMain, ucShields> oCheck)
         {
             Exception oFailure = null;
             bool bAutoUpdate = cGlobal.oScanSettings.AutoUpdate, bAutoScan = cGlobal.oScanSettings.AutoScan;
-            Thread oThread = new Thread(() =>
+            ManualResetEvent oDone = new ManualResetEvent(false);
+            Host.BeginInvoke((MethodInvoker)(() =>
             {
                 frmMain oMain = null;
                 try
@@ -109,11 +143,10 @@ namespace Tests
                             oForm.Close();
                         oMain.Dispose();
                     }
+                    oDone.Set();
                 }
-            });
-            oThread.SetApartmentState(ApartmentState.STA);
-            oThread.Start();
-            Assert.True(oThread.Join(120000));
+            }));
+            Assert.True(oDone.WaitOne(120000));
             if (oFailure != null) throw new Exception(oFailure.Message, oFailure);
         }
 
