@@ -287,7 +287,8 @@ namespace Tests
             });
         }
 
-        private static readonly string ARCHIVE = Path.Combine(Path.GetDirectoryName(EXE), cGlobal.DATABASE_FILENAME);
+        // ExtractDatabase unpacks and deletes the archive beside this process: it is put back after.
+        private static readonly string ARCHIVE = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
 
         private static NotifyIcon NotifyIcon(frmMain oMain)
         {
