@@ -283,7 +283,7 @@ namespace Tests
             }
         }
 
-        private static void RunMain(string[] args, Action<frmMain> oCheck, Action<frmMain> oBeforeShow = null)
+        internal static void RunMain(string[] args, Action<frmMain> oCheck, Action<frmMain> oBeforeShow = null)
         {
             Exception oFailure = null;
             bool bAutoUpdate = cGlobal.oScanSettings.AutoUpdate, bAutoScan = cGlobal.oScanSettings.AutoScan;

@@ -84,6 +84,13 @@ namespace System.Windows.Forms
             {
                 Attributes[sName] = sValue;
             }
+
+            /// <summary>What was set under sName, or null (nothing set).</summary>
+            public string GetAttribute(string sName)
+            {
+                string sValue;
+                return Attributes.TryGetValue(sName, out sValue) ? sValue : null;
+            }
         }
     }
 }

@@ -536,7 +536,7 @@ namespace AdvancedSystemProtector.Nags
 
 		private void InitializeComponent()
 		{
-			webBrower = new WebBrowser();
+			webBrower = new cWebBrowser();
 			bgwRegister = new BackgroundWorker();
 			SuspendLayout();
 			webBrower.Dock = DockStyle.Fill;
@@ -589,7 +589,7 @@ namespace AdvancedSystemProtector.Nags
 
 		private IContainer components;
 
-		private WebBrowser webBrower;
+		private cWebBrowser webBrower;
 
 		private BackgroundWorker bgwRegister;
 	}

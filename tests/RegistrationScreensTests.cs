@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using AdvancedSystemProtector;
+using AdvancedSystemProtector.Nags;
+using ScanEngine;
+using ScanEngine.Core;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Registration, the result toasters, live support and the licence nags, as the running main
+    /// window opens them (frmMain made as StartTests makes it). Modal dialogs are answered by a
+    /// timer on the window's thread.
+    /// </summary>
+    public class RegistrationScreensTests
+    {
+        private const BindingFlags ANY = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+
+        private static object Field(object oObject, string sName)
+        {
+            return oObject.GetType().GetField(sName, ANY).GetValue(oObject);
+        }
+
+        private static void Call(object oObject, string sName, params object[] args)
+        {
+            oObject.GetType().GetMethod(sName, ANY).Invoke(oObject, args);
+        }
+
+        /// <summary>
+        /// Runs oAction (which opens modal forms) while oTick is called every 200 ms with the open
+        /// forms; message boxes are closed and their texts kept.
+        /// </summary>
+        private static List<string> Answering(Action oAction, Action<Form[]> oTick)
+        {
+            List<string> lstTexts = new List<string>();
+            System.Windows.Forms.Timer oTimer = new System.Windows.Forms.Timer { Interval = 200 };
+            Form oSeen = null;
+            oTimer.Tick += (s, e) =>
+            {
+                Form[] arrOpen = Application.OpenForms.Cast<Form>().ToArray();
+                Form oBox = arrOpen.FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                if (oBox != null)
+                {
+                    // closed at the tick after it was first seen (Mono's box reads as not visible)
+                    if (oBox == oSeen)
+                    {
+                        lstTexts.Add(Convert.ToString(oBox.GetType().GetField("msgbox_text", ANY).GetValue(oBox)));
+                        oBox.Close();
+                    }
+                    oSeen = oBox;
+                    return;
+                }
+                oTick(arrOpen);
+            };
+            oTimer.Start();
+            try { oAction(); }
+            finally { oTimer.Stop(); oTimer.Dispose(); }
+            return lstTexts;
+        }
+
+        private static T Open<T>(Form[] arrOpen) where T : Form
+        {
+            return arrOpen.OfType<T>().FirstOrDefault(f => f.Visible);
+        }
+
+        // Job 1
+        [Fact]
+        public void Register_TypedKeyIsRefusedByTheLicenceServer_MalformedKeyCaughtFirst()
+        {
+            // the key field of the page and its value attribute (their hidden names' placeholders)
+            string sKeyField = (unchecked(52762566 - 474744491) ^ -422813083).ToString();
+            string sValue = (unchecked(-1045435879 - 1842885088) ^ 1405275591).ToString();
+            using (new ReplacementServer("licence.py", 58085))
+            {
+                StartTests.RunMain(new string[0], oMain =>
+                {
+                    int nStep = 0;
+                    List<string> lstTexts = Answering(() => oMain.ShowScreen(6, 6), arrOpen =>
+                    {
+                        frmRegisterNag oNag = Open<frmRegisterNag>(arrOpen);
+                        if (oNag == null) return;
+                        cWebBrowser.cPage oPage = (cWebBrowser.cPage)(object)((cWebBrowser)Field(oNag, "webBrower")).Document;
+                        if (nStep == 0)
+                        {
+                            nStep = 1;
+                            oPage.GetElementById(sKeyField).SetAttribute(sValue, "12345-67890");
+                            oNag.BeginInvoke(new MethodInvoker(oNag.RegisterNow));
+                        }
+                        else if (nStep == 1 && !((BackgroundWorker)Field(oNag, "bgwRegister")).IsBusy)
+                        {
+                            nStep = 2;
+                            oPage.GetElementById(sKeyField).SetAttribute(sValue, "AAAAA-AAAAA-AAAAA-AAAAA-AAAAA");
+                            oNag.BeginInvoke(new MethodInvoker(oNag.RegisterNow));
+                        }
+                        else if (nStep == 2 && !((BackgroundWorker)Field(oNag, "bgwRegister")).IsBusy)
+                        {
+                            nStep = 3;
+                            // the page's own "not busy" mark on its close veto
+                            oPage.GetElementById((1077368691 ^ 1075981575).ToString()).SetAttribute((-1802051995 ^ -1803311895).ToString(), "false");
+                            oNag.BeginInvoke(new MethodInvoker(oNag.frmClose));
+                        }
+                    });
+                    Assert.Equal(3, nStep);
+                    // the malformed key's message (before any call), then the licence server's answer as written
+                    Assert.Equal(2, lstTexts.Count);
+                    Assert.Equal(cResourceManager.LoadString((~184858219 ^ -185712744).ToString()), lstTexts[0]);
+                    Assert.Equal(APIControllerNew.GetActivationMessage(LICENSE_STATUS.FRAUD), lstTexts[1]);
+                    Assert.False(cGlobal.cRegDetails.IsRegistered);
+                    Assert.False(APIControllerNew.nRegistered);
+                    Assert.True(oMain.NotifyIconContextMenu.Items[2].Enabled);
+                });
+            }
+        }
+    }
+}
