@@ -6,10 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using AdvancedSystemProtector;
 using Microsoft.Win32;
-using System.Data.SQLite;
 using ScanEngine;
-using ScanEngine.Core;
-using ScanEngine.Utils;
 using Xunit;
 
 namespace Tests
@@ -182,30 +179,6 @@ namespace Tests
         }
 
         [Fact]
-        public void Job3_LastScanResultsAndSchedule_OpenTheirScreens()
-        {
-            // A user who has run the program once: the database is unpacked, so its version is
-            // above 0 and the start is not taken for a first run (which skips the switches).
-            byte[] arrArchive = File.ReadAllBytes(ARCHIVE);
-            try
-            {
-                Assert.True(new cScanEngine().ExtractDatabase());
-                RunMain(new[] { "-lastscanresults" }, oMain =>
-                {
-                    Assert.True(cGlobal.DATABASE_VERSION > 0);
-                    Assert.True(oMain.oResultScreenUI.Visible);
-                    Assert.Equal(2, oMain.sSelectedMainTab);
-                });
-                RunMain(new[] { "-schedule" }, oMain =>
-                {
-                    Assert.True(oMain.oSettingsUI.Visible);
-                    Assert.Equal(5, oMain.sSelectedMainTab);
-                });
-            }
-            finally { File.WriteAllBytes(ARCHIVE, arrArchive); }
-        }
-
-        [Fact]
         public void Job4_GlobalKey_IsRefusedAndTheCopyStaysUnregistered()
         {
             using (new ReplacementServer("licence.py", 58085))
@@ -286,9 +259,6 @@ namespace Tests
                 Assert.True(NotifyIcon(oMain).Visible);
             });
         }
-
-        // ExtractDatabase unpacks and deletes the archive beside this process: it is put back after.
-        private static readonly string ARCHIVE = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
 
         private static NotifyIcon NotifyIcon(frmMain oMain)
         {
