@@ -1,9 +1,14 @@
 #!/bin/bash
 # Builds the program, its stand-ins and its tests, then runs the tests under Mono in a virtual display.
+# The classes that run the main window each get a process of their own: Mono's WinForms sends every
+# background worker's completion to the first thread of the process that made a control.
 set -e -o pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 OUT=$(mktemp)
+WINDOWS="Tests.StartTests Tests.ScanScreensTests Tests.QuarantineScreenTests Tests.SettingsScreenTests Tests.ShieldScreensTests Tests.RegistrationScreensTests"
 dotnet build tests/Tests.csproj -c Release -nologo -v q
-xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Release/net48/Tests.dll -parallel none -noshadow | tee "$OUT"
-sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$OUT" | tail -1 | { read t e f s; echo "$((t-e-f-s)) passed, $((e+f)) failed, $s skipped"; }
+run() { xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Release/net48/Tests.dll -parallel none -noshadow "$@" | tee -a "$OUT"; }
+run $(for c in $WINDOWS; do echo -noclass $c; done)
+for c in $WINDOWS; do run -class $c; done
+sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$OUT" | awk '{t+=$1; f+=$2+$3; s+=$4} END {print t-f-s " passed, " f " failed, " s " skipped"}'
