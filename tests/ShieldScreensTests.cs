@@ -480,7 +480,7 @@ namespace Tests
         }
 
         // Job 6
-        [Fact(Skip = "passes alone; fails after the rest of the suite in one process under Mono")]
+        [Fact]
         public void BrowserAddonManagerButton_OpensTheManager_ThenTheRegistrationNagWhenAsked()
         {
             Assert.True(cGlobal.bShowBrowserCleanerSettings);
