@@ -301,7 +301,7 @@ namespace Tests
         }
 
         // Job 3
-        [Fact(Skip = "passes alone; fails after the rest of the suite in one process under Mono")]
+        [Fact, Trait("Run", "Alone")]
         public void Job3_RemoveTheCheckedItems_TheyLeaveTheQuarantine()
         {
             ScanAndClean("DelA|d/one.exe", "DelB|d/two.exe", "Stays|d/stays.exe");

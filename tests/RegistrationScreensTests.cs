@@ -70,8 +70,8 @@ namespace Tests
             return arrOpen.OfType<T>().FirstOrDefault(f => f.Visible);
         }
 
-        // Job 1 (passes run alone; after the other tests of this class its modal loop has hung once: skipped until that is understood)
-        [Fact(Skip = "hangs when run after the other tests of this class")]
+        // Job 1 (after the other tests of this class its modal loop has hung once: it runs in a process of its own)
+        [Fact, Trait("Run", "Alone")]
         public void Register_TypedKeyIsRefusedByTheLicenceServer_MalformedKeyCaughtFirst()
         {
             // the key field of the page and its value attribute (their hidden names' placeholders)

@@ -193,9 +193,7 @@ namespace Tests
 
         #endregion
 
-        // Passes run alone (-class Tests.ScanScreensTests); after the rest of the suite a wait for
-        // the screens runs out (state left by other tests, not yet found).
-        [Fact(Skip = "passes alone; fails after the rest of the suite (see the report)")]
+        [Fact, Trait("Run", "Alone")]
         public void Job1_ScansFromHomeAndStatus_ScannerShowsProgress_ResultsListWhatWasFound()
         {
             OnMain(() =>

@@ -151,7 +151,7 @@ namespace Tests
 
         #endregion
 
-        [Fact(Skip = "In the whole suite a start left by an earlier test can store another scan type between the two starts; passes alone")]
+        [Fact, Trait("Run", "Alone")]
         public void Job1_CustomScanSetup_SavedAndReadByTheNextCustomScan()
         {
             string sFolder = Path.Combine(m_sTemp, "scan me");
