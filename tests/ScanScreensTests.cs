@@ -59,10 +59,7 @@ namespace Tests
 
         public void Dispose()
         {
-            if (m_oMain != null)
-            {
-                m_oMain.Invoke(new Action(() => { m_oMain.Dispose(); Application.ExitThread(); }));
-            }
+            CloseMain();
             new cScanEngine().QuarantineDeleteSpyware(string.Join(";", new[] { "EICAR-Test-File", m_sListedName }));
             Directory.Delete(m_sDir, true);
             File.WriteAllBytes(s_ArchivePath, s_Archive);
@@ -71,6 +68,15 @@ namespace Tests
         }
 
         #region Helpers
+
+        private void CloseMain()
+        {
+            if (m_oMain != null)
+            {
+                m_oMain.Invoke(new Action(() => { m_oMain.Dispose(); Application.ExitThread(); }));
+                m_oMain = null;
+            }
+        }
 
         private static void AddSignature(int nId, string sName, string sPath)
         {
@@ -105,6 +111,8 @@ namespace Tests
             cGlobal.oScanSettings.SaveGeneralSettings();
             Thread oThread = new Thread(() =>
             {
+                // Each test's window has a thread of its own: the workers' completions go to it.
+                WinFormsPosting.ToThisThread();
                 m_oMain = new frmMain(new string[0], false);
                 oReady.Set();
                 Application.Run();
@@ -121,9 +129,10 @@ namespace Tests
                 System.Windows.Forms.Timer oAnswer = new System.Windows.Forms.Timer { Interval = 100 };
                 oAnswer.Tick += (s, e) =>
                 {
-                    foreach (Form oOpen in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.GetType().Name == "MessageBoxForm").ToList())
+                    foreach (Form oOpen in Application.OpenForms.Cast<Form>().Where(f => f.Modal && (f.GetType().Name == "MessageBoxForm" || f.GetType().Namespace.EndsWith("Nags"))).ToList())
                     {
-                        m_lstMessages.Add(Convert.ToString(oOpen.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oOpen)));
+                        FieldInfo oText = oOpen.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        m_lstMessages.Add(oText != null ? Convert.ToString(oText.GetValue(oOpen)) : oOpen.GetType().Name);
                         oOpen.DialogResult = m_eAnswer;
                     }
                 };
@@ -141,10 +150,10 @@ namespace Tests
                 throw new Exception("On the screens: " + oError.Message, oError);
         }
 
-        /// <summary>Lets the message loop run until the condition holds (or 60 s pass).</summary>
-        private static bool WaitFor(Func<bool> fnDone)
+        /// <summary>Lets the message loop run until the condition holds (or nSteps × 20 ms pass).</summary>
+        private static bool WaitFor(Func<bool> fnDone, int nSteps = 3000)
         {
-            for (int i = 0; i < 3000 && !fnDone(); i++)
+            for (int i = 0; i < nSteps && !fnDone(); i++)
             {
                 Application.DoEvents();
                 Thread.Sleep(20);
@@ -162,14 +171,38 @@ namespace Tests
             return PageOf(oScreen).ScriptCalls.Where(x => x.Key == sFunction).Select(x => x.Value).ToList();
         }
 
-        /// <summary>Runs a page call that starts a scan and lets the loop run until the scan has ended.</summary>
-        private void Scan(Action oStart)
+        /// <summary>
+        /// Runs a page call that starts a scan and lets the loop run until the scan has ended; gives
+        /// the finds the scanner page was told of meanwhile (name, location, count, suspicious).
+        /// </summary>
+        private List<object[]> Scan(Action oStart)
         {
+            int nFound = Calls(m_oMain.oScannerUI, "updateFiles").Count;
             int nDone = Calls(m_oMain.oScannerUI, "ScanResult").Count + Calls(m_oMain.oScannerUI, "DisplayStandByScanResult").Count;
             oStart();
             Assert.True(m_oMain.oScannerUI.Visible);
             Assert.True(WaitFor(() => !cGlobal.b_SCAN_STARTED && Calls(m_oMain.oScannerUI, "ScanResult").Count + Calls(m_oMain.oScannerUI, "DisplayStandByScanResult").Count > nDone));
             Assert.True(WaitFor(() => !ScanWorker.IsBusy && !cGlobal.b_CONTROLS_DISABLED));
+            return Calls(m_oMain.oScannerUI, "updateFiles").Skip(nFound).ToList();
+        }
+
+        private bool Lists(List<object[]> lstFound, string sName, string sFile)
+        {
+            return lstFound.Any(x => (string)x[0] == sName && ((string)x[1]).ToLower() == Path.Combine(m_sDir, sFile).ToLower());
+        }
+
+        /// <summary>The custom scan's saved items (and every area): this test's folder.</summary>
+        private void SaveCustomItems(cEnums.eScanType eType)
+        {
+            cGlobal.oScanParams.ScanType = eType;
+            cGlobal.oScanParams.ScanFileSystem = cGlobal.oScanParams.ScanRegistry = cGlobal.oScanParams.ScanMemory = cGlobal.oScanParams.ScanCookies = cGlobal.oScanParams.ScanWindowsSettings = true;
+            cGlobal.oScanParams.CustomScanItems = new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>(m_sDir, 1) };
+            cGlobal.oScanSettings.SaveCustomScanSettings(true);
+        }
+
+        private static bool InFront(Control oScreen)
+        {
+            return oScreen.Visible && oScreen.Parent.Controls.GetChildIndex(oScreen) == 0;
         }
 
         private System.ComponentModel.BackgroundWorker ScanWorker
@@ -186,48 +219,202 @@ namespace Tests
             oPage.GetElementById("undoCustomScanCK").SetAttribute("value", (!bQuick && !bDeep).ToString());
         }
 
-        private List<string> Found(string sFunction = "updateFiles")
-        {
-            return Calls(m_oMain.oScannerUI, sFunction).Select(x => (string)x[0]).ToList();
-        }
-
         #endregion
 
-        [Fact, Trait("Run", "Alone")]
+        [Fact]
         public void Job1_ScansFromHomeAndStatus_ScannerShowsProgress_ResultsListWhatWasFound()
         {
+            // Today's scan log, as a scan that found nothing leaves it.
+            cGlobal.oScanSettings.SaveLastScanLogDetails("Scan_" + DateTime.Now.ToString("dd-MMM-yyyy"), 0, 0, true, 0, 0, string.Empty);
             OnMain(() =>
             {
-                // Home: quick (no scan before), over the quick-scan folders (this test's folder).
-                Scan(() => m_oMain.oHomeUI.LoadBaseScanner(false));
+                // Home, the last scan clean: quick, over the quick-scan folders (this test's
+                // folder); the scanner page is told of the start and of each find, with its location.
+                List<object[]> lstFound = Scan(() => m_oMain.oHomeUI.LoadBaseScanner(true));
                 Assert.Equal(cEnums.eScanType.QuickScan, cGlobal.oScanParams.ScanType);
                 Assert.Equal(new[] { m_sDir }, m_oMain.oScannerUI.oScanEngine.CustomFilePathList);
-                Assert.Contains("EICAR-Test-File", Found());
+                Assert.NotEmpty(Calls(m_oMain.oScannerUI, "ScanStarted"));
+                Assert.True(Lists(lstFound, "EICAR-Test-File", "eicar.com"));
 
-                // Scan status, quick: the quick-scan folders (this test's folder).
-                ChooseOnStatusPage(true, false);
-                Scan(() => m_oMain.oScanStatus.LoadBaseScanner(false));
-                Assert.Equal(cEnums.eScanType.QuickScan, m_oMain.oScannerUI.oScanEngine.ScanType);
-                Assert.Contains("EICAR-Test-File", Found());
-
+                // The results: name and threat level of each find.
                 m_oMain.oScanStatus.LoadBaseLastScanResults();
-                Assert.True(m_oMain.oResultScreenUI.Visible);
+                Assert.True(InFront(m_oMain.oResultScreenUI));
                 List<object[]> lstRows = Calls(m_oMain.oResultScreenUI, "insertInTable");
                 Assert.Contains(lstRows, x => (string)x[1] == "EICAR-Test-File" && (string)x[11] == "1");
                 Assert.Contains(lstRows, x => (string)x[1] == m_sListedName && (string)x[11] == "2");
-                Assert.Contains(m_oMain.oScannerUI.oScanEngine.DFinalResultList["EICAR-Test-File"], x => x.Value_1.ToLower() == Path.Combine(m_sDir, "eicar.com").ToLower());
 
-                // Scan status, deep with the custom settings' items: this test's folder.
-                cGlobal.oScanParams.CustomScanItems.Clear();
-                cGlobal.oScanParams.CustomScanItems.Add(new KeyValuePair<string, int>(m_sDir, 1));
-                cGlobal.oScanParams.ScanType = cEnums.eScanType.DeepScan;
-                cGlobal.oScanSettings.SaveCustomScanSettings(true);
+                // Home again, its tab shown after a scan that found something: deep, over the
+                // system's drives (NTFS or FAT: none here).
+                m_oMain.ShowScreen(1, 1);
+                Scan(() => m_oMain.oHomeUI.LoadBaseScanner(true));
+                Assert.Equal(cEnums.eScanType.DeepScan, cGlobal.oScanParams.ScanType);
+                Assert.Equal(new CUtils().GetSystemDrives(), m_oMain.oScannerUI.oScanEngine.CustomFilePathList);
+
+                // Scan status, quick; then deep over the custom settings' items (this test's folder).
+                ChooseOnStatusPage(true, false);
+                Assert.True(Lists(Scan(() => m_oMain.oScanStatus.LoadBaseScanner(true)), "EICAR-Test-File", "eicar.com"));
+                Assert.Equal(cEnums.eScanType.QuickScan, m_oMain.oScannerUI.oScanEngine.ScanType);
+                SaveCustomItems(cEnums.eScanType.DeepScan);
                 ChooseOnStatusPage(false, true);
-                Scan(() => m_oMain.oScanStatus.LoadBaseScanner(false));
+                Assert.True(Lists(Scan(() => m_oMain.oScanStatus.LoadBaseScanner(true)), "EICAR-Test-File", "eicar.com"));
                 Assert.Equal(cEnums.eScanType.DeepScan, m_oMain.oScannerUI.oScanEngine.ScanType);
-                Assert.Contains("EICAR-Test-File", Found());
-                Assert.Contains(m_sListedName, m_oMain.oScannerUI.oScanEngine.DFinalResultList.Keys);
+                Assert.Equal(new[] { m_sDir }, m_oMain.oScannerUI.oScanEngine.CustomFilePathList);
             });
+        }
+
+        [Fact]
+        public void Job1_CustomScanFromHomeAndStatus_NoItemChosenStartsNone()
+        {
+            SaveCustomItems(cEnums.eScanType.CustomScan);
+            OnMain(() =>
+            {
+                // Home: the custom setup opens on the settings screen with the saved items; its
+                // scan button scans them.
+                m_oMain.oHomeUI.ShowCustomScanner();
+                Assert.True(InFront(m_oMain.oSettingsUI));
+                CheckedListBox lvItems = (CheckedListBox)typeof(AdvancedSystemProtector.UserControls.ucSettings).GetField("lvCSFDList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_oMain.oSettingsUI);
+                Assert.Equal(new[] { m_sDir }, lvItems.CheckedItems.Cast<string>());
+                Assert.True(Lists(Scan(() => m_oMain.oSettingsUI.StartCustomScan()), "EICAR-Test-File", "eicar.com"));
+                Assert.Equal(cEnums.eScanType.CustomScan, m_oMain.oScannerUI.oScanEngine.ScanType);
+                Assert.Contains(m_sListedName, m_oMain.oScannerUI.oScanEngine.DFinalResultList.Keys);
+
+                // Scan status with neither quick nor deep chosen: the custom setup, no scan.
+                int nStarted = Calls(m_oMain.oScannerUI, "ScanStarted").Count;
+                m_oMain.ShowScreen(2, 2);
+                ChooseOnStatusPage(false, false);
+                m_oMain.oScanStatus.LoadBaseScanner(true);
+                Assert.True(InFront(m_oMain.oSettingsUI));
+
+                // No item chosen: the user is told, and no scan starts.
+                lvItems.SetItemChecked(0, false);
+                m_oMain.oSettingsUI.StartCustomScan();
+                Assert.Single(m_lstMessages);
+                WaitFor(() => false, 50);
+                Assert.False(ScanWorker.IsBusy || cGlobal.b_SCAN_STARTED);
+                Assert.Equal(nStarted, Calls(m_oMain.oScannerUI, "ScanStarted").Count);
+            });
+        }
+
+        [Fact]
+        public void Job2_StopARunningScan_AfterTheConfirmation()
+        {
+            // Enough files for the scan to be under way when the stop is asked for.
+            for (int i = 0; i < 3000; i++)
+            {
+                File.WriteAllText(Path.Combine(m_sDir, "f" + i + ".exe"), "file " + i);
+            }
+            OnMain(() =>
+            {
+                // Answered No: the scan goes on to its end.
+                m_eAnswer = DialogResult.No;
+                List<object[]> lstFound = Scan(() =>
+                {
+                    m_oMain.oHomeUI.LoadBaseScanner(true);
+                    WaitFor(() => Calls(m_oMain.oScannerUI, "ScanStarted").Count > 0);
+                    m_oMain.oScannerUI.StopScan();
+                });
+                Assert.Single(m_lstMessages);
+                Assert.False(m_oMain.oScannerUI.BStop);
+                Assert.True(Lists(lstFound, "EICAR-Test-File", "eicar.com"));
+                int nAll = m_oMain.oScannerUI.oScanEngine.FileScanCount;
+                Assert.True(nAll > 3000);
+                Assert.Empty(Calls(m_oMain.oScannerUI, "DisplayStandByScanResult"));
+
+                // Yes: the engine's scan is aborted, the page shows the stand-by result without the
+                // stop button, and the status screen is filled again.
+                m_eAnswer = DialogResult.Yes;
+                int nStatus = Calls(m_oMain.oScanStatus, "UpdateAllStatus").Count;
+                Scan(() =>
+                {
+                    m_oMain.oHomeUI.LoadBaseScanner(true);
+                    WaitFor(() => Calls(m_oMain.oScannerUI, "ScanStarted").Count > 1);
+                    m_oMain.oScannerUI.StopScan();
+                });
+                Assert.Equal(2, m_lstMessages.Count);
+                Assert.True(m_oMain.oScannerUI.BStop && m_oMain.oScannerUI.oScanEngine.AbortScan);
+                Assert.True(m_oMain.oScannerUI.oScanEngine.FileScanCount < nAll);
+                Assert.Single(Calls(m_oMain.oScannerUI, "DisplayStandByScanResult"));
+                Assert.True(InFront(m_oMain.oScannerUI));
+                Assert.Equal("display: none", PageOf(m_oMain.oScannerUI).GetElementById("StopButton2").Style);
+                Assert.True(Calls(m_oMain.oScanStatus, "UpdateAllStatus").Count > nStatus);
+            });
+        }
+
+        [Fact]
+        public void Job7_LastScanResults_ShowThePreviousScan()
+        {
+            OnMain(() =>
+            {
+                Scan(() => m_oMain.oHomeUI.LoadBaseScanner(true));
+                m_oMain.ShowScreen(1, 1);
+                m_oMain.oHomeUI.LoadBaseLastScanResults();
+                Assert.True(InFront(m_oMain.oResultScreenUI));
+                List<object[]> lstRows = Calls(m_oMain.oResultScreenUI, "insertInTable");
+                Assert.Contains(lstRows, x => (string)x[1] == "EICAR-Test-File" && (string)x[11] == "1");
+                Assert.Contains(lstRows, x => (string)x[1] == m_sListedName && (string)x[11] == "2");
+                Assert.Equal(((int)cEnums.eCurrentStatus.InfectionFound).ToString(), (string)Calls(m_oMain.oResultScreenUI, "updateStatus").Last()[0]);
+
+                // Unregistered, past the one free day: the nag, not the results.
+                cGlobal.oRegSettings.OneTimeCleanDateTime = DateTime.Now.AddDays(-2).ToString("dd-MM-yyyy HH:mm");
+                m_oMain.oScanStatus.LoadBaseLastScanResults();
+                Assert.Equal(new[] { "AfterFree24HoursCleanNag" }, m_lstMessages);
+                Assert.Equal(lstRows.Count, Calls(m_oMain.oResultScreenUI, "insertInTable").Count);
+            });
+            CloseMain();
+            // After a restart, the status screen sums the last scan up: problems found, and how many.
+            cGlobal.oRegSettings.OneTimeCleanDateTime = string.Empty;
+            m_lstMessages.Clear();
+            OnMain(() =>
+            {
+                object[] arrStatus = Calls(m_oMain.oScanStatus, "UpdateAllStatus").Last();
+                Assert.Equal(((int)cEnums.eScanState.eScanFinishedProblemsFound).ToString(), (string)arrStatus[0]);
+                Assert.Equal("2", (string)arrStatus.Last());
+            });
+        }
+
+        [Fact]
+        public void Job8_ShutDownOrRestartChosen_AfterTheScanReachesSystemShutDown()
+        {
+            // Under Mono, SystemShutDown's WMI class cannot be made (NotImplementedException,
+            // caught and logged there): the call is reached and nothing is shut down.
+            Func<string> fnLog = () => File.Exists(cGlobal.FILE_PATH) ? File.ReadAllText(cGlobal.FILE_PATH) : string.Empty;
+            int nLog = fnLog().Length;
+            Func<string, bool> fnReached = sStep => fnLog().Substring(nLog).Split(new[] { sStep }, StringSplitOptions.None).Skip(1).Any(x => x.Contains("SystemShutDown : Exception occured : The method or operation is not implemented."));
+            try
+            {
+                OnMain(() =>
+                {
+                    // Shut down chosen, declined at the end: the choice is forgotten.
+                    cGlobal.zrWQKlyQQ5 = true;
+                    m_eAnswer = DialogResult.No;
+                    Scan(() => m_oMain.oHomeUI.LoadBaseScanner(true));
+                    Assert.Single(m_lstMessages);
+                    Assert.False(cGlobal.zrWQKlyQQ5);
+                    Assert.DoesNotContain("Log_Shutdown_System_Automatically", fnLog().Substring(nLog));
+
+                    // Accepted: SystemShutDown(6).
+                    cGlobal.zrWQKlyQQ5 = true;
+                    m_eAnswer = DialogResult.Yes;
+                    Scan(() => m_oMain.oHomeUI.LoadBaseScanner(true));
+                    Assert.Equal(2, m_lstMessages.Count);
+                    Assert.True(fnReached("Log_Shutdown_System_Automatically"));
+
+                    // A restart asked for while scanning (after the start cleared it), accepted:
+                    // SystemShutDown(4).
+                    cGlobal.zrWQKlyQQ5 = false;
+                    m_oMain.oScannerUI.oScanEngine.oShowScanInitializedEvent += b => cGlobal.PBTQ4dvFeN = true;
+                    Scan(() => m_oMain.oHomeUI.LoadBaseScanner(true));
+                    Assert.Equal(3, m_lstMessages.Count);
+                    Assert.True(fnReached("Log_Restart_System_Automatically"));
+                });
+            }
+            finally
+            {
+                // SystemShutDown's first step, the start-up entry that finishes a clean after the
+                // restart, is undone.
+                cGlobal.zrWQKlyQQ5 = cGlobal.PBTQ4dvFeN = false;
+                cGlobal.oScanSettings.RemoveFromStartupList();
+            }
         }
     }
 }
