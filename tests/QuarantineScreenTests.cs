@@ -301,7 +301,7 @@ namespace Tests
         }
 
         // Job 3
-        [Fact, Trait("Run", "Alone")]
+        [Fact]
         public void Job3_RemoveTheCheckedItems_TheyLeaveTheQuarantine()
         {
             ScanAndClean("DelA|d/one.exe", "DelB|d/two.exe", "Stays|d/stays.exe");
@@ -348,10 +348,9 @@ namespace Tests
         {
             ScanAndClean("LogA|l/one.exe");
             ScanAndClean("LogB|l/two.exe", "LogB|l/three.exe");
+            // the viewer's style sheet, shipped beside the program, where the installer puts it
             string sXsl = Path.Combine(new CUtils().getCommonAppDataApplicationPath(), "LogViewer.xsl");
-            bool bXslThere = File.Exists(sXsl);
-            if (!bXslThere)
-                File.WriteAllText(sXsl, "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:template match=\"/\"><html><body><xsl:for-each select=\"//FullScanLog\"><p><xsl:value-of select=\"@LogDate\"/>: <xsl:value-of select=\"count(.//SpywareName)\"/></p></xsl:for-each></body></html></xsl:template></xsl:stylesheet>");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LogViewer.xsl"), sXsl, true);
             m_sSaveAs = Path.Combine(m_sDir, "report.html");
             bool bAutoSubmit = cGlobal.oScanSettings.AutoSendLogs;
             // the save dialog takes its filter from the language strings
@@ -372,15 +371,15 @@ namespace Tests
                     // page in ExecuteLog, handed to the browser (none here: that start only fails).
                     Handler("dgrLogList_CellContentClick", new DataGridViewCellEventArgs((int)ucQuarantine.eLogListCol.ViewLog, dicRows[m_lstLogs[1]].Index), "dgrLogList");
                     string sPage = Directory.GetFiles(Path.Combine(new CUtils().getUserAppDataLogPath(), "ExecuteLog"), "*.html").Single();
-                    Assert.Contains(Name("LogB"), File.ReadAllText(Path.ChangeExtension(sPage, "xml")));
-                    Assert.Contains("<html>", File.ReadAllText(sPage));
+                    Assert.Contains("<td>" + Name("LogB") + "</td>", File.ReadAllText(sPage));
 
                     // Save the checked logs as one report (btnMailLog_Click)
                     Handler("dgrLogList_CellClick", new DataGridViewCellEventArgs(0, dicRows[m_lstLogs[0]].Index), "dgrLogList");
                     Handler("dgrLogList_CellClick", new DataGridViewCellEventArgs(0, dicRows[m_lstLogs[1]].Index), "dgrLogList");
                     Handler("btnMailLog_Click");
                     Assert.Equal(new[] { cResourceManager.LoadString("msgLogSaved") }, m_lstMessages);
-                    Assert.Equal(2, File.ReadAllText(m_sSaveAs).Split(new[] { "<p>" }, StringSplitOptions.None).Length - 1);
+                    Assert.Equal(2, File.ReadAllText(m_sSaveAs).Split(new[] { "<h2>" }, StringSplitOptions.None).Length - 1);
+                    Assert.Contains("<td>" + Name("LogA") + "</td>", File.ReadAllText(m_sSaveAs));
 
                     // Remove the checked logs: rows and files go
                     m_lstMessages.Clear();
@@ -403,8 +402,7 @@ namespace Tests
                 cGlobal.dResStrings = dicStrings;
                 cGlobal.oScanSettings.AutoSendLogs = bAutoSubmit;
                 cGlobal.oScanSettings.SaveGeneralSettings();
-                if (!bXslThere)
-                    File.Delete(sXsl);
+                File.Delete(sXsl);
             }
         }
     }
