@@ -26,6 +26,9 @@ namespace Tests
     public class SettingsScreenTests : IDisposable
     {
         private const BindingFlags ANY = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        // ExtractDatabase (a scan's first step) deletes the archive beside the program: it is kept here.
+        private static readonly string s_ArchivePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
+        private static readonly byte[] s_Archive = File.ReadAllBytes(s_ArchivePath);
         private readonly string m_sTemp = Path.Combine(Path.GetTempPath(), "settingsscreen_" + Guid.NewGuid().ToString("N"));
         private readonly string m_sOldData = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
         private readonly bool[] m_arrGeneral;
@@ -117,6 +120,8 @@ namespace Tests
                 frmMain oMain = null;
                 try
                 {
+                    // Workers' completions (an update's, a scan's) are run by this thread.
+                    WinFormsPosting.ToThisThread();
                     cGlobal.StartupArgs.Clear();
                     oMain = new frmMain(new string[0], false);
                     oMain.Show();
@@ -149,14 +154,23 @@ namespace Tests
                 typeof(cGlobal).GetField(sField, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
+        /// <summary>The shipped signature database unpacked, as the first scan does (version 1); the archive is kept.</summary>
+        private static void UnpackDatabase()
+        {
+            File.WriteAllBytes(s_ArchivePath, s_Archive);
+            Assert.True(new cScanEngine().ExtractDatabase());
+            File.WriteAllBytes(s_ArchivePath, s_Archive);
+        }
+
         #endregion
 
-        [Fact, Trait("Run", "Alone")]
+        [Fact]
         public void Job1_CustomScanSetup_SavedAndReadByTheNextCustomScan()
         {
             string sFolder = Path.Combine(m_sTemp, "scan me");
             Directory.CreateDirectory(sFolder);
             File.WriteAllText(Path.Combine(sFolder, "a.txt"), "harmless");
+            UnpackDatabase();
             RunSettings((oMain, oSet) =>
             {
                 CheckedListBox lvItems = Get<CheckedListBox>(oSet, "lvCSFDList");
@@ -340,6 +354,64 @@ namespace Tests
                 cGlobal.oScanSettings.CurrentLangSettings = oLanguage;
                 cGlobal.oScanSettings.LanguageCode = sCode;
             });
+        }
+
+        [Fact]
+        public void Job5_UpdateNow_StoppedThenInstalledThenUpToDate()
+        {
+            UnpackDatabase();
+            string sServed = Path.Combine(m_sTemp, "served"), sSample = Path.Combine(m_sTemp, "sample.bin");
+            Directory.CreateDirectory(sServed);
+            File.WriteAllText(sSample, "a sample only the new signatures list");
+            // A daily update (version 2) on the replacement update server.
+            using (System.Diagnostics.Process oMake = System.Diagnostics.Process.Start("python3", string.Format("\"{0}\" --version 2 --out \"{1}\" \"{2}\"", Path.Combine(ReplacementServer.RepoRoot, "stubs", "servers", "make_update.py"), Path.Combine(sServed, "spyware_2.txt"), sSample)))
+                oMake.WaitForExit();
+            try
+            {
+                using (new ReplacementServer("update.py", 58087, string.Format("--folder \"{0}\"", sServed)))
+                    RunSettings((oMain, oSet) =>
+                    {
+                        // What the update panel's three labels show, in turn.
+                        List<string> lstShown = new List<string>();
+                        foreach (string sLabel in new[] { "TLCCSwSa4i", "LGcCYOiggm", "PBRCB0Wdne" })
+                            Get<Control>(oSet, sLabel).TextChanged += (s, e) => lstShown.Add(((Control)s).Text);
+                        Control oButton = Get<Control>(oSet, "cTabDatabaseUpdateFromServer");
+                        System.ComponentModel.BackgroundWorker oWorker = Get<System.ComponentModel.BackgroundWorker>(oSet, "bTBCQOmaF7");
+                        List<KeyValuePair<string, object[]>> lstPage = ((cWebBrowser.cPage)oMain.webMainWindow.Document).ScriptCalls;
+                        Func<System.Action, List<string>> UpdateNow = oWhileRunning => Answering(DialogResult.Yes, () =>
+                        {
+                            lstShown.Clear();
+                            lstPage.Clear();
+                            oSet.cBtnDownloadUpdateNow_Click(oButton, EventArgs.Empty);
+                            oWhileRunning();
+                            Assert.True(WaitFor(() => !oWorker.IsBusy), "update ended");
+                            // Its end unlocks the button and the main page is given the new state.
+                            Assert.True(oButton.Enabled && !cGlobal.b_UPDATER_RUNNING);
+                            Assert.Contains(lstPage, c => c.Key == cGlobal.GetHomeUpdateLink());
+                        });
+
+                        // Stop while it checks: the user is asked (Yes), and nothing is installed.
+                        Assert.Equal(new[] { "L_CANCELUPDATE" }, UpdateNow(() =>
+                        {
+                            WaitFor(() => lstShown.Count > 0);
+                            oSet.cBtnUpdateStop_Click(Get<Control>(oSet, "B2XCihX2m8"), EventArgs.Empty);
+                        }));
+                        Assert.Equal(new[] { cGlobal.MSG_Checking, "STATUS_CHECKINGFORUPDATE" }, lstShown);
+                        Assert.Equal(1u, cGlobal.DATABASE_VERSION);
+
+                        // Again: downloaded, installed, and the program has version 2.
+                        Assert.Empty(UpdateNow(() => { }));
+                        Assert.Contains("COMPONENT_DOWNLOADED_OF...", lstShown);
+                        Assert.Contains("INSTALLINGUPDATES", lstShown);
+                        Assert.Equal(2u, cGlobal.DATABASE_VERSION);
+
+                        // Once more: up to date, nothing is downloaded.
+                        Assert.Empty(UpdateNow(() => { }));
+                        Assert.Equal(new[] { "STATUS_CHECKINGFORUPDATE" }, lstShown);
+                        Assert.Equal(2u, cGlobal.DATABASE_VERSION);
+                    });
+            }
+            finally { UnpackDatabase(); }
         }
 
         [Fact]
