@@ -415,14 +415,14 @@ namespace Tests
         }
 
         [Fact]
-        public void Job6_ProxySettings_WrongAddressOrMissingPasswordRefused()
+        public void Job6_ProxySettings_SavedShownAfterARestartAndUsedByTheUpdateCheck()
         {
             RunSettings((oMain, oSet) =>
             {
                 Check(oSet, "MSUCfLHqLr", true);
                 Check(oSet, "MIkChZkRnY", false);
                 Get<TextBox>(oSet, "YJP1vthULg").Text = "127.0.0";
-                Get<TextBox>(oSet, "yqE1uaEnIZ").Text = "9";
+                Get<TextBox>(oSet, "yqE1uaEnIZ").Text = "58089";
                 // An address without four parts is refused; so is authentication without a password.
                 Assert.Equal(new[] { "L_M_MSG_SETVALIDIP" }, Answering(DialogResult.OK, () => oSet.ApplyInternetSettings()));
                 Get<TextBox>(oSet, "YJP1vthULg").Text = "127.0.0.1";
@@ -430,9 +430,29 @@ namespace Tests
                 Get<TextBox>(oSet, "DRTCztyri1").Text = "proxyuser";
                 Assert.Equal(new[] { "L_M_MSG_SETVALIDAUTH" }, Answering(DialogResult.OK, () => oSet.ApplyInternetSettings()));
                 Assert.NotEqual("127.0.0.1", Stored().LoadProxySettings()?.Address?.Host);
-                // (A proxy saved here and put back afterwards left the update test that followed
-                // in this process unable to finish; the saving path is not run here.)
+                // Without authentication it is saved.
+                Check(oSet, "cCbxProxyValidate", false);
+                Assert.Equal(new[] { "L_M_MSG_SETTINGSSAVED" }, Answering(DialogResult.OK, () => oSet.ApplyInternetSettings()));
             });
+            // The update check goes to a server name that resolves nowhere; the update server
+            // answers as the proxy (it reads a proxy's request as its own). (A server on this
+            // machine's own name is never asked through a proxy: the framework bypasses it.)
+            string sUrl = cGlobal.AppSettings["UPDATE_URL_1"];
+            cGlobal.AppSettings["UPDATE_URL_1"] = "http://update.invalid/update";
+            try
+            {
+                using (new ReplacementServer("update.py", 58089, string.Format("--folder \"{0}\"", m_sTemp)))
+                    RunSettings((oMain, oSet) =>
+                    {
+                        // Shown again after the restart, and used by the update check.
+                        Assert.True(Get<RadioButton>(oSet, "MSUCfLHqLr").Checked);
+                        Assert.Equal("127.0.0.1", Get<TextBox>(oSet, "YJP1vthULg").Text);
+                        Assert.Equal("58089", Get<TextBox>(oSet, "yqE1uaEnIZ").Text);
+                        Assert.False(Get<CheckBox>(oSet, "cCbxProxyValidate").Checked);
+                        Assert.Equal(cEnums.eUpdateStatus.UptoDate, oSet.CheckForUpdateAndInstallLatest());
+                    });
+            }
+            finally { cGlobal.AppSettings["UPDATE_URL_1"] = sUrl; }
         }
 
         private static cScanSettings Stored()
