@@ -261,7 +261,10 @@ namespace Tests
             });
             RunSettings((oMain, oSet) =>
             {
-                // After a restart the screen reads the schedule back from the Task Scheduler.
+                // After a restart the screen reads the schedule back from the Task Scheduler, and the
+                // next run time goes to the registry. (The schedule page's own fields are filled
+                // from the schedule table by LoadSettings, whose table, query and texts are hidden
+                // strings: they stay at "never".)
                 cEnums.eScanType eType = cEnums.eScanType.None;
                 WeeklyTrigger oTrigger = (WeeklyTrigger)oSet.DisplayPresentSchedules(ref eType);
                 Assert.Equal(DaysOfTheWeek.Monday | DaysOfTheWeek.Friday, oTrigger.DaysOfWeek);
@@ -307,7 +310,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_GeneralSettings_SavedAndShownAgain_LanguageChangeAsksBeforeTheRestart()
+        public void Job4_GeneralSettings_SavedAndShownAgain_LanguageChangeSavedForTheRestart()
         {
             RunSettings((oMain, oSet) =>
             {
@@ -335,24 +338,45 @@ namespace Tests
                 oSet.cTabSchedule_Click(null, null);
                 Assert.True(Get<CheckBox>(oSet, "cCbxAutoScan").Checked, "auto scan shown");
 
-                // Another language: the user is asked before the restart (Yes saves it, restarts
-                // the program and ends this process); No keeps the stored language.
-                cLanguageSettings oLanguage = cGlobal.oScanSettings.CurrentLangSettings;
+                // Another language: the user is asked before the restart; No keeps the stored language.
+                cLanguageSettings oLanguage = cGlobal.oScanSettings.CurrentLangSettings, oOther = cGlobal.oScanSettings.LanguageDetails.First(l => l.LangIdentifier != oLanguage.LangIdentifier);
                 string sCode = cGlobal.oScanSettings.LanguageCode;
-                int nLanguage = oLanguage.LangIdentifier;
-                cScanSettings oBefore = new cScanSettings();
-                oBefore.ShowGeneralSettings();
-                int nStored = oBefore.LanguagePref;
+                bool bAllowClose = cGlobal.ALLOW_APPLICATION_TO_CLOSE;
+                Func<cScanSettings> fnStored = () => { cScanSettings o = new cScanSettings(); o.ShowGeneralSettings(); o.GetLanguageFromRegistry(); return o; };
+                int nStored = fnStored().LanguagePref;
                 ComboBox cbLanguages = Get<ComboBox>(oSet, "t34Cwg1Iud");
-                cbLanguages.SelectedItem = cGlobal.oScanSettings.LanguageDetails.First(l => l.LangIdentifier != nLanguage);
+                System.Action fnBack = () =>
+                {
+                    cGlobal.oScanSettings.LanguagePref = oLanguage.LangIdentifier;
+                    cGlobal.oScanSettings.CurrentLangSettings = oLanguage;
+                    cGlobal.oScanSettings.LanguageCode = sCode;
+                };
+                cbLanguages.SelectedItem = oOther;
                 Assert.Equal(new[] { cResourceManager.LoadString("SettingsConfirmToLoadLanguage") }, Answering(DialogResult.No, () => Call(oSet, "SaveSettings", null, EventArgs.Empty)));
-                Assert.NotEqual(nLanguage, cGlobal.oScanSettings.LanguagePref);
-                cScanSettings oStored = new cScanSettings();
-                oStored.ShowGeneralSettings();
-                Assert.Equal(nStored, oStored.LanguagePref);
-                cGlobal.oScanSettings.LanguagePref = nLanguage;
-                cGlobal.oScanSettings.CurrentLangSettings = oLanguage;
-                cGlobal.oScanSettings.LanguageCode = sCode;
+                Assert.Equal(nStored, fnStored().LanguagePref);
+                fnBack();
+                // Yes saves it and restarts the program (Application.Restart, then Environment.Exit).
+                // Mono's Restart refuses a process without an entry assembly, as this test domain
+                // is (the handler logs the refusal), so the save can be read here.
+                Assert.Null(Assembly.GetEntryAssembly());
+                try
+                {
+                    cbLanguages.SelectedItem = oOther;
+                    Assert.Single(Answering(DialogResult.Yes, () => Call(oSet, "SaveSettings", null, EventArgs.Empty)));
+                    // What the restarted program reads: the language, and the flag that lets the
+                    // window close without asking.
+                    Assert.Equal(oOther.LangIdentifier, fnStored().LanguagePref);
+                    Assert.Equal(oOther.NameAbbv.ToLower(), fnStored().LanguageCode);
+                    Assert.Equal(1, Convert.ToInt32(cGlobal.GetUserAppDataRegistryValue("RebootAfterClose", 0)));
+                }
+                finally
+                {
+                    fnBack();
+                    cGlobal.oScanSettings.SaveGeneralSettings();
+                    cGlobal.oScanSettings.SetLanguageInRegistry();
+                    cGlobal.SetUserAppDataRegistryValue("RebootAfterClose", 0, Microsoft.Win32.RegistryValueKind.DWord);
+                    cGlobal.ALLOW_APPLICATION_TO_CLOSE = bAllowClose;
+                }
             });
         }
 
