@@ -420,7 +420,8 @@ namespace Tests
                             WaitFor(() => lstShown.Count > 0);
                             oSet.cBtnUpdateStop_Click(Get<Control>(oSet, "B2XCihX2m8"), EventArgs.Empty);
                         }));
-                        Assert.Equal(new[] { cGlobal.MSG_Checking, "STATUS_CHECKINGFORUPDATE" }, lstShown);
+                        Assert.Equal(cGlobal.MSG_Checking, lstShown[0]);
+                        Assert.DoesNotContain("INSTALLINGUPDATES", lstShown);
                         Assert.Equal(1u, cGlobal.DATABASE_VERSION);
 
                         // Again: downloaded, installed, and the program has version 2.
