@@ -26,6 +26,9 @@ namespace Tests
     public class SettingsScreenTests : IDisposable
     {
         private const BindingFlags ANY = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        // ExtractDatabase (a scan's first step) deletes the archive beside the program: it is kept here.
+        private static readonly string s_ArchivePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
+        private static readonly byte[] s_Archive = File.ReadAllBytes(s_ArchivePath);
         private readonly string m_sTemp = Path.Combine(Path.GetTempPath(), "settingsscreen_" + Guid.NewGuid().ToString("N"));
         private readonly string m_sOldData = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
         private readonly bool[] m_arrGeneral;
@@ -117,6 +120,8 @@ namespace Tests
                 frmMain oMain = null;
                 try
                 {
+                    // Workers' completions (an update's, a scan's) are run by this thread.
+                    WinFormsPosting.ToThisThread();
                     cGlobal.StartupArgs.Clear();
                     oMain = new frmMain(new string[0], false);
                     oMain.Show();
@@ -149,14 +154,23 @@ namespace Tests
                 typeof(cGlobal).GetField(sField, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
+        /// <summary>The shipped signature database unpacked, as the first scan does (version 1); the archive is kept.</summary>
+        private static void UnpackDatabase()
+        {
+            File.WriteAllBytes(s_ArchivePath, s_Archive);
+            Assert.True(new cScanEngine().ExtractDatabase());
+            File.WriteAllBytes(s_ArchivePath, s_Archive);
+        }
+
         #endregion
 
-        [Fact, Trait("Run", "Alone")]
+        [Fact]
         public void Job1_CustomScanSetup_SavedAndReadByTheNextCustomScan()
         {
             string sFolder = Path.Combine(m_sTemp, "scan me");
             Directory.CreateDirectory(sFolder);
             File.WriteAllText(Path.Combine(sFolder, "a.txt"), "harmless");
+            UnpackDatabase();
             RunSettings((oMain, oSet) =>
             {
                 CheckedListBox lvItems = Get<CheckedListBox>(oSet, "lvCSFDList");
@@ -247,7 +261,10 @@ namespace Tests
             });
             RunSettings((oMain, oSet) =>
             {
-                // After a restart the screen reads the schedule back from the Task Scheduler.
+                // After a restart the screen reads the schedule back from the Task Scheduler, and the
+                // next run time goes to the registry. (The schedule page's own fields are filled
+                // from the schedule table by LoadSettings, whose table, query and texts are hidden
+                // strings: they stay at "never".)
                 cEnums.eScanType eType = cEnums.eScanType.None;
                 WeeklyTrigger oTrigger = (WeeklyTrigger)oSet.DisplayPresentSchedules(ref eType);
                 Assert.Equal(DaysOfTheWeek.Monday | DaysOfTheWeek.Friday, oTrigger.DaysOfWeek);
@@ -293,7 +310,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_GeneralSettings_SavedAndShownAgain_LanguageChangeAsksBeforeTheRestart()
+        public void Job4_GeneralSettings_SavedAndShownAgain_LanguageChangeSavedForTheRestart()
         {
             RunSettings((oMain, oSet) =>
             {
@@ -321,36 +338,116 @@ namespace Tests
                 oSet.cTabSchedule_Click(null, null);
                 Assert.True(Get<CheckBox>(oSet, "cCbxAutoScan").Checked, "auto scan shown");
 
-                // Another language: the user is asked before the restart (Yes saves it, restarts
-                // the program and ends this process); No keeps the stored language.
-                cLanguageSettings oLanguage = cGlobal.oScanSettings.CurrentLangSettings;
+                // Another language: the user is asked before the restart; No keeps the stored language.
+                cLanguageSettings oLanguage = cGlobal.oScanSettings.CurrentLangSettings, oOther = cGlobal.oScanSettings.LanguageDetails.First(l => l.LangIdentifier != oLanguage.LangIdentifier);
                 string sCode = cGlobal.oScanSettings.LanguageCode;
-                int nLanguage = oLanguage.LangIdentifier;
-                cScanSettings oBefore = new cScanSettings();
-                oBefore.ShowGeneralSettings();
-                int nStored = oBefore.LanguagePref;
+                bool bAllowClose = cGlobal.ALLOW_APPLICATION_TO_CLOSE;
+                Func<cScanSettings> fnStored = () => { cScanSettings o = new cScanSettings(); o.ShowGeneralSettings(); o.GetLanguageFromRegistry(); return o; };
+                int nStored = fnStored().LanguagePref;
                 ComboBox cbLanguages = Get<ComboBox>(oSet, "t34Cwg1Iud");
-                cbLanguages.SelectedItem = cGlobal.oScanSettings.LanguageDetails.First(l => l.LangIdentifier != nLanguage);
+                System.Action fnBack = () =>
+                {
+                    cGlobal.oScanSettings.LanguagePref = oLanguage.LangIdentifier;
+                    cGlobal.oScanSettings.CurrentLangSettings = oLanguage;
+                    cGlobal.oScanSettings.LanguageCode = sCode;
+                };
+                cbLanguages.SelectedItem = oOther;
                 Assert.Equal(new[] { cResourceManager.LoadString("SettingsConfirmToLoadLanguage") }, Answering(DialogResult.No, () => Call(oSet, "SaveSettings", null, EventArgs.Empty)));
-                Assert.NotEqual(nLanguage, cGlobal.oScanSettings.LanguagePref);
-                cScanSettings oStored = new cScanSettings();
-                oStored.ShowGeneralSettings();
-                Assert.Equal(nStored, oStored.LanguagePref);
-                cGlobal.oScanSettings.LanguagePref = nLanguage;
-                cGlobal.oScanSettings.CurrentLangSettings = oLanguage;
-                cGlobal.oScanSettings.LanguageCode = sCode;
+                Assert.Equal(nStored, fnStored().LanguagePref);
+                fnBack();
+                // Yes saves it and restarts the program (Application.Restart, then Environment.Exit).
+                // Mono's Restart refuses a process without an entry assembly, as this test domain
+                // is (the handler logs the refusal), so the save can be read here.
+                Assert.Null(Assembly.GetEntryAssembly());
+                try
+                {
+                    cbLanguages.SelectedItem = oOther;
+                    Assert.Single(Answering(DialogResult.Yes, () => Call(oSet, "SaveSettings", null, EventArgs.Empty)));
+                    // What the restarted program reads: the language, and the flag that lets the
+                    // window close without asking.
+                    Assert.Equal(oOther.LangIdentifier, fnStored().LanguagePref);
+                    Assert.Equal(oOther.NameAbbv.ToLower(), fnStored().LanguageCode);
+                    Assert.Equal(1, Convert.ToInt32(cGlobal.GetUserAppDataRegistryValue("RebootAfterClose", 0)));
+                }
+                finally
+                {
+                    fnBack();
+                    cGlobal.oScanSettings.SaveGeneralSettings();
+                    cGlobal.oScanSettings.SetLanguageInRegistry();
+                    cGlobal.SetUserAppDataRegistryValue("RebootAfterClose", 0, Microsoft.Win32.RegistryValueKind.DWord);
+                    cGlobal.ALLOW_APPLICATION_TO_CLOSE = bAllowClose;
+                }
             });
         }
 
         [Fact]
-        public void Job6_ProxySettings_WrongAddressOrMissingPasswordRefused()
+        public void Job5_UpdateNow_StoppedThenInstalledThenUpToDate()
+        {
+            UnpackDatabase();
+            string sServed = Path.Combine(m_sTemp, "served"), sSample = Path.Combine(m_sTemp, "sample.bin");
+            Directory.CreateDirectory(sServed);
+            File.WriteAllText(sSample, "a sample only the new signatures list");
+            // A daily update (version 2) on the replacement update server.
+            using (System.Diagnostics.Process oMake = System.Diagnostics.Process.Start("python3", string.Format("\"{0}\" --version 2 --out \"{1}\" \"{2}\"", Path.Combine(ReplacementServer.RepoRoot, "stubs", "servers", "make_update.py"), Path.Combine(sServed, "spyware_2.txt"), sSample)))
+                oMake.WaitForExit();
+            try
+            {
+                using (new ReplacementServer("update.py", 58087, string.Format("--folder \"{0}\"", sServed)))
+                    RunSettings((oMain, oSet) =>
+                    {
+                        // What the update panel's three labels show, in turn.
+                        List<string> lstShown = new List<string>();
+                        foreach (string sLabel in new[] { "TLCCSwSa4i", "LGcCYOiggm", "PBRCB0Wdne" })
+                            Get<Control>(oSet, sLabel).TextChanged += (s, e) => lstShown.Add(((Control)s).Text);
+                        Control oButton = Get<Control>(oSet, "cTabDatabaseUpdateFromServer");
+                        System.ComponentModel.BackgroundWorker oWorker = Get<System.ComponentModel.BackgroundWorker>(oSet, "bTBCQOmaF7");
+                        List<KeyValuePair<string, object[]>> lstPage = ((cWebBrowser.cPage)oMain.webMainWindow.Document).ScriptCalls;
+                        Func<System.Action, List<string>> UpdateNow = oWhileRunning => Answering(DialogResult.Yes, () =>
+                        {
+                            lstShown.Clear();
+                            lstPage.Clear();
+                            oSet.cBtnDownloadUpdateNow_Click(oButton, EventArgs.Empty);
+                            oWhileRunning();
+                            Assert.True(WaitFor(() => !oWorker.IsBusy), "update ended");
+                            // Its end unlocks the button and the main page is given the new state.
+                            Assert.True(oButton.Enabled && !cGlobal.b_UPDATER_RUNNING);
+                            Assert.Contains(lstPage, c => c.Key == cGlobal.GetHomeUpdateLink());
+                        });
+
+                        // Stop while it checks: the user is asked (Yes), and nothing is installed.
+                        Assert.Equal(new[] { "L_CANCELUPDATE" }, UpdateNow(() =>
+                        {
+                            WaitFor(() => lstShown.Count > 0);
+                            oSet.cBtnUpdateStop_Click(Get<Control>(oSet, "B2XCihX2m8"), EventArgs.Empty);
+                        }));
+                        Assert.Equal(cGlobal.MSG_Checking, lstShown[0]);
+                        Assert.DoesNotContain("INSTALLINGUPDATES", lstShown);
+                        Assert.Equal(1u, cGlobal.DATABASE_VERSION);
+
+                        // Again: downloaded, installed, and the program has version 2.
+                        Assert.Empty(UpdateNow(() => { }));
+                        Assert.Contains("COMPONENT_DOWNLOADED_OF...", lstShown);
+                        Assert.Contains("INSTALLINGUPDATES", lstShown);
+                        Assert.Equal(2u, cGlobal.DATABASE_VERSION);
+
+                        // Once more: up to date, nothing is downloaded.
+                        Assert.Empty(UpdateNow(() => { }));
+                        Assert.Equal(new[] { "STATUS_CHECKINGFORUPDATE" }, lstShown);
+                        Assert.Equal(2u, cGlobal.DATABASE_VERSION);
+                    });
+            }
+            finally { UnpackDatabase(); }
+        }
+
+        [Fact]
+        public void Job6_ProxySettings_SavedShownAfterARestartAndUsedByTheUpdateCheck()
         {
             RunSettings((oMain, oSet) =>
             {
                 Check(oSet, "MSUCfLHqLr", true);
                 Check(oSet, "MIkChZkRnY", false);
                 Get<TextBox>(oSet, "YJP1vthULg").Text = "127.0.0";
-                Get<TextBox>(oSet, "yqE1uaEnIZ").Text = "9";
+                Get<TextBox>(oSet, "yqE1uaEnIZ").Text = "58089";
                 // An address without four parts is refused; so is authentication without a password.
                 Assert.Equal(new[] { "L_M_MSG_SETVALIDIP" }, Answering(DialogResult.OK, () => oSet.ApplyInternetSettings()));
                 Get<TextBox>(oSet, "YJP1vthULg").Text = "127.0.0.1";
@@ -358,9 +455,29 @@ namespace Tests
                 Get<TextBox>(oSet, "DRTCztyri1").Text = "proxyuser";
                 Assert.Equal(new[] { "L_M_MSG_SETVALIDAUTH" }, Answering(DialogResult.OK, () => oSet.ApplyInternetSettings()));
                 Assert.NotEqual("127.0.0.1", Stored().LoadProxySettings()?.Address?.Host);
-                // (A proxy saved here and put back afterwards left the update test that followed
-                // in this process unable to finish; the saving path is not run here.)
+                // Without authentication it is saved.
+                Check(oSet, "cCbxProxyValidate", false);
+                Assert.Equal(new[] { "L_M_MSG_SETTINGSSAVED" }, Answering(DialogResult.OK, () => oSet.ApplyInternetSettings()));
             });
+            // The update check goes to a server name that resolves nowhere; the update server
+            // answers as the proxy (it reads a proxy's request as its own). (A server on this
+            // machine's own name is never asked through a proxy: the framework bypasses it.)
+            string sUrl = cGlobal.AppSettings["UPDATE_URL_1"];
+            cGlobal.AppSettings["UPDATE_URL_1"] = "http://update.invalid/update";
+            try
+            {
+                using (new ReplacementServer("update.py", 58089, string.Format("--folder \"{0}\"", m_sTemp)))
+                    RunSettings((oMain, oSet) =>
+                    {
+                        // Shown again after the restart, and used by the update check.
+                        Assert.True(Get<RadioButton>(oSet, "MSUCfLHqLr").Checked);
+                        Assert.Equal("127.0.0.1", Get<TextBox>(oSet, "YJP1vthULg").Text);
+                        Assert.Equal("58089", Get<TextBox>(oSet, "yqE1uaEnIZ").Text);
+                        Assert.False(Get<CheckBox>(oSet, "cCbxProxyValidate").Checked);
+                        Assert.Equal(cEnums.eUpdateStatus.UptoDate, oSet.CheckForUpdateAndInstallLatest());
+                    });
+            }
+            finally { cGlobal.AppSettings["UPDATE_URL_1"] = sUrl; }
         }
 
         private static cScanSettings Stored()
