@@ -70,8 +70,8 @@ namespace Tests
             return arrOpen.OfType<T>().FirstOrDefault(f => f.Visible);
         }
 
-        // Job 1 (after the other tests of this class its modal loop has hung once: it runs in a process of its own)
-        [Fact, Trait("Run", "Alone")]
+        // Job 1
+        [Fact]
         public void Register_TypedKeyIsRefusedByTheLicenceServer_MalformedKeyCaughtFirst()
         {
             // the key field of the page and its value attribute (their hidden names' placeholders)
@@ -81,6 +81,8 @@ namespace Tests
             {
                 StartTests.RunMain(new string[0], oMain =>
                 {
+                    // the register worker's completion comes back to this thread
+                    WinFormsPosting.ToThisThread();
                     int nStep = 0;
                     List<string> lstTexts = Answering(() => oMain.ShowScreen(6, 6), arrOpen =>
                     {
