@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -9,6 +10,7 @@ using AdvancedSystemProtector;
 using AdvancedSystemProtector.Nags;
 using ScanEngine;
 using ScanEngine.Core;
+using ScanEngine.Utils;
 using AdvancedSystemProtector.UserControls;
 using Xunit;
 
@@ -152,6 +154,53 @@ namespace Tests
                 {
                     oMain.minimizedToTray = false;
                     cGlobal.SetUserAppDataRegistryValue("iCountryVirCaseAgo", 0, Microsoft.Win32.RegistryValueKind.DWord);
+                }
+            });
+        }
+
+        // Job 2
+        [Fact]
+        public void NormalToaster_ShowsWhenTheLastScanHasNoThreatFound_ClosesItselfAfterItsTime()
+        {
+            string sLog = Path.Combine(new CUtils().getUserAppDataLogPath(), "toaster_" + Guid.NewGuid().ToString("N") + ".xml");
+            var dicFound = new Dictionary<string, List<cFoundItems>> { { "Test.Adware", new List<cFoundItems> { new cFoundItems() } } };
+            StartTests.RunMain(new string[0], oMain =>
+            {
+                try
+                {
+                    Assert.True(new cSerializer().SerializeToXML(dicFound, sLog));
+                    cGlobal.oScanSettings.SaveLastScanLogDetails(sLog, 1, 0, true, 1, 10, "00:00:01");
+                    oMain.minimizedToTray = true;
+                    frmResultToasterNormal oToaster = null;
+                    Answering(() => Call(oMain, "ElapsedSplashContent", null, null), arrOpen =>
+                    {
+                        if (oToaster != null || (oToaster = Open<frmResultToasterNormal>(arrOpen)) == null) return;
+                        // its own minute, shortened: nothing else closes it
+                        ((System.Timers.Timer)Field(oToaster, "tmrTimer")).Interval = 500;
+                    });
+                    Assert.NotNull(oToaster);
+                    Assert.False(oToaster.Visible);
+                    Assert.False(oToaster.ShowResults);
+
+                    // a "ThreatFound" category in the log: the result roaster instead
+                    dicFound["ThreatFound"] = new List<cFoundItems> { new cFoundItems() };
+                    Assert.True(new cSerializer().SerializeToXML(dicFound, sLog));
+                    cGlobal.SetUserAppDataRegistryValue("iCountryVirCaseAgo", 2, Microsoft.Win32.RegistryValueKind.DWord);
+                    List<Type> lstShown = new List<Type>();
+                    Answering(() => Call(oMain, "ElapsedSplashContent", null, null), arrOpen =>
+                    {
+                        Form oForm = arrOpen.FirstOrDefault(f => f is frmResultRoaster || f is frmResultToasterNormal);
+                        if (oForm == null) return;
+                        lstShown.Add(oForm.GetType());
+                        oForm.Close();
+                    });
+                    Assert.Equal(new[] { typeof(frmResultRoaster) }, lstShown);
+                }
+                finally
+                {
+                    oMain.minimizedToTray = false;
+                    cGlobal.SetUserAppDataRegistryValue("iCountryVirCaseAgo", 0, Microsoft.Win32.RegistryValueKind.DWord);
+                    cGlobal.oScanSettings.DeleteLog(sLog);
                 }
             });
         }
