@@ -64,129 +64,29 @@ namespace Tests
 
         #region Helpers
 
-        private static Control s_oHost;
-
         /// <summary>
-        /// A control on an STA thread of the class's own that keeps its message loop for the rest
-        /// of the run, as the program's one UI thread does: Mono's WinForms context posts through
-        /// the first thread that made a control, and a test thread that ended would take the posts
-        /// of every later test with it.
-        /// </summary>
-        private static Control Host
-        {
-            get
-            {
-                if (s_oHost == null)
-                {
-                    ManualResetEvent oReady = new ManualResetEvent(false);
-                    Thread oThread = new Thread(() =>
-                    {
-                        s_oHost = new Control();
-                        s_oHost.CreateControl();
-                        oReady.Set();
-                        Application.Run();
-                    });
-                    oThread.SetApartmentState(ApartmentState.STA);
-                    oThread.IsBackground = true;
-                    oThread.Start();
-                    oReady.WaitOne();
-                }
-                return s_oHost;
-            }
-        }
-
-        /// <summary>
-        /// Makes frmMain as Program.Main does with no switches, shows it on the host's thread, lets its
-        /// start-up run, opens the shields screen as the page's tab does and hands both on.
+        /// Makes frmMain as Program.Main does with no switches (StartTests.RunMain), opens the
+        /// shields screen as the page's tab does and hands both on. Mono's WinForms context posts
+        /// through the first thread that made a control: the window's thread takes the posts.
         /// </summary>
         private static void RunShields(Action<frmMain, ucShields> oCheck)
         {
-            Exception oFailure = null;
-            bool bAutoUpdate = cGlobal.oScanSettings.AutoUpdate, bAutoScan = cGlobal.oScanSettings.AutoScan;
-            ManualResetEvent oDone = new ManualResetEvent(false);
-            Host.BeginInvoke((MethodInvoker)(() =>
+            StartTests.RunMain(new string[0], oMain =>
             {
-                frmMain oMain = null;
+                WinFormsPosting.ToThisThread();
                 try
                 {
-                    cGlobal.oScanSettings.AutoUpdate = cGlobal.oScanSettings.AutoScan = false;
-                    cGlobal.oScanSettings.SaveGeneralSettings();
-                    cGlobal.StartupArgs.Clear();
-                    oMain = new frmMain(new string[0], false);
-                    s_oContext = new ThisThreadContext(oMain);
-                    StopTimers(oMain);
-                    oMain.Show();
-                    for (int i = 0; i < 100 && (i < 20 || Application.OpenForms.Cast<Form>().Any(f => f is SplashScreen && f.Visible)); i++)
-                    {
-                        Application.DoEvents();
-                        Thread.Sleep(50);
-                    }
                     oMain.ShowScreen(4, 4);
                     Assert.True(oMain.oShieldsUI.Visible);
                     oCheck(oMain, oMain.oShieldsUI);
                 }
-                catch (Exception ex)
-                {
-                    oFailure = ex;
-                }
                 finally
                 {
-                    cGlobal.oScanSettings.AutoUpdate = bAutoUpdate;
-                    cGlobal.oScanSettings.AutoScan = bAutoScan;
-                    cGlobal.oScanSettings.SaveGeneralSettings();
-                    if (oMain != null)
-                    {
-                        StopTimers(oMain);
-                        oMain.oShieldsUI.StopRegistryMonitor(true);
-                        ((NotifyIcon)typeof(frmMain).GetField("notifyIcon", ANY).GetValue(oMain)).Visible = false;
-                        foreach (Form oForm in Application.OpenForms.Cast<Form>().Where(f => f != oMain).ToList())
-                            oForm.Close();
-                        oMain.Dispose();
-                    }
-                    oDone.Set();
+                    oMain.oShieldsUI.StopRegistryMonitor(true);
+                    foreach (Form oForm in Application.OpenForms.Cast<Form>().Where(f => f != oMain).ToList())
+                        oForm.Close();
                 }
-            }));
-            Assert.True(oDone.WaitOne(120000));
-            if (oFailure != null) throw new Exception(oFailure.Message, oFailure);
-        }
-
-        /// <summary>
-        /// Posts to the main window's thread. Mono's WinForms context posts through one control of
-        /// the first thread that made a control in the process; a worker's completion started from
-        /// a later test's thread would go to that thread, which may be gone.
-        /// </summary>
-        [ThreadStatic]
-        private static SynchronizationContext s_oContext;
-
-        /// <summary>Puts the main window's context back (Mono puts its own back as controls are made).</summary>
-        private static void UseOwnContext()
-        {
-            SynchronizationContext.SetSynchronizationContext(s_oContext);
-        }
-
-        private sealed class ThisThreadContext : SynchronizationContext
-        {
-            private readonly Control m_oControl;
-
-            public ThisThreadContext(Control oControl)
-            {
-                m_oControl = oControl;
-            }
-
-            public override void Post(SendOrPostCallback d, object state)
-            {
-                m_oControl.BeginInvoke(d, state);
-            }
-
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                m_oControl.Invoke(d, state);
-            }
-
-            public override SynchronizationContext CreateCopy()
-            {
-                return this;
-            }
+            }, StopTimers);
         }
 
         /// <summary>Stops the form's timers, whose work (some end the process) is not for these tests.</summary>
@@ -213,7 +113,6 @@ namespace Tests
                     hsAnswered.Add(oForm);
                     lstSeen.Add(oForm.GetType().Name);
                     oAnswer(oForm);
-                    UseOwnContext();
                 }
             };
             oTimer.Start();
@@ -252,13 +151,11 @@ namespace Tests
         /// <summary>A click on a control, as the mouse gives it: every handler wired to it runs.</summary>
         private static void Click(Control oControl)
         {
-            UseOwnContext();
             typeof(Control).GetMethod("OnClick", ANY).Invoke(oControl, new object[] { EventArgs.Empty });
         }
 
         private static void Call(object oOwner, string sName, params object[] arrArgs)
         {
-            UseOwnContext();
             oOwner.GetType().GetMethod(sName, ANY).Invoke(oOwner, arrArgs);
         }
 
