@@ -7,7 +7,7 @@ set -e -o pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 OUT=$(mktemp)
-WINDOWS="Tests.StartTests Tests.ScanScreensTests Tests.QuarantineScreenTests Tests.SettingsScreenTests Tests.ShieldScreensTests Tests.RegistrationScreensTests"
+WINDOWS="Tests.StartTests Tests.ScanScreensTests Tests.QuarantineScreenTests Tests.SettingsScreenTests Tests.ShieldScreensTests Tests.RegistrationScreensTests Tests.CleanScreensTests"
 dotnet build tests/Tests.csproj -c Release -nologo -v q
 run() { xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Release/net48/Tests.dll -parallel none -noshadow "$@" | tee -a "$OUT"; }
 ALONE=$(awk '/Trait\("Run", "Alone"\)/{a=1} a && /public void /{match($0,/void [A-Za-z0-9_]+/); print substr($0,RSTART+5,RLENGTH-5); a=0}' tests/*.cs)

@@ -102,7 +102,12 @@ namespace System.Windows.Forms
             public string GetAttribute(string sName)
             {
                 string sValue;
-                return Attributes.TryGetValue(sName, out sValue) ? sValue : string.Empty;
+                bool bSet = Attributes.TryGetValue(sName, out sValue);
+                // A check box's "checked" reads back as a page engine gives it: "True" or "False"
+                // (set with "checked" ticks it, with "" clears it).
+                if (sName == "checked")
+                    return (bSet && sValue != string.Empty && !sValue.Equals("false", StringComparison.OrdinalIgnoreCase)).ToString();
+                return bSet ? sValue : string.Empty;
             }
         }
     }

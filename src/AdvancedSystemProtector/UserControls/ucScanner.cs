@@ -353,14 +353,18 @@ namespace AdvancedSystemProtector.UserControls
         }
 
         /// <summary>
-        /// Cleans the found items still selected in the results; the engine quarantines or
-        /// deletes them as its settings say, without asking again.
+        /// Cleans the found items still selected in the results: the engine quarantines them
+        /// (the quarantine screen restores from there; only the command line's -qf set this
+        /// before), without asking again. What is left is counted for the form's clean
+        /// completion: the results again while items are left, else the cleaned screen.
         /// </summary>
         public void CleanSelected()
         {
             try
             {
+                this.oScanEngine.AllowQuarantine = true;
                 this.oScanEngine.RemoveSpywares(false);
+                this.TotalItemCount = this.oScanEngine.DFinalResultList.Sum(x => x.Value.Count(y => y.ActionPerformed != cEnums.eActionType.Quarantine && y.ActionPerformed != cEnums.eActionType.Ignored));
                 Application.DoEvents();
             }
             catch (Exception exception)
