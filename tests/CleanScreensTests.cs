@@ -221,6 +221,7 @@ namespace Tests
                         // stay to be fixed and the row stays ticked; unticked, they are skipped
                         // and the row stays unticked.
                         string sWinSettings = cRegistrySections.MalwareName_For_WindowsSettings;
+                        Assert.Contains(Calls("insertInTable"), x => (string)x[1] == sWinSettings && (string)x[4] == "Windows setting");
                         m_oMain.oResultScreenUI.viewDetails(sWinSettings);
                         Assert.Equal("True", Page.GetElementById("chk" + sWinSettings).GetAttribute("checked"));
                         Tick("chk" + sWinSettings, false);
@@ -338,6 +339,11 @@ namespace Tests
                 Assert.True(File.Exists(sTool));
                 Assert.Equal(cEnums.eActionType.Quarantine, m_oMain.oScannerUI.oScanEngine.DFinalResultList["EICAR-Test-File"][0].ActionPerformed);
                 Assert.Equal(1, m_oMain.oScannerUI.TotalItemCount);
+                // unregistered and not English (the language's code is a hidden string): the
+                // finish screen, with the number of items left
+                Assert.True(m_oMain.oFinishUI.Visible);
+                cWebBrowser.cPage oFinish = (cWebBrowser.cPage)(object)((cWebBrowser)Field(m_oMain.oFinishUI, "Browser")).Document;
+                Assert.Equal(1, Convert.ToInt32(oFinish.ScriptCalls.Last(c => c.Key == "SetNumbers").Value[0]));
                 Assert.False(string.IsNullOrEmpty(cGlobal.oRegSettings.OneTimeCleanDateTime));
 
                 // the item left, all checked: once everything is cleaned, the cleaned screen
