@@ -173,6 +173,7 @@ namespace Tests
             cRegistrySections.lstRegDetails.Clear();
             cRegistrySections.lstRegDetails.Add(new cRegistryDetails(cEnums.eWindowsSettingSection.Task_Manager, Registry.CurrentUser.ToString(), sKey, "0", "DisableTaskMgr", cEnums.eActionType.NoActionTaken, cEnums.eActionToPerform.ChangeValue, cEnums.eRestartType.None));
             List<string> lstListed = new List<string>();
+            cFoundItems oRowItem = null;
             int nWinSettings = 0;
             try
             {
@@ -190,6 +191,7 @@ namespace Tests
                             {
                                 DataGridView oGrid = (DataGridView)Field(oDetails, "dgRegistryValue");
                                 lstListed.AddRange(oGrid.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[0].Value)));
+                                oRowItem = (cFoundItems)oGrid.Rows[0].Cells[1].Value;
                                 oDetails.BeginInvoke(new MethodInvoker(() => oDetails.GetType().GetMethod("cbtnExit_Click", ANY).Invoke(oDetails, new object[] { null, EventArgs.Empty })));
                             }
                             frmSubmitFeedback oFeedback = arrOpen.OfType<frmSubmitFeedback>().FirstOrDefault(f => f.Visible);
@@ -212,8 +214,9 @@ namespace Tests
                         // The details' menu raises the report for its row (ReportFPWindow), which
                         // closes the details inside their own modal loop and opens the feedback form
                         // in it: Mono's loop then waits for the disposed details for ever, so the
-                        // report is raised here as the menu raises it, after the details closed.
-                        m_oMain.oResultScreenUI.GetType().GetMethod("ReportFPWindow", ANY).Invoke(m_oMain.oResultScreenUI, new object[] { m_oMain.oResultScreenUI, m_oMain.oScannerUI.oScanEngine.DFinalResultList["EICAR-Test-File"][0] });
+                        // report is raised here for the row's item, as the menu raises it, after the
+                        // details closed.
+                        m_oMain.oResultScreenUI.GetType().GetMethod("ReportFPWindow", ANY).Invoke(m_oMain.oResultScreenUI, new object[] { m_oMain.oResultScreenUI, oRowItem });
                         Assert.Equal(2, m_lstMessages.Count);
 
                         // Windows settings: their own dialog, over the engine's entries (Mono's
@@ -309,12 +312,15 @@ namespace Tests
             OnMain(() =>
             {
                 ScanAndShowResults();
+                Form oSeen = null;
                 m_fnDialogs = arrOpen =>
                 {
-                    Free24HoursCleanNag oNag = arrOpen.OfType<Free24HoursCleanNag>().FirstOrDefault(f => f.Visible);
-                    if (oNag == null || lstNags.Count > 1) return;
+                    // the free-clean offer is taken; the nag past its 24 hours is closed
+                    Form oNag = arrOpen.FirstOrDefault(f => f.Visible && (f is Free24HoursCleanNag || f is AfterFree24HoursCleanNag));
+                    if (oNag == null || oNag == oSeen) return;
+                    oSeen = oNag;
                     lstNags.Add(oNag.GetType());
-                    oNag.BeginInvoke(new MethodInvoker(oNag.Start24FreeClean));
+                    oNag.BeginInvoke(oNag is Free24HoursCleanNag ? new MethodInvoker(((Free24HoursCleanNag)oNag).Start24FreeClean) : new MethodInvoker(oNag.Close));
                 };
                 System.ComponentModel.BackgroundWorker oClean = (System.ComponentModel.BackgroundWorker)Field(m_oMain, "bgWorker4");
 
@@ -326,15 +332,23 @@ namespace Tests
                 Assert.Equal(new[] { cResourceManager.LoadString("IDS_SELECT_ATLEAST_ONE_SPYWARE_TO_CLEAN") }, m_lstMessages);
                 Assert.Empty(lstNags);
 
-                // all checked, then one unchecked: the free-clean offer (unregistered, no trial
-                // items), then only the checked item is quarantined
+                // all checked, but the free clean began more than 24 hours ago: after the offer,
+                // the nag that ends it; nothing is cleaned
                 Tick("chkAll", true);
                 m_oMain.oResultScreenUI.CheckAll();
+                cGlobal.oRegSettings.OneTimeCleanDateTime = DateTime.Now.AddHours(-25).ToString("dd-MM-yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+                m_oMain.oResultScreenUI.CleanSpywares();
+                Assert.Equal(new[] { typeof(Free24HoursCleanNag), typeof(AfterFree24HoursCleanNag) }, lstNags);
+                Assert.True(File.Exists(sEicar));
+                cGlobal.oRegSettings.OneTimeCleanDateTime = string.Empty;
+
+                // then one unchecked: the free-clean offer (unregistered, no trial items), then
+                // only the checked item is quarantined
                 Tick("chk" + m_sListed, false);
                 m_oMain.oResultScreenUI.ResultCheckChange(m_sListed);
                 Assert.Equal("False", Page.GetElementById("chkAll").GetAttribute("checked"));
                 m_oMain.oResultScreenUI.CleanSpywares();
-                Assert.True(WaitFor(() => lstNags.Count == 1 && !oClean.IsBusy && !cGlobal.b_CONTROLS_DISABLED));
+                Assert.True(WaitFor(() => lstNags.Count == 3 && !oClean.IsBusy && !cGlobal.b_CONTROLS_DISABLED));
                 Assert.False(File.Exists(sEicar));
                 Assert.True(File.Exists(sTool));
                 Assert.Equal(cEnums.eActionType.Quarantine, m_oMain.oScannerUI.oScanEngine.DFinalResultList["EICAR-Test-File"][0].ActionPerformed);
@@ -349,7 +363,7 @@ namespace Tests
                 // the item left, all checked: once everything is cleaned, the cleaned screen
                 ScanAndShowResults();
                 m_oMain.oResultScreenUI.CleanSpywares();
-                Assert.True(WaitFor(() => lstNags.Count == 2 && !oClean.IsBusy && !cGlobal.b_CONTROLS_DISABLED));
+                Assert.True(WaitFor(() => lstNags.Count == 4 && !oClean.IsBusy && !cGlobal.b_CONTROLS_DISABLED));
                 Assert.False(File.Exists(sTool));
                 Assert.Equal(0, m_oMain.oScannerUI.TotalItemCount);
                 Assert.True(m_oMain.oFinishCleanUI.Visible);
