@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -7,6 +8,7 @@ using System.Windows.Forms;
 using AdvancedSystemProtector;
 using Microsoft.Win32;
 using ScanEngine;
+using ScanEngine.Core;
 using Xunit;
 
 namespace Tests
@@ -179,6 +181,83 @@ namespace Tests
         }
 
         [Fact]
+        public void Job2_QuickAndDeepScanSwitches_ScanAtStartAndShowWhatWasFound()
+        {
+            // The quick scan's folder and the deep scan's stored items: a folder with EICAR in it
+            // (in lower case: the engine lower-cases the paths it scans).
+            string sDir = Path.Combine(Path.GetTempPath(), "aspstart_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(sDir);
+            File.WriteAllText(Path.Combine(sDir, "eicar.com"), @"X5O!P%@AP[4\PZX54(P^)7CC)7}$EICAR-STANDARD-ANTIVIRUS-TEST-FILE!$H+H*");
+            // The categories' names, as LoadCategoryFromIni reads them beside the program (the
+            // runner's folder here, where the file is not).
+            foreach (string sLine in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Category.ini")).Where(x => x.Contains("=")))
+            {
+                string[] arrParts = sLine.Split('=')[1].Split(',');
+                cGlobal.dCategoryStrings[sLine.Split('=')[0]] = new KeyValuePair<string, string>(arrParts.First(), arrParts.Last());
+            }
+            // The stored custom-scan settings, put back at the end.
+            cGlobal.oScanSettings.GetScanPathList(cEnums.eScanType.DeepScan);
+            List<KeyValuePair<string, int>> lstDeepItems = cGlobal.oScanParams.CustomScanItems;
+            cGlobal.oScanSettings.GetCustomScanSettings();
+            cEnums.eScanType eStoredType = cGlobal.oScanParams.ScanType;
+            try
+            {
+                SaveCustomScan(cEnums.eScanType.DeepScan, new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>(sDir, 1) });
+                RunOnce(() =>
+                {
+                    foreach (string sSwitch in new[] { "-quickscan", "-deepscan" })
+                    {
+                        RunMain(new[] { sSwitch }, oMain =>
+                        {
+                            Assert.True(WaitFor(() => !cGlobal.b_SCAN_STARTED && !cGlobal.b_CONTROLS_DISABLED && oMain.oScannerUI.oScanEngine.DFinalResultList.Count > 0));
+                            Assert.True(InFront(oMain, oMain.oScannerUI));
+                            Assert.Equal(new[] { sDir }, oMain.oScannerUI.oScanEngine.CustomFilePathList);
+                            Assert.Contains("EICAR-Test-File", PageCalls(oMain.oScannerUI, "updateFiles").Select(x => (string)x[0]));
+                            oMain.oScanStatus.LoadBaseLastScanResults();
+                            Assert.True(InFront(oMain, oMain.oResultScreenUI));
+                            Assert.Contains(PageCalls(oMain.oResultScreenUI, "insertInTable"), x => (string)x[1] == "EICAR-Test-File");
+                        }, oMain =>
+                        {
+                            WinFormsPosting.ToThisThread();
+                            oMain.oScannerUI.oScanEngine.QuickScanDirectoryList = new List<string> { sDir };
+                        });
+                    }
+                });
+            }
+            finally
+            {
+                SaveCustomScan(cEnums.eScanType.DeepScan, lstDeepItems);
+                SaveCustomScan(eStoredType, null);
+                Directory.Delete(sDir, true);
+            }
+        }
+
+        private static void SaveCustomScan(cEnums.eScanType eType, List<KeyValuePair<string, int>> lstItems)
+        {
+            cGlobal.oScanParams.ScanType = eType;
+            if (lstItems != null) cGlobal.oScanParams.CustomScanItems = lstItems;
+            cGlobal.oScanSettings.SaveCustomScanSettings(lstItems != null);
+        }
+
+        [Fact]
+        public void Job3_LastScanResultsAndSchedule_OpenTheirScreens()
+        {
+            RunOnce(() =>
+            {
+                RunMain(new[] { "-lastscanresults" }, oMain =>
+                {
+                    Assert.True(InFront(oMain, oMain.oResultScreenUI));
+                    Assert.Equal(2, oMain.sSelectedMainTab);
+                });
+                RunMain(new[] { "-schedule" }, oMain =>
+                {
+                    Assert.True(InFront(oMain, oMain.oSettingsUI));
+                    Assert.Equal(5, oMain.sSelectedMainTab);
+                });
+            });
+        }
+
+        [Fact]
         public void Job4_GlobalKey_IsRefusedAndTheCopyStaysUnregistered()
         {
             using (new ReplacementServer("licence.py", 58085))
@@ -260,6 +339,180 @@ namespace Tests
             });
         }
 
+        private static readonly string ARCHIVE = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
+
+        /// <summary>
+        /// Runs oSteps for a user who has run the program once: the signature database unpacked
+        /// (its version above 0, so a start is not taken for a first run, which skips the switches).
+        /// Puts back the archive ExtractDatabase deletes and removes the scan logs the steps wrote
+        /// (the last scan picks the home screen's next scan type).
+        /// </summary>
+        private static void RunOnce(Action oSteps)
+        {
+            byte[] arrArchive = File.ReadAllBytes(ARCHIVE);
+            List<string> lstLogs = ScanLogs();
+            try
+            {
+                Assert.True(new cScanEngine().ExtractDatabase());
+                oSteps();
+            }
+            finally
+            {
+                File.WriteAllBytes(ARCHIVE, arrArchive);
+                ScanLogs().Except(lstLogs).ToList().ForEach(s => cGlobal.oScanSettings.DeleteLog(s));
+            }
+        }
+
+        private static List<string> ScanLogs()
+        {
+            System.Data.DataSet oLogs = cGlobal.oScanSettings.ShowAllLogDetails();
+            return oLogs.Tables.Count == 0 ? new List<string>() : oLogs.Tables[0].Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToString(r["LogFilePath"])).ToList();
+        }
+
+        /// <summary>The screen is in front of the home screen (the stacked screens' first).</summary>
+        private static bool InFront(frmMain oMain, Control oScreen)
+        {
+            return oMain.Controls.GetChildIndex(oScreen) < oMain.Controls.GetChildIndex(oMain.oHomeUI);
+        }
+
+        /// <summary>Lets the message loop run until the condition holds (or 60 s pass).</summary>
+        private static bool WaitFor(Func<bool> fnDone)
+        {
+            for (int i = 0; i < 3000 && !fnDone(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return fnDone();
+        }
+
+        private static IEnumerable<object[]> PageCalls(Control oScreen, string sFunction)
+        {
+            cWebBrowser.cPage oPage = (cWebBrowser.cPage)oScreen.Controls.OfType<cWebBrowser>().Single().Document;
+            return oPage.ScriptCalls.Where(x => x.Key == sFunction).Select(x => x.Value).ToList();
+        }
+
+        [Fact]
+        public void Job7_ExitFromTheTrayMenu_EndsTheProgram()
+        {
+            try
+            {
+                RunMain(new string[0], oMain =>
+                {
+                    // The program's message loop (Program.Main's Application.Run) ends when the
+                    // window has closed: the tray menu's Exit, then the close confirmation's exit
+                    // button (its page's MainClose).
+                    using (System.Windows.Forms.Timer oClick = new System.Windows.Forms.Timer { Interval = 200 })
+                    {
+                        oClick.Tick += (s, e) => { oClick.Stop(); oMain.NotifyIconContextMenu.Items["mnuExit"].PerformClick(); };
+                        oClick.Start();
+                        Answer(() => Application.Run(oMain), oOpen => oOpen.OfType<AdvancedSystemProtector.Nags.frmBeforeClose>().ToList().ForEach(f => f.MainClose()));
+                    }
+                    Assert.True(oMain.IsDisposed);
+                    Assert.False(NotifyIcon(oMain).Visible);
+                });
+            }
+            finally { cGlobal.ALLOW_APPLICATION_TO_CLOSE = false; }
+        }
+
+        [Fact]
+        public void Job7_LanguageChange_AsksBeforeItRestarts()
+        {
+            // Yes saves the language and calls Application.Restart (under Mono: mono with the same
+            // arguments) and Environment.Exit, which would end this test's process: followed
+            // through the code only. No keeps the language and the program.
+            RunMain(new string[0], oMain =>
+            {
+                string sCode = cGlobal.oScanSettings.LanguageCode;
+                ContextMenuStrip oLanguages = (ContextMenuStrip)typeof(frmMain).GetField("ctxMenu1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oMain);
+                oMain.ShowLanguageList();
+                int nAsked = 0;
+                // A click on another language than the one in use (the menu's ItemClicked).
+                Answer(() => typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(oLanguages, new object[] { new ToolStripItemClickedEventArgs(oLanguages.Items[1]) }), oOpen =>
+                {
+                    foreach (Form oBox in oOpen.Where(f => f.Modal && f.GetType().Name == "MessageBoxForm"))
+                    {
+                        nAsked++;
+                        oBox.DialogResult = DialogResult.No;
+                    }
+                });
+                Assert.Equal(1, nAsked);
+                Assert.Equal(sCode, cGlobal.oScanSettings.LanguageCode);
+                Assert.False(oMain.IsDisposed);
+            });
+        }
+
+        [Fact]
+        public void Job8_Timers_UpdateCheckInTheTray_LicenceRecheckRefused_ResultRoaster()
+        {
+            string sServed = Path.Combine(m_sHome, "served");
+            Directory.CreateDirectory(sServed);
+            using (new ReplacementServer("update.py", 58087, "--folder \"" + sServed + "\""))
+            using (new ReplacementServer("licence.py", 58085))
+            {
+                try
+                {
+                    // (The quiet check's end in the tray shows the settings screen's notice: answered.)
+                    RunOnce(() => RunMain(new string[0], oMain => Answer(() =>
+                    {
+                        oMain.MinimizeAppToTray();
+                        // In the tray, the update timer checks the update server (nothing newer).
+                        Tick(Timer(oMain, "tmrUpdate"), 1000);
+                        Assert.True(WaitFor(() => oMain.oSettingsUI.oUpdator.LsLastUpdateCheckedStatus.Count > 0));
+                        Timer(oMain, "tmrUpdate").Enabled = false;
+                        Assert.True(WaitFor(() => !cGlobal.b_UPDATER_RUNNING));
+                        Assert.Contains(":58087/", oMain.oSettingsUI.oUpdator.LsLastUpdateCheckedStatus[0].IniFoundFromURL);
+
+                        // The licence timer re-checks an expired copy's key: the licence stand-in
+                        // refuses it, the timer stops, the copy stays unregistered.
+                        cGlobal.SetCommonAppDataRegistryValue(ScanEngine.Core.cRegistrySettings.REGSTR_EXPIRED, 1, RegistryValueKind.DWord);
+                        cGlobal.cRegDetails.Key = "AAAAA-AAAAA-AAAAA-AAAAA-AAAAA";
+                        Tick(Timer(oMain, "tmrActivation"), 5000);
+                        Assert.True(WaitFor(() => !Timer(oMain, "tmrActivation").Enabled));
+                        Assert.False(cGlobal.cRegDetails.IsRegistered);
+                        cGlobal.SetCommonAppDataRegistryValue(ScanEngine.Core.cRegistrySettings.REGSTR_EXPIRED, 0, RegistryValueKind.DWord);
+
+                        // The result toaster timer shows the roaster (unregistered, in the tray;
+                        // its day count as stored) and stops.
+                        cGlobal.SetUserAppDataRegistryValue("iCountryVirCaseAgo", 3, RegistryValueKind.DWord);
+                        Tick(Timer(oMain, "tmrResultToaster"), 1000);
+                        Form oRoaster = null;
+                        Assert.True(WaitFor(() => (oRoaster = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f is AdvancedSystemProtector.Nags.frmResultRoaster && f.Visible)) != null));
+                        Assert.False(Timer(oMain, "tmrResultToaster").Enabled);
+                        oRoaster.Invoke(new Action(oRoaster.Close));
+                    }, oOpen => oOpen.Where(f => f.Modal && f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.DialogResult = DialogResult.OK)),
+                    oMain => WinFormsPosting.ToThisThread()));
+                }
+                finally
+                {
+                    cGlobal.SetCommonAppDataRegistryValue(ScanEngine.Core.cRegistrySettings.REGSTR_EXPIRED, 0, RegistryValueKind.DWord);
+                    cGlobal.SetUserAppDataRegistryValue("iCountryVirCaseAgo", 0, RegistryValueKind.DWord);
+                    cGlobal.cRegDetails.Key = null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The timer fires soon (its work, not its interval, is under test): nInterval leaves a
+        /// tick's work time to end before the next tick.
+        /// </summary>
+        private static void Tick(System.Timers.Timer oTimer, int nInterval)
+        {
+            oTimer.Interval = nInterval;
+            oTimer.Enabled = true;
+        }
+
+        /// <summary>Runs oAction while a timer hands the open forms to oAnswer (to answer the dialogs it opens).</summary>
+        private static void Answer(Action oAction, Action<Form[]> oAnswer)
+        {
+            using (System.Windows.Forms.Timer oTimer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                oTimer.Tick += (s, e) => oAnswer(Application.OpenForms.Cast<Form>().ToArray());
+                oTimer.Start();
+                oAction();
+            }
+        }
+
         private static NotifyIcon NotifyIcon(frmMain oMain)
         {
             return (NotifyIcon)typeof(frmMain).GetField("notifyIcon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oMain);
@@ -329,6 +582,7 @@ namespace Tests
                 }
             });
             oThread.SetApartmentState(ApartmentState.STA);
+            oThread.IsBackground = true;
             oThread.Start();
             Assert.True(oThread.Join(120000));
             if (oFailure != null) throw new Exception(oFailure.Message, oFailure);
