@@ -205,12 +205,16 @@ namespace Tests
                 SaveCustomScan(cEnums.eScanType.DeepScan, new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>(sDir, 1) });
                 RunOnce(() =>
                 {
-                    foreach (string sSwitch in new[] { "-quickscan", "-deepscan" })
+                    // The third: with automatic updates, the update check (against the update
+                    // stand-in, nothing newer; the notice at its end answered) first, then the scan.
+                    using (new ReplacementServer("update.py", 58087, "--folder \"" + Directory.CreateDirectory(Path.Combine(m_sHome, "served")).FullName + "\""))
+                    foreach (string sSwitch in new[] { "-quickscan", "-deepscan", "-quickscan " })
                     {
-                        RunMain(new[] { sSwitch }, oMain =>
+                        RunMain(new[] { sSwitch.Trim() }, oMain =>
                         {
                             Assert.True(WaitFor(() => !cGlobal.b_SCAN_STARTED && !cGlobal.b_CONTROLS_DISABLED && oMain.oScannerUI.oScanEngine.DFinalResultList.Count > 0));
                             Assert.True(InFront(oMain, oMain.oScannerUI));
+                            Assert.Equal(sSwitch.EndsWith(" "), oMain.oSettingsUI.oUpdator.LsLastUpdateCheckedStatus.Count > 0);
                             Assert.Equal(new[] { sDir }, oMain.oScannerUI.oScanEngine.CustomFilePathList);
                             Assert.Contains("EICAR-Test-File", PageCalls(oMain.oScannerUI, "updateFiles").Select(x => (string)x[0]));
                             oMain.oScanStatus.LoadBaseLastScanResults();
@@ -219,6 +223,8 @@ namespace Tests
                         }, oMain =>
                         {
                             WinFormsPosting.ToThisThread();
+                            Answering(oOpen => oOpen.Where(f => f.Modal && f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.DialogResult = DialogResult.OK));
+                            cGlobal.oScanSettings.AutoUpdate = sSwitch.EndsWith(" ");
                             oMain.oScannerUI.oScanEngine.QuickScanDirectoryList = new List<string> { sDir };
                         });
                     }
@@ -445,9 +451,7 @@ namespace Tests
         [Fact]
         public void Job8_Timers_UpdateCheckInTheTray_LicenceRecheckRefused_ResultRoaster()
         {
-            string sServed = Path.Combine(m_sHome, "served");
-            Directory.CreateDirectory(sServed);
-            using (new ReplacementServer("update.py", 58087, "--folder \"" + sServed + "\""))
+            using (new ReplacementServer("update.py", 58087, "--folder \"" + Directory.CreateDirectory(Path.Combine(m_sHome, "served")).FullName + "\""))
             using (new ReplacementServer("licence.py", 58085))
             {
                 try
@@ -505,12 +509,19 @@ namespace Tests
         /// <summary>Runs oAction while a timer hands the open forms to oAnswer (to answer the dialogs it opens).</summary>
         private static void Answer(Action oAction, Action<Form[]> oAnswer)
         {
-            using (System.Windows.Forms.Timer oTimer = new System.Windows.Forms.Timer { Interval = 200 })
+            using (Answering(oAnswer))
             {
-                oTimer.Tick += (s, e) => oAnswer(Application.OpenForms.Cast<Form>().ToArray());
-                oTimer.Start();
                 oAction();
             }
+        }
+
+        /// <summary>A timer of this thread that hands the open forms to oAnswer from now on.</summary>
+        private static System.Windows.Forms.Timer Answering(Action<Form[]> oAnswer)
+        {
+            System.Windows.Forms.Timer oTimer = new System.Windows.Forms.Timer { Interval = 200 };
+            oTimer.Tick += (s, e) => oAnswer(Application.OpenForms.Cast<Form>().ToArray());
+            oTimer.Start();
+            return oTimer;
         }
 
         private static NotifyIcon NotifyIcon(frmMain oMain)

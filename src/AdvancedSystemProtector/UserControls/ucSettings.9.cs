@@ -76,10 +76,15 @@ namespace AdvancedSystemProtector.UserControls
 
         /// <summary>
         /// The full update screen: the progress panel is shown and a user-started update begins.
+        /// From frmMain.ShowUpdaterUI, e is its worker's: the argument's second item says whether
+        /// a scan follows the update (as the quiet path's does).
         /// </summary>
         public void btnCheckUpdates_Click(object sender, EventArgs e)
         {
             ShowUpdatePanel(true);
+            object[] arrArgs = (e is DoWorkEventArgs) ? ((DoWorkEventArgs)e).Argument as object[] : null;
+            if (arrArgs != null)
+                StartScanAfterUpdate = Convert.ToBoolean(arrArgs[1]);
             cBtnDownloadUpdateNow_Click(sender, e);
         }
 
