@@ -16,6 +16,7 @@ using ScanEngine.Core;
 using ScanEngine.RegistryUtils;
 using ScanEngine.Utils;
 using Xunit;
+using static Tests.WinFormsPosting;
 
 namespace Tests
 {
@@ -109,16 +110,6 @@ namespace Tests
                 try { oSteps(); }
                 finally { oAnswer.Stop(); oAnswer.Dispose(); }
             }, oMain => oMain.oScannerUI.oScanEngine.QuickScanDirectoryList = new List<string> { m_sDir });
-        }
-
-        private static bool WaitFor(Func<bool> fnDone)
-        {
-            for (int i = 0; i < 3000 && !fnDone(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return fnDone();
         }
 
         private static object Field(object oObject, string sName)

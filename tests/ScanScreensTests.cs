@@ -12,6 +12,7 @@ using ScanEngine;
 using ScanEngine.Core;
 using ScanEngine.Utils;
 using Xunit;
+using static Tests.WinFormsPosting;
 
 namespace Tests
 {
@@ -150,17 +151,6 @@ namespace Tests
                 throw new Exception("On the screens: " + oError.Message, oError);
         }
 
-        /// <summary>Lets the message loop run until the condition holds (or nSteps × 20 ms pass).</summary>
-        private static bool WaitFor(Func<bool> fnDone, int nSteps = 3000)
-        {
-            for (int i = 0; i < nSteps && !fnDone(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return fnDone();
-        }
-
         private static cWebBrowser.cPage PageOf(Control oScreen)
         {
             return (cWebBrowser.cPage)((cWebBrowser)oScreen.Controls.OfType<cWebBrowser>().Single()).Document;
@@ -289,7 +279,7 @@ namespace Tests
                 lvItems.SetItemChecked(0, false);
                 m_oMain.oSettingsUI.StartCustomScan();
                 Assert.Single(m_lstMessages);
-                WaitFor(() => false, 50);
+                WaitFor(() => false, 1);
                 Assert.False(ScanWorker.IsBusy || cGlobal.b_SCAN_STARTED);
                 Assert.Equal(nStarted, Calls(m_oMain.oScannerUI, "ScanStarted").Count);
             });

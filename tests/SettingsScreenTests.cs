@@ -10,6 +10,7 @@ using AdvancedSystemProtector.UserControls;
 using ScanEngine;
 using ScanEngine.Core;
 using Xunit;
+using static Tests.WinFormsPosting;
 using DaysOfTheWeek = Microsoft.Win32.TaskScheduler.DaysOfTheWeek;
 using Task = Microsoft.Win32.TaskScheduler.Task;
 using TaskService = Microsoft.Win32.TaskScheduler.TaskService;
@@ -95,17 +96,6 @@ namespace Tests
             try { oAction(); }
             finally { oCloser.Stop(); oCloser.Dispose(); }
             return lstTexts;
-        }
-
-        /// <summary>Lets the message loop run until the condition holds (or nSeconds pass).</summary>
-        private static bool WaitFor(Func<bool> fnDone, int nSeconds = 30)
-        {
-            for (int i = 0; i < nSeconds * 50 && !fnDone(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return fnDone();
         }
 
         /// <summary>
@@ -199,7 +189,7 @@ namespace Tests
 
                 // The scan button: the next custom scan takes the saved setup.
                 Answering(DialogResult.OK, () => oSet.StartCustomScan());
-                Assert.True(WaitFor(() => oMain.oScannerUI.oScanEngine.CustomFilePathList != null && oMain.oScannerUI.oScanEngine.CustomFilePathList.Length > 0), "scan started " + cGlobal.b_SCAN_STARTED);
+                Assert.True(WaitFor(() => oMain.oScannerUI.oScanEngine.CustomFilePathList != null && oMain.oScannerUI.oScanEngine.CustomFilePathList.Length > 0, 30), "scan started " + cGlobal.b_SCAN_STARTED);
                 Assert.True(oMain.oScannerUI.UseCustomScanSettings);
                 Assert.Equal(cEnums.eScanType.CustomScan, oMain.oScannerUI.oScanEngine.ScanType);
                 Assert.Equal(new[] { sFolder.ToLower() }, oMain.oScannerUI.oScanEngine.CustomFilePathList.Select(s => s.ToLower()));
@@ -408,7 +398,7 @@ namespace Tests
                             lstPage.Clear();
                             oSet.cBtnDownloadUpdateNow_Click(oButton, EventArgs.Empty);
                             oWhileRunning();
-                            Assert.True(WaitFor(() => !oWorker.IsBusy), "update ended");
+                            Assert.True(WaitFor(() => !oWorker.IsBusy, 30), "update ended");
                             // Its end unlocks the button and the main page is given the new state.
                             Assert.True(oButton.Enabled && !cGlobal.b_UPDATER_RUNNING);
                             Assert.Contains(lstPage, c => c.Key == cGlobal.GetHomeUpdateLink());
@@ -417,7 +407,7 @@ namespace Tests
                         // Stop while it checks: the user is asked (Yes), and nothing is installed.
                         Assert.Equal(new[] { "L_CANCELUPDATE" }, UpdateNow(() =>
                         {
-                            WaitFor(() => lstShown.Count > 0);
+                            WaitFor(() => lstShown.Count > 0, 30);
                             oSet.cBtnUpdateStop_Click(Get<Control>(oSet, "B2XCihX2m8"), EventArgs.Empty);
                         }));
                         Assert.Equal(cGlobal.MSG_Checking, lstShown[0]);

@@ -17,6 +17,7 @@ using ScanEngine;
 using ScanEngine.Core;
 using ScanEngine.StartupManager;
 using Xunit;
+using static Tests.WinFormsPosting;
 
 namespace Tests
 {
@@ -127,17 +128,6 @@ namespace Tests
             oForm.DialogResult = eResult;
         }
 
-        /// <summary>Lets the message loop run until the condition holds (or 30 s pass).</summary>
-        private static bool WaitFor(Func<bool> fnDone)
-        {
-            for (int i = 0; i < 1500 && !fnDone(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return fnDone();
-        }
-
         private static object Field(object oOwner, string sName)
         {
             return oOwner.GetType().GetField(sName, ANY).GetValue(oOwner);
@@ -203,13 +193,13 @@ namespace Tests
                 // a program adds two entries; the watcher's handler queues the comparison: a toast each
                 File.AppendAllText(sHosts, "6.6.6.6 bank.example\r\n6.6.6.7 mail.example\r\n");
                 Call(oShields, "FileSystem_Changed", Field(oShields, "fswHostFile"), oChange);
-                Assert.True(WaitFor(() => Application.OpenForms.OfType<frmShieldNotify>().Count() == 2));
+                Assert.True(WaitFor(() => Application.OpenForms.OfType<frmShieldNotify>().Count() == 2, 30));
                 frmShieldNotify[] arrToasts = Application.OpenForms.OfType<frmShieldNotify>().ToArray();
                 Assert.Equal(new[] { "bank.example 6.6.6.6", "mail.example 6.6.6.7" }, arrToasts.Select(t => t.ShieldActualDetail));
                 // blocked (and remembered): the file goes back to its baseline
                 arrToasts[0].chkDontAskAgain.Checked = true;
                 arrToasts[0].cbtnBlock.PerformClick();
-                Assert.True(WaitFor(() => arrToasts[0].IsDisposed));
+                Assert.True(WaitFor(() => arrToasts[0].IsDisposed, 30));
                 Assert.Equal(sBaseline, File.ReadAllText(sHosts));
                 arrToasts[1].CloseApp();
 
@@ -217,11 +207,11 @@ namespace Tests
                 File.AppendAllText(sHosts, "6.6.6.8 shop.example\r\n");
                 File.SetLastWriteTime(sHosts, DateTime.Now.AddMinutes(1));
                 Call(oShields, "FileSystem_Changed", Field(oShields, "fswHostFile"), oChange);
-                Assert.True(WaitFor(() => Toast("shop.example 6.6.6.8") != null));
+                Assert.True(WaitFor(() => Toast("shop.example 6.6.6.8") != null, 30));
                 frmShieldNotify oAllowed = Toast("shop.example 6.6.6.8");
                 oAllowed.chkDontAskAgain.Checked = true;
                 oAllowed.cbtnAllow.PerformClick();
-                Assert.True(WaitFor(() => oAllowed.IsDisposed));
+                Assert.True(WaitFor(() => oAllowed.IsDisposed, 30));
                 Assert.Equal(sBaseline + "6.6.6.8 shop.example\r\n", File.ReadAllText(sHosts));
 
                 // both choices are kept as the shield's events
@@ -243,11 +233,11 @@ namespace Tests
                 Thread.Sleep(1000);
                 using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IE_MAIN, true))
                     oKey.SetValue(ucShields.IEHOME_VALUETOWATCH, "http://localhost/hijacked");
-                Assert.True(WaitFor(() => Toast("http://localhost/hijacked") != null));
+                Assert.True(WaitFor(() => Toast("http://localhost/hijacked") != null, 30));
                 frmShieldNotify oToast = Toast("http://localhost/hijacked");
                 Assert.Equal(cEnums.eShieldType.IEHomePageMonitor, oToast.ShieldType);
                 oToast.cbtnBlock.PerformClick();
-                Assert.True(WaitFor(() => oToast.IsDisposed));
+                Assert.True(WaitFor(() => oToast.IsDisposed, 30));
                 using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IE_MAIN))
                     Assert.Equal(ucShields.IEHOME_REVERT_VALUE, oKey.GetValue(ucShields.IEHOME_VALUETOWATCH));
 
@@ -256,10 +246,10 @@ namespace Tests
                 Thread.Sleep(1000);
                 using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IE_MAIN, true))
                     oKey.SetValue(ucShields.IEHOME_VALUETOWATCH, "http://localhost/chosen");
-                Assert.True(WaitFor(() => Toast("http://localhost/chosen") != null));
+                Assert.True(WaitFor(() => Toast("http://localhost/chosen") != null, 30));
                 frmShieldNotify oAllowed = Toast("http://localhost/chosen");
                 oAllowed.cbtnAllow.PerformClick();
-                Assert.True(WaitFor(() => oAllowed.IsDisposed));
+                Assert.True(WaitFor(() => oAllowed.IsDisposed, 30));
                 using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IE_MAIN))
                     Assert.Equal("http://localhost/chosen", oKey.GetValue(ucShields.IEHOME_VALUETOWATCH));
             });
@@ -325,7 +315,7 @@ namespace Tests
                 Func<bool> fnLoaded = () => !oWorker.IsBusy && fnRow("ShieldTestTray") != null;
 
                 Click(Button(oShields, "cbtnStartupManager"));
-                Assert.True(WaitFor(fnLoaded));
+                Assert.True(WaitFor(fnLoaded, 30));
                 Assert.Equal(2, oShields.cTabShields.SelectedIndex);
                 Assert.Equal(cResourceManager.LoadString("StartupItemStatusInfected"), fnRow("ShieldTestBad").Cells[(int)ucStartupManager.eStartupListCol.Infected].Value);
                 Assert.Equal(cResourceManager.LoadString("StartupItemStatusClean"), fnRow("ShieldTestSync").Cells[(int)ucStartupManager.eStartupListCol.Infected].Value);
@@ -337,7 +327,7 @@ namespace Tests
                     DataGridViewStartupButtonCell oCell = (DataGridViewStartupButtonCell)oRow.Cells[(int)ucStartupManager.eStartupListCol.Status];
                     MouseEventArgs oMouse = new MouseEventArgs(MouseButtons.Left, 1, oCell.XPos, oCell.YPos, 0);
                     Answering(() => Call(oStartup, "dgViewStartupItems_CellMouseClick", oGrid, new DataGridViewCellMouseEventArgs(oCell.ColumnIndex, oRow.Index, oCell.XPos, oCell.YPos, oMouse)), f => Answer(f, DialogResult.Yes));
-                    Assert.True(WaitFor(() => !oWorker.IsBusy && fnRow(s) != null));
+                    Assert.True(WaitFor(() => !oWorker.IsBusy && fnRow(s) != null, 30));
                 };
                 fnToggle("ShieldTestTray");
                 Assert.Equal(cResourceManager.LoadString("strSMDisabled"), fnRow("ShieldTestTray").Cells[(int)ucStartupManager.eStartupListCol.Status].Value);
@@ -365,13 +355,13 @@ namespace Tests
                     ((TextBox)f.Controls.Find("txtPath", true)[0]).Text = sAdded;
                     ((Button)f.Controls.Find("bAdd", true)[0]).PerformClick();
                 });
-                Assert.True(WaitFor(() => !oWorker.IsBusy && fnRow("ShieldTestNotes") != null));
+                Assert.True(WaitFor(() => !oWorker.IsBusy && fnRow("ShieldTestNotes") != null, 30));
 
                 // refresh: the task removed outside the program leaves the list
                 using (var service = new TaskService())
                     service.RootFolder.DeleteTask("ShieldTestTray");
                 Call(oStartup, "lnkRefresh_LinkClicked", null, null);
-                Assert.True(WaitFor(() => !oWorker.IsBusy && fnRow("ShieldTestTray") == null));
+                Assert.True(WaitFor(() => !oWorker.IsBusy && fnRow("ShieldTestTray") == null, 30));
                 Assert.NotNull(fnRow("ShieldTestNotes"));
             });
         }

@@ -10,6 +10,7 @@ using Microsoft.Win32;
 using ScanEngine;
 using ScanEngine.Core;
 using Xunit;
+using static Tests.WinFormsPosting;
 
 namespace Tests
 {
@@ -379,17 +380,6 @@ namespace Tests
         private static bool InFront(frmMain oMain, Control oScreen)
         {
             return oMain.Controls.GetChildIndex(oScreen) < oMain.Controls.GetChildIndex(oMain.oHomeUI);
-        }
-
-        /// <summary>Lets the message loop run until the condition holds (or 60 s pass).</summary>
-        private static bool WaitFor(Func<bool> fnDone)
-        {
-            for (int i = 0; i < 3000 && !fnDone(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return fnDone();
         }
 
         private static IEnumerable<object[]> PageCalls(Control oScreen, string sFunction)

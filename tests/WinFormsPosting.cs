@@ -1,4 +1,6 @@
+using System;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace Tests
@@ -16,6 +18,17 @@ namespace Tests
             Control oControl = new Control();
             oControl.CreateControl();
             typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, oControl);
+        }
+
+        /// <summary>Lets this thread's message loop run until the condition holds (or nSeconds pass).</summary>
+        public static bool WaitFor(Func<bool> fnDone, int nSeconds = 60)
+        {
+            for (int i = 0; i < nSeconds * 50 && !fnDone(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return fnDone();
         }
     }
 }
