@@ -9,9 +9,11 @@ export MONO_IOMAP=all
 OUT=$(mktemp)
 WINDOWS="Tests.StartTests Tests.ScanScreensTests Tests.QuarantineScreenTests Tests.SettingsScreenTests Tests.ShieldScreensTests Tests.RegistrationScreensTests Tests.CleanScreensTests"
 dotnet build tests/Tests.csproj -c Release -nologo -v q
-run() { xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Release/net48/Tests.dll -parallel none -noshadow "$@" | tee -a "$OUT"; }
+run() { xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Release/net48/Tests.dll -parallel none -noshadow "$@" | tee -a "$OUT" || FAILED=1; }
 ALONE=$(awk '/Trait\("Run", "Alone"\)/{a=1} a && /public void /{match($0,/void [A-Za-z0-9_]+/); print substr($0,RSTART+5,RLENGTH-5); a=0}' tests/*.cs)
 run -notrait Run=Alone $(for c in $WINDOWS; do echo -noclass $c; done)
 for c in $WINDOWS; do run -notrait Run=Alone -class $c; done
 for m in $ALONE; do run -method "*.$m"; done
 sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$OUT" | awk '{t+=$1; f+=$2+$3; s+=$4} END {print t-f-s " passed, " f " failed, " s " skipped"}'
+grep -a '\[FAIL\]' "$OUT" || true
+[ -z "$FAILED" ]

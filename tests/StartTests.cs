@@ -467,7 +467,10 @@ namespace Tests
                         cGlobal.SetCommonAppDataRegistryValue(ScanEngine.Core.cRegistrySettings.REGSTR_EXPIRED, 0, RegistryValueKind.DWord);
 
                         // The result toaster timer shows the roaster (unregistered, in the tray;
-                        // its day count as stored) and stops.
+                        // its day count as stored) and stops. The last scan found a threat: not the toaster.
+                        string sLog = Path.Combine(m_sHome, "threat.xml");
+                        Assert.True(new ScanEngine.Utils.cSerializer().SerializeToXML(new Dictionary<string, List<cFoundItems>> { { "ThreatFound", new List<cFoundItems> { new cFoundItems() } } }, sLog));
+                        cGlobal.oScanSettings.SaveLastScanLogDetails(sLog, 1, 1, true, 1, 10, "00:00:01");
                         cGlobal.SetUserAppDataRegistryValue("iCountryVirCaseAgo", 3, RegistryValueKind.DWord);
                         Tick(Timer(oMain, "tmrResultToaster"), 1000);
                         Form oRoaster = null;
