@@ -121,7 +121,10 @@ namespace Tests
                 {
                     string sPart = string.Join("\\", asParts, 0, i);
                     RegistryKey oMade = oItem.Item1.OpenSubKey(sPart, false);
-                    bool bEmpty = oMade != null && oMade.GetValueNames().Length == 0 && oMade.SubKeyCount == 0;
+                    bool bEmpty;
+                    // (Mono can hand back the handle of a key deleted meanwhile: it is left alone.)
+                    try { bEmpty = oMade != null && oMade.GetValueNames().Length == 0 && oMade.SubKeyCount == 0; }
+                    catch (IOException) { bEmpty = false; }
                     if (oMade != null)
                         oMade.Close();
                     if (!bEmpty)
