@@ -266,7 +266,7 @@ namespace Tests
             // the style sheet ships beside the program; the screen reads it where an installer puts it
             string sXsl = Path.Combine(new CUtils().getCommonAppDataApplicationPath(), "Log.Xsl");
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log.Xsl"), sXsl, true);
-            string sSaveAs = Path.Combine(m_sDir, "report.html");
+            string sSaveAs = Path.Combine(m_sDir, "report.html"), sLog = null;
             OnMain(() =>
             {
                 ScanAndShowResults();
@@ -279,14 +279,16 @@ namespace Tests
                 };
                 // The scan's log takes its extension from a hidden string, while the scan history
                 // names it with the log extension: the report cannot read it, and the screen says so.
+                File.Delete(sLog = cGlobal.oScanSettings.ShowLastScanLogDetails().LogPath); // (an earlier run's)
                 m_oMain.oResultScreenUI.LoadExportLog();
                 Assert.Equal(new[] { cResourceManager.LoadString("IDS_SAVE_LOG_FAIL") }, m_lstMessages);
                 Assert.False(File.Exists(sSaveAs));
                 // With the log where the history names it, the report goes through the style sheet.
-                Assert.True(new cSerializer().SerializeToXML(m_oMain.oScannerUI.oScanEngine.DFinalResultList, cGlobal.oScanSettings.ShowLastScanLogDetails().LogPath));
+                Assert.True(new cSerializer().SerializeToXML(m_oMain.oScannerUI.oScanEngine.DFinalResultList, sLog));
                 m_oMain.oResultScreenUI.LoadExportLog();
             });
             File.Delete(sXsl);
+            File.Delete(sLog);
             Assert.Equal(cResourceManager.LoadString("IDS_SAVE_LOG_SUCCESS"), m_lstMessages[1]);
             string sPage = File.ReadAllText(sSaveAs);
             Assert.Contains("<html>", sPage);

@@ -467,10 +467,8 @@ namespace Tests
                         cGlobal.SetCommonAppDataRegistryValue(ScanEngine.Core.cRegistrySettings.REGSTR_EXPIRED, 0, RegistryValueKind.DWord);
 
                         // The result toaster timer shows the roaster (unregistered, in the tray;
-                        // its day count as stored) and stops. The last scan found a threat: not the toaster.
-                        string sLog = Path.Combine(m_sHome, "threat.xml");
-                        Assert.True(new ScanEngine.Utils.cSerializer().SerializeToXML(new Dictionary<string, List<cFoundItems>> { { "ThreatFound", new List<cFoundItems> { new cFoundItems() } } }, sLog));
-                        cGlobal.oScanSettings.SaveLastScanLogDetails(sLog, 1, 1, true, 1, 10, "00:00:01");
+                        // its day count as stored) and stops.
+                        LastScanFoundAThreat();
                         cGlobal.SetUserAppDataRegistryValue("iCountryVirCaseAgo", 3, RegistryValueKind.DWord);
                         Tick(Timer(oMain, "tmrResultToaster"), 1000);
                         Form oRoaster = null;
@@ -538,6 +536,17 @@ namespace Tests
             {
                 Timer(oMain, sName).Enabled = false;
             }
+        }
+
+        /// <summary>
+        /// The last scan's log gets a "ThreatFound" category, so the tray's result timer shows the
+        /// roaster (with a log left by another scan, the English program shows the toaster).
+        /// </summary>
+        internal static void LastScanFoundAThreat()
+        {
+            string sLog = Path.Combine(new ScanEngine.Utils.CUtils().getUserAppDataLogPath(), "threat_" + Guid.NewGuid().ToString("N") + ".xml");
+            Assert.True(new ScanEngine.Utils.cSerializer().SerializeToXML(new Dictionary<string, List<cFoundItems>> { { "ThreatFound", new List<cFoundItems> { new cFoundItems() } } }, sLog));
+            cGlobal.oScanSettings.SaveLastScanLogDetails(sLog, 1, 1, true, 1, 10, "00:00:01");
         }
 
         internal static void RunMain(string[] args, Action<frmMain> oCheck, Action<frmMain> oBeforeShow = null)
