@@ -131,7 +131,7 @@ namespace Tests
             {
                 cGlobal.SetUserAppDataRegistryValue("iCountryVirCaseAgo", 3, Microsoft.Win32.RegistryValueKind.DWord);
                 cGlobal.SetUserAppDataRegistryValue("isplash", 1, Microsoft.Win32.RegistryValueKind.DWord);
-                StartTests.LastScanFoundAThreat();
+                StartTests.LastScanLogGone();
                 try
                 {
                     // not in the tray: the timer's work shows nothing

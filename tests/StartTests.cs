@@ -468,7 +468,7 @@ namespace Tests
 
                         // The result toaster timer shows the roaster (unregistered, in the tray;
                         // its day count as stored) and stops.
-                        LastScanFoundAThreat();
+                        LastScanLogGone();
                         cGlobal.SetUserAppDataRegistryValue("iCountryVirCaseAgo", 3, RegistryValueKind.DWord);
                         Tick(Timer(oMain, "tmrResultToaster"), 1000);
                         Form oRoaster = null;
@@ -539,14 +539,14 @@ namespace Tests
         }
 
         /// <summary>
-        /// The last scan's log gets a "ThreatFound" category, so the tray's result timer shows the
-        /// roaster (with a log left by another scan, the English program shows the toaster).
+        /// The last scan's log (one another test wrote) is taken away, so the tray's result timer
+        /// shows the roaster: with a log that has no "ThreatFound" category, it shows the toaster.
         /// </summary>
-        internal static void LastScanFoundAThreat()
+        internal static void LastScanLogGone()
         {
-            string sLog = Path.Combine(new ScanEngine.Utils.CUtils().getUserAppDataLogPath(), "threat_" + Guid.NewGuid().ToString("N") + ".xml");
-            Assert.True(new ScanEngine.Utils.cSerializer().SerializeToXML(new Dictionary<string, List<cFoundItems>> { { "ThreatFound", new List<cFoundItems> { new cFoundItems() } } }, sLog));
-            cGlobal.oScanSettings.SaveLastScanLogDetails(sLog, 1, 1, true, 1, 10, "00:00:01");
+            string sLog = cGlobal.oScanSettings.ShowLastScanLogDetails().LogPath;
+            if (sLog != string.Empty)
+                File.Delete(sLog);
         }
 
         internal static void RunMain(string[] args, Action<frmMain> oCheck, Action<frmMain> oBeforeShow = null)
