@@ -76,12 +76,30 @@ namespace Tests
         [Fact]
         public void Job1_StartWithoutArguments_MainWindowUpAndLogged()
         {
-            Process oProcess = Start();
+            StartsAndStaysUp("Software Initilialized without Parameters");
+        }
+
+        /// <summary>Starts the program with args: its log gets sText, and it still runs two seconds later.</summary>
+        private void StartsAndStaysUp(string sText, params string[] args)
+        {
+            Process oProcess = Start(args);
             try
             {
-                Assert.True(WaitForLog(oProcess, "Software Initilialized without Parameters"));
+                Assert.True(WaitForLog(oProcess, sText));
                 Thread.Sleep(2000);
                 Assert.False(oProcess.HasExited);
+            }
+            finally { Kill(oProcess); }
+        }
+
+        /// <summary>Starts the program with args: it ends by itself, with exit code 1.</summary>
+        private void EndsWithCodeOne(params string[] args)
+        {
+            Process oProcess = Start(args);
+            try
+            {
+                Assert.True(oProcess.WaitForExit(60000));
+                Assert.Equal(1, oProcess.ExitCode);
             }
             finally { Kill(oProcess); }
         }
@@ -108,13 +126,7 @@ namespace Tests
         [Fact]
         public void Job3_UninstallSwitch_CleansUpAndEndsWithCodeOne()
         {
-            Process oProcess = Start("&u");
-            try
-            {
-                Assert.True(oProcess.WaitForExit(60000));
-                Assert.Equal(1, oProcess.ExitCode);
-            }
-            finally { Kill(oProcess); }
+            EndsWithCodeOne("&u");
         }
 
         [Fact]
@@ -125,16 +137,13 @@ namespace Tests
             bool bAutoLaunch = cGlobal.oScanSettings.AutoLaunch;
             cGlobal.oScanSettings.AutoLaunch = false;
             cGlobal.oScanSettings.SaveGeneralSettings();
-            Process oProcess = Start("-INIT");
             try
             {
-                Assert.True(oProcess.WaitForExit(60000));
-                Assert.Equal(1, oProcess.ExitCode);
+                EndsWithCodeOne("-INIT");
                 Assert.Contains("need activation to proceed", LogText);
             }
             finally
             {
-                Kill(oProcess);
                 cGlobal.oScanSettings.AutoLaunch = bAutoLaunch;
                 cGlobal.oScanSettings.SaveGeneralSettings();
             }
@@ -157,14 +166,8 @@ namespace Tests
         public void Job3_SilentSwitch_EndsWhenNoBundleRuns()
         {
             // The bundle timer's check: silent, hidden and no bundle program running ends the program.
-            Process oProcess = Start("&s");
-            try
-            {
-                Assert.True(oProcess.WaitForExit(60000));
-                Assert.Equal(1, oProcess.ExitCode);
-                Assert.Contains("Parameter : &s inited.", LogText);
-            }
-            finally { Kill(oProcess); }
+            EndsWithCodeOne("&s");
+            Assert.Contains("Parameter : &s inited.", LogText);
         }
 
         [Fact]
@@ -304,14 +307,7 @@ namespace Tests
         [Fact]
         public void UnknownSwitch_IsLoggedAndTheWindowComesUp()
         {
-            Process oProcess = Start("-nosuchswitch");
-            try
-            {
-                Assert.True(WaitForLog(oProcess, "Parameter : -nosuchswitch inited."));
-                Thread.Sleep(2000);
-                Assert.False(oProcess.HasExited);
-            }
-            finally { Kill(oProcess); }
+            StartsAndStaysUp("Parameter : -nosuchswitch inited.", "-nosuchswitch");
         }
 
         [Fact]
