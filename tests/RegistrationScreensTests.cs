@@ -159,6 +159,26 @@ namespace Tests
             });
         }
 
+        // Job 2, for a registered copy that has expired: the roaster that timer's work makes
+        [Fact]
+        public void ResultRoasterExpired_ShowsItsControls_PurchaseClosesItToShowTheResults()
+        {
+            StartTests.RunMain(new string[0], oMain =>
+            {
+                frmResultRoasterExpired oRoaster = new frmResultRoasterExpired(0);
+                int nControls = -1;
+                Answering(() => oRoaster.ShowDialog(), arrOpen =>
+                {
+                    if (!oRoaster.Visible || nControls >= 0) return;
+                    nControls = oRoaster.Controls.Count;
+                    ((cButton)Field(oRoaster, "PurchaseFullVersion")).PerformClick();
+                });
+                Assert.Equal(1, nControls);
+                Assert.True(oRoaster.ShowResults);
+                Assert.False(oRoaster.Visible);
+            });
+        }
+
         // Job 2
         [Fact]
         public void NormalToaster_ShowsWhenTheLastScanHasNoThreatFound_ClosesItselfAfterItsTime()
@@ -218,14 +238,20 @@ namespace Tests
             {
                 StartTests.RunMain(new string[0], oMain =>
                 {
-                    cGlobal.LiveSupportEnabled = true;
                     oMain.ShowLiveSupportNag();
                     Application.DoEvents();
                     Assert.True(oMain.supportNag.Visible);
                     Assert.Equal("555-0100", oMain.supportNag.phoneNumber);
-                    oMain.HideLiveSupportNag();
+                    Assert.Equal(9, oMain.supportNag.Controls.Count);
+                    Assert.Equal(cResourceManager.LoadString("String_Support_Title"), ((Control)Field(oMain.supportNag, "lblTitle1")).Text);
+                    ((cButton)Field(oMain.supportNag, "cmbClose")).PerformClick();
                     Assert.True(oMain.supportNag.IsDisposed);
                     Assert.False(frmLiveSupport.IsOpen);
+                    // opened again, then closed by the page's call
+                    oMain.ShowLiveSupportNag();
+                    Assert.True(oMain.supportNag.Visible);
+                    oMain.HideLiveSupportNag();
+                    Assert.True(oMain.supportNag.IsDisposed);
 
                     cGlobal.LiveSupportEnabled = false;
                     oMain.ShowLiveSupportNag();
@@ -234,7 +260,7 @@ namespace Tests
             }
             finally
             {
-                cGlobal.LiveSupportEnabled = false;
+                cGlobal.LiveSupportEnabled = true;
                 cGlobal.oScanSettings.LanguageDetails.Clear();
                 cGlobal.oScanSettings.LanguageDetails.AddRange(lstOld);
             }

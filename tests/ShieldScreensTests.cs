@@ -366,6 +366,35 @@ namespace Tests
             });
         }
 
+        // Job 5: the details of listed entries, after the grid has painted their icons
+        [Fact]
+        public void StartupManagerTab_DetailsShowEachEntryAfterTheGridIsPainted()
+        {
+            CreateLogonTask("ShieldTestTray", Program("tray.exe"));
+            CreateLogonTask("ShieldTestSync", Program("sync.exe"));
+            RunShields((oMain, oShields) =>
+            {
+                ucStartupManager oStartup = oMain.oStartupManagerUI;
+                DataGridView oGrid = (DataGridView)Field(oStartup, "dgViewStartupItems");
+                BackgroundWorker oWorker = (BackgroundWorker)Field(oStartup, "bgWrkStatupInfo");
+                Click(Button(oShields, "cbtnStartupManager"));
+                Assert.True(WaitFor(() => !oWorker.IsBusy && oGrid.Rows.Count == 2, 30));
+                oGrid.Refresh();
+                foreach (DataGridViewRow oRow in oGrid.Rows)
+                {
+                    List<string> lstShown = new List<string>();
+                    Answering(() => Call(oStartup, "dgViewStartupItems_CellContentClick", oGrid, new DataGridViewCellEventArgs((int)ucStartupManager.eStartupListCol.Info, oRow.Index)), f =>
+                    {
+                        lstShown.Add(((Control)Field(f, "lblCaption")).Text);
+                        lstShown.AddRange(((DataGridView)Field(f, "dgvHistory")).Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[1].Value)));
+                        f.Close();
+                    });
+                    string sName = Convert.ToString(oRow.Cells[(int)ucStartupManager.eStartupListCol.ItemName].Value);
+                    Assert.Equal(new[] { sName, string.Empty, Path.Combine(m_sTemp, sName == "ShieldTestTray" ? "tray.exe" : "sync.exe"), cResourceManager.LoadString("IDS_ENABLED"), cResourceManager.LoadString("IDS_NOT_SCANNED") }, lstShown);
+                }
+            });
+        }
+
         // Job 6
         [Fact]
         public void BrowserAddonManagerButton_OpensTheManager_ThenTheRegistrationNagWhenAsked()

@@ -163,7 +163,7 @@ namespace ScanEngine
         public const bool SCAN_FOLDER_PATHS = true;
         public const bool AllowFileFix = true;
         public const bool FileHelperEnabled = false;
-        public static bool LiveSupportEnabled = false;
+        public static bool LiveSupportEnabled = true;
         public static bool Y0I7lyxrCw;
         public const bool bShowStartupManagerSettings = true;
         public const bool bShowBrowserCleanerSettings = true;

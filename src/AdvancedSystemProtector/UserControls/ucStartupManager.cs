@@ -539,8 +539,6 @@ namespace AdvancedSystemProtector.UserControls
                             // at X + 16 + 10 = X + 26.
                             e.Graphics.DrawIconUnstretched(imagearchive,
                                 new Rectangle(e.CellBounds.X + 5, e.CellBounds.Y + e.CellBounds.Height / 2 - imageHeight / 2, imageWidth, imageHeight));
-                            imagearchive.Dispose();
-                            imagearchive = null;
                         }
                         else
                         {
