@@ -22,6 +22,7 @@ namespace Tests
         private const string TOOLBAR_ID = "{B0B0B0B0-0000-4000-8000-000000000002}";
         private const string ACTIVEX_ID = "{B0B0B0B0-0000-4000-8000-000000000003}";
         private const string SCOPE_ID = "{B0B0B0B0-0000-4000-8000-000000000004}";
+        private const string BHO_KEY = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Explorer\Browser Helper Objects\" + BHO_ID;
         private const string APP_PATHS = @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\";
 
         private static readonly string LOCK_FILE = Path.Combine(Path.GetTempPath(), "browsercleanertests.lock");
@@ -500,6 +501,35 @@ namespace Tests
             finally
             {
                 CloseAll(oForm);
+            }
+        }
+
+        [Fact]
+        public void Job8_HelperObjectKeyIsExportedAndImportedBackByRegExe()
+        {
+            string sBackup = Path.Combine(sTemp, "bho.reg");
+            // reg.exe is started by name from the current directory: the stand-in of stubs/reg
+            // beside the program.
+            string sOldDirectory = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            try
+            {
+                // The id as the list gives it.
+                string sId = ListAll().IEAddonList["test helper object_bho"][0].Id;
+                cInternetExplorer oIE = new cInternetExplorer();
+                Assert.True(oIE.BackupBho(sId, sBackup));
+                Assert.True(oIE.DeleteBho(sId));
+                Assert.DoesNotContain("test helper object_bho", ListAll().IEAddonList.Keys);
+
+                Assert.True(oIE.RestoreRegistryItem(sBackup));
+                Assert.Contains("test helper object_bho", ListAll().IEAddonList.Keys);
+                using (RegistryKey oKey = Registry.LocalMachine.OpenSubKey(BHO_KEY))
+                    Assert.Equal("1", oKey.GetValue("NoExplorer"));
+                Assert.False(File.Exists(sBackup));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = sOldDirectory;
             }
         }
     }

@@ -1,7 +1,9 @@
 // Stands in for the Windows command processor cmd.exe as the quarantine starts it (by name, from
 // the current directory): "/C reg export "FILE" "KEY" /Y" and "/c reg import "FILE"", acting on the
-// registry (Mono keeps it in files). An export writes the key and everything below it as a
-// registry script in UTF-16 with its byte-order mark, as reg.exe does; an import reads such a
+// registry (Mono keeps it in files). Built a second time as reg.exe (stubs/reg), it stands in for
+// reg.exe as the browser add-on manager starts it (by name, from the current directory):
+// "export "FILE" "KEY"" and "import "FILE"". An export writes the key and everything below it as
+// a registry script in UTF-16 with its byte-order mark, as reg.exe does; an import reads such a
 // script (several may follow one another in a file) and writes its keys and values. A file
 // that does not start with the script header is refused. Exit code 0 on success, 1 otherwise.
 using System;
@@ -20,7 +22,7 @@ static class Program
     {
         try
         {
-            string[] arrArgs = args.SkipWhile(a => !a.Equals("reg", StringComparison.OrdinalIgnoreCase)).Skip(1).ToArray();
+            string[] arrArgs = args.SkipWhile(a => a.StartsWith("/") || a.Equals("reg", StringComparison.OrdinalIgnoreCase)).ToArray();
             if (arrArgs.Length >= 3 && arrArgs[0].Equals("export", StringComparison.OrdinalIgnoreCase))
                 return Export(arrArgs[1], arrArgs[2]);
             if (arrArgs.Length >= 2 && arrArgs[0].Equals("import", StringComparison.OrdinalIgnoreCase))
