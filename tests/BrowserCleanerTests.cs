@@ -37,11 +37,15 @@ namespace Tests
         private readonly string sFirefoxExtension;
         private readonly string sDatabasePath = new ScanEngine.Utils.CUtils().GetDatabasePath();
         private readonly string[] asDatabaseFiles;
+        // Apply stores the choices in the add-on manager's database, made when it is not there.
+        private readonly string sSafe = Path.Combine(cBrowserCleanerGlobal.sDatabasePath, cBrowserCleanerGlobal.sDatabaseName);
+        private readonly bool bSafeExisted;
 
         public BrowserCleanerTests()
         {
             Directory.CreateDirectory(sTemp);
             asDatabaseFiles = Directory.Exists(sDatabasePath) ? Directory.GetFiles(sDatabasePath) : new string[0];
+            bSafeExisted = File.Exists(sSafe);
 
             // Chrome: the profile "Default" with two extensions and a default plugin file, and a
             // second profile whose Preferences is not JSON (a harmless mistake the reader skips).
@@ -143,6 +147,8 @@ namespace Tests
             if (Directory.Exists(sDatabasePath))
                 foreach (string sFile in Directory.GetFiles(sDatabasePath).Except(asDatabaseFiles))
                     File.Delete(sFile);
+            if (!bSafeExisted)
+                File.Delete(sSafe);
             oLock.Dispose();
         }
 
@@ -347,14 +353,19 @@ namespace Tests
             WinFormsPosting.ToThisThread();
             frmAddonsNewUI oForm = new frmAddonsNewUI();
             oForm.Show();
-            TreeView oTree = Tree(oForm);
+            WaitForTree(Tree(oForm));
+            return oForm;
+        }
+
+        /// <summary>Lets the form's worker fill its tree.</summary>
+        private static void WaitForTree(TreeView oTree)
+        {
             DateTime dtEnd = DateTime.Now.AddSeconds(60);
             while (oTree.Nodes.Count == 0 && DateTime.Now < dtEnd)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
             }
-            return oForm;
         }
 
         /// <summary>
@@ -501,6 +512,54 @@ namespace Tests
             finally
             {
                 CloseAll(oForm);
+            }
+        }
+
+        [Fact]
+        public void Job7_ApplySwitchesOffAndOnAsTheCodeGoes_KeepsItsDatabaseEncrypted()
+        {
+            // (Chrome's backup and removal stop at a profile whose Preferences is not JSON.)
+            File.Delete(Path.Combine(sLocal, "Google", "Chrome", "User Data", "Profile 1", "Preferences"));
+            string sPrefs = Path.Combine(sFirefoxProfile, "prefs.js");
+            string[] asBackupsBefore = Directory.GetFiles(cBrowserCleanerGlobal.sRegistryBackupPath);
+            // (reg.exe from the current directory, as in Job8.)
+            string sOldDirectory = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            frmAddonsNewUI oForm = OpenForm();
+            try
+            {
+                TreeView oTree = Tree(oForm);
+                Node(oTree, enumBrowser.GoogleChrome, enumAddonType.AddonTypeExtension, "Chrome Helper One").Checked = false;
+                Node(oTree, enumBrowser.Firefox, enumAddonType.AddonTypePlugin, "Test Player").Checked = false;
+                Node(oTree, enumBrowser.InternetExplorer, enumAddonType.AddonTypeBho, "Test Helper Object").Checked = false;
+                Press(oForm, "btnApply_Click");
+                WaitForTree(oTree);
+
+                Assert.DoesNotContain("Chrome Helper One", File.ReadAllText(Path.Combine(sChromeProfile, "Preferences")));
+                Assert.Contains("user_pref(\"plugin.state.nptestplayer\", 0);", File.ReadAllText(sPrefs));
+                Assert.Null(Registry.LocalMachine.OpenSubKey(BHO_KEY));
+                Assert.Contains(Directory.GetFiles(cBrowserCleanerGlobal.sRegistryBackupPath).Except(asBackupsBefore), f => File.ReadAllText(f).IndexOf("[HKEY_LOCAL_MACHINE\\" + BHO_KEY + "]", StringComparison.OrdinalIgnoreCase) >= 0);
+                // Its database is read with the program's password only.
+                foreach (string sPassword in new[] { string.Empty, cBrowserCleanerGlobal.m_DatabasePassword })
+                    using (cData oData = new cData { DatabasePath = cBrowserCleanerGlobal.sDatabasePath, DatabaseName = cBrowserCleanerGlobal.sDatabaseName, Password = sPassword })
+                        Assert.Equal(sPassword.Length > 0, oData.OpenDatabase() && oData.IsTableExists(cLink.ReadOnlyTableName));
+                // The statements that store a removed add-on's row are hidden strings, so the
+                // removed ones are not listed again; the plugin is listed off and goes on again.
+                Assert.Empty(oTree.Nodes.Find("Chrome Helper One", true).Concat(oTree.Nodes.Find("Test Helper Object", true)));
+                TreeNode oPlugin = Node(oTree, enumBrowser.Firefox, enumAddonType.AddonTypePlugin, "Test Player");
+                Assert.False(oPlugin.Checked);
+                oPlugin.Checked = true;
+                Press(oForm, "btnApply_Click");
+                WaitForTree(oTree);
+                Assert.Contains("user_pref(\"plugin.state.nptestplayer\", 2);", File.ReadAllText(sPrefs));
+                Assert.True(Node(oTree, enumBrowser.Firefox, enumAddonType.AddonTypePlugin, "Test Player").Checked);
+            }
+            finally
+            {
+                CloseAll(oForm);
+                Environment.CurrentDirectory = sOldDirectory;
+                foreach (string sFile in Directory.GetFiles(cBrowserCleanerGlobal.sRegistryBackupPath).Except(asBackupsBefore))
+                    File.Delete(sFile);
             }
         }
 
