@@ -353,19 +353,9 @@ namespace Tests
             WinFormsPosting.ToThisThread();
             frmAddonsNewUI oForm = new frmAddonsNewUI();
             oForm.Show();
-            WaitForTree(Tree(oForm));
+            TreeView oTree = Tree(oForm);
+            WinFormsPosting.WaitFor(() => oTree.Nodes.Count != 0);
             return oForm;
-        }
-
-        /// <summary>Lets the form's worker fill its tree.</summary>
-        private static void WaitForTree(TreeView oTree)
-        {
-            DateTime dtEnd = DateTime.Now.AddSeconds(60);
-            while (oTree.Nodes.Count == 0 && DateTime.Now < dtEnd)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
         }
 
         /// <summary>
@@ -533,7 +523,7 @@ namespace Tests
                 Node(oTree, enumBrowser.Firefox, enumAddonType.AddonTypePlugin, "Test Player").Checked = false;
                 Node(oTree, enumBrowser.InternetExplorer, enumAddonType.AddonTypeBho, "Test Helper Object").Checked = false;
                 Press(oForm, "btnApply_Click");
-                WaitForTree(oTree);
+                WinFormsPosting.WaitFor(() => oTree.Nodes.Count != 0);
 
                 Assert.DoesNotContain("Chrome Helper One", File.ReadAllText(Path.Combine(sChromeProfile, "Preferences")));
                 Assert.Contains("user_pref(\"plugin.state.nptestplayer\", 0);", File.ReadAllText(sPrefs));
@@ -550,7 +540,7 @@ namespace Tests
                 Assert.False(oPlugin.Checked);
                 oPlugin.Checked = true;
                 Press(oForm, "btnApply_Click");
-                WaitForTree(oTree);
+                WinFormsPosting.WaitFor(() => oTree.Nodes.Count != 0);
                 Assert.Contains("user_pref(\"plugin.state.nptestplayer\", 2);", File.ReadAllText(sPrefs));
                 Assert.True(Node(oTree, enumBrowser.Firefox, enumAddonType.AddonTypePlugin, "Test Player").Checked);
             }
