@@ -40,6 +40,7 @@ namespace AdvancedSystemProtector
         {
             string iPath = txtScanLocation.Text;
             BasePath = txtRedundantLocation.Text;
+            lstTemp.Clear();
 
             StringBuilder sb = new StringBuilder();
 
@@ -78,8 +79,8 @@ namespace AdvancedSystemProtector
                 sb.AppendLine();
 
                 richTextBox1.Text = sb.ToString();
-                // lstTemp is never cleared, so this count includes names recorded on earlier
-                // clicks too.
+                // lstTemp is cleared on each click, so this count covers names recorded in this
+                // run only.
                 var z = lstTemp.Distinct().Count();
                 MessageBoxEx.Show(z.ToString());
             }
