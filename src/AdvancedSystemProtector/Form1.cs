@@ -23,9 +23,18 @@ namespace AdvancedSystemProtector
 
         private void Form1_Load(object sender, EventArgs e)
         {
-            // This runs on load, so opening the form starts a blocking download to this fixed path
-            // on the UI thread.
-            Download("5o7VEXzoZfI", @"d:\NewVideo.mp4");
+            // This runs on load, so opening the form starts a download to this fixed path
+            // on a worker thread.
+            System.Threading.ThreadPool.QueueUserWorkItem(state =>
+            {
+                try
+                {
+                    Download("5o7VEXzoZfI", @"d:\NewVideo.mp4");
+                }
+                catch (Exception)
+                {
+                }
+            });
         }
 
         public void Download(string videoID, string newFilePath)
