@@ -165,6 +165,8 @@ namespace Tests
             {
                 CheckedListBox lvItems = Get<CheckedListBox>(oSet, "lvCSFDList");
                 Check(oSet, "cRbScanCustom", true);
+                // Each area toggle bears its own area's caption.
+                Assert.Equal(ScanEngine.Core.cResourceManager.LoadString("STR_COOKIES"), Get<CheckBox>(oSet, "cCbxCSScanCookies").Text);
                 // Every area toggle is saved at once; two areas stay on.
                 Check(oSet, "cCbxCSScanFileSystem", true);
                 Check(oSet, "cCbxCSScanRegistry", true);

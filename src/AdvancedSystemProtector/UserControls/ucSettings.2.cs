@@ -16,9 +16,9 @@ namespace AdvancedSystemProtector.UserControls
 		{
 			#region'STR:Custom Scan
 			cTabCustomScan.Text = cResourceManager.LoadString("STR_CUSTOM_SCAN");
-			cCbxCSScanCookies.Text = cResourceManager.LoadString("STR_SCAN_MEMORY");
+			cCbxCSScanCookies.Text = cResourceManager.LoadString("STR_COOKIES");
 			cCbxCSScanFileSystem.Text = cResourceManager.LoadString("STR_STARTUP_AND_REGISTRY");
-			cCbxCSScanMemory.Text = cResourceManager.LoadString("STR_COOKIES");
+			cCbxCSScanMemory.Text = cResourceManager.LoadString("STR_SCAN_MEMORY");
 			cCbxCSScanRegistry.Text = cResourceManager.LoadString("STR_REGISTRY");
 			cRbScanQuick.Text = cResourceManager.LoadString("STR_QUICK");
 			cRbScanCustom.Text = cResourceManager.LoadString("STR_CUSTOM_SCAN");
@@ -83,9 +83,9 @@ namespace AdvancedSystemProtector.UserControls
 			cLblProxyPortHdr.Text = cResourceManager.LoadString("STR_PROXY_PORT");
 			cLblProxyPassHdr.Text = cResourceManager.LoadString("STR_PROXY_PASS");
 			cLblProxyUsrnameHdr.Text = cResourceManager.LoadString("STR_PROXY_USER");
-			cLblInfectedPositive.Text = string.Format("STR_INFECTED_OPTIONS_INFECTED", "STR_INFECTED_OPTIONS_POSITIVE", cResourceManager.LoadString("STR_INFECTED_OPTIONS_HDR"));
-			cLblInfectedSuspects.Text = string.Format("STR_INFECTED_OPTIONS_SUSPECTED", "STR_INFECTED_OPTIONS_SUSPECTS", cResourceManager.LoadString("STR_INFECTED_OPTIONS_HDR"));
-			cLblInfectedPUP.Text = string.Format("STR_INFECTED_OPTIONS_INFECTED", "STR_INFECTED_OPTIONS_PUP", cResourceManager.LoadString("STR_INFECTED_OPTIONS_HDR"));
+			cLblInfectedPositive.Text = string.Format(cResourceManager.LoadString("STR_INFECTED_OPTIONS_INFECTED"), cResourceManager.LoadString("STR_INFECTED_OPTIONS_POSITIVE"), cResourceManager.LoadString("STR_INFECTED_OPTIONS_HDR"));
+			cLblInfectedSuspects.Text = string.Format(cResourceManager.LoadString("STR_INFECTED_OPTIONS_SUSPECTED"), cResourceManager.LoadString("STR_INFECTED_OPTIONS_SUSPECTS"), cResourceManager.LoadString("STR_INFECTED_OPTIONS_HDR"));
+			cLblInfectedPUP.Text = string.Format(cResourceManager.LoadString("STR_INFECTED_OPTIONS_INFECTED"), cResourceManager.LoadString("STR_INFECTED_OPTIONS_PUP"), cResourceManager.LoadString("STR_INFECTED_OPTIONS_HDR"));
 			cLblRunInstructions.Text = cResourceManager.LoadString("STR_EXIT_INSTRUCTIONS");
 			cLblLanguageHdr.Text = cResourceManager.LoadString("STR_LANGUAGES");
 			cLblLangInstructions.Text = cResourceManager.LoadString("STR_LANGUAGES_INSTRUCTIONS");
