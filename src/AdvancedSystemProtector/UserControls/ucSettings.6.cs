@@ -442,7 +442,7 @@ namespace AdvancedSystemProtector.UserControls
                 if (cGlobal.oScanParams.CustomScanItems.Count > 0)
                     cGlobal.oScanParams.CustomScanItems.ForEach((Action<KeyValuePair<string, int>>)(path => this.XRR1Abjlli.Items.Add((object)path.Key, Convert.ToBoolean(path.Value))));
                 else
-                    this.XRR1Abjlli.Items.Add((object)(Environment.GetEnvironmentVariable("SystemDrive") + "\\Users\\User\\Documents"), true);
+                    this.XRR1Abjlli.Items.Add((object)Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), true);
                 this.SaveScanSettings();
             }
             catch (Exception ex)
@@ -462,7 +462,7 @@ namespace AdvancedSystemProtector.UserControls
                 this.v3kIpd5KqJ.Checked = flag1;
                 this.z871REDFdQ.Visible = false;
                 this.XRR1Abjlli.Items.Clear();
-                this.XRR1Abjlli.Items.Add((object)(Environment.GetEnvironmentVariable("SystemDrive") + "\\Users\\User\\Documents"), true);
+                this.XRR1Abjlli.Items.Add((object)Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), true);
                 this.SaveScanSettings();
             }
             catch (Exception ex)
