@@ -102,7 +102,7 @@ namespace AdvancedSystemProtector.UserControls
 				Process process = new Process();
 				startInfo = new ProcessStartInfo();
 				startInfo.WindowStyle = ProcessWindowStyle.Hidden;
-				startInfo.FileName = "schtasks.exe";
+				startInfo.FileName = (eUpdateSchedule == ucSettings.eIPMScheduleStatus.Exit) ? "taskkill.exe" : "schtasks.exe";
 				startInfo.Arguments = arguments;
 				process.StartInfo = startInfo;
 				process.Start();
