@@ -217,6 +217,19 @@ namespace Tests
                 // both choices are kept as the shield's events
                 Assert.Equal(new[] { "bank.example 6.6.6.6:0", "shop.example 6.6.6.8:1" },
                     cGlobal.oScanSettings.ShieldEventList.Where(x => x.ShieldType == cEnums.eShieldType.HostFileMonitor).Select(x => x.Path + ":" + x.Allowed));
+
+                // two more entries: the first allowed, the second blocked; the file goes back to the
+                // baseline with the allowed entry only
+                File.AppendAllText(sHosts, "6.6.6.9 news.example\r\n6.6.6.10 ads.example\r\n");
+                File.SetLastWriteTime(sHosts, DateTime.Now.AddMinutes(2));
+                Call(oShields, "FileSystem_Changed", Field(oShields, "fswHostFile"), oChange);
+                Assert.True(WaitFor(() => Toast("news.example 6.6.6.9") != null && Toast("ads.example 6.6.6.10") != null, 30));
+                frmShieldNotify oFirst = Toast("news.example 6.6.6.9"), oSecond = Toast("ads.example 6.6.6.10");
+                oFirst.cbtnAllow.PerformClick();
+                Assert.True(WaitFor(() => oFirst.IsDisposed, 30));
+                oSecond.cbtnBlock.PerformClick();
+                Assert.True(WaitFor(() => oSecond.IsDisposed, 30));
+                Assert.Equal(sBaseline + "6.6.6.8 shop.example" + Environment.NewLine + "6.6.6.9 news.example" + Environment.NewLine, File.ReadAllText(sHosts));
             });
         }
 

@@ -374,8 +374,8 @@ namespace AdvancedSystemProtector.UserControls
         }
 
         /// <summary>
-        /// Accepts a change. For the hosts file the current file, with its raw text, becomes the
-        /// new baseline. For the start page nothing needs reverting, because RegKey_Changed
+        /// Accepts a change. For the hosts file only the allowed entry is added to the baseline and
+        /// its raw text. For the start page nothing needs reverting, because RegKey_Changed
         /// refreshes the snapshot after each change anyway.
         /// </summary>
         void AllowShield(bool bSaveState, ScanEngine.Core.cEnums.eShieldType shieldType, string sPathifSaved)
@@ -383,7 +383,14 @@ namespace AdvancedSystemProtector.UserControls
             switch (shieldType)
             {
                 case ScanEngine.Core.cEnums.eShieldType.HostFileMonitor:
-                    LoadHostFile(ref lstHostFileEntries, true);
+                    string[] arrEntry = sPathifSaved.Split(' ');
+                    KeyValuePair<string, string> kvpEntry = new KeyValuePair<string, string>(arrEntry[0], arrEntry[1]);
+                    if (!lstHostFileEntries.Contains(kvpEntry))
+                    {
+                        lstHostFileEntries.Add(kvpEntry);
+                        if (sbHostFileContent.Length > 0 && !sbHostFileContent.ToString().EndsWith("\n")) { sbHostFileContent.AppendLine(); }
+                        sbHostFileContent.AppendLine(String.Format("{0} {1}", kvpEntry.Value, kvpEntry.Key));
+                    }
                     break;
                 case ScanEngine.Core.cEnums.eShieldType.IEHomePageMonitor:
                     break;
