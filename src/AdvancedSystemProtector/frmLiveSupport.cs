@@ -210,7 +210,7 @@ namespace AdvancedSystemProtector
                                                             | cEnums.AnimateWindowFlags.AW_SLIDE));
 
                 // The owner handlers are hooked only after the first reposition and animation.
-                // They are attached only here and are never removed in the code shown.
+                // They are attached only here and are removed when this form is disposed.
                 if (_oOwner != null)
                 {
                     _oOwner.LocationChanged += OnOwnerMoved;
@@ -245,6 +245,13 @@ namespace AdvancedSystemProtector
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+
+            if (disposing && _oOwner != null)
+            {
+                _oOwner.LocationChanged -= OnOwnerMoved;
+                _oOwner.Resize -= OnOwnerResize;
+                _oOwner.Closed -= OnOwnerClosed;
             }
 
             base.Dispose(disposing);
