@@ -250,7 +250,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job3_LastScanResultsAndSchedule_OpenTheirScreens()
+        public void Job3_LastScanResultsScheduleAndQuarantine_OpenTheirScreens()
         {
             RunOnce(() =>
             {
@@ -263,6 +263,11 @@ namespace Tests
                 {
                     Assert.True(InFront(oMain, oMain.oSettingsUI));
                     Assert.Equal(5, oMain.sSelectedMainTab);
+                });
+                RunMain(new[] { "-quarantine" }, oMain =>
+                {
+                    Assert.True(InFront(oMain, oMain.oQuarantineUI));
+                    Assert.Equal(3, oMain.sSelectedMainTab);
                 });
             });
         }

@@ -257,7 +257,7 @@ namespace AdvancedSystemProtector
                     else if (COMMAND_LINE_PARAM[0] == "-quarantine")
                     {
                         ShowWindow();
-                        ShowScreen(6, 6);
+                        ShowScreen(3, 3);
                     }
 
                 }
