@@ -351,7 +351,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                Console.WriteLine("{0}::Exception::oScanEngine_oAskForConfirmationEvent::{1}", ex.Message);
+                Console.WriteLine("{0}::Exception::oScanEngine_oAskForConfirmationEvent::{1}", this.Name, ex.Message);
                 lUl3o6FrOB = false;
                 if (EVX3nU7knk)
                 {
