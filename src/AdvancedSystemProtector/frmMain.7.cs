@@ -183,16 +183,14 @@ namespace AdvancedSystemProtector
 
         private void bgwAutoUpdateChecker_DoWork(object d, System.ComponentModel.DoWorkEventArgs e)
         {
-            // A re-entry guard. While the counter is above 0, any further call returns at once,
-            // including the nested call below.
+            // A re-entry guard. While the counter is above 0, any further call returns at once.
             if (vAZ3GqwQB7 > 0)
                 return;
 
-            // The counter is raised before the nested call and lowered after it. Raising it first
-            // is what makes that call return at once.
+            // The counter is raised before the update check and lowered after it.
             System.Threading.Interlocked.Increment(ref vAZ3GqwQB7);
             par3INAv7H.WriteToFile("Auto Updater Enter");
-            bgwAutoUpdateChecker_DoWork(d, e);
+            bgwDownloadUpdates_DoWork(d, e);
             par3INAv7H.WriteToFile("Auto Updater Exit");
             System.Threading.Interlocked.Decrement(ref vAZ3GqwQB7);
         }
