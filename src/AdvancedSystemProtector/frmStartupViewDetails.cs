@@ -352,7 +352,7 @@ namespace AdvancedSystemProtector
             {
                 // Measuring with the label width lets a long item name wrap onto several lines.
                 // The extra 10 px is a gap before the grid.
-                SizeF sSize = this.CreateGraphics().MeasureString(lblCaption.Text, lblCaption.Font, lblCaption.Width);
+                SizeF sSize = e.Graphics.MeasureString(lblCaption.Text, lblCaption.Font, lblCaption.Width);
                 int nCaptionHeight = Convert.ToInt32(sSize.Height + 10);
                 lblCaption.Height = nCaptionHeight;
                 dgvHistory.Location = new Point(dgvHistory.Location.X, lblCaption.Location.Y + nCaptionHeight);
