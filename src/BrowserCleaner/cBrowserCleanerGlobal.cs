@@ -45,6 +45,11 @@ namespace BrowserCleaner
         public static List<cBCSafeItems> oAddonSafeList = new List<cBCSafeItems>();
         public static List<cBCSafeItems> oAddonSafeLikeList = new List<cBCSafeItems>();
 
+        private const uint LOAD_LIBRARY_AS_DATAFILE = 0x00000002;
+
+        [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
+        private static extern IntPtr LoadLibraryEx(string lpFileName, IntPtr hFile, uint dwFlags);
+
 
         /// <summary>
         /// initialize static entities
@@ -91,7 +96,7 @@ namespace BrowserCleaner
             {
                 if (File.Exists(sPath))
                 {
-                    IntPtr hMod = cWinApi.LoadLibrary(sPath);
+                    IntPtr hMod = LoadLibraryEx(sPath, IntPtr.Zero, LOAD_LIBRARY_AS_DATAFILE);
                     if (hMod != IntPtr.Zero)
                     {
                         IntPtr lpBuffer;
@@ -111,7 +116,7 @@ namespace BrowserCleaner
                     string sDllFilePath = sPath + @".dll";
                     if (File.Exists(sDllFilePath))
                     {
-                        IntPtr hMod = cWinApi.LoadLibrary(sDllFilePath);
+                        IntPtr hMod = LoadLibraryEx(sDllFilePath, IntPtr.Zero, LOAD_LIBRARY_AS_DATAFILE);
                         if (hMod != IntPtr.Zero)
                         {
                             IntPtr lpBuffer;
