@@ -321,10 +321,10 @@ namespace BrowserCleaner
                 // settings it holds must therefore begin with ';'.
                 string sTemplConnectionString = "Data Source=" + sDataSource + m_sConnectionString;
                 // The folder is created first because opening a SQLite file in a missing directory
-                // fails. If sDataSource has no directory part, dir is null and Directory.Exists
-                // returns false, so CreateDirectory then throws and the method returns false.
+                // fails. If sDataSource has no directory part, dir is null or empty and no folder
+                // is created.
                 string dir = Path.GetDirectoryName(sDataSource);
-                if (!Directory.Exists(dir))
+                if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
                     Directory.CreateDirectory(dir);
 
                 if (string.IsNullOrEmpty(sUserName) == false)
@@ -336,6 +336,12 @@ namespace BrowserCleaner
                 {
                     sTemplConnectionString = sTemplConnectionString + ";Password=" + sPassword;
                 }//if(string.IsNullOrEmpty(sPassword...
+
+                if (m_objSQLiteConnection == null)
+                {
+                    m_objSQLiteConnection = new SQLiteConnection();
+                    m_objSQLitecommand = m_objSQLiteConnection.CreateCommand();
+                }//if(m_objSQLiteConnection...
 
                 m_objSQLiteConnection.ConnectionString = sTemplConnectionString;
                 // Opening the connection creates an empty file when none exists. It is closed at
@@ -350,7 +356,10 @@ namespace BrowserCleaner
                 // On failure the shared connection is disposed and set to null, but the command
                 // created from it is left in place. OpenDatabase rebuilds both only when the
                 // connection is null.
-                m_objSQLiteConnection.Dispose();
+                if (m_objSQLiteConnection != null)
+                {
+                    m_objSQLiteConnection.Dispose();
+                }
                 m_objSQLiteConnection = null;
             }//try..catch..
 
