@@ -407,10 +407,10 @@ namespace BrowserCleaner
                     {
                         foreach (XmlNode oNode in oDOCDoc.ChildNodes)
                         {
-                            // This searches a root named "widget_container", while removal and
-                            // restore work on "widgets". objData and the archive are filled only
+                            // This searches a root named "widgets", the same root removal and
+                            // restore work on. objData and the archive are filled only
                             // when an entry under this root matches.
-                            if (oNode.Name.ToLower() == "widget_container")
+                            if (oNode.Name.ToLower() == "widgets")
                             {
                                 if (oNode.ChildNodes.Count > 0)
                                 {
@@ -649,9 +649,9 @@ namespace BrowserCleaner
                                 {
                                     if (oDefaultIconPath == "Opera")
                                     {
-                                        // "shell\open\command" is read as a value name on the
-                                        // subkey itself, not as a nested key path.
-                                        object oLocation = oSubKey.GetValue(@"shell\open\command");
+                                        // The command is the default value of the nested
+                                        // "shell\open\command" key under the subkey.
+                                        object oLocation = Microsoft.Win32.Registry.GetValue(oSubKey.Name + @"\shell\open\command", string.Empty, null);
                                         if (oLocation != null)
                                         {
                                             string slocation = Convert.ToString(oLocation);
@@ -732,7 +732,7 @@ namespace BrowserCleaner
                                 {
                                     if (oDefaultIconPath == "Opera")
                                     {
-                                        object oLocation = oSubKey.GetValue(@"shell\open\command");
+                                        object oLocation = Microsoft.Win32.Registry.GetValue(oSubKey.Name + @"\shell\open\command", string.Empty, null);
                                         if (oLocation != null)
                                         {
                                             string slocation = Convert.ToString(oLocation);
