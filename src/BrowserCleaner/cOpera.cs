@@ -415,12 +415,12 @@ namespace BrowserCleaner
                                                                         // nothing is reported even when the other files
                                                                         // exist.
                                                                         case "accesstype":
-                                                                            sNodeValue = childNode.FirstChild.Value;
+                                                                            sNodeValue = childNode.FirstChild != null ? childNode.FirstChild.Value : string.Empty;
                                                                             isVisible = true;
                                                                             break;
 
                                                                         case "description":
-                                                                            sNodeValue = childNode.FirstChild.Value;
+                                                                            sNodeValue = childNode.FirstChild != null ? childNode.FirstChild.Value : string.Empty;
                                                                             isVisible = true;
                                                                             break;
 
@@ -433,7 +433,7 @@ namespace BrowserCleaner
                                                                             {
                                                                                 if (childNode.ChildNodes[i].Name.ToLower() == "url")
                                                                                 {
-                                                                                    sDescription = childNode.ChildNodes[i].FirstChild.Value;
+                                                                                    sDescription = childNode.ChildNodes[i].FirstChild != null ? childNode.ChildNodes[i].FirstChild.Value : string.Empty;
                                                                                 }
                                                                             }
                                                                             if (string.IsNullOrEmpty(sDescription) && childNode.FirstChild != null)
