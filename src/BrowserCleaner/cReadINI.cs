@@ -40,8 +40,10 @@ namespace BrowserCleaner
         // falls back to Encoding.Default.
         if (File.Exists(this.m_FileName))
         {
-          StreamReader s = new StreamReader(this.m_FileName);
-          m_Encoding = s.CurrentEncoding;
+          StreamReader s = new StreamReader(this.m_FileName, Encoding.Default, true);
+          s.Peek();
+          // The ANSI API hands back the text of a UTF-16 file in the ANSI code page.
+          m_Encoding = (s.CurrentEncoding is UnicodeEncoding || s.CurrentEncoding is UTF32Encoding) ? Encoding.Default : s.CurrentEncoding;
           s.Close();
           s.Dispose();
           s = null;
