@@ -27,9 +27,9 @@ namespace BrowserCleaner
       try
       {
         string sRegistryBackupFileName = Path.GetFileName(RegistryFilePath);
-        string sWindowsFolder = cWinApi.GetShFolderPath(cWinApi.CSIDL.CSIDL_WINDOWS);
+        string sWindowsFolder = Environment.SystemDirectory;
         // On x64 the path comes from the SYSTEMX86 folder, so reg.exe is started from there and
-        // not from the Windows folder.
+        // not from the system folder.
         if (cWinApi.GetPlatform().Equals(cWinApi.Platform.X64))
         {
           sWindowsFolder = cWinApi.GetShFolderPath(cWinApi.CSIDL.CSIDL_SYSTEMX86);
@@ -55,9 +55,9 @@ namespace BrowserCleaner
           sRegArgument = string.Format("import \"{0}\"", EscapeArgument(RegistryFilePath));
         }
 
-        // Without a value name the whole key goes through reg.exe; with one the value is read
-        // directly and written as .reg text.
-        if (string.IsNullOrEmpty(RegVal))
+        // Without a value name, or on restore, the file goes through reg.exe; a value backup reads
+        // the value directly and writes it as .reg text.
+        if (string.IsNullOrEmpty(RegVal) || !Backup)
         {
           int iResultStatus = ExecuteProcess(Path.Combine(sWindowsFolder, "reg.exe"), sRegArgument, false, true, true);
           if (iResultStatus != 0)
@@ -171,18 +171,18 @@ namespace BrowserCleaner
             sRegText = string.Format("\r\n\"{0}\"={1}:{2}", RegValueName, "hex", BitConverter.ToString((Byte[])RegValue).Replace("-", ","));
             break;
           case RegistryValueKind.DWord:
-            sRegText = string.Format("\r\n\"{0}\"= {1}:{2}", RegValueName, "dword", RegValue);
+            sRegText = string.Format("\r\n\"{0}\"={1}:{2:x8}", RegValueName, "dword", RegValue);
             break;
           case RegistryValueKind.ExpandString:
-            sRegText = string.Format("\r\n\"{0}\"= {1}:{2}", RegValueName, "expand sz", RegValue);
+            sRegText = string.Format("\r\n\"{0}\"={1}:{2}", RegValueName, "hex(2)", BitConverter.ToString(Encoding.Unicode.GetBytes(RegValue.ToString() + "\0")).Replace("-", ","));
             break;
           case RegistryValueKind.MultiString:
-            sRegText = string.Format("\r\n\"{0}\"= {1}:{2}", RegValueName, "multi-sz", RegValue);
+            sRegText = string.Format("\r\n\"{0}\"={1}:{2}", RegValueName, "hex(7)", BitConverter.ToString(Encoding.Unicode.GetBytes(string.Join("\0", (string[])RegValue) + "\0\0")).Replace("-", ","));
             break;
           case RegistryValueKind.String:
             // Backslashes are doubled because .reg string values treat the backslash as an escape
             // character.
-            sRegText = string.Format("\r\n\"{0}\"=\"{1}\"", RegValueName, RegValue.ToString().Replace("\\", "\\\\"));
+            sRegText = string.Format("\r\n\"{0}\"=\"{1}\"", RegValueName, RegValue.ToString().Replace("\\", "\\\\").Replace("\"", "\\\""));
             break;
           case RegistryValueKind.Unknown:
             sRegText = string.Format("\r\n\"{0}\"=\"{1}\"", RegValueName, RegValue);
