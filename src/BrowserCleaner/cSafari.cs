@@ -1544,8 +1544,8 @@ namespace BrowserCleaner
                                 }
                                 oZip.CreateArchive(sBackupFileName, sBundleDir);
                                 // The bundle folder forms the zip root, and the extension archive
-                                // is added under the entry name Plugins\RAV plus its file name.
-                                oZip.Append(sBackupFileName, sArchiveFile, @"Plugins\RAV" + Path.GetFileName(sArchiveFile));
+                                // is added at the root under its own file name.
+                                oZip.Append(sBackupFileName, sArchiveFile, Path.GetFileName(sArchiveFile));
                                 oZip.Dispose();
                                 break;
                             }
