@@ -39,12 +39,9 @@ namespace BrowserCleaner
 					Marshal.Copy(ptrResource, arrResource, 0, (int)resSize);
 
 					// Image.FromStream needs its stream to stay open for the image's whole life,
-					// so disposing the stream here can leave the returned image unusable when it
-					// is drawn.
-					using (System.IO.MemoryStream ms = new System.IO.MemoryStream(arrResource))
-					{
-						loadResourceImage_ = System.Drawing.Image.FromStream(ms);
-					}
+					// so the stream is not disposed here and lives as long as the returned image.
+					System.IO.MemoryStream ms = new System.IO.MemoryStream(arrResource);
+					loadResourceImage_ = System.Drawing.Image.FromStream(ms);
 				}
 			}
 			catch (Exception oException)
@@ -228,9 +225,9 @@ namespace BrowserCleaner
                                     (delegate (cAddonDetailIE oServices)
 									{
 										// A match needs the same path and the add-on's current
-										// MalwareName equal to the item's, ignoring case; path
+										// MalwareName empty or equal to the item's, ignoring case; path
 										// comparison is exact and case sensitive.
-										return ((oServices.Path == oItem.SourceFilePath) && (string.Compare(oServices.MalwareName, oItem.MalwareName, StringComparison.OrdinalIgnoreCase) == 0));
+										return ((oServices.Path == oItem.SourceFilePath) && (string.IsNullOrEmpty(oServices.MalwareName) || string.Compare(oServices.MalwareName, oItem.MalwareName, StringComparison.OrdinalIgnoreCase) == 0));
 									});
 
 									// FindIndex returns only the first match, so in each list at
@@ -251,7 +248,7 @@ namespace BrowserCleaner
 									int nIndex = kvpairAddon.Value.FindIndex
                                     (delegate (cAddonDetailFF oServices)
 									{
-										return ((oServices.Path == oItem.SourceFilePath) && (string.Compare(oServices.MalwareName, oItem.MalwareName, StringComparison.OrdinalIgnoreCase) == 0));
+										return ((oServices.Path == oItem.SourceFilePath) && (string.IsNullOrEmpty(oServices.MalwareName) || string.Compare(oServices.MalwareName, oItem.MalwareName, StringComparison.OrdinalIgnoreCase) == 0));
 									});
 
 									if (nIndex > -1)
@@ -270,7 +267,7 @@ namespace BrowserCleaner
 									int nIndex = kvpairAddon.Value.FindIndex
                                     (delegate (cAddonDetailGoogleChrome oServices)
 									{
-										return ((oServices.Path == oItem.SourceFilePath) && (string.Compare(oServices.MalwareName, oItem.MalwareName, StringComparison.OrdinalIgnoreCase) == 0));
+										return ((oServices.Path == oItem.SourceFilePath) && (string.IsNullOrEmpty(oServices.MalwareName) || string.Compare(oServices.MalwareName, oItem.MalwareName, StringComparison.OrdinalIgnoreCase) == 0));
 									});
 
 									if (nIndex > -1)
@@ -289,7 +286,7 @@ namespace BrowserCleaner
 									int nIndex = kvpairAddon.Value.FindIndex
                                     (delegate (cAddonDetailOpera oServices)
 									{
-										return ((oServices.Path == oItem.SourceFilePath) && (string.Compare(oServices.MalwareName, oItem.MalwareName, StringComparison.OrdinalIgnoreCase) == 0));
+										return ((oServices.Path == oItem.SourceFilePath) && (string.IsNullOrEmpty(oServices.MalwareName) || string.Compare(oServices.MalwareName, oItem.MalwareName, StringComparison.OrdinalIgnoreCase) == 0));
 									});
 
 									if (nIndex > -1)
@@ -308,7 +305,7 @@ namespace BrowserCleaner
 									int nIndex = kvpairAddon.Value.FindIndex
                                     (delegate (cAddonDetailSafari oServices)
 									{
-										return ((oServices.Path == oItem.SourceFilePath) && (string.Compare(oServices.MalwareName, oItem.MalwareName, StringComparison.OrdinalIgnoreCase) == 0));
+										return ((oServices.Path == oItem.SourceFilePath) && (string.IsNullOrEmpty(oServices.MalwareName) || string.Compare(oServices.MalwareName, oItem.MalwareName, StringComparison.OrdinalIgnoreCase) == 0));
 									});
 
 									if (nIndex > -1)
