@@ -144,7 +144,6 @@ namespace BrowserCleaner
 						processInstance.Kill();
 				}
 
-				functionReturnValue = true;
 			}
 			catch (Exception ex)
 			{
