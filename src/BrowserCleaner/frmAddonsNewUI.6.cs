@@ -513,7 +513,7 @@ namespace BrowserCleaner
 						}
 						if (!string.IsNullOrEmpty(status))
 						{
-							text2 = text2 + string.Format("StatusGroup", cResourceManager.LoadString("EnumType"), status) + Environment.NewLine;
+							text2 = text2 + string.Format(cResourceManager.LoadString("StatusGroup"), cResourceManager.LoadString("EnumType"), status) + Environment.NewLine;
 						}
 					}
 					else if (treeViewHitTestInfo.Node.Level == 1 && treeViewHitTestInfo.Node.Nodes.Count > 0)
