@@ -404,12 +404,13 @@ namespace BrowserCleaner
 					// exactly the resource bytes and nothing past them.
 					byte[] buffer = new byte[(int)size];
 					Marshal.Copy(data, buffer, 0, (int)size);
-					// The stream is disposed as soon as the image is built, and the bitmap keeps
-					// using the data afterwards; any change to this order should be checked
-					// against the image still drawing after the using block.
+					// The stream is disposed as soon as the image is built, so the returned bitmap
+					// is a copy that does not depend on the stream; any change to this order should
+					// be checked against the image still drawing after the using block.
 					using (MemoryStream stream = new MemoryStream(buffer))
+					using (Image image = Image.FromStream(stream))
 					{
-						bitmap = (Bitmap)Image.FromStream(stream);
+						bitmap = new Bitmap(image);
 					}
 				}
 			}
