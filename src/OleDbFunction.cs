@@ -191,8 +191,14 @@ public class OleDbFunction
             }
 
             con.Open();
-            retval = cmd.ExecuteNonQuery();
-            con.Close();
+            try
+            {
+                retval = cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
             // ExecuteNonQuery reports rows affected. A result of -1 would become 4294967295 after
             // this cast.
             return (uint)retval;
@@ -280,8 +286,14 @@ public class OleDbFunction
         if (sTableName != "")
         {
             con.Open();
-            retval = cmd.ExecuteNonQuery();
-            con.Close();
+            try
+            {
+                retval = cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
             return (uint)retval;
         }
         else
@@ -307,8 +319,15 @@ public class OleDbFunction
 
             // Executes DML and DDL(Create/Alter/Drop) statements and 
             // returns the Number of Records Effected.
-            int DelCount = cmd.ExecuteNonQuery();
-            con.Close();
+            int DelCount = 0;
+            try
+            {
+                DelCount = cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
             return (uint)DelCount;
         }
         else
@@ -366,7 +385,7 @@ public class OleDbFunction
                 }
                 else if (byFieldType[i] == 2)
                 {
-                    cmd.Parameters.Add("@" + sFieldName[i], OleDbType.Double).Value = Convert.ToInt32(sFieldValue[i]);
+                    cmd.Parameters.Add("@" + sFieldName[i], OleDbType.Double).Value = Convert.ToDouble(sFieldValue[i]);
                 }
                 else if (byFieldType[i] == 3)
                 {
