@@ -389,6 +389,13 @@ namespace Tests
                 cGlobal.LOAD_CONFIGURATION = eKept;
             }
 
+            // The long form of a switch, a path holding "-l", and a log switch after it
+            string sDashed = Path.Combine(m_sDir, "my-logs");
+            Directory.CreateDirectory(sDashed);
+            cScanEngine oLongForm = new cScanEngine();
+            Assert.True(oLongForm.InitializeScanParams(new[] { "/ScanFolder:" + sDashed, "-lq:exe" }));
+            Assert.Equal(new[] { sDashed.ToLower() }, oLongForm.CustomFilePathList);
+
             // A folder that does not exist, and an unknown switch, are refused.
             Assert.False(new cScanEngine().InitializeScanParams(new[] { "-sc:" + Path.Combine(m_sDir, "missing") }));
             Assert.False(new cScanEngine().InitializeScanParams(new[] { "-x" }));

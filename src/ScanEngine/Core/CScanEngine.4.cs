@@ -39,10 +39,10 @@ namespace ScanEngine.Core
                 arg = @"""" + arg.Substring(1).ToLower();
             }
 
-            // The patterns passed to IsValidParam are unanchored regexes, so they match anywhere
-            // in the argument. An argument is taken by the first branch in this chain whose
-            // pattern it contains, so the order of these branches decides which switch wins.
-            if (IsValidParam(arg, @"-l|--loadconfig", @"/LoadConfig"))
+            // The patterns passed to IsValidParam are regexes anchored to the whole switch, with
+            // or without a colon and a value after it, so a switch is not taken by a branch whose
+            // pattern it only contains.
+            if (IsValidParam(arg, @"^(-l|--loadconfig)(:|$)", @"^/loadconfig(:|$)"))
             {
                 // User wants to select load configuration option
                 int charIndex = arg.IndexOf(':');
@@ -68,7 +68,7 @@ namespace ScanEngine.Core
 
                 return false;
             }
-            else if (arg.Equals("-t") || arg.Equals(@"/Thorough"))
+            else if (arg.Equals("-t") || arg.Equals(@"/thorough"))
             {
                 // User wants thorough scanning,scan all drives
                 this.m_ScanType = cEnums.eScanType.DeepScan;
@@ -80,35 +80,35 @@ namespace ScanEngine.Core
                 //Check for correct location
                 return nQBm5eHl2C.ValidatePath(UVxjGkiUU5, out uZpjPqHdM1);
             }
-            else if (arg.Equals("-h") || arg.Equals(@"/Help"))// Show help
+            else if (arg.Equals("-h") || arg.Equals(@"/help"))// Show help
             {
                 this.m_ScanType = cEnums.eScanType.None;
                 // Help clears the scan type so that no scan runs alongside the help output.
                 F4OjUipiUh = true;
                 return true;
             }
-            else if (arg.Equals("-s") || arg.Equals(@"/CustomScan"))
+            else if (arg.Equals("-s") || arg.Equals(@"/customscan"))
             {
                 // User wants select custom scan
                 this.m_ScanType = cEnums.eScanType.CustomScan;
                 hKsjF7Pj7m = true;
                 return true;
             }
-            else if (arg.Equals("-r") || arg.Equals(@"/RegistryScan"))
+            else if (arg.Equals("-r") || arg.Equals(@"/registryscan"))
             {
                 // User wants to scan registry
                 m_ScanType = cEnums.eScanType.CustomScan;
                 DyTjET6wag = true;
                 return true;
             }
-            else if (arg.Equals("-m") || arg.Equals(@"/QuickScan"))
+            else if (arg.Equals("-m") || arg.Equals(@"/quickscan"))
             {
                 //User wants to scan Memory Quick scan
                 m_ScanType = cEnums.eScanType.CustomScan;
                 Klrj4VNkAW = true;
                 return true;
             }
-            else if (arg.Equals("-st") || arg.Equals(@"/StartUpFolderScan"))
+            else if (arg.Equals("-st") || arg.Equals(@"/startupfolderscan"))
             {
                 //User wants to scan Startup Folder
                 cGlobal.oScanParams.ScanType = this.m_ScanType = cEnums.eScanType.StarupFolderScan;
@@ -121,7 +121,7 @@ namespace ScanEngine.Core
                 return true;
             }
 
-            else if (IsValidParam(arg, @"-sf|--scanfile", @"/ScanFile"))
+            else if (IsValidParam(arg, @"^(-sf|--scanfile)(:|$)", @"^/scanfile(:|$)"))
             {
                 //May or may not receive additional parameters
                 m_ScanType = cEnums.eScanType.SingleFileScan;
@@ -141,7 +141,7 @@ namespace ScanEngine.Core
                 // a default.
                 return false;
             }
-            else if (IsValidParam(arg, @"-sc|--scanfoldertype", @"/ScanFolder"))
+            else if (IsValidParam(arg, @"^(-sc|--scanfoldertype)(:|$)", @"^/scanfolder(:|$)"))
             {
                 m_ScanType = cEnums.eScanType.CustomScan;
 
@@ -163,7 +163,7 @@ namespace ScanEngine.Core
                     return nQBm5eHl2C.ValidatePath(UVxjGkiUU5, out uZpjPqHdM1);
                 }
             }
-            else if ((arg.Equals("-q") || arg.Equals(@"/Quarantine")) && this.ShowQuarantineOptions == true)
+            else if ((arg.Equals("-q") || arg.Equals(@"/quarantine")) && this.ShowQuarantineOptions == true)
             {
                 //Show Quarentine items
                 if (m_ScanType != cEnums.eScanType.None)
@@ -180,7 +180,7 @@ namespace ScanEngine.Core
                 QuarantineList = true;
                 return true;
             }
-            else if (IsValidParam(arg, @"-qr", @"/QuarantineRestore") && this.ShowQuarantineOptions == true)
+            else if (IsValidParam(arg, @"^-qr(:|$)", @"^/quarantinerestore(:|$)") && this.ShowQuarantineOptions == true)
             {
                 //User Specified -qr switch
 
@@ -215,7 +215,7 @@ namespace ScanEngine.Core
 
                 return true;
             }
-            else if (IsValidParam(arg, @"-qrl", @"/QuarantineRestoreLocation") && this.ShowQuarantineOptions == true)
+            else if (IsValidParam(arg, @"^-qrl(:|$)", @"^/quarantinerestorelocation(:|$)") && this.ShowQuarantineOptions == true)
             {
                 //User Specified -qrl switch
 
@@ -247,7 +247,7 @@ namespace ScanEngine.Core
 
                 return true;
             }
-            else if (IsValidParam(arg, @"-qf|--forcerestore", @"/forcerestore") && this.ShowQuarantineOptions == true)
+            else if (IsValidParam(arg, @"^(-qf|--forcerestore)(:|$)", @"^/forcerestore(:|$)") && this.ShowQuarantineOptions == true)
             {
                 // A forced restore needs a scan switch earlier on the command line. Placed first,
                 // it fails.
@@ -340,7 +340,7 @@ namespace ScanEngine.Core
                 this.TuMjQRH0eH = true;
                 return true;
             }
-            else if (arg.Equals("-qra") || arg.Equals(@"/QuarantineRestoreAll"))
+            else if (arg.Equals("-qra") || arg.Equals(@"/quarantinerestoreall"))
             {
                 // Restoring everything must be the only argument. Unlike the other quarantine
                 // switches, it does not depend on ShowQuarantineOptions.
@@ -353,7 +353,7 @@ namespace ScanEngine.Core
                 this.o2CjaDDjGk = true;
                 return true;
             }
-            else if (IsValidParam(arg, @"-qa|--addignorefile", @"/AddIgnoreFile"))
+            else if (IsValidParam(arg, @"^(-qa|--addignorefile)(:|$)", @"^/addignorefile(:|$)"))
             {
                 //User wants to ignore a file from scanning
                 if (args.Count > 1)//If more than one arguments but specified -q then show error
@@ -377,7 +377,7 @@ namespace ScanEngine.Core
                     return false;
                 }
             }
-            else if (IsValidParam(arg, @"-qd|--addignorefolder", @"/AddIgnoreFolder"))
+            else if (IsValidParam(arg, @"^(-qd|--addignorefolder)(:|$)", @"^/addignorefolder(:|$)"))
             {
                 //User  wants to ignore a folder from scanning
                 if (args.Count > 1)//If more than one arguments but specified -q then show error
@@ -400,7 +400,7 @@ namespace ScanEngine.Core
                     return false;
                 }
             }
-            else if (IsValidParam(arg, @"-ol|--outputlogfile", @"/OutputLogFile"))
+            else if (IsValidParam(arg, @"^(-ol|--outputlogfile)(:|$)", @"^/outputlogfile(:|$)"))
             {
                 // Get specified output log file argument. 
                 int charIndex = arg.IndexOf(':');
@@ -442,7 +442,7 @@ namespace ScanEngine.Core
                     return true;
                 }
             }
-            else if (IsValidParam(arg, @"-lp|--logprogress", @"/LogProgress"))
+            else if (IsValidParam(arg, @"^(-lp|--logprogress)(:|$)", @"^/logprogress(:|$)"))
             {
                 //Apps wants to get scan progress information in log file
                 if (zEnjISiJWl)
@@ -530,7 +530,7 @@ namespace ScanEngine.Core
                     return true;
                 }
             }
-            else if (IsValidParam(arg, @"-ls|--logscanresults", @"/LogScanResults"))
+            else if (IsValidParam(arg, @"^(-ls|--logscanresults)(:|$)", @"^/logscanresults(:|$)"))
             {
                 // When a scan type is chosen, result logging needs at least one other argument
                 // beside it.
@@ -558,7 +558,7 @@ namespace ScanEngine.Core
                 }
 
             }
-            else if (IsValidParam(arg, @"-lq|--logquarantine", @"/LogQuarantine"))
+            else if (IsValidParam(arg, @"^(-lq|--logquarantine)(:|$)", @"^/logquarantine(:|$)"))
             {
                 //Apps wants to get quarantined item information in log file
                 if (m_ScanType == cEnums.eScanType.None)
