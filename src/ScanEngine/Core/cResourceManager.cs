@@ -37,10 +37,10 @@ namespace ScanEngine.Core
             foreach (string sectionName in iniFile.GetSectionNames())
             {
                 // Union compares whole key/value pairs, so a key found again with a different
-                // value survives as two pairs and ToDictionary then throws ArgumentException.
+                // value survives as two pairs; the second GroupBy keeps the value loaded first.
                 // GroupBy with First only removes duplicate keys within one section.
                 cResourceManager.dRes =
-                    ((IEnumerable<KeyValuePair<string, string>>)cResourceManager.dRes).Union<KeyValuePair<string, string>>(((IEnumerable<IGrouping<string, KeyValuePair<string, string>>>)((IEnumerable<KeyValuePair<string, string>>)iniFile.GetSectionValuesAsList(sectionName)).GroupBy<KeyValuePair<string, string>, string>((Func<KeyValuePair<string, string>, string>)(x => x.Key))).Select<IGrouping<string, KeyValuePair<string, string>>, KeyValuePair<string, string>>((Func<IGrouping<string, KeyValuePair<string, string>>, KeyValuePair<string, string>>)(y => ((IEnumerable<KeyValuePair<string, string>>)y).First<KeyValuePair<string, string>>()))).ToDictionary<KeyValuePair<string, string>, string, string>((Func<KeyValuePair<string, string>, string>)(item => item.Key), (Func<KeyValuePair<string, string>, string>)(item => item.Value));
+                    ((IEnumerable<KeyValuePair<string, string>>)cResourceManager.dRes).Union<KeyValuePair<string, string>>(((IEnumerable<IGrouping<string, KeyValuePair<string, string>>>)((IEnumerable<KeyValuePair<string, string>>)iniFile.GetSectionValuesAsList(sectionName)).GroupBy<KeyValuePair<string, string>, string>((Func<KeyValuePair<string, string>, string>)(x => x.Key))).Select<IGrouping<string, KeyValuePair<string, string>>, KeyValuePair<string, string>>((Func<IGrouping<string, KeyValuePair<string, string>>, KeyValuePair<string, string>>)(y => ((IEnumerable<KeyValuePair<string, string>>)y).First<KeyValuePair<string, string>>()))).GroupBy(item => item.Key).Select(g => g.First()).ToDictionary<KeyValuePair<string, string>, string, string>((Func<KeyValuePair<string, string>, string>)(item => item.Key), (Func<KeyValuePair<string, string>, string>)(item => item.Value));
             }
         }
         
@@ -368,12 +368,12 @@ namespace ScanEngine.Core
             if (!cGlobal.dResStrings.ContainsKey(sKey))
                 return sKey;
             string str = cGlobal.dResStrings[sKey];
+            if (str.IndexOf("<INNER_FAQ_<PRODUCT_NAME>>") != -1)
+                str = str.Replace("<INNER_FAQ_<PRODUCT_NAME>>", string.Format(cGlobal.dResStrings["LABEL_CATEGORY_QUESTION_02"], (object)cGlobal.GetProductNameFromDesc()));
             if (str.IndexOf("<PRODUCT_NAME>") != -1)
                 str = str.Replace("<PRODUCT_NAME>", cGlobal.GetProductNameFromDesc());
             if (str.IndexOf("<FALSE_ALERT_PAGE>") != -1)
                 str = str.Replace("<FALSE_ALERT_PAGE>", cGlobal.dResStrings["LABEL_FALSE_ALERT_PAGE_HTML"]);
-            if (str.IndexOf("<INNER_FAQ_<PRODUCT_NAME>>") != -1)
-                str = str.Replace("<INNER_FAQ_<PRODUCT_NAME>>", string.Format(cGlobal.dResStrings["LABEL_CATEGORY_QUESTION_02"], (object)cGlobal.GetProductNameFromDesc()));
             if (str.IndexOf("<HEADER_SERVICECENTER_@@@@>") != -1)
                 str = str.Replace("<HEADER_SERVICECENTER_@@@@>", cGlobal.dResStrings["HEADER_SERVICECENTER_@@@@"]);
             if (str.IndexOf("<Label_EasyCleaner_TitleSeverityConfidence>") != -1)
