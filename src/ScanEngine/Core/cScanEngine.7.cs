@@ -240,9 +240,9 @@ namespace ScanEngine.Core
                     #region Include Exclude Directory/File Check
 
                     if (this.itNjHiTvPd.BinarySearch(sSubDir.ToLower()) > -1)
-                        return;
+                        continue;
                     if (this.t0LjgU0yXs.BinarySearch(sSubDir.ToLower()) > -1)
-                        return;
+                        continue;
 
                     #endregion
 
