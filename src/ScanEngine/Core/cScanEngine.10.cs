@@ -167,7 +167,7 @@ namespace ScanEngine.Core
 
                         // Items whose spyware name is on the ignore list are marked Skipped here.
                         // Callers check for Skipped before recording them.
-                        if(OKrjSUOpqS.Contains(oFoundItem.SpywareName)) oFoundItem.ActionPerformed = cEnums.eActionType.Skipped;
+                        if(OKrjSUOpqS.Contains(oFoundItem.SpywareName.ToLower())) oFoundItem.ActionPerformed = cEnums.eActionType.Skipped;
 
                     }
                     else

@@ -524,7 +524,7 @@ namespace ScanEngine.Core
 
                         // A threat name on the ignore list is marked Skipped but still counted
                         // below.
-                        if (OKrjSUOpqS.Contains(oFoundItem.SpywareName))
+                        if (OKrjSUOpqS.Contains(oFoundItem.SpywareName.ToLower()))
                         {
                             oFoundItem.ActionPerformed = cEnums.eActionType.Skipped;
                         }
