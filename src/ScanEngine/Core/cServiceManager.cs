@@ -339,8 +339,6 @@ namespace ScanEngine.Core
                 if (cAspManagerHolder.oAspManager == null)
                 {
                     cAspManagerHolder.oAspManager = new cAspManager();
-                    cAspManagerHolder.oAspManager.Url = "http://localhost:58084/AdvancedSystemProtector/SubmitSample.asmx";
-
                     cAspManagerHolder.oAspManager.SubmitSamplesCompleted += (OnSubmitSamplesCompleted);
                 }
                 cAspManagerHolder.oAspManager.Proxy = cGlobal.oScanSettings.LoadProxySettings();
@@ -542,7 +540,7 @@ namespace ScanEngine.Core
 
                     // Read only after the writer's using block has ended, so all buffered output
                     // has been flushed into the stream.
-                    szXml = System.Text.Encoding.Default.GetString(memStm.ToArray());
+                    szXml = enc.GetString(memStm.ToArray());
                 }
 
                 return szXml;
@@ -597,7 +595,7 @@ namespace ScanEngine.Core
                     // writer before the stream is read.
                     xmlWtr.Close();
 
-                    sFileContent = System.Text.Encoding.Default.GetString(memStm.ToArray());
+                    sFileContent = enc.GetString(memStm.ToArray());
 
                     return sFileContent;
                 }
@@ -654,7 +652,7 @@ namespace ScanEngine.Core
 
                     xmlWtr.Close();
 
-                    sFileContent = System.Text.Encoding.Default.GetString(memStm.ToArray());
+                    sFileContent = enc.GetString(memStm.ToArray());
 
                     return sFileContent;
                 }
@@ -702,7 +700,7 @@ namespace ScanEngine.Core
                     xmlWtr.WriteEndElement();
                     xmlWtr.Close();
 
-                    sFileContent = System.Text.Encoding.Default.GetString(memStm.ToArray());
+                    sFileContent = enc.GetString(memStm.ToArray());
 
                     return sFileContent;
                 }
