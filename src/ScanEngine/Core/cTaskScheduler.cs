@@ -377,11 +377,11 @@ namespace ScanEngine.Core
                 {
                     // Double quotes are stripped from the name and the result is wrapped in
                     // quotes, so a name with spaces stays a single /tn argument.
-                    param = @" \ /enable /tn " + QuoteTaskName(strTaskName) + @"  ";
+                    param = @" /change /tn " + QuoteTaskName(strTaskName) + @" /enable";
                 }
                 else
                 {
-                    param = @" \ /disable /tn " + QuoteTaskName(strTaskName) + @"  ";
+                    param = @" /change /tn " + QuoteTaskName(strTaskName) + @" /disable";
                 }
 				
 			// The process is not awaited and its exit code is not read, so true only means
