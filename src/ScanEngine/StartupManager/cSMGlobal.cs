@@ -232,9 +232,8 @@ namespace ScanEngine.StartupManager
 
                 // Two items count as equal when name and command match exactly (case-sensitive)
                 // and the other item's RestoredPath matches this item's SchedulePath ignoring
-                // case. Item, Command, RestoredPath and SchedulePath must all be non-null here, or
-                // a NullReferenceException is thrown.
-                return ((STARTUP_PROGRAM)obj).Item.Equals(Item) && ((STARTUP_PROGRAM)obj).Command.Equals(Command) && (((STARTUP_PROGRAM)obj).RestoredPath.ToLower().Equals(SchedulePath.ToLower()));
+                // case. Null values compare equal only to null.
+                return string.Equals(((STARTUP_PROGRAM)obj).Item, Item) && string.Equals(((STARTUP_PROGRAM)obj).Command, Command) && string.Equals(((STARTUP_PROGRAM)obj).RestoredPath, SchedulePath, StringComparison.OrdinalIgnoreCase);
             }
 
             /// <summary>
@@ -426,10 +425,9 @@ namespace ScanEngine.StartupManager
             SUCCESS,
             ITEMEXISTS,
             /// <summary>
-            /// This has the same numeric value as ITEMEXISTS, so the two compare equal, and
-            /// ToString on 2 may give either name.
+            /// This has its own numeric value, distinct from ITEMEXISTS.
             /// </summary>
-            ITEMNOTEXISTS = 2
+            ITEMNOTEXISTS
         }
 
         public enum eStartType
