@@ -120,6 +120,8 @@ namespace ScanEngine.Updator
             catch (Exception ex)
             {
                 oUtilities.WriteToFile(string.Format("Exception occured while CRC Update Safe Mode installation, Error : {0}", ex.Message));
+                bReturn = false;
+                sFail = ex.ToString();
             }
             return bReturn;
         }
