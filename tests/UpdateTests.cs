@@ -222,6 +222,24 @@ public class UpdateTests : IDisposable
     }
 
     [Fact]
+    public void Job2_TwoNewerUpdates_AreBothInstalled()
+    {
+        // Both are downloaded into the same folder before the first is installed.
+        MakeUpdate("spyware_2", 2, 2222);
+        MakeUpdate("spyware_3", 3, 3333);
+        using (StartServer())
+        {
+            cUpdator oUpdator = new cUpdator();
+            Assert.Equal(cEnums.eUpdateStatus.NewUpdateAvailable, oUpdator.CheckForUpdate());
+            Assert.Equal(2, oUpdator.LsUpdates.Count);
+            Assert.True(oUpdator.StartDownloadUpdates());
+        }
+        Assert.Contains(2222UL, StoredMd5());
+        Assert.Contains(3333UL, StoredMd5());
+        Assert.Equal(3u, cGlobal.DATABASE_VERSION);
+    }
+
+    [Fact]
     public void Job3_DownloadWhoseHashDoesNotMatch_IsRefused()
     {
         string sSample = MakeFile("sample.bin", "listed by an update that arrives damaged");

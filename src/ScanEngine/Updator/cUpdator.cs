@@ -1591,7 +1591,7 @@ namespace ScanEngine.Updator
 
                         oUpdateInstall.InsertDatabaseDetail(out error);
 
-                        if (Directory.Exists(strDestinationPath))
+                        if (Directory.Exists(strDestinationPath) && ReferenceEquals(oUpdateFile, LsUpdates[LsUpdates.Count - 1]))
                         {
                             Directory.Delete(strDestinationPath, true);
                         }
@@ -1884,7 +1884,7 @@ namespace ScanEngine.Updator
 
 
 
-                if (Directory.Exists(strDestinationPath))
+                if (Directory.Exists(strDestinationPath) && ReferenceEquals(cXMLUpDetails, LsUpdates[LsUpdates.Count - 1]))
                 {
                     Directory.Delete(strDestinationPath, true);
                 }
@@ -2236,6 +2236,7 @@ namespace ScanEngine.Updator
                         {
                             oUtils.WriteToFile("CompactDatabase :" + e.Message);                        
                             DBTransaction.Rollback();
+                            return;
                         }
                     }
                     da.Update(mainDB.Tables[0]);
