@@ -689,7 +689,7 @@ namespace ScanEngine.Updator
                             oNUpdateSQlite.deleteData(cGlobal.DB_UPDATE_DATABASES_DELETE_DATA_PART1 + ds.Tables[0].Rows[0][0].ToString() + cGlobal.DB_UPDATE_DATABASES_DELETE_DATA_PART2 + ds.Tables[0].Rows[0][1].ToString() + cGlobal.DB_UPDATE_DATABASES_DELETE_DATA_PART3);
                         }
 
-                        if (Directory.Exists(szReadDirectory))
+                        if (Directory.Exists(szReadDirectory) && oUpdateDetails == dUpdatesList[dUpdatesList.Count - 1])
                         {
                             Directory.Delete(szReadDirectory, true);
                         }
@@ -821,7 +821,7 @@ namespace ScanEngine.Updator
                         {
                             try
                             {                                
-                                if (!(Path.GetFileNameWithoutExtension(szFile).StartsWith("~")))
+                                if (!(Path.GetFileNameWithoutExtension(szFile).StartsWith("~")) && !string.Equals(Path.GetFileName(szFile), "Spyware.db", StringComparison.OrdinalIgnoreCase))
                                 {
                                     string szDestinationFile = Path.Combine(szDestinationFolder, "Spyware.db");
                                     if (File.Exists(szDestinationFile))
@@ -921,6 +921,13 @@ namespace ScanEngine.Updator
             }
 
             return result;
+        }
+
+        private ICollection<T> CreateCollection<T>()
+        {
+            if (cGlobal.LOAD_CONFIGURATION.Equals(cEnums.eLoadConfiguration.BEST_APPLICATION_PERFORMANCE))
+                return new HashSet<T>();
+            return new List<T>();
         }
 
         internal List<T> RemoveDuplicates<T>(List<T> listWithDuplicates)
@@ -1062,7 +1069,7 @@ namespace ScanEngine.Updator
                             {
                                 oUtils.WriteToFile("AddDeltaDataToDatabase: " + ex.Message);
                                 sqlTransaction.Rollback();
-                                break;
+                                return;
                             }
                         }
                         oUpdateDelAdapter.Update(oUpdateDelData.Tables[0]);
@@ -1185,7 +1192,7 @@ namespace ScanEngine.Updator
                 oUpdateProgressClass.Progress = currentIndex;
                 oUpdateProgressClass.ScanItem = szFileName;
                 oUpdateProgressClass.StartTime = DateTime.Now;
-                oShowUpdateTotalProgress(oUpdateProgressClass);
+                oShowUpdateTotalInitializedEvent(oUpdateProgressClass, bPrintInNewLine);
             }
 
         }
@@ -1223,6 +1230,7 @@ namespace ScanEngine.Updator
             int nTotalDatabaseFiles = dir.GetFiles("*.dat").Length;
 
             int nCurrentDbFilecount = 0;
+            bool bMerged = true;
             if (nTotalDatabaseFiles == 0)
             {
                     //Initialize Database files
@@ -1259,30 +1267,33 @@ namespace ScanEngine.Updator
 
                     if (tableName.Equals(cEnums.eDbType.Md5.ToString().ToLower()))
                     {
-                        MergeDatabaseCollection<ulong>(cEnums.eDbType.Md5, ref md5ToDelete, ref md5ToAdd, true);
+                        bMerged &= MergeDatabaseCollection<ulong>(cEnums.eDbType.Md5, ref md5ToDelete, ref md5ToAdd, true);
                     }
                     else if (tableName.Equals(cEnums.eDbType.Registry.ToString().ToLower()))
                     {
-                        MergeDatabaseCollection<string>(cEnums.eDbType.Registry, ref registryToDelete, ref registryToAdd, true);
+                        bMerged &= MergeDatabaseCollection<string>(cEnums.eDbType.Registry, ref registryToDelete, ref registryToAdd, true);
                     }
                     else if (tableName.Equals(cEnums.eDbType.FilePaths.ToString().ToLower()))
                     {
-                        MergeDatabaseCollection<ulong>(cEnums.eDbType.FilePaths, ref filePathsToDelete, ref filePathsToAdd, true);
+                        bMerged &= MergeDatabaseCollection<ulong>(cEnums.eDbType.FilePaths, ref filePathsToDelete, ref filePathsToAdd, true);
                     }
                     else if (tableName.Equals(cEnums.eDbType.Folders.ToString().ToLower()))
                     {
-                        MergeDatabaseCollection<ulong>(cEnums.eDbType.Folders, ref foldersToDelete, ref foldersToAdd, true);
+                        bMerged &= MergeDatabaseCollection<ulong>(cEnums.eDbType.Folders, ref foldersToDelete, ref foldersToAdd, true);
                     }
                     else if (tableName.Equals(cEnums.eDbType.FileSignature.ToString().ToLower()))
                     {
-                        MergeDatabaseCollection<ulong>(cEnums.eDbType.FileSignature, ref signaturesToDelete, ref signaturesToAdd, true);
+                        bMerged &= MergeDatabaseCollection<ulong>(cEnums.eDbType.FileSignature, ref signaturesToDelete, ref signaturesToAdd, true);
                     }
                     else if (tableName.Equals(cEnums.eDbType.Cookies.ToString().ToLower()))
                     {
-                        MergeDatabaseCollection<string>(cEnums.eDbType.Cookies, ref cookiesToDelete, ref cookiesToAdd, true);
+                        bMerged &= MergeDatabaseCollection<string>(cEnums.eDbType.Cookies, ref cookiesToDelete, ref cookiesToAdd, true);
                     }
                 }
             }
+
+            if (!bMerged)
+                return false;
 
             if (cookiesToAdd != null)
                     cookiesToAdd.Clear();
@@ -1312,21 +1323,21 @@ namespace ScanEngine.Updator
             if (md5ToDelete != null)
                     md5ToDelete.Clear();
 
-            cookiesToAdd = null;
-            signaturesToAdd = null;
-            foldersToAdd = null;
-            registryToAdd = null;
+            cookiesToAdd = CreateCollection<string>();
+            signaturesToAdd = CreateCollection<ulong>();
+            foldersToAdd = CreateCollection<ulong>();
+            registryToAdd = CreateCollection<string>();
             //Part..2
-            filePathsToAdd = null;
-            md5ToAdd = null;
-            cookiesToDelete = null;
+            filePathsToAdd = CreateCollection<ulong>();
+            md5ToAdd = CreateCollection<ulong>();
+            cookiesToDelete = CreateCollection<string>();
             //Part..3
-            signaturesToDelete = null;
-            foldersToDelete = null;
-            registryToDelete = null;
+            signaturesToDelete = CreateCollection<ulong>();
+            foldersToDelete = CreateCollection<ulong>();
+            registryToDelete = CreateCollection<string>();
             //Part..4
-            filePathsToDelete = null;
-            md5ToDelete = null;
+            filePathsToDelete = CreateCollection<ulong>();
+            md5ToDelete = CreateCollection<ulong>();
             GC.Collect();
 
             return true;
