@@ -420,19 +420,19 @@ namespace ScanEngine.Utils
                         // Skips the four chars of "gen-" plus three more. For
                         // "Trojan.Agent.gen-abcdef" the match is at 13, so the result starts at 20
                         // and is "def".
-                        returVal = detectedName.Substring(detectedName.LastIndexOf("gen-") + 7).ToLower();
+                        returVal = detectedName.Substring(Math.Min(detectedName.ToLower().LastIndexOf("gen-") + 7, detectedName.Length)).ToLower();
                     }
                     else if (detectedName.ToLower().LastIndexOf("gen.") != -1)
                     {
                         // Skips "gen." plus two more chars, using the same rule as the "gen-"
                         // case.
-                        returVal = detectedName.Substring(detectedName.LastIndexOf("gen.") + 6).ToLower();
+                        returVal = detectedName.Substring(Math.Min(detectedName.ToLower().LastIndexOf("gen.") + 6, detectedName.Length)).ToLower();
                     }
                     else
                     {
                         // Starts one char after the last "gen". For a name with "Agent" and no
                         // "gen-"/"gen.", that is usually the "en..." part of "Agent".
-                        returVal = detectedName.Substring(detectedName.LastIndexOf("gen") + 1).ToLower();
+                        returVal = detectedName.Substring(detectedName.ToLower().LastIndexOf("gen") + 1).ToLower();
                     }
                 }
 
@@ -441,7 +441,7 @@ namespace ScanEngine.Utils
                 {
                     // Cuts everything from the first "gen", so "Trojan.Foo.gen!x" becomes
                     // "Trojan.Foo.".
-                    returVal = returVal.Substring(0, returVal.IndexOf("gen"));
+                    returVal = returVal.Substring(0, returVal.ToLower().IndexOf("gen"));
                 }
 
                 // Any result still containing "setti" collapses to the same short name as the
@@ -631,8 +631,8 @@ namespace ScanEngine.Utils
                     fsStream.Position = 78; // length of Signature 
                 }
 
-                tEncryptData = new byte[fsStream.Length];
-                br.Read(tEncryptData, 0, (int)fsStream.Length);
+                tEncryptData = new byte[Math.Max(0L, fsStream.Length - fsStream.Position)];
+                br.Read(tEncryptData, 0, tEncryptData.Length);
                 br.Close();
                 fsStream.Close();
             }
@@ -1231,11 +1231,19 @@ namespace ScanEngine.Utils
                 {
                     if (!Directory.Exists(CustomPathList[nCount]))
                     {
+                        if (wasEnabled)
+                        {
+                            cWin32APIs.EnableWin64FsRedirection();
+                        }
                         return false;
                     }
                 }
                 else if (!File.Exists(CustomPathList[nCount]))
                 {
+                    if (wasEnabled)
+                    {
+                        cWin32APIs.EnableWin64FsRedirection();
+                    }
                     return false;
                 }
                 dir = null;
@@ -1270,6 +1278,10 @@ namespace ScanEngine.Utils
                 }
                 if (!File.Exists(CustomPathList[nCount]))
                 {
+                    if (wasEnabled)
+                    {
+                        cWin32APIs.EnableWin64FsRedirection();
+                    }
                     return false;
                 }
                 dir = null;
