@@ -104,7 +104,7 @@ namespace ScanEngine.Utils
 
 			try
 			{
-                IntPtr pMem = Marshal.AllocCoTaskMem(MaxSectionSize);
+                IntPtr pMem = Marshal.AllocCoTaskMem(MaxSectionSize * sizeof(char));
 				try
 				{
 					// With a null key, the API returns every key name in the section as
@@ -150,11 +150,11 @@ namespace ScanEngine.Utils
 
 		public string[] GetSectionNames()  {
 			string[] sectionNames = new string[0];
-			IntPtr pMem = Marshal.AllocCoTaskMem(MaxSectionSize);
+			IntPtr pMem = Marshal.AllocCoTaskMem(MaxSectionSize * sizeof(char));
 			try
 			{
-				// The size is given in characters, but the buffer holds MaxSectionSize bytes,
-				// which is only 1048576 UTF-16 characters. The count passed here is twice that.
+				// The size is given in characters, and the buffer holds MaxSectionSize UTF-16
+				// characters, which matches the count passed here.
 				int nRead = GetPrivateProfileSectionNames(pMem, 2 * 1048576, this.path);
 				sectionNames = PtrToStringArray(pMem, nRead);
 			}
@@ -180,7 +180,7 @@ namespace ScanEngine.Utils
 				if (sectionName == null)  {
 					throw new ArgumentNullException("sectionName");
 				}
-				IntPtr pMem = Marshal.AllocCoTaskMem(MaxSectionSize);
+				IntPtr pMem = Marshal.AllocCoTaskMem(MaxSectionSize * sizeof(char));
 				try
 				{
 					// Each entry comes back as a raw "key=value" line with no quote processing, so
