@@ -54,10 +54,11 @@ namespace ScanEngine.Utils
 
         public void FreeResourceDll() {
             try {
-                // hMod is not reset after freeing, so a second call, or a Get call made after
-                // freeing, still sees a non-zero handle.
+                // hMod is reset after freeing, so a second call, or a Get call made after
+                // freeing, sees a zero handle.
                 if (hMod != IntPtr.Zero) {
                     ScanEngine.Core.cWin32APIs.FreeLibrary(hMod);
+                    hMod = IntPtr.Zero;
                 }
             }
             catch (Exception ex) {
@@ -76,11 +77,10 @@ namespace ScanEngine.Utils
                     IntPtr ptrResGbl = ScanEngine.Core.cWin32APIs.LoadResource(hMod, ptrRes);
                     Byte[] bytRes = new Byte[(Int32)uiSize];
                     System.Runtime.InteropServices.Marshal.Copy(ptrResGbl, bytRes, 0, (Int32)uiSize);
-                    // GDI+ requires the stream to stay open for the bitmap's lifetime. Disposing
-                    // it here relies on the decoder having read all data already.
-                    using (MemoryStream ms = new MemoryStream(bytRes)) {
-                        bmp = (Bitmap)Bitmap.FromStream(ms);
-                    }
+                    // GDI+ requires the stream to stay open for the bitmap's lifetime, so the
+                    // in-memory stream is left open and is reclaimed along with the bitmap.
+                    MemoryStream ms = new MemoryStream(bytRes);
+                    bmp = (Bitmap)Bitmap.FromStream(ms);
 
                 }
             }
@@ -123,9 +123,8 @@ namespace ScanEngine.Utils
                     IntPtr ptrResGbl = ScanEngine.Core.cWin32APIs.LoadResource(hMod, ptrRes);
                     Byte[] bytRes = new Byte[(Int32)uiSize];
                     System.Runtime.InteropServices.Marshal.Copy(ptrResGbl, bytRes, 0, (Int32)uiSize);
-                    using (MemoryStream ms = new MemoryStream(bytRes)) {
-                        b = Image.FromStream(ms);
-                    }
+                    MemoryStream ms = new MemoryStream(bytRes);
+                    b = Image.FromStream(ms);
                 }
             }
             catch (Exception ex) {
