@@ -166,9 +166,17 @@ namespace ScanEngine.Utils
                     oEvents = null;
                 }
 
-                // For a single-file source, sPath is the parent folder, so the whole containing
-                // folder is deleted.
-                if (DeleteAfterCompression) {
+                // For a single-file source only that file is deleted; a folder source is deleted
+                // as a whole.
+                if (DeleteAfterCompression && !bRecursive) {
+                    try { File.SetAttributes(sSourceFileName, FileAttributes.Normal); File.Delete(sSourceFileName); }
+                    catch (Exception) {
+                        cWin32APIs.MoveFileExForRebootClean(sSourceFileName);
+                        if (m_NativeDelete.AddFileToNativeDelete(cGlobal.UNKNOWN_MALWARE_NAME, sSourceFileName, cNativeDelete.eNativeDeleteType.NATIVE_ENTRY_FILE, cNativeDelete.eNativeDeleteAction.NATIVE_ACTION_DELETE)) {
+                            cGlobal.bRebootRequired = true;
+                        }
+                    }
+                } else if (DeleteAfterCompression) {
                     if (Directory.Exists(sPath)) {
                         // Normal attributes are set on the folder itself only. Files that are
                         // read-only or locked make Delete throw and fall through to reboot
