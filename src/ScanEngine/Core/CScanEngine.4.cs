@@ -74,45 +74,45 @@ namespace ScanEngine.Core
                 this.m_ScanType = cEnums.eScanType.DeepScan;
                 // A thorough scan turns on all four scan areas and starts from the Windows
                 // directory.
-                this.VmZjKT8gbS = this.Klrj4VNkAW = this.DyTjET6wag = this.hKsjF7Pj7m = true;
-                this.UVxjGkiUU5 = Environment.GetEnvironmentVariable(cGlobal.WINDIR_KEY) + @"\";
+                this.m_bScanFiles = this.m_bScanRegistry = this.m_bScanCookies = this.m_bScanMemory = true;
+                this.m_ScanPath = Environment.GetEnvironmentVariable(cGlobal.WINDIR_KEY) + @"\";
                 
                 //Check for correct location
-                return nQBm5eHl2C.ValidatePath(UVxjGkiUU5, out uZpjPqHdM1);
+                return m_Utils.ValidatePath(m_ScanPath, out m_CustomFilePathList);
             }
             else if (arg.Equals("-h") || arg.Equals(@"/help"))// Show help
             {
                 this.m_ScanType = cEnums.eScanType.None;
                 // Help clears the scan type so that no scan runs alongside the help output.
-                F4OjUipiUh = true;
+                m_bUpdateDefinitions = true;
                 return true;
             }
             else if (arg.Equals("-s") || arg.Equals(@"/customscan"))
             {
                 // User wants select custom scan
                 this.m_ScanType = cEnums.eScanType.CustomScan;
-                hKsjF7Pj7m = true;
+                m_bScanMemory = true;
                 return true;
             }
             else if (arg.Equals("-r") || arg.Equals(@"/registryscan"))
             {
                 // User wants to scan registry
                 m_ScanType = cEnums.eScanType.CustomScan;
-                DyTjET6wag = true;
+                m_bScanCookies = true;
                 return true;
             }
             else if (arg.Equals("-m") || arg.Equals(@"/quickscan"))
             {
                 //User wants to scan Memory Quick scan
                 m_ScanType = cEnums.eScanType.CustomScan;
-                Klrj4VNkAW = true;
+                m_bScanRegistry = true;
                 return true;
             }
             else if (arg.Equals("-st") || arg.Equals(@"/startupfolderscan"))
             {
                 //User wants to scan Startup Folder
                 cGlobal.oScanParams.ScanType = this.m_ScanType = cEnums.eScanType.StarupFolderScan;
-                this.VmZjKT8gbS = this.Klrj4VNkAW = this.DyTjET6wag = this.hKsjF7Pj7m = true;
+                this.m_bScanFiles = this.m_bScanRegistry = this.m_bScanCookies = this.m_bScanMemory = true;
                 cGlobal.oScanParams.ScanCookies = cGlobal.oScanParams.ScanMemory = cGlobal.oScanParams.ScanRegistry = cGlobal.oScanParams.ScanFileSystem = cGlobal.oScanParams.ScanWindowsSettings = true;
                 // The startup-folder scan reuses the quick-scan directory list as its custom
                 // paths.
@@ -131,11 +131,11 @@ namespace ScanEngine.Core
                 int charIndex = arg.IndexOf(':');
 
                 //Check if user has supplied path of file
-                VmZjKT8gbS = lICmNpGbW6.AllowStoreLogInFile = true;
+                m_bScanFiles = m_BuildDatabase.AllowStoreLogInFile = true;
                 if (charIndex != -1)
                 {
-                    this.UVxjGkiUU5 = arg.Substring(charIndex + 1);
-                    return nQBm5eHl2C.ValidateFilePath(UVxjGkiUU5, out uZpjPqHdM1);
+                    this.m_ScanPath = arg.Substring(charIndex + 1);
+                    return m_Utils.ValidateFilePath(m_ScanPath, out m_CustomFilePathList);
                 }
                 // A single-file scan with no path fails, unlike a folder scan, which falls back to
                 // a default.
@@ -147,20 +147,20 @@ namespace ScanEngine.Core
 
                 int charIndex = arg.IndexOf(':');
                 //Check if user has supplied path of file
-                VmZjKT8gbS = lICmNpGbW6.AllowStoreLogInFile = true;
+                m_bScanFiles = m_BuildDatabase.AllowStoreLogInFile = true;
 
                 if (charIndex != -1)
                 {
-                    this.UVxjGkiUU5 = arg.Substring(charIndex + 1);
-                    return nQBm5eHl2C.ValidatePath(UVxjGkiUU5, out uZpjPqHdM1);
+                    this.m_ScanPath = arg.Substring(charIndex + 1);
+                    return m_Utils.ValidatePath(m_ScanPath, out m_CustomFilePathList);
                 }
                 else
                 {
                     // Without a path, the folder scan starts at the directory named by the
                     // UNIX_KEY environment variable.
-                    UVxjGkiUU5 = Environment.GetEnvironmentVariable(cGlobal.UNIX_KEY) + "\\";
+                    m_ScanPath = Environment.GetEnvironmentVariable(cGlobal.UNIX_KEY) + "\\";
                     // Check the correct location.
-                    return nQBm5eHl2C.ValidatePath(UVxjGkiUU5, out uZpjPqHdM1);
+                    return m_Utils.ValidatePath(m_ScanPath, out m_CustomFilePathList);
                 }
             }
             else if ((arg.Equals("-q") || arg.Equals(@"/quarantine")) && this.ShowQuarantineOptions == true)
@@ -184,7 +184,7 @@ namespace ScanEngine.Core
             {
                 //User Specified -qr switch
 
-                if (apCjm7Jo3M == true)
+                if (m_bQuarantineDelete == true)
                 {
                     return false;
                 }
@@ -198,7 +198,7 @@ namespace ScanEngine.Core
                 }
 
                 m_ScanType = cEnums.eScanType.None;
-                d2tjqhe92u = true;
+                m_bRestoreOn = true;
 
                 int location = arg.IndexOf(':');
 
@@ -206,11 +206,11 @@ namespace ScanEngine.Core
                 {
                     // The text after the first colon names the item to restore. Without a colon
                     // the name is empty.
-                    this.d7UjMqQn4m = arg.Substring(location + 1);
+                    this.m_QuarantineRestoreItemName = arg.Substring(location + 1);
                 }
                 else
                 {
-                    this.d7UjMqQn4m = String.Empty;
+                    this.m_QuarantineRestoreItemName = String.Empty;
                 }
 
                 return true;
@@ -219,7 +219,7 @@ namespace ScanEngine.Core
             {
                 //User Specified -qrl switch
 
-                if (d2tjqhe92u == true)
+                if (m_bRestoreOn == true)
                 {
                     return false;
                 }
@@ -232,17 +232,17 @@ namespace ScanEngine.Core
                 }
 
                 m_ScanType = cEnums.eScanType.None;
-                apCjm7Jo3M = true;
+                m_bQuarantineDelete = true;
 
                 int location = arg.IndexOf(':');
 
                 if (location != -1)
                 {
-                    this.iEmj2dqr6R = arg.Substring(location + 1);
+                    this.m_QuarantineDeleteItemName = arg.Substring(location + 1);
                 }
                 else
                 {
-                    this.iEmj2dqr6R = String.Empty;
+                    this.m_QuarantineDeleteItemName = String.Empty;
                 }
 
                 return true;
@@ -256,18 +256,18 @@ namespace ScanEngine.Core
                     return false;
                 }
 
-                s3vjWcFmR1 = true;
+                m_bQuarantineOn = true;
 
                 int location = arg.IndexOf(':');
 
                 if (location != -1)
                 {
-                    this.GyGjT88FlJ = arg.Substring(location + 1);
-                    return nQBm5eHl2C.ValidatePath(GyGjT88FlJ, true, 0);
+                    this.m_QuarantineFolderName = arg.Substring(location + 1);
+                    return m_Utils.ValidatePath(m_QuarantineFolderName, true, 0);
                 }
 
                 // Without an explicit folder, the default quarantine folder name is used.
-                this.GyGjT88FlJ = cGlobal.QUARANTINE_FOLDERNAME;
+                this.m_QuarantineFolderName = cGlobal.QUARANTINE_FOLDERNAME;
 
                 // Success...
                 return true;
@@ -280,7 +280,7 @@ namespace ScanEngine.Core
                     return false;
                 }
 
-                No7jZYJTRA = true;
+                m_bDeleteOn = true;
                 return true;
             }
             else if (IsValidParam(arg, @"<option-b>", @"<OptionB>"))
@@ -301,7 +301,7 @@ namespace ScanEngine.Core
                     this.JAejruoFCO = true;
                     // The flag is set before validation, so it stays set even when the file path
                     // is rejected.
-                    return nQBm5eHl2C.ValidateFilePath(arg.Substring(charIndex + 1), out tOcjyWdC2X);
+                    return m_Utils.ValidateFilePath(arg.Substring(charIndex + 1), out tOcjyWdC2X);
                 }
 
                 this.JAejruoFCO = true;
@@ -323,7 +323,7 @@ namespace ScanEngine.Core
                     this.VTFj7omsFR = true;
                     // The flag is set before validation, so it stays set even when the path is
                     // rejected.
-                    return nQBm5eHl2C.ValidatePath(arg.Substring(charIndex + 1), out xZIjVrxdIE);
+                    return m_Utils.ValidatePath(arg.Substring(charIndex + 1), out xZIjVrxdIE);
                 }
 
                 this.VTFj7omsFR = true;
@@ -337,7 +337,7 @@ namespace ScanEngine.Core
                 }
 
                 m_ScanType = cEnums.eScanType.None;
-                this.TuMjQRH0eH = true;
+                this.m_bShowFileIgnoreList = true;
                 return true;
             }
             else if (arg.Equals("-qra") || arg.Equals(@"/quarantinerestoreall"))
@@ -350,7 +350,7 @@ namespace ScanEngine.Core
                 }
 
                 m_ScanType = cEnums.eScanType.None;
-                this.o2CjaDDjGk = true;
+                this.m_bShowDirectoryIgnoreList = true;
                 return true;
             }
             else if (IsValidParam(arg, @"^(-qa|--addignorefile)(:|$)", @"^/addignorefile(:|$)"))
@@ -368,7 +368,7 @@ namespace ScanEngine.Core
                 // An ignore entry needs a path after the colon. A bare switch returns false.
                 if (charIndex != -1)
                 {
-                    this.PHVjcsxyGU = arg.Substring(charIndex + 1);
+                    this.m_AddIgnoreFilePath = arg.Substring(charIndex + 1);
                     this.AddIgnoreFileList = true;
                     return true;
                 }
@@ -391,7 +391,7 @@ namespace ScanEngine.Core
 
                 if (charIndex != -1)
                 {
-                    this.NY6jBU3pJj = arg.Substring(charIndex + 1);
+                    this.m_AddIgnoreFolderPath = arg.Substring(charIndex + 1);
                     AddIgnoreFolderList = true;
                     return true;
                 }
@@ -406,25 +406,25 @@ namespace ScanEngine.Core
                 int charIndex = arg.IndexOf(':');
 
                 // The output-log flag is set even when the path that follows is then rejected.
-                this.MohjCTEupO = true;
+                this.m_bStoreLogInFileXML = true;
 
                 if (charIndex != -1)
                 {
                     // Set specified log file path.
-                    this.QNxj0peiXY = arg.Substring(charIndex + 1);
+                    this.m_CustomLogFilePathXML = arg.Substring(charIndex + 1);
 
                     // A file that already exists is emptied so that this run's log does not follow
                     // an older one.
-                    if (nQBm5eHl2C.ValidatePath(QNxj0peiXY, true, 1))
+                    if (m_Utils.ValidatePath(m_CustomLogFilePathXML, true, 1))
                     {
-                        if (File.Exists(QNxj0peiXY))
+                        if (File.Exists(m_CustomLogFilePathXML))
                         {
                             // Clear log file content. 
-                            try { new FileStream(QNxj0peiXY, FileMode.Truncate, FileAccess.ReadWrite, FileShare.Read).Close(); }
+                            try { new FileStream(m_CustomLogFilePathXML, FileMode.Truncate, FileAccess.ReadWrite, FileShare.Read).Close(); }
                             catch (Exception ex)
                             {
                                 // Invalid parameter so just write to log file
-                                nQBm5eHl2C.WriteToFile(string.Format("| {0} | Argument: {1} | Truncation failed for log file: {2}", this, arg, ex.Message));
+                                m_Utils.WriteToFile(string.Format("| {0} | Argument: {1} | Truncation failed for log file: {2}", this, arg, ex.Message));
                             }
                         }
 
@@ -438,14 +438,14 @@ namespace ScanEngine.Core
                 else
                 {
                     // Set default log file path. 
-                    QNxj0peiXY = Path.Combine(Environment.GetEnvironmentVariable(cGlobal.WINDIR_KEY) + @"\", cGlobal.LOG_FILENAME + DateTime.Now.ToString(cGlobal.LOGDATEFORMAT) + "." + cGlobal.LOG_FILEEXTENSION);
+                    m_CustomLogFilePathXML = Path.Combine(Environment.GetEnvironmentVariable(cGlobal.WINDIR_KEY) + @"\", cGlobal.LOG_FILENAME + DateTime.Now.ToString(cGlobal.LOGDATEFORMAT) + "." + cGlobal.LOG_FILEEXTENSION);
                     return true;
                 }
             }
             else if (IsValidParam(arg, @"^(-lp|--logprogress)(:|$)", @"^/logprogress(:|$)"))
             {
                 //Apps wants to get scan progress information in log file
-                if (zEnjISiJWl)
+                if (m_bStoreLogInFile)
                 {
                     return false;
                 }
@@ -453,24 +453,24 @@ namespace ScanEngine.Core
                 int charIndex = arg.IndexOf(':');
 
 
-                this.zEnjISiJWl = lICmNpGbW6.AllowStoreLogInFile = true;
+                this.m_bStoreLogInFile = m_BuildDatabase.AllowStoreLogInFile = true;
                 // This switch and the next differ only in this value: false here, true there.
-                this.MOMj1gebAe = false;
+                this.m_bStoreAllInLogInFile = false;
 
                 if (charIndex != -1)
                 {
-                    this.qRSjYJjUFb = lICmNpGbW6.CustomLogFilePath = arg.Substring(charIndex + 1);
+                    this.m_CustomLogFilePath = m_BuildDatabase.CustomLogFilePath = arg.Substring(charIndex + 1);
 
-                    if (nQBm5eHl2C.ValidatePath(qRSjYJjUFb, true, 1))
+                    if (m_Utils.ValidatePath(m_CustomLogFilePath, true, 1))
                     {
-                        if (File.Exists(qRSjYJjUFb))
+                        if (File.Exists(m_CustomLogFilePath))
                         {
                             // Clear log file content.
-                            try { new FileStream(qRSjYJjUFb, FileMode.Truncate, FileAccess.ReadWrite, FileShare.ReadWrite).Close(); }
+                            try { new FileStream(m_CustomLogFilePath, FileMode.Truncate, FileAccess.ReadWrite, FileShare.ReadWrite).Close(); }
                             catch (Exception ex)
                             {
                                 // Invalid parameter so just write to log file
-                                nQBm5eHl2C.WriteToFile(string.Format("| {0} | Argument: {1} | Truncation failed for log file: {2}", this, arg, ex.Message));
+                                m_Utils.WriteToFile(string.Format("| {0} | Argument: {1} | Truncation failed for log file: {2}", this, arg, ex.Message));
                             }
                         }
 
@@ -483,7 +483,7 @@ namespace ScanEngine.Core
                 }
                 else
                 {
-                    this.qRSjYJjUFb = lICmNpGbW6.CustomLogFilePath = Path.Combine(Environment.GetEnvironmentVariable(cGlobal.WINDIR_KEY) + @"\", cGlobal.LOG_FILENAME + DateTime.Now.ToString(cGlobal.LOGDATEFORMAT) + "." + cGlobal.LOG_FILEEXTENSION);
+                    this.m_CustomLogFilePath = m_BuildDatabase.CustomLogFilePath = Path.Combine(Environment.GetEnvironmentVariable(cGlobal.WINDIR_KEY) + @"\", cGlobal.LOG_FILENAME + DateTime.Now.ToString(cGlobal.LOGDATEFORMAT) + "." + cGlobal.LOG_FILEEXTENSION);
                     return true;
                 }
             }
@@ -493,27 +493,27 @@ namespace ScanEngine.Core
 
                 // This switch is refused when progress logging was already requested by either
                 // switch.
-                if (zEnjISiJWl)
+                if (m_bStoreLogInFile)
                 {
                     return false;
                 }
 
-                this.MOMj1gebAe = this.zEnjISiJWl = lICmNpGbW6.AllowStoreLogInFile = true;
+                this.m_bStoreAllInLogInFile = this.m_bStoreLogInFile = m_BuildDatabase.AllowStoreLogInFile = true;
 
                 if (charIndex != -1)
                 {
-                    this.qRSjYJjUFb = lICmNpGbW6.CustomLogFilePath = arg.Substring(charIndex + 1);
+                    this.m_CustomLogFilePath = m_BuildDatabase.CustomLogFilePath = arg.Substring(charIndex + 1);
 
-                    if (nQBm5eHl2C.ValidatePath(qRSjYJjUFb, true, 1))
+                    if (m_Utils.ValidatePath(m_CustomLogFilePath, true, 1))
                     {
-                        if (File.Exists(qRSjYJjUFb))
+                        if (File.Exists(m_CustomLogFilePath))
                         {
                             // Clear log file content.
-                            try { new FileStream(qRSjYJjUFb, FileMode.Truncate, FileAccess.ReadWrite, FileShare.ReadWrite).Close(); }
+                            try { new FileStream(m_CustomLogFilePath, FileMode.Truncate, FileAccess.ReadWrite, FileShare.ReadWrite).Close(); }
                             catch (Exception ex)
                             {
                                 // Invalid parameter so just write to log file
-                                nQBm5eHl2C.WriteToFile(string.Format("| {0} | Argument: {1} | Truncation failed for log file: {2}", this, arg, ex.Message));
+                                m_Utils.WriteToFile(string.Format("| {0} | Argument: {1} | Truncation failed for log file: {2}", this, arg, ex.Message));
                             }
                         }
 
@@ -526,7 +526,7 @@ namespace ScanEngine.Core
                 }
                 else
                 {
-                    this.qRSjYJjUFb = lICmNpGbW6.CustomLogFilePath = Path.Combine(Environment.GetEnvironmentVariable(cGlobal.WINDIR_KEY) + @"\", cGlobal.LOG_FILENAME + DateTime.Now.ToString(cGlobal.LOGDATEFORMAT) + "." + cGlobal.LOG_FILEEXTENSION);
+                    this.m_CustomLogFilePath = m_BuildDatabase.CustomLogFilePath = Path.Combine(Environment.GetEnvironmentVariable(cGlobal.WINDIR_KEY) + @"\", cGlobal.LOG_FILENAME + DateTime.Now.ToString(cGlobal.LOGDATEFORMAT) + "." + cGlobal.LOG_FILEEXTENSION);
                     return true;
                 }
             }
@@ -549,7 +549,7 @@ namespace ScanEngine.Core
                     String str = arg.Substring(charIndex + 1);
                     // The text after the colon is turned into a regex pattern. A bare switch
                     // returns false.
-                    lu8jDF0V8W = nQBm5eHl2C.ConvertListToRegexPattern(str);
+                    m_ExtentionExcluded = m_Utils.ConvertListToRegexPattern(str);
                     return true;
                 }
                 else
@@ -571,7 +571,7 @@ namespace ScanEngine.Core
                 if (charIndex != -1)
                 {
                     String str = arg.Substring(charIndex + 1);
-                    oMsjLQpay2 = nQBm5eHl2C.ConvertListToRegexPattern(str);
+                    m_ExtentionIncluded = m_Utils.ConvertListToRegexPattern(str);
                     return true;
                 }
                 else
@@ -589,7 +589,7 @@ namespace ScanEngine.Core
                     return false;
                 }
 
-                FZAji8bKd3 = true;
+                m_bScanCompressedFiles = true;
                 return true;
             }
 
@@ -619,7 +619,7 @@ namespace ScanEngine.Core
             }
             catch (Exception ex)
             {
-                nQBm5eHl2C.WriteToFile(string.Format("| {0} | Param: {1} | Short: {2} | Long: {3} | Error: {4} | ", this, sParam, sShortPattern, sLongPattern, ex.Message));
+                m_Utils.WriteToFile(string.Format("| {0} | Param: {1} | Short: {2} | Long: {3} | Error: {4} | ", this, sParam, sShortPattern, sLongPattern, ex.Message));
                 return false;
             }
         }
@@ -631,41 +631,41 @@ namespace ScanEngine.Core
         public bool ExtractDatabase()
         {
             // The flag starts false and becomes true only after an extraction succeeds.
-            tMljXNpAiS = false;
+            m_bDatabaseNew = false;
             // With no archive present nothing needs unpacking, so the method still reports
             // success.
             Boolean retVal = true;
 
             string databasePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cGlobal.DATABASE_FILENAME);
-            string extractionPath = nQBm5eHl2C.GetDatabasePath();
+            string extractionPath = m_Utils.GetDatabasePath();
 
             // The progress object is created once and reused by later calls.
-            if (O7222gfQKw == null)
+            if (m_ScanProgressArgs == null)
             {
-                this.O7222gfQKw = new cProgressArgs();
+                this.m_ScanProgressArgs = new cProgressArgs();
             }
 
-            this.O7222gfQKw.CustomMessage = cResourceManager.LoadString("EXTRACTINGDATABASE");
-            this.O7222gfQKw.PrintOnNewLine = true;
-            this.O7222gfQKw.StartTime = DateTime.Now;
+            this.m_ScanProgressArgs.CustomMessage = cResourceManager.LoadString("EXTRACTINGDATABASE");
+            this.m_ScanProgressArgs.PrintOnNewLine = true;
+            this.m_ScanProgressArgs.StartTime = DateTime.Now;
 
             if (File.Exists(databasePath))
             {
                 // The handler is optional. Without one, extraction runs with no progress report.
-                if (KhR2jX8dN7 != null)
+                if (m_ShowScanProgressEvent != null)
                 {
-                    this.O7222gfQKw.CustomMessage = cResourceManager.LoadString("UPDATINGDATABASE");
-                    KhR2jX8dN7(O7222gfQKw);
+                    this.m_ScanProgressArgs.CustomMessage = cResourceManager.LoadString("UPDATINGDATABASE");
+                    m_ShowScanProgressEvent(m_ScanProgressArgs);
                 }
 
                 // The archive is deleted only after a successful extraction, so a failed attempt
                 // leaves it in place for the next run.
-                if (x9f2vPQGky.ExtractArchive(databasePath, extractionPath, MZ82GLaEsF))
+                if (m_UnrarWrapper.ExtractArchive(databasePath, extractionPath, m_DatabaseArchivePassword))
                 {
                     File.Delete(databasePath);
-                    tMljXNpAiS = true;
+                    m_bDatabaseNew = true;
                     // The engine switches to the new database path only after extraction succeeds.
-                    lICmNpGbW6.DatabasePath = extractionPath;
+                    m_BuildDatabase.DatabasePath = extractionPath;
                     retVal = true;
                 }
                 else

@@ -9,7 +9,7 @@ using ScanEngine.Utils;
 namespace ScanEngine.Core
 {
     /// <summary>
-    /// The delete engine (cScanEngine's field Jp92J4IRjc): removes found items for good, without a
+    /// The delete engine (cScanEngine's field m_DeleteEngine): removes found items for good, without a
     /// quarantine copy. Files held open are handed to cNativeDelete for the next start.
     /// </summary>
     public class cGoogleSpeechRecognizingEngine

@@ -129,10 +129,10 @@ namespace ScanEngine.Core
             {
                 // The connection is opened only when none exists. An existing connection is reused
                 // whatever this item's FoundType is.
-                if(gUq2RhqF9x.DatabaseConnection == null)
+                if(m_SqliteFunction.DatabaseConnection == null)
                 {
                     string dbName = EnumUtils.DBFileNameValueOf(oFoundItem.FoundType);
-                    gUq2RhqF9x.CreateConnection(dbName, true, false);
+                    m_SqliteFunction.CreateConnection(dbName, true, false);
                 }
                 
                 // A ulong key is sent as a signed 64-bit literal because SQLite integers are
@@ -142,14 +142,14 @@ namespace ScanEngine.Core
                     // The table name is the FoundType enum name, so each found type needs a table
                     // with that name.
                     string q = $"select id from {oFoundItem.FoundType.ToString()} where key={(Int64)((ulong)key)}";
-                    pValue = gUq2RhqF9x.getScalar(q);
+                    pValue = m_SqliteFunction.getScalar(q);
                 }
                 else
                 {
                     // Other keys are lowercased and each single quote is doubled to form an SQL
                     // string literal. A row matches only if its stored key is lowercase.
                     string q = $"select id from {oFoundItem.FoundType.ToString()} where key='{key.ToString().ToLower().Replace("'", "''")}'";
-                    pValue = gUq2RhqF9x.getScalar(q);
+                    pValue = m_SqliteFunction.getScalar(q);
                 }
 
                 // An id of 0 means no matching row, and the item is left unchanged.
@@ -157,9 +157,9 @@ namespace ScanEngine.Core
                 {
                     // The id must also be present in the loaded details list. Otherwise the
                     // mismatch is logged and the name, threat level and category stay unset.
-                    if(zu22TjqxEc.Count(s => s.SpywareId == pValue) > 0)
+                    if(m_SpywareInfo.Count(s => s.SpywareId == pValue) > 0)
                     {
-                        cSpywareDetails oSpywareDetails = zu22TjqxEc.Where(s => s.SpywareId == pValue).First();
+                        cSpywareDetails oSpywareDetails = m_SpywareInfo.Where(s => s.SpywareId == pValue).First();
                         oFoundItem.SpywareName = oSpywareDetails.SpywareName;
                         oFoundItem.ThreatLevel = oSpywareDetails.ThreatLevel;
                         oFoundItem.Category = oSpywareDetails.Category;
@@ -167,18 +167,18 @@ namespace ScanEngine.Core
 
                         // Items whose spyware name is on the ignore list are marked Skipped here.
                         // Callers check for Skipped before recording them.
-                        if(OKrjSUOpqS.Contains(oFoundItem.SpywareName.ToLower())) oFoundItem.ActionPerformed = cEnums.eActionType.Skipped;
+                        if(m_IgnoredSpywareNames.Contains(oFoundItem.SpywareName.ToLower())) oFoundItem.ActionPerformed = cEnums.eActionType.Skipped;
 
                     }
                     else
                     {
-                        nQBm5eHl2C.WriteToFile($"Error: Unable to find match for Id : {pValue}. Its something wrong with query here the Id is assigned but unable to fetch details: {oFoundItem.Value_1}");
+                        m_Utils.WriteToFile($"Error: Unable to find match for Id : {pValue}. Its something wrong with query here the Id is assigned but unable to fetch details: {oFoundItem.Value_1}");
                     }
                 }                
             }
             catch (Exception ex)
             {
-                nQBm5eHl2C.WriteToFile($"Error in querying spyware details, {ex.Message}");
+                m_Utils.WriteToFile($"Error in querying spyware details, {ex.Message}");
             }
             
         }
@@ -200,7 +200,7 @@ namespace ScanEngine.Core
             }
             catch (Exception ex)
             {
-                nQBm5eHl2C.WriteToFile($"Error in querying spyware details, {ex.Message}");
+                m_Utils.WriteToFile($"Error in querying spyware details, {ex.Message}");
             }
 
             return cEnums.eScanArea.Memory;
@@ -214,18 +214,18 @@ namespace ScanEngine.Core
         {
             // Each Raise_ helper invokes its handler only when one is subscribed, so raising with
             // no listener does nothing.
-            if (KhR2jX8dN7 != null)
+            if (m_ShowScanProgressEvent != null)
             {
-                KhR2jX8dN7(d);
+                m_ShowScanProgressEvent(d);
             }
         }
         public delegate void delUpdateProgress(cProgressArgs oScanProgressClass);       //Event delegate
 
         private void Raise_EV_Update_In_Progress(cProgressArgs d)
         {
-            if (WIp2S3qe4W != null)
+            if (m_ShowUpdateProgressEvent != null)
             {
-                WIp2S3qe4W(d);
+                m_ShowUpdateProgressEvent(d);
             }
         }
 
@@ -233,18 +233,18 @@ namespace ScanEngine.Core
 
         private void Raise_EV_Scan_Result_Progress(cFoundItems d)
         {
-            if (Ray2LbA9Dt != null)
+            if (m_ShowScanResultProgressEvent != null)
             {
-                Ray2LbA9Dt(d);
+                m_ShowScanResultProgressEvent(d);
             }
         }
 
         public delegate void delShowQuarantineProgress(cProgressArgs oQProgressArgs);       //Event delegate
         private void Raise_EV_QProgressUpdate(cProgressArgs d)
         {
-            if (Wqs29xqNam != null)
+            if (m_ShowQuarantineProgressEvent != null)
             {
-                Wqs29xqNam(d);
+                m_ShowQuarantineProgressEvent(d);
             }
         }
 
@@ -252,9 +252,9 @@ namespace ScanEngine.Core
 
         private void Raise_EV_ShowQuarantineProgressFinished(bool d)
         {
-            if (ddR2HRj8qF != null)
+            if (m_ShowQuarantineProgressFinishedEvent != null)
             {
-                ddR2HRj8qF(d);
+                m_ShowQuarantineProgressFinishedEvent(d);
             }
         }
 
@@ -268,11 +268,11 @@ namespace ScanEngine.Core
         private bool Raise_EV_AskForConfirmation(string d)
         {
             bool bConfirmed = false;
-            if (U452y0G2BM != null)
+            if (m_AskForConfirmationEvent != null)
             {
                 // With several subscribers, a delegate call returns the result of the last handler
                 // only.
-                bConfirmed = U452y0G2BM(d);
+                bConfirmed = m_AskForConfirmationEvent(d);
             }
 
             return bConfirmed;
@@ -282,9 +282,9 @@ namespace ScanEngine.Core
 
         private void Raise_EV_ShowQuarantineRestoreInit(string d)
         {
-            if (OHd2Vdl0nk != null)
+            if (m_ShowQuarantineRestoreInitEvent != null)
             {
-                OHd2Vdl0nk(d);
+                m_ShowQuarantineRestoreInitEvent(d);
             }
         }
 
@@ -293,9 +293,9 @@ namespace ScanEngine.Core
 
         private void Raise_EV_ShowQuarantineRestoreProgress(cProgressArgs d)
         {
-            if (SJT2O3tteu != null)
+            if (m_ShowQuarantineRestoreProgressEvent != null)
             {
-                SJT2O3tteu(d);
+                m_ShowQuarantineRestoreProgressEvent(d);
             }
         }
 
@@ -303,9 +303,9 @@ namespace ScanEngine.Core
 
         private void Raise_EV_ShowQuarantineRestoreFinished(string d)
         {
-            if (rYj2g8hknL != null)
+            if (m_ShowQuarantineRestoreFinishedEvent != null)
             {
-                rYj2g8hknL(d);
+                m_ShowQuarantineRestoreFinishedEvent(d);
             }
         }
 
@@ -314,9 +314,9 @@ namespace ScanEngine.Core
 
         private void Raise_EV_ShowQuarantineDeleteInit(string d)
         {
-            if (YIf2phsbZg != null)
+            if (m_ShowQuarantineDeleteInitEvent != null)
             {
-                YIf2phsbZg(d);
+                m_ShowQuarantineDeleteInitEvent(d);
             }
         }
 
@@ -325,9 +325,9 @@ namespace ScanEngine.Core
 
         private void Raise_EV_ShowQuarantineDeleteProgress(cProgressArgs d)
         {
-            if (uuF2fYJBnR != null)
+            if (m_ShowQuarantineDeleteProgressEvent != null)
             {
-                uuF2fYJBnR(d);
+                m_ShowQuarantineDeleteProgressEvent(d);
             }
         }
 
@@ -335,9 +335,9 @@ namespace ScanEngine.Core
 
         private void Raise_EV_ShowQuarantineDeleteFinished(string d)
         {
-            if (u6l2hcMLND != null)
+            if (m_ShowQuarantineDeleteFinishedEvent != null)
             {
-                u6l2hcMLND(d);
+                m_ShowQuarantineDeleteFinishedEvent(d);
             }
         }
 
@@ -345,9 +345,9 @@ namespace ScanEngine.Core
 
         private void Raise_EV_ShowDeleteProgress(cProgressArgs d)
         {
-            if (lk32dlc2m6 != null)
+            if (m_ShowDeleteProgressEvent != null)
             {
-                lk32dlc2m6(d);
+                m_ShowDeleteProgressEvent(d);
             }
         }
 
@@ -357,9 +357,9 @@ namespace ScanEngine.Core
 
         private void Raise_EV_ShowDeleteProgressFinished(bool d)
         {
-            if (vUp2ks8UZF != null)
+            if (m_ShowDeleteProgressFinishedEvent != null)
             {
-                vUp2ks8UZF(d);
+                m_ShowDeleteProgressFinishedEvent(d);
             }
         }
 
@@ -370,9 +370,9 @@ namespace ScanEngine.Core
         private bool Raise_EV_DeleteAskForConfirmation(string d)
         {
             bool bConfirmed = false;
-            if (Yh02lOlt28 != null)
+            if (m_DeleteAskForConfirmationEvent != null)
             {
-                bConfirmed = Yh02lOlt28(d);
+                bConfirmed = m_DeleteAskForConfirmationEvent(d);
             }
 
             return bConfirmed;
@@ -385,9 +385,9 @@ namespace ScanEngine.Core
         /// </summary>
         private bool Raise_EV_AskForCompressedDelConfirmation(string d)
         {
-            if (o1H2NFxuy1 != null)
+            if (m_AskForCompressedDelConfirmationEvent != null)
             {
-                return o1H2NFxuy1(d);
+                return m_AskForCompressedDelConfirmationEvent(d);
             }
 
             return false;
@@ -410,9 +410,9 @@ namespace ScanEngine.Core
 
         private void Raise_EV_WinSettingsInfectionFound(int d, ref cRegistryDetails e)
         {
-            if (Oi9jbfSwQs != null)
+            if (m_WinSettingsFoundEvent != null)
             {
-                Oi9jbfSwQs(d, ref e);
+                m_WinSettingsFoundEvent(d, ref e);
             }
         }
 
@@ -448,7 +448,7 @@ namespace ScanEngine.Core
                     oFoundItem.Value_2 = "";
                     oFoundItem.Value_3 = "";
                     // The MD5 of the file is kept in Value_4.
-                    oFoundItem.Value_4 = nQBm5eHl2C.getMD5(sFilePath);
+                    oFoundItem.Value_4 = m_Utils.getMD5(sFilePath);
                     oFoundItem.FoundType = cEnums.eDbType.FilePathFIX;
                     // Recorded under the Memory area even though its type is FilePathFIX.
                     oFoundItem.FoundArea = cEnums.eScanArea.Memory;
@@ -459,15 +459,15 @@ namespace ScanEngine.Core
 
                     // Skipped items are never added. Both counters and the event change only when
                     // the add call returns true.
-                    if (oFoundItem.ActionPerformed != cEnums.eActionType.Skipped && this.AddFoundItemsInGenericArray<string>(ref Xwk2xgvAVe, sKey, oFoundItem))
+                    if (oFoundItem.ActionPerformed != cEnums.eActionType.Skipped && this.AddFoundItemsInGenericArray<string>(ref m_DFixFilePathFoundItems, sKey, oFoundItem))
                     {
-                        m892rX1WAh++;
-                        JqX2aAVgUo++;
-                        if (CJIjsrH7Y2 != null)
+                        m_NumberOfItemsFound++;
+                        m_iFileInfectionCount++;
+                        if (m_FixFilePathFoundEvent != null)
                         {
                             // This list is keyed by the path string, so the ulong key argument is
                             // 0.
-                            CJIjsrH7Y2(JqX2aAVgUo, ref oFoundItem, 0ul);
+                            m_FixFilePathFoundEvent(m_iFileInfectionCount, ref oFoundItem, 0ul);
                         }
                     }
                 }
@@ -475,7 +475,7 @@ namespace ScanEngine.Core
             catch (Exception ex)
             {
                 // Errors for one path are logged and do not stop the scan.
-                nQBm5eHl2C.WriteToFile($"Error in adding fix file path {sFilePath}, {ex.Message}");
+                m_Utils.WriteToFile($"Error in adding fix file path {sFilePath}, {ex.Message}");
             }
         }
         #endregion

@@ -18,32 +18,32 @@ namespace ScanEngine.Core
     {
         #region Variables
 
-        private cGoogleSpeechRecognizingEngine Jp92J4IRjc;
-        private cSpyDatabaseManager QUl2ADrDBH;
+        private cGoogleSpeechRecognizingEngine m_DeleteEngine;
+        private cSpyDatabaseManager m_SpyDatabaseManager;
 
-        private List<string> OKrjSUOpqS;
+        private List<string> m_IgnoredSpywareNames;
         private string[] tOcjyWdC2X, xZIjVrxdIE;
-        private string MZ82GLaEsF, qRSjYJjUFb, QNxj0peiXY, GyGjT88FlJ, d7UjMqQn4m, iEmj2dqr6R, lu8jDF0V8W, oMsjLQpay2, PHVjcsxyGU, NY6jBU3pJj;
-        private bool ehpj3LrYh7, zEnjISiJWl, MohjCTEupO, MOMj1gebAe, tMljXNpAiS, y8OjeXappo, FZAji8bKd3, F4OjUipiUh, apCjm7Jo3M;
-        private bool qDwjodr5Th, no0jnyUv8l, TuMjQRH0eH, o2CjaDDjGk, d4CjjJmc5o, I25jfPj7Q1, JAejruoFCO, VTFj7omsFR;
-        private object ouojhuab83, nx6jdWV0L3;
+        private string m_DatabaseArchivePassword, m_CustomLogFilePath, m_CustomLogFilePathXML, m_QuarantineFolderName, m_QuarantineRestoreItemName, m_QuarantineDeleteItemName, m_ExtentionExcluded, m_ExtentionIncluded, m_AddIgnoreFilePath, m_AddIgnoreFolderPath;
+        private bool m_bScanFileFix, m_bStoreLogInFile, m_bStoreLogInFileXML, m_bStoreAllInLogInFile, m_bDatabaseNew, m_bQuarantineList, m_bScanCompressedFiles, m_bUpdateDefinitions, m_bQuarantineDelete;
+        private bool m_bAddIgnoreFileList, m_bAddIgnoreFolderList, m_bShowFileIgnoreList, m_bShowDirectoryIgnoreList, m_bVerifyDigitalSignature, m_bShowQuarantineOptions, JAejruoFCO, VTFj7omsFR;
+        private object m_YaraRules, m_YaraContext;
 
-        private delShowQuarantineDeleteProgress uuF2fYJBnR;
-        private delShowQuarantineDeleteFinished u6l2hcMLND;
-        private delShowDeleteProgress lk32dlc2m6;
-        private delShowDeleteProgressFinished vUp2ks8UZF;
-        private delDeleteAskForConfirmation Yh02lOlt28;
-        private delAskForCompressedDelConfirmation o1H2NFxuy1;
-        private delCookieInfectionFound DUn258Ym4i;
-        private delFileInfectionFound YQD2zKyswi;
-        private delRegistryInfectionFound FhOjuQt7XX;
-        private delMemoryInfectionFound C5RjvkBtyv;
-        private delWinSettingInfectionFound Oi9jbfSwQs;
-        private delAddtoIgnoreList_Updating YvTjJdOgZH;
-        private delRemoveFromIgnoreList_Updating acBj6WFMUU;
-        private delShowFileIgnoreList DA0jRnOMQ4;
-        private delShowDirectoryIgnoreList QxAjAFWhjP;
-        private delFixFilePathInfectionFound CJIjsrH7Y2;
+        private delShowQuarantineDeleteProgress m_ShowQuarantineDeleteProgressEvent;
+        private delShowQuarantineDeleteFinished m_ShowQuarantineDeleteFinishedEvent;
+        private delShowDeleteProgress m_ShowDeleteProgressEvent;
+        private delShowDeleteProgressFinished m_ShowDeleteProgressFinishedEvent;
+        private delDeleteAskForConfirmation m_DeleteAskForConfirmationEvent;
+        private delAskForCompressedDelConfirmation m_AskForCompressedDelConfirmationEvent;
+        private delCookieInfectionFound m_CookieFoundEvent;
+        private delFileInfectionFound m_FileFoundEvent;
+        private delRegistryInfectionFound m_RegistryFoundEvent;
+        private delMemoryInfectionFound m_MemoryFoundEvent;
+        private delWinSettingInfectionFound m_WinSettingsFoundEvent;
+        private delAddtoIgnoreList_Updating m_AddtoIgnoreList_UpdatingEvent;
+        private delRemoveFromIgnoreList_Updating m_RemoveFromIgnoreList_UpdatingEvent;
+        private delShowFileIgnoreList m_ShowFileIgnoreListEvent;
+        private delShowDirectoryIgnoreList m_ShowDirectoryIgnoreListEvent;
+        private delFixFilePathInfectionFound m_FixFilePathFoundEvent;
 
         /// <summary>
         /// The captured values of ScanFilesInSystem's exclusion lambdas: the archive path and the
@@ -82,9 +82,9 @@ namespace ScanEngine.Core
         /// </summary>
         public void DisposeFileArrays()
         {
-            foreach (ICollection<cMalwareInfo<ulong>> oCollection in new[] { CdR2sQ2q2c, GMO2FcJEpJ, D7R2K8q7ZC, DRT24apeTB })
+            foreach (ICollection<cMalwareInfo<ulong>> oCollection in new[] { m_FilePathKeys, m_FolderKeys, m_Md5Keys, m_FileSignatureKeys })
                 oCollection?.Clear();
-            CdR2sQ2q2c = GMO2FcJEpJ = D7R2K8q7ZC = DRT24apeTB = null;
+            m_FilePathKeys = m_FolderKeys = m_Md5Keys = m_FileSignatureKeys = null;
             GC.Collect();
         }
 
@@ -93,13 +93,13 @@ namespace ScanEngine.Core
         /// </summary>
         public void ResetAllResults()
         {
-            foreach (Dictionary<ulong, List<cFoundItems>> oResults in new[] { d4X2ZJW37q, CZx2IJmGAX, PBA2CbmYKB, up921Tf2W6 })
+            foreach (Dictionary<ulong, List<cFoundItems>> oResults in new[] { m_DMd5FoundItems, m_DFilePathsFoundItems, m_DFileSignatureFoundItems, m_DFoldersFoundItems })
                 oResults?.Clear();
-            foreach (Dictionary<string, List<cFoundItems>> oResults in new[] { aYq2XPwnCe, CXG2wMEOAy, Xwk2xgvAVe, gpF2oJpb7e })
+            foreach (Dictionary<string, List<cFoundItems>> oResults in new[] { m_DCookiesFoundItems, m_DRegistryFoundItems, m_DFixFilePathFoundItems, m_DFinalResultList })
                 oResults?.Clear();
             oFoundItemsByName?.Clear();
             cRegistrySections.lstErrorRegDetails.Clear();
-            m892rX1WAh = JqX2aAVgUo = OJ62cnZLm1 = TWR2BR5ug5 = eUj27oOeFw = daH2Q0N9cR = 0;
+            m_NumberOfItemsFound = m_iFileInfectionCount = m_iMemoryInfectionCount = m_iRegistryInfectionCount = m_iProgressValue_FileScan = m_iProgressValue_RegistryScan = 0;
             CookiesInfectionCount = WindowsSettingInfectionCount = TotalCategoriesScanned = 0;
         }
 
@@ -112,24 +112,24 @@ namespace ScanEngine.Core
             try
             {
                 GC.Collect();
-                if (ka5jw5WVgU)
+                if (m_bScanCancelled)
                     return true;
 
-                if (!bZQ2b84eYk.DeserializeData(ref APL28bmlqe, cEnums.eDbType.Registry, tMljXNpAiS))
+                if (!m_Serializer.DeserializeData(ref m_RegistryKeys, cEnums.eDbType.Registry, m_bDatabaseNew))
                 {
-                    if (lICmNpGbW6.LoadData(ref APL28bmlqe, cEnums.eDbType.Registry))
-                        bZQ2b84eYk.SerializeData(ref APL28bmlqe, cEnums.eDbType.Registry);
+                    if (m_BuildDatabase.LoadData(ref m_RegistryKeys, cEnums.eDbType.Registry))
+                        m_Serializer.SerializeData(ref m_RegistryKeys, cEnums.eDbType.Registry);
                     else
                         return false;
                 }
 
                 ScanWindowsRegistry();
 
-                APL28bmlqe.Clear();
+                m_RegistryKeys.Clear();
             }
             catch (Exception exc)
             {
-                nQBm5eHl2C.WriteToFile("InitializeRegistryScan - " + exc.Message);
+                m_Utils.WriteToFile("InitializeRegistryScan - " + exc.Message);
             }
             return true;
         }
@@ -166,11 +166,11 @@ namespace ScanEngine.Core
         /// </summary>
         private void LoadMemoryOnlyScanPrerequisites()
         {
-            OKrjSUOpqS = GetFromIgnoreList(cEnums.eIgnoreListType.Spyware);
-            e1Bj9Eau6i = GetFromIgnoreList(cEnums.eIgnoreListType.Files);
-            itNjHiTvPd = new List<string>();
-            OKrjSUOpqS.Sort();
-            e1Bj9Eau6i.Sort();
+            m_IgnoredSpywareNames = GetFromIgnoreList(cEnums.eIgnoreListType.Spyware);
+            m_IgnoredFiles = GetFromIgnoreList(cEnums.eIgnoreListType.Files);
+            m_IgnoredDirectories = new List<string>();
+            m_IgnoredSpywareNames.Sort();
+            m_IgnoredFiles.Sort();
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace ScanEngine.Core
             {
                 while (PauseScan)
                     Thread.Sleep(200);
-                if (ka5jw5WVgU)
+                if (m_bScanCancelled)
                     return;
 
                 string sFilePath;
@@ -200,7 +200,7 @@ namespace ScanEngine.Core
                 if (string.IsNullOrEmpty(sFilePath) || !lstSeen.Add(sFilePath) || !File.Exists(sFilePath))
                     continue;
 
-                ++eUj27oOeFw;
+                ++m_iProgressValue_FileScan;
                 ExposeDelegateProperties(sFilePath, false, sFilePath, cEnums.eScanArea.Memory, 0);
 
                 cFoundItems oScanResults = new cFoundItems();
@@ -217,17 +217,17 @@ namespace ScanEngine.Core
         private void ScanCookies()
         {
             string sCookiesFolder = cWin32APIs.GetShFolderPath(cEnums.CSIDL.CSIDL_COOKIES);
-            if (string.IsNullOrEmpty(sCookiesFolder) || !Directory.Exists(sCookiesFolder) || PI52EMc7NT == null)
+            if (string.IsNullOrEmpty(sCookiesFolder) || !Directory.Exists(sCookiesFolder) || m_CookieKeys == null)
                 return;
 
             foreach (string sCookieFile in Directory.GetFiles(sCookiesFolder, "*.txt", SearchOption.AllDirectories))
             {
                 while (PauseScan)
                     Thread.Sleep(200);
-                if (ka5jw5WVgU)
+                if (m_bScanCancelled)
                     return;
 
-                ++eUj27oOeFw;
+                ++m_iProgressValue_FileScan;
                 string[] arrLines;
                 try
                 {
@@ -235,14 +235,14 @@ namespace ScanEngine.Core
                 }
                 catch (Exception exc)
                 {
-                    nQBm5eHl2C.WriteToFile("ScanCookies - " + exc.Message);
+                    m_Utils.WriteToFile("ScanCookies - " + exc.Message);
                     continue;
                 }
                 // The host/path is the third line of each record.
                 List<string> lstHosts = arrLines.Where((sLine, i) => i % 9 == 2).Select(sLine => sLine.ToLower()).ToList();
                 lstHosts.Add(Path.GetFileNameWithoutExtension(sCookieFile).ToLower());
 
-                foreach (cMalwareInfo<string> oMalwareInfo in PI52EMc7NT)
+                foreach (cMalwareInfo<string> oMalwareInfo in m_CookieKeys)
                 {
                     string sCookie = oMalwareInfo.NSpyware.FirstOrDefault(s => !string.IsNullOrEmpty(s) && lstHosts.Any(h => h.Contains(s.ToLower())));
                     if (sCookie == null)
@@ -255,32 +255,32 @@ namespace ScanEngine.Core
                     oFoundItem.FoundType = cEnums.eDbType.Cookies;
                     oFoundItem.FoundArea = cEnums.eScanArea.Cookies;
                     GetSpywareDetails(oMalwareInfo.NId, ref oFoundItem);
-                    if (oFoundItem.ActionPerformed != cEnums.eActionType.Skipped && AddFoundItemsInGenericArray<string>(ref aYq2XPwnCe, sCookieFile, oFoundItem))
+                    if (oFoundItem.ActionPerformed != cEnums.eActionType.Skipped && AddFoundItemsInGenericArray<string>(ref m_DCookiesFoundItems, sCookieFile, oFoundItem))
                     {
-                        m892rX1WAh++;
+                        m_NumberOfItemsFound++;
                         CookiesInfectionCount++;
-                        if (DUn258Ym4i != null)
-                            DUn258Ym4i(CookiesInfectionCount, ref oFoundItem, sCookieFile);
+                        if (m_CookieFoundEvent != null)
+                            m_CookieFoundEvent(CookiesInfectionCount, ref oFoundItem, sCookieFile);
                     }
                     break;
                 }
             }
         }
 
-        // The quarantine screen's calls, handed to the quarantine (l0c26wV1y6).
+        // The quarantine screen's calls, handed to the quarantine (m_QuarantineSpyware).
         public DataSet GetGroupedQuarantineList()
         {
-            return l0c26wV1y6.GetGroupedQuarantineList();
+            return m_QuarantineSpyware.GetGroupedQuarantineList();
         }
 
         public bool QuarantineRestoreSpyware(string sSpywareName)
         {
-            return l0c26wV1y6.QuarantineRestoreItems(sSpywareName);
+            return m_QuarantineSpyware.QuarantineRestoreItems(sSpywareName);
         }
 
         public void QuarantineDeleteSpyware(string sSpywareName)
         {
-            l0c26wV1y6.QuarantineDeleteItems(sSpywareName);
+            m_QuarantineSpyware.QuarantineDeleteItems(sSpywareName);
         }
 
         /// <summary>

@@ -13,18 +13,18 @@ namespace ScanEngine.Core
         /// </summary>
         public List<string> IgnoreFileListfromDB
         {
-            get { return e1Bj9Eau6i; }
-            set { e1Bj9Eau6i = value; }
+            get { return m_IgnoredFiles; }
+            set { m_IgnoredFiles = value; }
         }
         public List<string> IgnoreDirectoryListfromDB
         {
-            get { return itNjHiTvPd; }
-            set { itNjHiTvPd = value; }
+            get { return m_IgnoredDirectories; }
+            set { m_IgnoredDirectories = value; }
         }
         public List<string> QuickScanDirectoryList
         {
-            get { return hlijpO3IkO; }
-            set { hlijpO3IkO = value; }
+            get { return m_QuickScanFolders; }
+            set { m_QuickScanFolders = value; }
         }
         /// <summary>
         /// The same array instance is kept, so later writes to its elements by the caller are seen
@@ -32,8 +32,8 @@ namespace ScanEngine.Core
         /// </summary>
         public string[] CustomFilePathList
         {
-            get { return uZpjPqHdM1; }
-            set { uZpjPqHdM1 = value; }
+            get { return m_CustomFilePathList; }
+            set { m_CustomFilePathList = value; }
         }
         public cEnums.eScanType ScanType
         {
@@ -42,106 +42,106 @@ namespace ScanEngine.Core
         }
         public bool AllowScanFileSystem
         {
-            get { return VmZjKT8gbS; }
-            set { VmZjKT8gbS = value; }
+            get { return m_bScanFiles; }
+            set { m_bScanFiles = value; }
         }
         public bool AllowScanRegistry
         {
-            get { return Klrj4VNkAW; }
-            set { Klrj4VNkAW = value; }
+            get { return m_bScanRegistry; }
+            set { m_bScanRegistry = value; }
         }
         public bool AllowScanMemory
         {
-            get { return hKsjF7Pj7m; }
-            set { hKsjF7Pj7m = value; }
+            get { return m_bScanMemory; }
+            set { m_bScanMemory = value; }
         }
         public bool AllowScanCookies
         {
-            get { return DyTjET6wag; }
-            set { DyTjET6wag = value; }
+            get { return m_bScanCookies; }
+            set { m_bScanCookies = value; }
         }
         public bool AllowScanWindowsSettings
         {
-            get { return SuUj8w3pMO; }
-            set { SuUj8w3pMO = value; }
+            get { return m_bScanWinSettings; }
+            set { m_bScanWinSettings = value; }
         }
         public bool AllowScanFileFix
         {
-            get { return ehpj3LrYh7; }
-            set { ehpj3LrYh7 = value; }
+            get { return m_bScanFileFix; }
+            set { m_bScanFileFix = value; }
         }
         public bool AllowQuarantine
         {
-            get { return s3vjWcFmR1; }
-            set { s3vjWcFmR1 = value; }
+            get { return m_bQuarantineOn; }
+            set { m_bQuarantineOn = value; }
         }
         public bool AllowDelete
         {
-            get { return No7jZYJTRA; }
-            set { No7jZYJTRA = value; }
+            get { return m_bDeleteOn; }
+            set { m_bDeleteOn = value; }
         }
         public bool AllowStoreLogInFile
         {
-            get { return zEnjISiJWl; }
-            set { zEnjISiJWl = value; }
+            get { return m_bStoreLogInFile; }
+            set { m_bStoreLogInFile = value; }
         }
         public bool AllowStoreLogInFileXML
         {
-            get { return MohjCTEupO; }
-            set { MohjCTEupO = value; }
+            get { return m_bStoreLogInFileXML; }
+            set { m_bStoreLogInFileXML = value; }
         }
         public bool AllowStoreALLInLogInFile
         {
-            get { return MOMj1gebAe; }
-            set { MOMj1gebAe = value; }
+            get { return m_bStoreAllInLogInFile; }
+            set { m_bStoreAllInLogInFile = value; }
         }
         public string CustomScanFilePath
         {
-            get { return UVxjGkiUU5; }
-            set { UVxjGkiUU5 = value; }
+            get { return m_ScanPath; }
+            set { m_ScanPath = value; }
         }
         public string CustomLogFilePath
         {
-            get { return qRSjYJjUFb; }
-            set { qRSjYJjUFb = value; }
+            get { return m_CustomLogFilePath; }
+            set { m_CustomLogFilePath = value; }
         }
         public string CustomLogFilePathXML
         {
-            get { return QNxj0peiXY; }
-            set { QNxj0peiXY = value; }
+            get { return m_CustomLogFilePathXML; }
+            set { m_CustomLogFilePathXML = value; }
         }
         public bool AbortScan
         {
-            get { return ka5jw5WVgU; }
+            get { return m_bScanCancelled; }
             set
             {
-                // Forwards the flag to QUl2ADrDBH, i8A2uPL0yI and x9f2vPQGky before keeping it
+                // Forwards the flag to m_SpyDatabaseManager, m_XceedZip and m_UnrarWrapper before keeping it
                 // locally. Each of these must already be assigned; if one is null the setter
                 // throws, and any assignments made before it stay in place.
-                QUl2ADrDBH.AbortQuarantine = value;
-                // The getter returns only ka5jw5WVgU, so it reports the last value written here,
+                m_SpyDatabaseManager.AbortQuarantine = value;
+                // The getter returns only m_bScanCancelled, so it reports the last value written here,
                 // not whether any of the other objects has since changed its own flag.
-                i8A2uPL0yI.Abort = x9f2vPQGky.Abort = ka5jw5WVgU = value;
+                m_XceedZip.Abort = m_UnrarWrapper.Abort = m_bScanCancelled = value;
             }
         }
         /// <summary>
-        /// Reads and writes l0c26wV1y6 directly. AbortScan never sets this object, so aborting a
+        /// Reads and writes m_QuarantineSpyware directly. AbortScan never sets this object, so aborting a
         /// scan leaves this flag as it was.
         /// </summary>
         public bool AbortQuarantine
         {
-            get { return l0c26wV1y6.AbortQuarantine; }
-            set { l0c26wV1y6.AbortQuarantine = value; }
+            get { return m_QuarantineSpyware.AbortQuarantine; }
+            set { m_QuarantineSpyware.AbortQuarantine = value; }
         }
         /// <summary>
-        /// AbortScan never touches Jp92J4IRjc, so this is the only way to set its abort flag here.
+        /// AbortScan never touches m_DeleteEngine, so this is the only way to set its abort flag here.
         /// PauseScan does reach it.
         /// </summary>
-        public bool AbortDelete { get { return Jp92J4IRjc.AbortDelete; } set { Jp92J4IRjc.AbortDelete = value; } }
+        public bool AbortDelete { get { return m_DeleteEngine.AbortDelete; } set { m_DeleteEngine.AbortDelete = value; } }
         public bool DatabaseNew
         {
-            get { return tMljXNpAiS; }
-            set { tMljXNpAiS = value; }
+            get { return m_bDatabaseNew; }
+            set { m_bDatabaseNew = value; }
         }
         public string QuarantineFolderName
         {
@@ -150,73 +150,73 @@ namespace ScanEngine.Core
                 // A null or empty name falls back to cGlobal.QUARANTINE_FOLDERNAME and stores it,
                 // so reading this property can write the field. Setting null or "" gives the
                 // default on the next read rather than the empty value.
-                if (string.IsNullOrEmpty(GyGjT88FlJ))
+                if (string.IsNullOrEmpty(m_QuarantineFolderName))
                 {
-                    GyGjT88FlJ = cGlobal.QUARANTINE_FOLDERNAME;
+                    m_QuarantineFolderName = cGlobal.QUARANTINE_FOLDERNAME;
                 }
-                return GyGjT88FlJ;
+                return m_QuarantineFolderName;
             }
-            set { GyGjT88FlJ = value; }
+            set { m_QuarantineFolderName = value; }
         }
         public bool QuarantineList
         {
-            get { return y8OjeXappo; }
-            set { y8OjeXappo = value; }
+            get { return m_bQuarantineList; }
+            set { m_bQuarantineList = value; }
         }
         public bool QuarantineRestore
         {
-            get { return d2tjqhe92u; }
-            set { d2tjqhe92u = value; }
+            get { return m_bRestoreOn; }
+            set { m_bRestoreOn = value; }
         }
         public string QuarantineRestoreItemName
         {
-            get { return d7UjMqQn4m; }
-            set { d7UjMqQn4m = value; }
+            get { return m_QuarantineRestoreItemName; }
+            set { m_QuarantineRestoreItemName = value; }
         }
         public string ExtentionExcluded
         {
-            get { return lu8jDF0V8W; }
-            set { lu8jDF0V8W = value; }
+            get { return m_ExtentionExcluded; }
+            set { m_ExtentionExcluded = value; }
         }
         public string ExtentionIncluded
         {
-            get { return oMsjLQpay2; }
-            set { oMsjLQpay2 = value; }
+            get { return m_ExtentionIncluded; }
+            set { m_ExtentionIncluded = value; }
         }
         public bool AllowScanCompressedFiles
         {
-            get { return FZAji8bKd3; }
-            set { FZAji8bKd3 = value; }
+            get { return m_bScanCompressedFiles; }
+            set { m_bScanCompressedFiles = value; }
         }
         public bool UpdateDefinitions
         {
-            get { return F4OjUipiUh; }
-            set { F4OjUipiUh = value; }
+            get { return m_bUpdateDefinitions; }
+            set { m_bUpdateDefinitions = value; }
         }
         public bool QuarantineDelete
         {
-            get { return apCjm7Jo3M; }
-            set { apCjm7Jo3M = value; }
+            get { return m_bQuarantineDelete; }
+            set { m_bQuarantineDelete = value; }
         }
         public string QuarantineDeleteItemName
         {
-            get { return iEmj2dqr6R; }
-            set { iEmj2dqr6R = value; }
+            get { return m_QuarantineDeleteItemName; }
+            set { m_QuarantineDeleteItemName = value; }
         }
-        public cEnums.eCurrentAction CurrentAction { get { return xKfjtDSQgl; } set { xKfjtDSQgl = value; } }
+        public cEnums.eCurrentAction CurrentAction { get { return m_CurrentAction; } set { m_CurrentAction = value; } }
         public bool PauseScan
         {
-            get { return OptjxSMb4b; }
-            // Unlike AbortScan, pausing reaches QUl2ADrDBH, l0c26wV1y6 and Jp92J4IRjc but not
-            // i8A2uPL0yI or x9f2vPQGky. If an object is null the setter throws, and any
+            get { return m_bScanPaused; }
+            // Unlike AbortScan, pausing reaches m_SpyDatabaseManager, m_QuarantineSpyware and m_DeleteEngine but not
+            // m_XceedZip or m_UnrarWrapper. If an object is null the setter throws, and any
             // assignments made before it are kept.
             set
             {
-                QUl2ADrDBH.PauseQuarantine = value;
-                // OptjxSMb4b is written in the same chained assignment as l0c26wV1y6's flag, so
+                m_SpyDatabaseManager.PauseQuarantine = value;
+                // m_bScanPaused is written in the same chained assignment as m_QuarantineSpyware's flag, so
                 // the getter reflects the value sent to the pause targets.
-                l0c26wV1y6.PauseQuarantine = OptjxSMb4b = value;
-                Jp92J4IRjc.PauseDelete = value;
+                m_QuarantineSpyware.PauseQuarantine = m_bScanPaused = value;
+                m_DeleteEngine.PauseDelete = value;
             }
         }
         public cEnums.eLoadConfiguration LoadConfigurationType
@@ -228,23 +228,23 @@ namespace ScanEngine.Core
         }
         public bool AddIgnoreFileList
         {
-            get { return qDwjodr5Th; }
-            set { qDwjodr5Th = value; }
+            get { return m_bAddIgnoreFileList; }
+            set { m_bAddIgnoreFileList = value; }
         }
         public bool AddIgnoreFolderList
         {
-            get { return no0jnyUv8l; }
-            set { no0jnyUv8l = value; }
+            get { return m_bAddIgnoreFolderList; }
+            set { m_bAddIgnoreFolderList = value; }
         }
         public bool ShowFileIgnoreList
         {
-            get { return TuMjQRH0eH; }
-            set { TuMjQRH0eH = value; }
+            get { return m_bShowFileIgnoreList; }
+            set { m_bShowFileIgnoreList = value; }
         }
         public bool ShowDirectoryIgnoreList
         {
-            get { return o2CjaDDjGk; }
-            set { o2CjaDDjGk = value; }
+            get { return m_bShowDirectoryIgnoreList; }
+            set { m_bShowDirectoryIgnoreList = value; }
         }
         #endregion
         #region Public events
@@ -256,108 +256,108 @@ namespace ScanEngine.Core
         /// </summary>
         public event delShowQuarantineDeleteProgress oShowQuarantineDeleteProgressEvent
         {
-            add { uuF2fYJBnR = (delShowQuarantineDeleteProgress)Delegate.Combine(uuF2fYJBnR, value); }
-            remove { uuF2fYJBnR = (delShowQuarantineDeleteProgress)Delegate.Remove(uuF2fYJBnR, value); }
+            add { m_ShowQuarantineDeleteProgressEvent = (delShowQuarantineDeleteProgress)Delegate.Combine(m_ShowQuarantineDeleteProgressEvent, value); }
+            remove { m_ShowQuarantineDeleteProgressEvent = (delShowQuarantineDeleteProgress)Delegate.Remove(m_ShowQuarantineDeleteProgressEvent, value); }
         }
 
         public event delShowQuarantineDeleteFinished oShowQuarantineDeleteFinishedEvent
         {
-            add { u6l2hcMLND = (delShowQuarantineDeleteFinished)Delegate.Combine(u6l2hcMLND, value); }
-            remove { u6l2hcMLND = (delShowQuarantineDeleteFinished)Delegate.Remove(u6l2hcMLND, value); }
+            add { m_ShowQuarantineDeleteFinishedEvent = (delShowQuarantineDeleteFinished)Delegate.Combine(m_ShowQuarantineDeleteFinishedEvent, value); }
+            remove { m_ShowQuarantineDeleteFinishedEvent = (delShowQuarantineDeleteFinished)Delegate.Remove(m_ShowQuarantineDeleteFinishedEvent, value); }
         }
 
         public event delShowDeleteProgress oShowDeleteProgressEvent
         {
-            add { lk32dlc2m6 = (delShowDeleteProgress)Delegate.Combine(lk32dlc2m6, value); }
-            remove { lk32dlc2m6 = (delShowDeleteProgress)Delegate.Remove(lk32dlc2m6, value); }
+            add { m_ShowDeleteProgressEvent = (delShowDeleteProgress)Delegate.Combine(m_ShowDeleteProgressEvent, value); }
+            remove { m_ShowDeleteProgressEvent = (delShowDeleteProgress)Delegate.Remove(m_ShowDeleteProgressEvent, value); }
         }
 
         public event delShowDeleteProgressFinished oShowDeleteProgressFinishedEvent
         {
-            add { vUp2ks8UZF = (delShowDeleteProgressFinished)Delegate.Combine(vUp2ks8UZF, value); }
-            remove { vUp2ks8UZF = (delShowDeleteProgressFinished)Delegate.Remove(vUp2ks8UZF, value); }
+            add { m_ShowDeleteProgressFinishedEvent = (delShowDeleteProgressFinished)Delegate.Combine(m_ShowDeleteProgressFinishedEvent, value); }
+            remove { m_ShowDeleteProgressFinishedEvent = (delShowDeleteProgressFinished)Delegate.Remove(m_ShowDeleteProgressFinishedEvent, value); }
         }
 
         public event delDeleteAskForConfirmation oDeleteAskForConfirmationEvent
         {
-            add { Yh02lOlt28 = (delDeleteAskForConfirmation)Delegate.Combine(Yh02lOlt28, value); }
-            remove { Yh02lOlt28 = (delDeleteAskForConfirmation)Delegate.Remove(Yh02lOlt28, value); }
+            add { m_DeleteAskForConfirmationEvent = (delDeleteAskForConfirmation)Delegate.Combine(m_DeleteAskForConfirmationEvent, value); }
+            remove { m_DeleteAskForConfirmationEvent = (delDeleteAskForConfirmation)Delegate.Remove(m_DeleteAskForConfirmationEvent, value); }
         }
 
         public event delAskForCompressedDelConfirmation oAskForCompressedDelConfirmationEvent
         {
-            add { o1H2NFxuy1 = (delAskForCompressedDelConfirmation)Delegate.Combine(o1H2NFxuy1, value); }
-            remove { o1H2NFxuy1 = (delAskForCompressedDelConfirmation)Delegate.Remove(o1H2NFxuy1, value); }
+            add { m_AskForCompressedDelConfirmationEvent = (delAskForCompressedDelConfirmation)Delegate.Combine(m_AskForCompressedDelConfirmationEvent, value); }
+            remove { m_AskForCompressedDelConfirmationEvent = (delAskForCompressedDelConfirmation)Delegate.Remove(m_AskForCompressedDelConfirmationEvent, value); }
         }
 
         public event delCookieInfectionFound oCookieFoundEventArgs
         {
-            add { DUn258Ym4i = (delCookieInfectionFound)Delegate.Combine(DUn258Ym4i, value); }
-            remove { DUn258Ym4i = (delCookieInfectionFound)Delegate.Remove(DUn258Ym4i, value); }
+            add { m_CookieFoundEvent = (delCookieInfectionFound)Delegate.Combine(m_CookieFoundEvent, value); }
+            remove { m_CookieFoundEvent = (delCookieInfectionFound)Delegate.Remove(m_CookieFoundEvent, value); }
         }
 
         public event delFileInfectionFound oFileFoundEventArgs
         {
-            add { YQD2zKyswi = (delFileInfectionFound)Delegate.Combine(YQD2zKyswi, value); }
-            remove { YQD2zKyswi = (delFileInfectionFound)Delegate.Remove(YQD2zKyswi, value); }
+            add { m_FileFoundEvent = (delFileInfectionFound)Delegate.Combine(m_FileFoundEvent, value); }
+            remove { m_FileFoundEvent = (delFileInfectionFound)Delegate.Remove(m_FileFoundEvent, value); }
         }
 
         public event delRegistryInfectionFound oRegistryFoundEventArgs
         {
-            add { FhOjuQt7XX = (delRegistryInfectionFound)Delegate.Combine(FhOjuQt7XX, value); }
-            remove { FhOjuQt7XX = (delRegistryInfectionFound)Delegate.Remove(FhOjuQt7XX, value); }
+            add { m_RegistryFoundEvent = (delRegistryInfectionFound)Delegate.Combine(m_RegistryFoundEvent, value); }
+            remove { m_RegistryFoundEvent = (delRegistryInfectionFound)Delegate.Remove(m_RegistryFoundEvent, value); }
         }
 
         public event delMemoryInfectionFound oMemoryFoundEventArgs
         {
-            add { C5RjvkBtyv = (delMemoryInfectionFound)Delegate.Combine(C5RjvkBtyv, value); }
-            remove { C5RjvkBtyv = (delMemoryInfectionFound)Delegate.Remove(C5RjvkBtyv, value); }
+            add { m_MemoryFoundEvent = (delMemoryInfectionFound)Delegate.Combine(m_MemoryFoundEvent, value); }
+            remove { m_MemoryFoundEvent = (delMemoryInfectionFound)Delegate.Remove(m_MemoryFoundEvent, value); }
         }
 
         public event delWinSettingInfectionFound oWinSettingsFoundEventArgs
         {
-            add { Oi9jbfSwQs = (delWinSettingInfectionFound)Delegate.Combine(Oi9jbfSwQs, value); }
-            remove { Oi9jbfSwQs = (delWinSettingInfectionFound)Delegate.Remove(Oi9jbfSwQs, value); }
+            add { m_WinSettingsFoundEvent = (delWinSettingInfectionFound)Delegate.Combine(m_WinSettingsFoundEvent, value); }
+            remove { m_WinSettingsFoundEvent = (delWinSettingInfectionFound)Delegate.Remove(m_WinSettingsFoundEvent, value); }
         }
 
         public event delAddtoIgnoreList_Updating oAddtoIgnoreList_UpdatingEvent
         {
-            add { YvTjJdOgZH = (delAddtoIgnoreList_Updating)Delegate.Combine(YvTjJdOgZH, value); }
-            remove { YvTjJdOgZH = (delAddtoIgnoreList_Updating)Delegate.Remove(YvTjJdOgZH, value); }        }
+            add { m_AddtoIgnoreList_UpdatingEvent = (delAddtoIgnoreList_Updating)Delegate.Combine(m_AddtoIgnoreList_UpdatingEvent, value); }
+            remove { m_AddtoIgnoreList_UpdatingEvent = (delAddtoIgnoreList_Updating)Delegate.Remove(m_AddtoIgnoreList_UpdatingEvent, value); }        }
 
         public event delRemoveFromIgnoreList_Updating oRemoveFromIgnoreList_UpdatingEvent
         {
-            add { acBj6WFMUU = (delRemoveFromIgnoreList_Updating)Delegate.Combine(acBj6WFMUU, value); }
-            remove { acBj6WFMUU = (delRemoveFromIgnoreList_Updating)Delegate.Remove(acBj6WFMUU, value); }
+            add { m_RemoveFromIgnoreList_UpdatingEvent = (delRemoveFromIgnoreList_Updating)Delegate.Combine(m_RemoveFromIgnoreList_UpdatingEvent, value); }
+            remove { m_RemoveFromIgnoreList_UpdatingEvent = (delRemoveFromIgnoreList_Updating)Delegate.Remove(m_RemoveFromIgnoreList_UpdatingEvent, value); }
         }
 
         public event delShowFileIgnoreList oShowFileIgnoreListEvent
         {
-            add { DA0jRnOMQ4 = (delShowFileIgnoreList)Delegate.Combine(DA0jRnOMQ4, value); }
-            remove { DA0jRnOMQ4 = (delShowFileIgnoreList)Delegate.Remove(DA0jRnOMQ4, value); }
+            add { m_ShowFileIgnoreListEvent = (delShowFileIgnoreList)Delegate.Combine(m_ShowFileIgnoreListEvent, value); }
+            remove { m_ShowFileIgnoreListEvent = (delShowFileIgnoreList)Delegate.Remove(m_ShowFileIgnoreListEvent, value); }
         }
 
         public event delShowDirectoryIgnoreList oShowDirectoryIgnoreListEvent
         {
-            add { QxAjAFWhjP = (delShowDirectoryIgnoreList)Delegate.Combine(QxAjAFWhjP, value); }
-            remove { QxAjAFWhjP = (delShowDirectoryIgnoreList)Delegate.Remove(QxAjAFWhjP, value); }
+            add { m_ShowDirectoryIgnoreListEvent = (delShowDirectoryIgnoreList)Delegate.Combine(m_ShowDirectoryIgnoreListEvent, value); }
+            remove { m_ShowDirectoryIgnoreListEvent = (delShowDirectoryIgnoreList)Delegate.Remove(m_ShowDirectoryIgnoreListEvent, value); }
         }
         public bool VerifyDigitalSignature
         {
-            get { return d4CjjJmc5o; }
-            set { d4CjjJmc5o = value; }
+            get { return m_bVerifyDigitalSignature; }
+            set { m_bVerifyDigitalSignature = value; }
         }
 
         public event delFixFilePathInfectionFound oFixFilePathFoundEventArgs
         {
-            add { CJIjsrH7Y2 = (delFixFilePathInfectionFound)Delegate.Combine(CJIjsrH7Y2, value); }
-            remove { CJIjsrH7Y2 = (delFixFilePathInfectionFound)Delegate.Remove(CJIjsrH7Y2, value); }
+            add { m_FixFilePathFoundEvent = (delFixFilePathInfectionFound)Delegate.Combine(m_FixFilePathFoundEvent, value); }
+            remove { m_FixFilePathFoundEvent = (delFixFilePathInfectionFound)Delegate.Remove(m_FixFilePathFoundEvent, value); }
         }
 
         public bool ShowQuarantineOptions
         {
-            get { return I25jfPj7Q1; }
-            set { I25jfPj7Q1 = value; }
+            get { return m_bShowQuarantineOptions; }
+            set { m_bShowQuarantineOptions = value; }
         }
         #endregion
     }

@@ -14,33 +14,33 @@ namespace ScanEngine.Core
 		//=============================================================================
 		public cScanEngine()
 		{
-			lICmNpGbW6 = new cLoadDatabase();
-			nQBm5eHl2C = new CUtils();
-			nBTmz84iLb = new cFileCacheManager();
-			i8A2uPL0yI = new cXceedZip();
-			x9f2vPQGky = new cUnrarWrapper();
-			bZQ2b84eYk = new cSerializer();
-			Jp92J4IRjc = new cGoogleSpeechRecognizingEngine();
-			l0c26wV1y6 = new cQuarantineSpyware();
-			gUq2RhqF9x = new cSQliteFunction();
-			QUl2ADrDBH = new cSpyDatabaseManager();
-			d4X2ZJW37q = new Dictionary<UInt64, List<cFoundItems>>();
-			CZx2IJmGAX = new Dictionary<UInt64, List<cFoundItems>>();
-			PBA2CbmYKB = new Dictionary<UInt64, List<cFoundItems>>();
-			up921Tf2W6 = new Dictionary<UInt64, List<cFoundItems>>();
-			aYq2XPwnCe = new Dictionary<string, List<cFoundItems>>();
-			CXG2wMEOAy = new Dictionary<string, List<cFoundItems>>();
-			Xwk2xgvAVe = new Dictionary<string, List<cFoundItems>>();
-			gpF2oJpb7e = new Dictionary<string, List<cFoundItems>>();
-			MZ82GLaEsF = string.Empty;
+			m_BuildDatabase = new cLoadDatabase();
+			m_Utils = new CUtils();
+			m_FileCacheManager = new cFileCacheManager();
+			m_XceedZip = new cXceedZip();
+			m_UnrarWrapper = new cUnrarWrapper();
+			m_Serializer = new cSerializer();
+			m_DeleteEngine = new cGoogleSpeechRecognizingEngine();
+			m_QuarantineSpyware = new cQuarantineSpyware();
+			m_SqliteFunction = new cSQliteFunction();
+			m_SpyDatabaseManager = new cSpyDatabaseManager();
+			m_DMd5FoundItems = new Dictionary<UInt64, List<cFoundItems>>();
+			m_DFilePathsFoundItems = new Dictionary<UInt64, List<cFoundItems>>();
+			m_DFileSignatureFoundItems = new Dictionary<UInt64, List<cFoundItems>>();
+			m_DFoldersFoundItems = new Dictionary<UInt64, List<cFoundItems>>();
+			m_DCookiesFoundItems = new Dictionary<string, List<cFoundItems>>();
+			m_DRegistryFoundItems = new Dictionary<string, List<cFoundItems>>();
+			m_DFixFilePathFoundItems = new Dictionary<string, List<cFoundItems>>();
+			m_DFinalResultList = new Dictionary<string, List<cFoundItems>>();
+			m_DatabaseArchivePassword = string.Empty;
 			// This default stays in effect when no argument changes the scan type.
 			m_ScanType = cEnums.eScanType.DeepScan;
-			oMsjLQpay2 = string.Empty;
-			lu8jDF0V8W = string.Empty;
-			iEmj2dqr6R = string.Empty;
-			this.gZFjO3h7KF = new List<string>();
-			this.t0LjgU0yXs = new List<string>();
-			this.hlijpO3IkO = new List<string>();
+			m_ExtentionIncluded = string.Empty;
+			m_ExtentionExcluded = string.Empty;
+			m_QuarantineDeleteItemName = string.Empty;
+			this.m_ExcludedFiles = new List<string>();
+			this.m_ExcludedFolders = new List<string>();
+			this.m_QuickScanFolders = new List<string>();
 			this.oFoundItemsByName = new Dictionary<string, cSkippedFilePath>();
 
 			// A failure anywhere in this block is only logged, and the constructor still returns.
@@ -52,71 +52,71 @@ namespace ScanEngine.Core
 				// searches linearly. The choice depends only on the load configuration.
 				if (cGlobal.LOAD_CONFIGURATION.Equals(cEnums.eLoadConfiguration.BEST_APPLICATION_PERFORMANCE) == true)
 				{
-					CdR2sQ2q2c = new HashSet<cMalwareInfo<UInt64>>();
-					D7R2K8q7ZC = new HashSet<cMalwareInfo<UInt64>>();
-					DRT24apeTB = new HashSet<cMalwareInfo<UInt64>>();
-					GMO2FcJEpJ = new HashSet<cMalwareInfo<UInt64>>();
-					PI52EMc7NT = new HashSet<cMalwareInfo<string>>();
-					APL28bmlqe = new HashSet<cMalwareInfo<string>>();
+					m_FilePathKeys = new HashSet<cMalwareInfo<UInt64>>();
+					m_Md5Keys = new HashSet<cMalwareInfo<UInt64>>();
+					m_FileSignatureKeys = new HashSet<cMalwareInfo<UInt64>>();
+					m_FolderKeys = new HashSet<cMalwareInfo<UInt64>>();
+					m_CookieKeys = new HashSet<cMalwareInfo<string>>();
+					m_RegistryKeys = new HashSet<cMalwareInfo<string>>();
 				}
 				else
 				{
-					CdR2sQ2q2c = new List<cMalwareInfo<UInt64>>();
-					D7R2K8q7ZC = new List<cMalwareInfo<UInt64>>();
-					DRT24apeTB = new List<cMalwareInfo<UInt64>>();
-					GMO2FcJEpJ = new List<cMalwareInfo<UInt64>>();
-					PI52EMc7NT = new List<cMalwareInfo<string>>();
-					APL28bmlqe = new List<cMalwareInfo<string>>();
+					m_FilePathKeys = new List<cMalwareInfo<UInt64>>();
+					m_Md5Keys = new List<cMalwareInfo<UInt64>>();
+					m_FileSignatureKeys = new List<cMalwareInfo<UInt64>>();
+					m_FolderKeys = new List<cMalwareInfo<UInt64>>();
+					m_CookieKeys = new List<cMalwareInfo<string>>();
+					m_RegistryKeys = new List<cMalwareInfo<string>>();
 				}
 
-				l0c26wV1y6.oAskForConfirmationEvent +=
+				m_QuarantineSpyware.oAskForConfirmationEvent +=
 					new cQuarantineSpyware.delAskForConfirmation(Raise_EV_AskForConfirmation);
-				l0c26wV1y6.oShowQuarantineProgressEvent +=
+				m_QuarantineSpyware.oShowQuarantineProgressEvent +=
 					new cQuarantineSpyware.delShowQuarantineProgress(Raise_EV_QProgressUpdate);
-				l0c26wV1y6.oShowQuarantineProgressFinishedEvent +=
+				m_QuarantineSpyware.oShowQuarantineProgressFinishedEvent +=
 					new cQuarantineSpyware.delShowQuarantineProgressFinished(Raise_EV_ShowQuarantineProgressFinished);
-				l0c26wV1y6.oShowQuarantineRestoreInitEvent +=
+				m_QuarantineSpyware.oShowQuarantineRestoreInitEvent +=
 					new cQuarantineSpyware.delShowQuarantineRestoreInit(Raise_EV_ShowQuarantineRestoreInit);
-				l0c26wV1y6.oShowQuarantineRestoreProgressEvent +=
+				m_QuarantineSpyware.oShowQuarantineRestoreProgressEvent +=
 					new cQuarantineSpyware.delShowQuarantineRestoreProgress(Raise_EV_ShowQuarantineRestoreProgress);
-				l0c26wV1y6.oShowQuarantineRestoreFinishedEvent +=
+				m_QuarantineSpyware.oShowQuarantineRestoreFinishedEvent +=
 					new cQuarantineSpyware.delShowQuarantineRestoreFinished(Raise_EV_ShowQuarantineRestoreFinished);
-				l0c26wV1y6.oShowQuarantineDeleteInitEvent +=
+				m_QuarantineSpyware.oShowQuarantineDeleteInitEvent +=
 					new cQuarantineSpyware.delShowQuarantineDeleteInit(Raise_EV_ShowQuarantineDeleteInit);
-				l0c26wV1y6.oShowQuarantineDeleteProgressEvent +=
+				m_QuarantineSpyware.oShowQuarantineDeleteProgressEvent +=
 					new cQuarantineSpyware.delShowQuarantineDeleteProgress(Raise_EV_ShowQuarantineDeleteProgress);
-				l0c26wV1y6.oShowQuarantineDeleteFinishedEvent +=
+				m_QuarantineSpyware.oShowQuarantineDeleteFinishedEvent +=
 					new cQuarantineSpyware.delShowQuarantineDeleteFinished(Raise_EV_ShowQuarantineDeleteFinished);
-				l0c26wV1y6.oAskForCompressedDelConfirmationEvent +=
+				m_QuarantineSpyware.oAskForCompressedDelConfirmationEvent +=
 					new cQuarantineSpyware.delAskForCompressedDelConfirmation(
 						Raise_EV_AskForCompressedDelConfirmation);
 
 				// The "" + a + b concatenates the two numbers as text rather than adding them,
 				// giving the key seed "282599721281910097". The same seed is used for both
 				// arguments.
-				this.MZ82GLaEsF = cXORCipher.DecryptString(
+				this.m_DatabaseArchivePassword = cXORCipher.DecryptString(
 					"eDQmEAEXs1WozBXclouPOg==",
 					cXORCipher.GenerateEncryptionKey("" + 282599721 + 281910097, "" + 282599721 + 281910097),
 					Encoding.Unicode);
 
-				QUl2ADrDBH.RegisterNotificationHandler(
+				m_SpyDatabaseManager.RegisterNotificationHandler(
 					new cSpyDatabaseManager.delNotification(HandleSpyDatabaseNotification));
 
-				nQBm5eHl2C.FillDefaultExclusionDirectoryList(ref t0LjgU0yXs);
-				nQBm5eHl2C.FillDefaultExclusionFileList(ref gZFjO3h7KF);
-				nQBm5eHl2C.FillDefaultQuickScanDirectoryList(ref hlijpO3IkO);
+				m_Utils.FillDefaultExclusionDirectoryList(ref m_ExcludedFolders);
+				m_Utils.FillDefaultExclusionFileList(ref m_ExcludedFiles);
+				m_Utils.FillDefaultQuickScanDirectoryList(ref m_QuickScanFolders);
 
 				// These lists are sorted with the default culture-sensitive string comparer. Any
 				// binary search over them must use that same comparer.
-				t0LjgU0yXs.Sort();
-				gZFjO3h7KF.Sort();
-				hlijpO3IkO.Sort();
+				m_ExcludedFolders.Sort();
+				m_ExcludedFiles.Sort();
+				m_QuickScanFolders.Sort();
 			}
 			catch (Exception ex)
 			{
 				// Only the exception message is appended to the log line; the stack trace is not
 				// kept.
-				nQBm5eHl2C.WriteToFile(
+				m_Utils.WriteToFile(
 					cXORCipher.DecryptString(
 						"c0Yn17HvyBQM7rZQhszOifFrTxOxVx+AvHl2pSvTm5Y=",
 						cXORCipher.GenerateEncryptionKey(

@@ -31,21 +31,21 @@ namespace ScanEngine.Core
             // One progress object is created on first use and reused for every report, so each
             // call overwrites the previous values. A handler that keeps the reference will see
             // later updates rather than a snapshot.
-            if (O7222gfQKw == null)
+            if (m_ScanProgressArgs == null)
             {
-                O7222gfQKw = new cProgressArgs();
+                m_ScanProgressArgs = new cProgressArgs();
             }
 
-            O7222gfQKw.CustomMessage = CustomMessage;
-            O7222gfQKw.PrintOnNewLine = PrintOnNewLine;
-            O7222gfQKw.ScanItem = sFileName;
-            O7222gfQKw.MaxCount = MaxCount;
-            O7222gfQKw.ScanArea = sScanArea;
+            m_ScanProgressArgs.CustomMessage = CustomMessage;
+            m_ScanProgressArgs.PrintOnNewLine = PrintOnNewLine;
+            m_ScanProgressArgs.ScanItem = sFileName;
+            m_ScanProgressArgs.MaxCount = MaxCount;
+            m_ScanProgressArgs.ScanArea = sScanArea;
 
             // The progress callback is optional. Without a subscriber the fields are still
             // updated, but nothing is raised.
-            if (KhR2jX8dN7 != null)
-                KhR2jX8dN7(O7222gfQKw);
+            if (m_ShowScanProgressEvent != null)
+                m_ShowScanProgressEvent(m_ScanProgressArgs);
         }
 
         /// <summary>
@@ -78,16 +78,16 @@ namespace ScanEngine.Core
                 else
                 {
                     //Check Ignore List
-                    OKrjSUOpqS = GetFromIgnoreList(cEnums.eIgnoreListType.Spyware);
-                    e1Bj9Eau6i = GetFromIgnoreList(cEnums.eIgnoreListType.Files);
-                    itNjHiTvPd = GetFromIgnoreList(cEnums.eIgnoreListType.Folder);
+                    m_IgnoredSpywareNames = GetFromIgnoreList(cEnums.eIgnoreListType.Spyware);
+                    m_IgnoredFiles = GetFromIgnoreList(cEnums.eIgnoreListType.Files);
+                    m_IgnoredDirectories = GetFromIgnoreList(cEnums.eIgnoreListType.Folder);
 
                     // The lists are sorted here because later lookups use BinarySearch, which
                     // gives wrong results on unsorted input. This method must run before
                     // InitializeFileSystemScan.
-                    OKrjSUOpqS.Sort();
-                    e1Bj9Eau6i.Sort();
-                    itNjHiTvPd.Sort();
+                    m_IgnoredSpywareNames.Sort();
+                    m_IgnoredFiles.Sort();
+                    m_IgnoredDirectories.Sort();
 
                     // When the minimum disk space is not available, the messages are shown and
                     // false is returned. Any exception is only logged, and the method then returns
@@ -106,7 +106,7 @@ namespace ScanEngine.Core
             }
             catch (Exception ex)
             {
-                nQBm5eHl2C.WriteToFile(ex.Message);
+                m_Utils.WriteToFile(ex.Message);
             }
 
             return true;
@@ -122,10 +122,10 @@ namespace ScanEngine.Core
             {
                 // Tells the subscriber the scan has started. The matching finish call is near the
                 // end of this method.
-                if (hqw2U5dcB1 != null)
-                    hqw2U5dcB1(true);
+                if (m_ShowScanInitializedEvent != null)
+                    m_ShowScanInitializedEvent(true);
 
-                this.xKfjtDSQgl = cEnums.eCurrentAction.Scan_In_Progress;
+                this.m_CurrentAction = cEnums.eCurrentAction.Scan_In_Progress;
 
                 cUpdator oCUpdator = new cUpdator();
                 oCUpdator.CreateIndexIfNotExists();
@@ -141,13 +141,13 @@ namespace ScanEngine.Core
 
                 #region Main Functions
 
-                if (nQBm5eHl2C != null)
-                    nQBm5eHl2C.FillDefaultQuickScanDirectoryList(ref hlijpO3IkO);
+                if (m_Utils != null)
+                    m_Utils.FillDefaultQuickScanDirectoryList(ref m_QuickScanFolders);
 
                 // Each scan category runs only when its flag is set and the scan has not been
                 // cancelled. TotalCategoriesScanned counts the categories that were entered; the
                 // FIX reverse scan is not counted.
-                if (DyTjET6wag && !ka5jw5WVgU)
+                if (m_bScanCookies && !m_bScanCancelled)
                 {
                     TotalCategoriesScanned++;
                     // A failed database load returns false at once. The cleanup, the finish
@@ -156,12 +156,12 @@ namespace ScanEngine.Core
                         return false;
                 }
 
-                if (ehpj3LrYh7 && !ka5jw5WVgU)
+                if (m_bScanFileFix && !m_bScanCancelled)
                 {
                     InitializeFileFIXReverseScan();
                 }
 
-                if (hKsjF7Pj7m && !ka5jw5WVgU)
+                if (m_bScanMemory && !m_bScanCancelled)
                 {
                     TotalCategoriesScanned++;
                     if (!InitializeFileSystemDB())
@@ -176,7 +176,7 @@ namespace ScanEngine.Core
                     DisposeFileArrays();
                 }
 
-                if (Klrj4VNkAW && !ka5jw5WVgU)
+                if (m_bScanRegistry && !m_bScanCancelled)
                 {
                     TotalCategoriesScanned++;
 
@@ -185,7 +185,7 @@ namespace ScanEngine.Core
 
                 try
                 {
-                    if (VmZjKT8gbS && !ka5jw5WVgU)
+                    if (m_bScanFiles && !m_bScanCancelled)
                     {
                         TotalCategoriesScanned++;
                         // Reloads the databases released by DisposeFileArrays above, or loads them
@@ -207,12 +207,12 @@ namespace ScanEngine.Core
                 }
                 catch (Exception exc)
                 {
-                    nQBm5eHl2C.WriteToFile(exc.StackTrace + " 98 - " + exc.Message);
+                    m_Utils.WriteToFile(exc.StackTrace + " 98 - " + exc.Message);
                 }
 
                 #endregion Main Functions
 
-                if (SuUj8w3pMO && !ka5jw5WVgU)
+                if (m_bScanWinSettings && !m_bScanCancelled)
                 {
                     TotalCategoriesScanned++;
                     InitializeWindowsSettingsScan();
@@ -223,10 +223,10 @@ namespace ScanEngine.Core
 
                 // The spyware details list is cleared and dropped after all categories finish. It
                 // is rebuilt by InitializeSpywareDetails on the next scan.
-                if (zu22TjqxEc != null)
-                    zu22TjqxEc.Clear();
+                if (m_SpywareInfo != null)
+                    m_SpywareInfo.Clear();
 
-                zu22TjqxEc = null;
+                m_SpywareInfo = null;
 
                 //Delete .net embedded resource
                 String sPathInAppData = Path.Combine(CUtils.GetApplicationExecutablePath(), "DotNetEmbeddedResources");
@@ -236,19 +236,19 @@ namespace ScanEngine.Core
                     Directory.Delete(sPathInAppData, true);
 
                 //Delete ExtractionPath
-                String sValue = nQBm5eHl2C.getTempExtractionPath();
+                String sValue = m_Utils.getTempExtractionPath();
                 if (Directory.Exists(sValue))
                     Directory.Delete(sValue, true);
 
-                if (OA82mfuTcE != null)
-                    OA82mfuTcE(true);
+                if (m_ShowScanFinishedEvent != null)
+                    m_ShowScanFinishedEvent(true);
 
                 // The state becomes Scan_Finished only when no exception reached the outer catch.
-                this.xKfjtDSQgl = cEnums.eCurrentAction.Scan_Finished;
+                this.m_CurrentAction = cEnums.eCurrentAction.Scan_Finished;
             }
             catch (Exception exc)
             {
-                nQBm5eHl2C.WriteToFile(exc.StackTrace + " 98 - " + exc.Message);
+                m_Utils.WriteToFile(exc.StackTrace + " 98 - " + exc.Message);
             }
 
             // Returns true even when an exception was logged. Only failed database loads return
@@ -263,20 +263,20 @@ namespace ScanEngine.Core
             {
                 GC.Collect();
 
-                if (ka5jw5WVgU)
+                if (m_bScanCancelled)
                     return true;
 
                 // The spyware ignore list holds lowercase names, so the name is lowered before
                 // Contains.
-                if (OKrjSUOpqS.Contains(cRegistrySections.MalwareName_For_WindowsSettings.ToLower()))
+                if (m_IgnoredSpywareNames.Contains(cRegistrySections.MalwareName_For_WindowsSettings.ToLower()))
                     return true;
 
                 cRegistrySections.FillRegistryDetails();
-                QUl2ADrDBH.ScanRegistry();
+                m_SpyDatabaseManager.ScanRegistry();
             }
             catch (Exception exc)
             {
-                nQBm5eHl2C.WriteToFile(" 6 - " + exc.Message);
+                m_Utils.WriteToFile(" 6 - " + exc.Message);
             }
 
             return true;
@@ -288,17 +288,17 @@ namespace ScanEngine.Core
             {
                 GC.Collect();
 
-                if (ka5jw5WVgU)
+                if (m_bScanCancelled)
                     return true;
 
                 // Cached serialized data is tried first. If that fails, the data is loaded from
                 // the database and then serialized, so the next scan can use the cache. If both
                 // fail, false is returned.
-                if (!bZQ2b84eYk.DeserializeData(ref Ps023Vuk3i, cEnums.eDbType.FilePathFIX, tMljXNpAiS))
+                if (!m_Serializer.DeserializeData(ref m_FixFilePathKeys, cEnums.eDbType.FilePathFIX, m_bDatabaseNew))
                 {
-                    if (lICmNpGbW6.LoadData(ref Ps023Vuk3i, cEnums.eDbType.FilePathFIX))
+                    if (m_BuildDatabase.LoadData(ref m_FixFilePathKeys, cEnums.eDbType.FilePathFIX))
                     {
-                        bZQ2b84eYk.SerializeData(ref Ps023Vuk3i, cEnums.eDbType.FilePathFIX);
+                        m_Serializer.SerializeData(ref m_FixFilePathKeys, cEnums.eDbType.FilePathFIX);
                     }
                     else
                     {
@@ -310,7 +310,7 @@ namespace ScanEngine.Core
             }
             catch (Exception exc)
             {
-                nQBm5eHl2C.WriteToFile(" 6 - " + exc.Message);
+                m_Utils.WriteToFile(" 6 - " + exc.Message);
             }
 
             return true;
@@ -324,7 +324,7 @@ namespace ScanEngine.Core
             try
             {
                 Action<string, cMalwareInfo<string>> actScanPath = new Action<string, cMalwareInfo<string>>(AddFixFilePathFound);
-                IEnumerator<cMalwareInfo<string>> oEnumerator = Ps023Vuk3i.GetEnumerator();
+                IEnumerator<cMalwareInfo<string>> oEnumerator = m_FixFilePathKeys.GetEnumerator();
 
                 while (oEnumerator.MoveNext())
                 {
@@ -336,7 +336,7 @@ namespace ScanEngine.Core
                         while (PauseScan)
                             Thread.Sleep(200);
 
-                        if (ka5jw5WVgU)
+                        if (m_bScanCancelled)
                             return;
 
                         cMalwareInfo<string> oMalwareInfo = oEnumerator.Current;
@@ -353,18 +353,18 @@ namespace ScanEngine.Core
                                 while (PauseScan)
                                     Thread.Sleep(200);
 
-                                if (ka5jw5WVgU)
+                                if (m_bScanCancelled)
                                     return;
 
                                 // Every scanned path increments the shared counter, including the
                                 // extra variants below. With 125 and 5000, progress is reported on
                                 // every 125th path and a collection is forced on every 5000th, for
                                 // example at counts 125, 250 and 5000.
-                                eUj27oOeFw++;
-                                if (eUj27oOeFw % 125 == 0)
+                                m_iProgressValue_FileScan++;
+                                if (m_iProgressValue_FileScan % 125 == 0)
                                     ExposeDelegateProperties(sExpandedPath, false, sExpandedPath, cEnums.eScanArea.Memory, 0);
 
-                                if (eUj27oOeFw % 5000 == 0)
+                                if (m_iProgressValue_FileScan % 5000 == 0)
                                     GC.Collect();
 
                                 actScanPath(sExpandedPath, oMalwareInfo);
@@ -374,7 +374,7 @@ namespace ScanEngine.Core
                                 // locations are scanned.
                                 if (sPath.IndexOf("%ProgramFiles%") > -1 && cWin32APIs.GetPlatform() == cEnums.Platform.X64)
                                 {
-                                    eUj27oOeFw++;
+                                    m_iProgressValue_FileScan++;
                                     string sProgramFilesPath = sPath.Replace("%ProgramFiles%", Environment.GetEnvironmentVariable("ProgramW6432"));
                                     actScanPath(sProgramFilesPath, oMalwareInfo);
                                 }
@@ -385,7 +385,7 @@ namespace ScanEngine.Core
                                 // after.
                                 if (sPath.IndexOf("%SystemRoot%\\System32") > -1 && cWin32APIs.GetPlatform() == cEnums.Platform.X64)
                                 {
-                                    eUj27oOeFw++;
+                                    m_iProgressValue_FileScan++;
                                     cWin32APIs.DisableWin64FsRedirection();
                                     actScanPath(sExpandedPath, oMalwareInfo);
                                     cWin32APIs.EnableWin64FsRedirection();
@@ -396,7 +396,7 @@ namespace ScanEngine.Core
                                 // with the shell's common desktop folder instead.
                                 if (sPath.IndexOf("%CommonDesktop%") > -1)
                                 {
-                                    eUj27oOeFw++;
+                                    m_iProgressValue_FileScan++;
                                     string sCommonDesktopPath = sPath.Replace("%CommonDesktop%", cWin32APIs.GetShFolderPath(cEnums.CSIDL.CSIDL_COMMON_DESKTOPDIRECTORY));
                                     actScanPath(sCommonDesktopPath, oMalwareInfo);
                                 }
@@ -405,19 +405,19 @@ namespace ScanEngine.Core
                             {
                                 // Errors are caught per path, per entry and for the whole loop, so
                                 // one bad path does not stop the remaining entries.
-                                nQBm5eHl2C.WriteToFile("ScanFileFIXReverse path - " + exc.Message);
+                                m_Utils.WriteToFile("ScanFileFIXReverse path - " + exc.Message);
                             }
                         }
                     }
                     catch (Exception exc)
                     {
-                        nQBm5eHl2C.WriteToFile("ScanFileFIXReverse item - " + exc.Message);
+                        m_Utils.WriteToFile("ScanFileFIXReverse item - " + exc.Message);
                     }
                 }
             }
             catch (Exception exc)
             {
-                nQBm5eHl2C.WriteToFile("ScanFileFIXReverse - " + exc.Message);
+                m_Utils.WriteToFile("ScanFileFIXReverse - " + exc.Message);
             }
         }
 
@@ -435,14 +435,14 @@ namespace ScanEngine.Core
                 else
                     oFoundItemsByName.Clear();
 
-                if (zu22TjqxEc == null)
-                    zu22TjqxEc = new List<cSpywareDetails>();
+                if (m_SpywareInfo == null)
+                    m_SpywareInfo = new List<cSpywareDetails>();
                 else
-                    zu22TjqxEc.Clear();
+                    m_SpywareInfo.Clear();
 
-                gUq2RhqF9x.CreateConnection(EnumUtils.DBFileNameValueOf(cEnums.eDbType.Spyware), true, false);
+                m_SqliteFunction.CreateConnection(EnumUtils.DBFileNameValueOf(cEnums.eDbType.Spyware), true, false);
 
-                DataSet dsSpyware = gUq2RhqF9x.SelectData("SELECT * FROM Spyware");
+                DataSet dsSpyware = m_SqliteFunction.SelectData("SELECT * FROM Spyware");
 
                 // Any row that fails to convert, for example a DBNull in a numeric column, throws.
                 // The exception ends the loop, and rows already added are kept.
@@ -454,8 +454,8 @@ namespace ScanEngine.Core
                     stSpywareDetails.Category = Convert.ToInt16(dsSpyware.Tables[0].Rows[i]["Category"]);
                     // SpywareName is stored as the output of EncryptString. Code that looks up
                     // these names must use the same form.
-                    stSpywareDetails.SpywareName = nQBm5eHl2C.EncryptString(Convert.ToString(dsSpyware.Tables[0].Rows[i]["SpywareName"]));
-                    zu22TjqxEc.Add(stSpywareDetails);
+                    stSpywareDetails.SpywareName = m_Utils.EncryptString(Convert.ToString(dsSpyware.Tables[0].Rows[i]["SpywareName"]));
+                    m_SpywareInfo.Add(stSpywareDetails);
                 }
 
                 dsSpyware.Clear();
@@ -463,7 +463,7 @@ namespace ScanEngine.Core
             }
             catch (Exception exc)
             {
-                nQBm5eHl2C.WriteToFile("InitializeSpywareDetails - " + exc.Message);
+                m_Utils.WriteToFile("InitializeSpywareDetails - " + exc.Message);
             }
         }
 
@@ -471,11 +471,11 @@ namespace ScanEngine.Core
         {
             try
             {
-                if (!bZQ2b84eYk.DeserializeData(ref PI52EMc7NT, cEnums.eDbType.Cookies, tMljXNpAiS))
+                if (!m_Serializer.DeserializeData(ref m_CookieKeys, cEnums.eDbType.Cookies, m_bDatabaseNew))
                 {
-                    if (lICmNpGbW6.LoadData(ref PI52EMc7NT, cEnums.eDbType.Cookies))
+                    if (m_BuildDatabase.LoadData(ref m_CookieKeys, cEnums.eDbType.Cookies))
                     {
-                        bZQ2b84eYk.SerializeData(ref PI52EMc7NT, cEnums.eDbType.Cookies);
+                        m_Serializer.SerializeData(ref m_CookieKeys, cEnums.eDbType.Cookies);
                     }
                     else
                     {
@@ -487,13 +487,13 @@ namespace ScanEngine.Core
 
                 // The cookie collection is dropped as soon as the cookie scan ends, to free memory
                 // before the other categories run.
-                PI52EMc7NT.Clear();
-                PI52EMc7NT = null;
+                m_CookieKeys.Clear();
+                m_CookieKeys = null;
                 GC.Collect();
             }
             catch (Exception exc)
             {
-                nQBm5eHl2C.WriteToFile(string.Format("Error: {0}", exc.Message));
+                m_Utils.WriteToFile(string.Format("Error: {0}", exc.Message));
                 // Exceptions are logged and still return true. Only a failed database load stops
                 // the scan.
                 return true;
@@ -507,44 +507,44 @@ namespace ScanEngine.Core
             // Each database uses the same cache-first, database-fallback pattern. The first one
             // that cannot be loaded from either source returns false, and the later ones are not
             // loaded.
-            if (!bZQ2b84eYk.DeserializeData(ref CdR2sQ2q2c, cEnums.eDbType.FilePaths, tMljXNpAiS))
+            if (!m_Serializer.DeserializeData(ref m_FilePathKeys, cEnums.eDbType.FilePaths, m_bDatabaseNew))
             {
-                if (lICmNpGbW6.LoadData(ref CdR2sQ2q2c, cEnums.eDbType.FilePaths))
+                if (m_BuildDatabase.LoadData(ref m_FilePathKeys, cEnums.eDbType.FilePaths))
                 {
-                    bZQ2b84eYk.SerializeData(ref CdR2sQ2q2c, cEnums.eDbType.FilePaths);
+                    m_Serializer.SerializeData(ref m_FilePathKeys, cEnums.eDbType.FilePaths);
                 }
                 else
                 {
                     return false;
                 }
             }
-            if (!bZQ2b84eYk.DeserializeData(ref GMO2FcJEpJ, cEnums.eDbType.Folders, tMljXNpAiS))
+            if (!m_Serializer.DeserializeData(ref m_FolderKeys, cEnums.eDbType.Folders, m_bDatabaseNew))
             {
-                if (lICmNpGbW6.LoadData(ref GMO2FcJEpJ, cEnums.eDbType.Folders))
+                if (m_BuildDatabase.LoadData(ref m_FolderKeys, cEnums.eDbType.Folders))
                 {
-                    bZQ2b84eYk.SerializeData(ref GMO2FcJEpJ, cEnums.eDbType.Folders);
+                    m_Serializer.SerializeData(ref m_FolderKeys, cEnums.eDbType.Folders);
                 }
                 else
                 {
                     return false;
                 }
             }
-            if (!bZQ2b84eYk.DeserializeData(ref D7R2K8q7ZC, cEnums.eDbType.Md5, tMljXNpAiS))
+            if (!m_Serializer.DeserializeData(ref m_Md5Keys, cEnums.eDbType.Md5, m_bDatabaseNew))
             {
-                if (lICmNpGbW6.LoadData(ref D7R2K8q7ZC, cEnums.eDbType.Md5))
+                if (m_BuildDatabase.LoadData(ref m_Md5Keys, cEnums.eDbType.Md5))
                 {
-                    bZQ2b84eYk.SerializeData(ref D7R2K8q7ZC, cEnums.eDbType.Md5);
+                    m_Serializer.SerializeData(ref m_Md5Keys, cEnums.eDbType.Md5);
                 }
                 else
                 {
                     return false;
                 }
             }
-            if (!bZQ2b84eYk.DeserializeData(ref DRT24apeTB, cEnums.eDbType.FileSignature, tMljXNpAiS))
+            if (!m_Serializer.DeserializeData(ref m_FileSignatureKeys, cEnums.eDbType.FileSignature, m_bDatabaseNew))
             {
-                if (lICmNpGbW6.LoadData(ref DRT24apeTB, cEnums.eDbType.FileSignature))
+                if (m_BuildDatabase.LoadData(ref m_FileSignatureKeys, cEnums.eDbType.FileSignature))
                 {
-                    bZQ2b84eYk.SerializeData(ref DRT24apeTB, cEnums.eDbType.FileSignature);
+                    m_Serializer.SerializeData(ref m_FileSignatureKeys, cEnums.eDbType.FileSignature);
                 }
                 else
                 {
@@ -554,18 +554,18 @@ namespace ScanEngine.Core
 
             // These return values are not checked. On failure the target list keeps its previous
             // value.
-            GetListfromGenericCollection(cEnums.eDbType.DigSign, ref w842ee7bTn);
-            GetListfromGenericCollection(cEnums.eDbType.SetupSign, ref Dpo2qf0pnd);
-            GetListfromGenericCollection(cEnums.eDbType.StrSetupSign, ref loJ2M7ZtEP);
+            GetListfromGenericCollection(cEnums.eDbType.DigSign, ref m_DigSignKeys);
+            GetListfromGenericCollection(cEnums.eDbType.SetupSign, ref m_SetupSignatures);
+            GetListfromGenericCollection(cEnums.eDbType.StrSetupSign, ref m_SetupStrings);
 
             // The signature lists and settings are copied into ScanDll's globals before any file
             // scan runs, because the scanning library reads them from there.
-            ScanDll.cGlobal.lsSetupSignatures = Dpo2qf0pnd;
-            ScanDll.cGlobal.lsSetupStrings = loJ2M7ZtEP;
+            ScanDll.cGlobal.lsSetupSignatures = m_SetupSignatures;
+            ScanDll.cGlobal.lsSetupStrings = m_SetupStrings;
             ScanDll.cGlobal.nMaxFileSize = cGlobal.nMaxFileSize;
             ScanDll.cGlobal.LogPath = cGlobal.FILE_PATH;
             ScanDll.cGlobal.UnpackerExePath = Path.Combine(CUtils.GetApplicationExecutablePath(), "DotNetEmbeddedResources.exe");
-            ScanDll.cGlobal.ExtractionPath = nQBm5eHl2C.getTempExtractionPath();
+            ScanDll.cGlobal.ExtractionPath = m_Utils.getTempExtractionPath();
             // The extraction folder is created up front. InitializeScan deletes it when the scan
             // ends.
             if (!Directory.Exists(ScanDll.cGlobal.ExtractionPath))
@@ -582,11 +582,11 @@ namespace ScanEngine.Core
             {
                 ICollection<cMalwareInfo<T>> oTempCollecetion = null;
                 // The list comes from the NSpyware of the first collection item only.
-                if (!bZQ2b84eYk.DeserializeData(ref oTempCollecetion, oDbType, tMljXNpAiS))
+                if (!m_Serializer.DeserializeData(ref oTempCollecetion, oDbType, m_bDatabaseNew))
                 {
-                    if (lICmNpGbW6.LoadData(ref oTempCollecetion, oDbType))
+                    if (m_BuildDatabase.LoadData(ref oTempCollecetion, oDbType))
                     {
-                        bZQ2b84eYk.SerializeData(ref oTempCollecetion, oDbType);
+                        m_Serializer.SerializeData(ref oTempCollecetion, oDbType);
                         // On an empty collection FirstOrDefault returns null, and the access
                         // throws. The exception is caught and false is returned.
                         ListToBeFilledFromCollection = new List<T>(oTempCollecetion.FirstOrDefault().NSpyware);
@@ -606,7 +606,7 @@ namespace ScanEngine.Core
             }
             catch (Exception exc)
             {
-                nQBm5eHl2C.WriteToFile(" 8 - " + exc.Message);
+                m_Utils.WriteToFile(" 8 - " + exc.Message);
             }
 
             return bRetVal;
@@ -616,7 +616,7 @@ namespace ScanEngine.Core
         public bool InitializeMemoryScan()
         {
             GC.Collect();
-            if (!ka5jw5WVgU)
+            if (!m_bScanCancelled)
             {
                 ScanSystemMemory();
             }
@@ -684,7 +684,7 @@ namespace ScanEngine.Core
             }
             catch (Exception exc)
             {
-                nQBm5eHl2C.WriteToFile(string.Format("Error: {0}", exc.Message));
+                m_Utils.WriteToFile(string.Format("Error: {0}", exc.Message));
             }
 
             return true;
@@ -713,16 +713,16 @@ namespace ScanEngine.Core
                 }
                 catch (Exception exc)
                 {
-                    nQBm5eHl2C.WriteToFile(" 11 - " + exc.Message);
+                    m_Utils.WriteToFile(" 11 - " + exc.Message);
                 }
                 #endregion DeleteProjectProcessFile
 
-                if (ka5jw5WVgU)
+                if (m_bScanCancelled)
                     return true;
 
                 ExposeDelegateProperties(cResourceManager.LoadString("Please_Wait_While_System_Is_Scanning_Items"), true, string.Empty, cEnums.eScanArea.FileSystem, 0);
 
-                for (int n = 0; n < uZpjPqHdM1.Length; n++)
+                for (int n = 0; n < m_CustomFilePathList.Length; n++)
                 {
                     #region DisableWow64Redirection
 
@@ -731,7 +731,7 @@ namespace ScanEngine.Core
                     // case-insensitive through ToLower.
                     string sSystemFolderPath = cWin32APIs.GetShFolderPath(cEnums.CSIDL.CSIDL_SYSTEM).ToLower();
 
-                    if (uZpjPqHdM1[n].ToLower().StartsWith(sSystemFolderPath))
+                    if (m_CustomFilePathList[n].ToLower().StartsWith(sSystemFolderPath))
                     {
                         bIsWowRedirectionDisabled = cWin32APIs.DisableWin64FsRedirection();
                     }
@@ -740,33 +740,33 @@ namespace ScanEngine.Core
                     // A trailing backslash is removed except on a drive root, so "C:\Temp\"
                     // becomes "C:\Temp" while "C:\" stays. This makes the entry match the ignore
                     // lists.
-                    if (uZpjPqHdM1[n].EndsWith(@"\") && !uZpjPqHdM1[n].EndsWith(":" + @"\"))
-                        uZpjPqHdM1[n] = uZpjPqHdM1[n].Substring(0, uZpjPqHdM1[n].Length - 1);
+                    if (m_CustomFilePathList[n].EndsWith(@"\") && !m_CustomFilePathList[n].EndsWith(":" + @"\"))
+                        m_CustomFilePathList[n] = m_CustomFilePathList[n].Substring(0, m_CustomFilePathList[n].Length - 1);
 
                     // BinarySearch returns a negative value when the item is not found, so an
                     // entry is scanned only if it appears in neither sorted list.
-                    if (itNjHiTvPd.BinarySearch(uZpjPqHdM1[n].ToLower()) <= -1 && t0LjgU0yXs.BinarySearch(uZpjPqHdM1[n].ToLower()) <= -1)
+                    if (m_IgnoredDirectories.BinarySearch(m_CustomFilePathList[n].ToLower()) <= -1 && m_ExcludedFolders.BinarySearch(m_CustomFilePathList[n].ToLower()) <= -1)
                     {
                         // A custom scan skips entries already found in the database. It decides
                         // between folder scan and single-file scan for each entry.
                         if (m_ScanType == cEnums.eScanType.CustomScan)
                         {
-                            if (!FindDirectoryInDatabase(uZpjPqHdM1[n]))
+                            if (!FindDirectoryInDatabase(m_CustomFilePathList[n]))
                             {
-                                if (nQBm5eHl2C.IsFolder(uZpjPqHdM1[n]))
-                                    ScanFileSystem(new DirectoryInfo(uZpjPqHdM1[n]), string.Empty);
+                                if (m_Utils.IsFolder(m_CustomFilePathList[n]))
+                                    ScanFileSystem(new DirectoryInfo(m_CustomFilePathList[n]), string.Empty);
                                 else
-                                    ScanFile(new FileInfo(uZpjPqHdM1[n]), string.Empty, true);
+                                    ScanFile(new FileInfo(m_CustomFilePathList[n]), string.Empty, true);
                             }
                         }
                         else if (m_ScanType == cEnums.eScanType.SingleFileScan)
                         {
                             // for single file & directory
-                            ScanFile(new FileInfo(uZpjPqHdM1[n]), string.Empty, false);
+                            ScanFile(new FileInfo(m_CustomFilePathList[n]), string.Empty, false);
                         }
                         else
                         {
-                            ScanFileSystem(new DirectoryInfo(uZpjPqHdM1[n]), string.Empty);
+                            ScanFileSystem(new DirectoryInfo(m_CustomFilePathList[n]), string.Empty);
                         }
 
                         #region DisableWow64Redirection
@@ -780,14 +780,14 @@ namespace ScanEngine.Core
                 }
 
                 // The quarantine message is shown only when the scan was not cancelled.
-                if (!ka5jw5WVgU)
+                if (!m_bScanCancelled)
                     ExposeDelegateProperties(cResourceManager.LoadString("Please_Wait_Quarintining_Items"), false, string.Empty, cEnums.eScanArea.FileSystem, 0);
 
                 #endregion FilesLoop
             }
             catch (Exception exc)
             {
-                nQBm5eHl2C.WriteToFile(" 12 - " + exc.Message);
+                m_Utils.WriteToFile(" 12 - " + exc.Message);
             }
             finally
             {
@@ -796,11 +796,11 @@ namespace ScanEngine.Core
                 // scan is used.
                 if (cGlobal.bIsWindows7SP1OrAbove)
                 {
-                    if (ouojhuab83 != null) ((Rules)ouojhuab83).Dispose();
-                    if (nx6jdWV0L3 != null) ((YaraContext)nx6jdWV0L3).Dispose();
+                    if (m_YaraRules != null) ((Rules)m_YaraRules).Dispose();
+                    if (m_YaraContext != null) ((YaraContext)m_YaraContext).Dispose();
 
-                    ouojhuab83 = null;
-                    nx6jdWV0L3 = null;
+                    m_YaraRules = null;
+                    m_YaraContext = null;
                 }
             }
 

@@ -50,10 +50,10 @@ namespace ScanEngine.Core
             }
 
             // In aggressive mode, an item is dropped before any duplicate check or counting if its
-            // Value_1 equals the first entry of any list in Xwk2xgvAVe. The comparison ignores
+            // Value_1 equals the first entry of any list in m_DFixFilePathFoundItems. The comparison ignores
             // case and any leading or trailing slashes.
-            if ( cGlobal.bIsAggressiveModeOn && ( Xwk2xgvAVe != null ) && (
-                Xwk2xgvAVe.Where( s => string.Compare( s.Value.FirstOrDefault().Value_1.Trim( '\\' ).Trim( '/' ).ToLower(), oInfo.Value_1.Trim( '\\', '/' ).ToLower(), StringComparison.Ordinal ) == 0 ).Count( ) > 0 )
+            if ( cGlobal.bIsAggressiveModeOn && ( m_DFixFilePathFoundItems != null ) && (
+                m_DFixFilePathFoundItems.Where( s => string.Compare( s.Value.FirstOrDefault().Value_1.Trim( '\\' ).Trim( '/' ).ToLower(), oInfo.Value_1.Trim( '\\', '/' ).ToLower(), StringComparison.Ordinal ) == 0 ).Count( ) > 0 )
                )
             {
                 return oAlreadyAdded;
@@ -68,21 +68,21 @@ namespace ScanEngine.Core
 
             if ( eFoundType.Equals( cEnums.eDbType.Md5 ) )
             {
-                bFlag = AddFoundItemsInGenericArray( ref d4X2ZJW37q, sCrc, oInfo );
+                bFlag = AddFoundItemsInGenericArray( ref m_DMd5FoundItems, sCrc, oInfo );
             }
             else if ( eFoundType.Equals( cEnums.eDbType.FilePaths ) )
             {
-                bFlag = AddFoundItemsInGenericArray( ref CZx2IJmGAX, sCrc, oInfo );
+                bFlag = AddFoundItemsInGenericArray( ref m_DFilePathsFoundItems, sCrc, oInfo );
             }
             else if ( eFoundType.Equals( cEnums.eDbType.FileSignature ) )
             {
-                bFlag = AddFoundItemsInGenericArray( ref PBA2CbmYKB, sCrc, oInfo );
+                bFlag = AddFoundItemsInGenericArray( ref m_DFileSignatureFoundItems, sCrc, oInfo );
             }
             else if ( eFoundType.Equals( cEnums.eDbType.Folders ) )
             {
                 // A new folder result removes matching file entries from the other dictionaries,
                 // so the same file is not listed both alone and under the folder.
-                bFlag = AddFoundItemsInGenericArray( ref up921Tf2W6, sCrc, oInfo );
+                bFlag = AddFoundItemsInGenericArray( ref m_DFoldersFoundItems, sCrc, oInfo );
 
                 if ( bFlag )
                 {
@@ -94,28 +94,28 @@ namespace ScanEngine.Core
             // them alike.
             if ( eFoundType.Equals( cEnums.eDbType.YARARuleSet ) )
             {
-                bFlag = AddFoundItemsInGenericArray( ref d4X2ZJW37q, sCrc, oInfo );
+                bFlag = AddFoundItemsInGenericArray( ref m_DMd5FoundItems, sCrc, oInfo );
             }
 
             if ( bFlag )
             {
-                // m892rX1WAh counts every stored item. The per-area counters are passed to the
+                // m_NumberOfItemsFound counts every stored item. The per-area counters are passed to the
                 // callbacks, which receive oInfo by ref.
-                ++m892rX1WAh;
+                ++m_NumberOfItemsFound;
                 if ( eScanArea == cEnums.eScanArea.Memory )
                 {
-                    ++OJ62cnZLm1;
-                    if ( C5RjvkBtyv != null )
+                    ++m_iMemoryInfectionCount;
+                    if ( m_MemoryFoundEvent != null )
                     {
-                        C5RjvkBtyv( OJ62cnZLm1, ref oInfo, sCrc );
+                        m_MemoryFoundEvent( m_iMemoryInfectionCount, ref oInfo, sCrc );
                     }
                 }
                 else if ( eScanArea == cEnums.eScanArea.FileSystem )
                 {
-                    ++JqX2aAVgUo;
-                    if ( YQD2zKyswi != null )
+                    ++m_iFileInfectionCount;
+                    if ( m_FileFoundEvent != null )
                     {
-                        YQD2zKyswi( JqX2aAVgUo, ref oInfo, sCrc );
+                        m_FileFoundEvent( m_iFileInfectionCount, ref oInfo, sCrc );
                     }
                 }
             }
@@ -141,16 +141,16 @@ namespace ScanEngine.Core
                 // ToDictionary builds a new dictionary and assigns it to the field. Anything still
                 // holding the old dictionary keeps the unfiltered lists. Keys stay even when their
                 // list becomes empty.
-                if ( CZx2IJmGAX != null )
-                    CZx2IJmGAX = CZx2IJmGAX.ToDictionary( k => k.Key, v => v.Value.Where( s => IsOtherItem( s.Value_1, s.DisplayValue ) ).ToList( ) );
-                if ( d4X2ZJW37q != null )
-                    d4X2ZJW37q = d4X2ZJW37q.ToDictionary( k => k.Key, v => v.Value.Where( s => IsOtherItem( s.Value_1, s.DisplayValue ) ).ToList( ) );
-                if ( PBA2CbmYKB != null )
-                    PBA2CbmYKB = PBA2CbmYKB.ToDictionary( k => k.Key, v => v.Value.Where( s => IsOtherItem( s.Value_1, s.DisplayValue ) ).ToList( ) );
+                if ( m_DFilePathsFoundItems != null )
+                    m_DFilePathsFoundItems = m_DFilePathsFoundItems.ToDictionary( k => k.Key, v => v.Value.Where( s => IsOtherItem( s.Value_1, s.DisplayValue ) ).ToList( ) );
+                if ( m_DMd5FoundItems != null )
+                    m_DMd5FoundItems = m_DMd5FoundItems.ToDictionary( k => k.Key, v => v.Value.Where( s => IsOtherItem( s.Value_1, s.DisplayValue ) ).ToList( ) );
+                if ( m_DFileSignatureFoundItems != null )
+                    m_DFileSignatureFoundItems = m_DFileSignatureFoundItems.ToDictionary( k => k.Key, v => v.Value.Where( s => IsOtherItem( s.Value_1, s.DisplayValue ) ).ToList( ) );
             }
             catch ( Exception e )
             {
-                nQBm5eHl2C.WriteToFile( "Exception while  RemoveDuplicateFile_While_FolderResults:\r\n" + e.Message );
+                m_Utils.WriteToFile( "Exception while  RemoveDuplicateFile_While_FolderResults:\r\n" + e.Message );
             }
 
             return bOkayToAdd;
@@ -171,11 +171,11 @@ namespace ScanEngine.Core
                     case cEnums.eDbType.FilePaths:
                     case cEnums.eDbType.Md5:
                     case cEnums.eDbType.FileSignature:
-                        if ( up921Tf2W6 != null )
+                        if ( m_DFoldersFoundItems != null )
                         {
                             // Instead of checking the crc of the item, just compare the filepaths
                             // to prevent deep copies.
-                            oAlreadyAddedItem = up921Tf2W6.Values.SelectMany( p => p ).
+                            oAlreadyAddedItem = m_DFoldersFoundItems.Values.SelectMany( p => p ).
                                 FirstOrDefault( oFileInfo => cGlobal.bIsAggressiveModeOn
                                     ? ( string.Compare( oFileInfo.DisplayValue, oFoundItems.DisplayValue, true ) == 0 )
                                     : ( string.Compare( oFileInfo.Value_1.ToLower(), oFoundItems.Value_1.ToLower( ), true ) == 0 ) );
@@ -186,7 +186,7 @@ namespace ScanEngine.Core
             }
             catch ( Exception e )
             {
-                nQBm5eHl2C.WriteToFile( "Exception while  CheckDuplicateFileInFolderResults:\r\n" + e.Message );
+                m_Utils.WriteToFile( "Exception while  CheckDuplicateFileInFolderResults:\r\n" + e.Message );
             }
 
             return bOkayToAdd;
@@ -206,7 +206,7 @@ namespace ScanEngine.Core
                 while ( PauseScan == true )
                     Thread.Sleep( 200 );
 
-                if ( ka5jw5WVgU )
+                if ( m_bScanCancelled )
                     return;
 
                 var objSystemFileToBeExcluded = cGlobal.g_arrLstFoldersOrDirsToBeExcluded;
@@ -220,15 +220,15 @@ namespace ScanEngine.Core
                 }
                 catch ( Exception e1 )
                 {
-                    nQBm5eHl2C.WriteToFile( string.Format( "{0} Exception: {1} \r\n {2}", this, e1.Message, sFile ) );
+                    m_Utils.WriteToFile( string.Format( "{0} Exception: {1} \r\n {2}", this, e1.Message, sFile ) );
                     return;
                 }
 
-                // oMsjLQpay2, when set, must match the file name, and a name matching lu8jDF0V8W
+                // m_ExtentionIncluded, when set, must match the file name, and a name matching m_ExtentionExcluded
                 // is skipped. Both tests use only the name, ignoring case.
-                if ( !string.IsNullOrEmpty( oMsjLQpay2 ) && ( Regex.IsMatch( sFile.Name, oMsjLQpay2, RegexOptions.IgnoreCase ) == false ) )
+                if ( !string.IsNullOrEmpty( m_ExtentionIncluded ) && ( Regex.IsMatch( sFile.Name, m_ExtentionIncluded, RegexOptions.IgnoreCase ) == false ) )
                     return;
-                if ( !string.IsNullOrEmpty( lu8jDF0V8W ) && ( Regex.IsMatch( sFile.Name, lu8jDF0V8W, RegexOptions.IgnoreCase ) == true ) )
+                if ( !string.IsNullOrEmpty( m_ExtentionExcluded ) && ( Regex.IsMatch( sFile.Name, m_ExtentionExcluded, RegexOptions.IgnoreCase ) == true ) )
                     return;
 
                 // The archive's contents are scanned first, then the archive file itself below.
@@ -241,10 +241,10 @@ namespace ScanEngine.Core
                         ExtractArchive( sFile.FullName, PathIfFileIsCompressed );
                 }
 
-                // eUj27oOeFw counts files that passed the filters, including ones that no longer
+                // m_iProgressValue_FileScan counts files that passed the filters, including ones that no longer
                 // exist. For example, the 250th file triggers a progress report and the 500th
                 // triggers both a report and a GC.
-                ++eUj27oOeFw;
+                ++m_iProgressValue_FileScan;
                 UInt64 sCrc64 = 0;
                 cFoundItems oScanResults = new cFoundItems( );
                 cEnums.eDbType eFoundType;
@@ -257,9 +257,9 @@ namespace ScanEngine.Core
                     {
                         CheckIfDatabaseMatchesTheItem( oScanResults, sCrc64, eFoundType, cEnums.eScanArea.FileSystem, oMatchedInfo );
                     }
-                    else if ( nQBm5eHl2C.IsShortcut( sFile.FullName ) )
+                    else if ( m_Utils.IsShortcut( sFile.FullName ) )
                     {
-                        string sShortcutPath = nQBm5eHl2C.GetShortcutTargetFile( sFile.FullName );
+                        string sShortcutPath = m_Utils.GetShortcutTargetFile( sFile.FullName );
                         if ( !string.IsNullOrEmpty( sShortcutPath ) )
                         {
                             // A missing or network target ends the method here, so this file also
@@ -295,7 +295,7 @@ namespace ScanEngine.Core
                                     {
                                         case cEnums.eDbType.FilePaths:
                                             string sPath = oScanResults.Value_1.ToLower( );
-                                            nBTmz84iLb.ValidateFilePath( ref sPath );
+                                            m_FileCacheManager.ValidateFilePath( ref sPath );
                                             // Encoding.Default is the system ANSI code page, so
                                             // for non-ASCII paths this CRC depends on the
                                             // machine's code page.
@@ -324,22 +324,22 @@ namespace ScanEngine.Core
                     }
                 }
 
-                if ( ( ( eUj27oOeFw % 125 ) == 0 ) && ( KhR2jX8dN7 != null ) )
+                if ( ( ( m_iProgressValue_FileScan % 125 ) == 0 ) && ( m_ShowScanProgressEvent != null ) )
                 {
                     // One cProgressArgs instance is reused for every report, so a handler that
                     // keeps it sees later values.
-                    if ( O7222gfQKw == null )
-                        O7222gfQKw = new cProgressArgs( );
+                    if ( m_ScanProgressArgs == null )
+                        m_ScanProgressArgs = new cProgressArgs( );
                     // Inside an archive the archive-based path is shown instead of the extracted
                     // file's path.
-                    O7222gfQKw.CustomMessage = string.IsNullOrEmpty( PathIfFileIsCompressed ) ? sFile.FullName : PathIfFileIsCompressed;
-                    O7222gfQKw.PrintOnNewLine = false;
-                    O7222gfQKw.ScanItem = string.IsNullOrEmpty( PathIfFileIsCompressed ) ? sFile.FullName : PathIfFileIsCompressed;
-                    O7222gfQKw.ScanArea = cEnums.eScanArea.FileSystem;
-                    KhR2jX8dN7( O7222gfQKw );
+                    m_ScanProgressArgs.CustomMessage = string.IsNullOrEmpty( PathIfFileIsCompressed ) ? sFile.FullName : PathIfFileIsCompressed;
+                    m_ScanProgressArgs.PrintOnNewLine = false;
+                    m_ScanProgressArgs.ScanItem = string.IsNullOrEmpty( PathIfFileIsCompressed ) ? sFile.FullName : PathIfFileIsCompressed;
+                    m_ScanProgressArgs.ScanArea = cEnums.eScanArea.FileSystem;
+                    m_ShowScanProgressEvent( m_ScanProgressArgs );
                 }
 
-                if ( ( eUj27oOeFw % 500 ) == 0 )
+                if ( ( m_iProgressValue_FileScan % 500 ) == 0 )
                     GC.Collect( );
 
                 oScanResults = null;
@@ -364,7 +364,7 @@ namespace ScanEngine.Core
 
             catch ( Exception e )
             {
-                nQBm5eHl2C.WriteToFile( string.Format( "{0} Exception: {1}\r\n{2}", this, e.Message, sFile.Name ) );
+                m_Utils.WriteToFile( string.Format( "{0} Exception: {1}\r\n{2}", this, e.Message, sFile.Name ) );
             }
         }
 
@@ -389,18 +389,18 @@ namespace ScanEngine.Core
                 string sYaraPath = Path.Combine( Path.GetDirectoryName( Assembly.GetEntryAssembly( ).Location ), "YARA" );
 
                 if ( !Directory.Exists( sYaraPath ) )
-                    nQBm5eHl2C.WriteToFile( string.Format( "{0} Unable to find {1} folder, Drive not found!", this, "YARA" ) );
+                    m_Utils.WriteToFile( string.Format( "{0} Unable to find {1} folder, Drive not found!", this, "YARA" ) );
                 string[] sFiles = Directory.GetFiles( sYaraPath );
 
                 if ( sFiles == null )
-                    nQBm5eHl2C.WriteToFile( string.Format( "{0} Unable to find {1} folder, Drive not found!", this, "YARA/files data." ) );
+                    m_Utils.WriteToFile( string.Format( "{0} Unable to find {1} folder, Drive not found!", this, "YARA/files data." ) );
                 foreach ( string oFile in sFiles )
                     oYara.AddRuleFile( oFile );
                 oYaraRuleSet = oYara.GetRules( );
             }
             catch ( Exception e )
             {
-                nQBm5eHl2C.WriteToFile( string.Format( "{0} Exception: {1}", this, e.Message ) );
+                m_Utils.WriteToFile( string.Format( "{0} Exception: {1}", this, e.Message ) );
             }
             return oYaraRuleSet;
         }
@@ -417,7 +417,7 @@ namespace ScanEngine.Core
                 return new string( charArray );
             }
             catch ( Exception e )
-            { nQBm5eHl2C.WriteToFile( "Exception in Reverse: " + e.Message ); }
+            { m_Utils.WriteToFile( "Exception in Reverse: " + e.Message ); }
 
             return string.Empty;
         }
@@ -455,7 +455,7 @@ namespace ScanEngine.Core
                 }
             }
             catch ( Exception e )
-            { nQBm5eHl2C.WriteToFile( "Exception in DecryptString: " + e.Message ); }
+            { m_Utils.WriteToFile( "Exception in DecryptString: " + e.Message ); }
 
             return string.Empty;
         }
@@ -484,7 +484,7 @@ namespace ScanEngine.Core
             }
             catch ( Exception e )
             {
-                nQBm5eHl2C.WriteToFile( string.Format( "{0} Exception: {1}", this, e.Message ) );
+                m_Utils.WriteToFile( string.Format( "{0} Exception: {1}", this, e.Message ) );
             }
             return oYaraRuleSet;
         }
@@ -506,7 +506,7 @@ namespace ScanEngine.Core
             }
             catch ( Exception e )
             {
-                nQBm5eHl2C.WriteToFile( string.Format( "Exception: {0}", e.Message ) );
+                m_Utils.WriteToFile( string.Format( "Exception: {0}", e.Message ) );
             }
 
             return null;
@@ -523,12 +523,12 @@ namespace ScanEngine.Core
                 if ( !cGlobal.bIsWindows7SP1OrAbove )
                     return;
 
-                nx6jdWV0L3 = new YaraContext( );
-                if ( ouojhuab83 == null )
-                    ouojhuab83 = GetYARARuleSetFromBlob( );
+                m_YaraContext = new YaraContext( );
+                if ( m_YaraRules == null )
+                    m_YaraRules = GetYARARuleSetFromBlob( );
             }
             catch ( Exception e )
-            { nQBm5eHl2C.WriteToFile( string.Format( "{0} Exception: {1}", this, e.Message ) ); }
+            { m_Utils.WriteToFile( string.Format( "{0} Exception: {1}", this, e.Message ) ); }
         }
 
         /// <summary>
@@ -553,11 +553,11 @@ namespace ScanEngine.Core
                     // Casting a null field gives null, which triggers the lazy load. If that load
                     // also fails, the null rules make the scan throw, which is logged, and the
                     // method returns false.
-                    Rules oRule = (Rules) ouojhuab83;
+                    Rules oRule = (Rules) m_YaraRules;
                     if ( oRule == null )
                     {
                         InitializeYaraScanner( );
-                        oRule = (Rules) ouojhuab83;
+                        oRule = (Rules) m_YaraRules;
                     }
                     oScanResult = oScanner.ScanFile( sFilePath, oRule, ScanFlags.Fast );
 
@@ -585,22 +585,22 @@ namespace ScanEngine.Core
                             oFoundItem.DisplayValue = ( oFoundItem.PackedType == cEnums.ePackedType.CompressedZip ) ? sDispName_Compressed : oRulesMatches[0].RuleName;
                             oFoundItem.SpywareName = oRulesMatches[0].RuleTag[0] + "  - "+ cGlobal.cGaldaDex;
                             oFoundItem.FoundType = cEnums.eDbType.YARARuleSet;
-                            oFoundItem.Value_4 = nQBm5eHl2C.getMD5( sFilePath );
+                            oFoundItem.Value_4 = m_Utils.getMD5( sFilePath );
 
                             // Rule logging happens only when the registry value is exactly "yes",
                             // compared with case.
                             if ( Convert.ToString( cGlobal.GetUserAppDataRegistryValue( cGlobal.REGVALUE_MYPCPROTECT_LOGYARARULESMATCHED ) ) == "yes" )
-                                nQBm5eHl2C.WriteToYARAFile( string.Format( "[{0}]{1}:{2}", sFilePath, oRulesMatches[0].RuleTag[0], oRulesMatches[0].RuleName ) );
+                                m_Utils.WriteToYARAFile( string.Format( "[{0}]{1}:{2}", sFilePath, oRulesMatches[0].RuleTag[0], oRulesMatches[0].RuleName ) );
                         }
                     }
                 }
                 catch ( AccessViolationException e )
                 {
-                    nQBm5eHl2C.WriteToFile( "Exception from ScanFile_YARA: " + e.Message );
+                    m_Utils.WriteToFile( "Exception from ScanFile_YARA: " + e.Message );
                 }
                 catch ( Exception e )
                 {
-                    nQBm5eHl2C.WriteToFile( "Exception from ScanFile_YARA: " + e.Message );
+                    m_Utils.WriteToFile( "Exception from ScanFile_YARA: " + e.Message );
                 }
                 finally
                 {
@@ -611,7 +611,7 @@ namespace ScanEngine.Core
             }
             catch ( Exception e )
             {
-                nQBm5eHl2C.WriteToFile( "Exception in ScanFile_YARA: " + e.Message );
+                m_Utils.WriteToFile( "Exception in ScanFile_YARA: " + e.Message );
             }
 
             return bFound;
@@ -673,7 +673,7 @@ namespace ScanEngine.Core
                 }
             }
             catch ( Exception e )
-            { nQBm5eHl2C.WriteToFile( "Exception from CheckIfScannedPathIsYARAPath: " + e.Message ); }
+            { m_Utils.WriteToFile( "Exception from CheckIfScannedPathIsYARAPath: " + e.Message ); }
 
             return bIsYaraFolder;
         }
@@ -707,10 +707,10 @@ namespace ScanEngine.Core
 
                 }
                 catch ( UnauthorizedAccessException e )
-                { nQBm5eHl2C.WriteToFile( "Exception in ScanFileSystem: " + e.Message ); }
+                { m_Utils.WriteToFile( "Exception in ScanFileSystem: " + e.Message ); }
 
                 catch ( Exception e )
-                { nQBm5eHl2C.WriteToFile( "Exception in ScanFileSystem: " + e.Message ); }
+                { m_Utils.WriteToFile( "Exception in ScanFileSystem: " + e.Message ); }
 
                 foreach ( DirectoryInfo dInfo in sBaseDir.GetDirectories( ) )
                 {
@@ -722,25 +722,25 @@ namespace ScanEngine.Core
 
                         // Cancel returns from this level, and each parent loop sees the same flag;
                         // the finally block still restores redirection.
-                        if ( ka5jw5WVgU )
+                        if ( m_bScanCancelled )
                             return;
 
 
                         FolderPath = dInfo.FullName.ToLower( );
-                        // List.BinarySearch needs itNjHiTvPd and t0LjgU0yXs sorted with the
+                        // List.BinarySearch needs m_IgnoredDirectories and m_ExcludedFolders sorted with the
                         // default string comparer and holding lowercase full paths, because
                         // FolderPath is lowercased. The match is exact, so only that folder and,
                         // by not recursing, its subtree are skipped.
-                        if ( itNjHiTvPd.BinarySearch( FolderPath ) > -1 )
+                        if ( m_IgnoredDirectories.BinarySearch( FolderPath ) > -1 )
                         {
                             continue;
                         }
-                        if ( t0LjgU0yXs.BinarySearch( FolderPath ) > -1 )
+                        if ( m_ExcludedFolders.BinarySearch( FolderPath ) > -1 )
                         {
                             continue;
                         }
-                        // gZFjO3h7KF holds regex patterns tested against the lowercased full path.
-                        if ( gZFjO3h7KF.Count( s => Regex.IsMatch( FolderPath, s, RegexOptions.IgnoreCase ) ) > 0 )
+                        // m_ExcludedFiles holds regex patterns tested against the lowercased full path.
+                        if ( m_ExcludedFiles.Count( s => Regex.IsMatch( FolderPath, s, RegexOptions.IgnoreCase ) ) > 0 )
                         {
                             continue;
                         }
@@ -755,7 +755,7 @@ namespace ScanEngine.Core
                     }
                     catch ( Exception e )
                     {
-                        nQBm5eHl2C.WriteToFile( "Exception in ScanFileSystem: " + e.Message );
+                        m_Utils.WriteToFile( "Exception in ScanFileSystem: " + e.Message );
                     }
                 }
 
@@ -763,7 +763,7 @@ namespace ScanEngine.Core
             }
             catch ( Exception e )
             {
-                nQBm5eHl2C.WriteToFile( "Exception in ScanFileSystem: " + e.Message );
+                m_Utils.WriteToFile( "Exception in ScanFileSystem: " + e.Message );
             }
             finally
             {

@@ -21,9 +21,9 @@ namespace ScanEngine.Core
 
         public bool FindDirectoryInDatabase(string sDircetoryPath)
         {
-            // When ka5jw5WVgU is set the lookup is skipped entirely and the folder is reported as
+            // When m_bScanCancelled is set the lookup is skipped entirely and the folder is reported as
             // not found.
-            if (ka5jw5WVgU)
+            if (m_bScanCancelled)
                 return false;
 
             if (cGlobal.SCAN_FOLDER_PATHS)
@@ -31,7 +31,7 @@ namespace ScanEngine.Core
                 ulong iHashDirInfo = 0;
                 string stemp = sDircetoryPath.ToLower();
 
-                nBTmz84iLb.ValidateFilePath(ref stemp);
+                m_FileCacheManager.ValidateFilePath(ref stemp);
                 // ASCIIEncoding.Default resolves to the static Encoding.Default, which is the
                 // system ANSI code page, so non-ASCII paths hash differently on machines with
                 // different code pages. Folder hashes in the database must be built from the same
@@ -43,24 +43,24 @@ namespace ScanEngine.Core
                 str = null;
                 cMalwareInfo<ulong> oFoundMalwareInfo = null;
 
-                oFoundMalwareInfo = SearchInGenericCollection<ulong>(iHashDirInfo, ref GMO2FcJEpJ);
+                oFoundMalwareInfo = SearchInGenericCollection<ulong>(iHashDirInfo, ref m_FolderKeys);
 
                 if (oFoundMalwareInfo != null)
                 {
                     #region Include Exclude Directory/File Check
 
-                    if (itNjHiTvPd.Count > 0)
+                    if (m_IgnoredDirectories.Count > 0)
                     {
-                        // BinarySearch only works if itNjHiTvPd and t0LjgU0yXs are sorted with the
+                        // BinarySearch only works if m_IgnoredDirectories and m_ExcludedFolders are sorted with the
                         // default string comparer and hold lowercased paths. A match in either
                         // list drops the folder even though its hash was found.
-                        if (itNjHiTvPd.BinarySearch(sDircetoryPath.ToLower()) > -1)
+                        if (m_IgnoredDirectories.BinarySearch(sDircetoryPath.ToLower()) > -1)
                             return false;
                     }
 
-                    if (t0LjgU0yXs.Count > 0)
+                    if (m_ExcludedFolders.Count > 0)
                     {
-                        if (t0LjgU0yXs.BinarySearch(sDircetoryPath.ToLower()) > -1)
+                        if (m_ExcludedFolders.BinarySearch(sDircetoryPath.ToLower()) > -1)
                             return false;
                     }
 
@@ -71,7 +71,7 @@ namespace ScanEngine.Core
                     oFoundItem.FoundType = cEnums.eDbType.Folders;
                     oFoundItem.DisplayValue = sDircetoryPath;
 
-                    eUj27oOeFw++;
+                    m_iProgressValue_FileScan++;
 
                     CheckIfDatabaseMatchesTheItem<ulong>(oFoundItem, iHashDirInfo, cEnums.eDbType.Folders, cEnums.eScanArea.FileSystem, oFoundMalwareInfo);
 
@@ -94,14 +94,14 @@ namespace ScanEngine.Core
         {
             try
             {
-                string strDirPath = nQBm5eHl2C.GetTempExtPathWithRandID(true);
+                string strDirPath = m_Utils.GetTempExtPathWithRandID(true);
 
                 // The ".rar" check is case-insensitive. Every other extension is handed to the
                 // Xceed zip wrapper.
                 if (strArchivePath.ToLower().EndsWith(".rar"))
                 {
-                    x9f2vPQGky.oShowProgress += new cUnrarWrapper.delShowProgress(oUnrar_oShowProgress);
-                    if (x9f2vPQGky.ExtractArchive(strArchivePath, strDirPath, string.Empty))
+                    m_UnrarWrapper.oShowProgress += new cUnrarWrapper.delShowProgress(oUnrar_oShowProgress);
+                    if (m_UnrarWrapper.ExtractArchive(strArchivePath, strDirPath, string.Empty))
                     {
                         DirectoryInfo oDirInfo = new DirectoryInfo(strDirPath);
                         // sOriginalPath is passed along with the extracted folder, so the scan of
@@ -115,8 +115,8 @@ namespace ScanEngine.Core
                 }
                 else
                 {
-                    i8A2uPL0yI.ZipProgress += new cXceedZip.delZipProgress(zipProgress);
-                    if (i8A2uPL0yI.ExtractArchive(strArchivePath, strDirPath, string.Empty, string.Empty))
+                    m_XceedZip.ZipProgress += new cXceedZip.delZipProgress(zipProgress);
+                    if (m_XceedZip.ExtractArchive(strArchivePath, strDirPath, string.Empty, string.Empty))
                     {
                         DirectoryInfo oDirInfo = new DirectoryInfo(strDirPath);
                         ScanFileSystem(oDirInfo, sOriginalPath);
@@ -126,7 +126,7 @@ namespace ScanEngine.Core
             }
             catch (Exception exp)
             {
-                nQBm5eHl2C.WriteToFile(string.Format("cScanEngine.ExtractArchive error :: {0} ' - ' {1}", strArchivePath, exp.Message));
+                m_Utils.WriteToFile(string.Format("cScanEngine.ExtractArchive error :: {0} ' - ' {1}", strArchivePath, exp.Message));
             }
         }
 
@@ -137,11 +137,11 @@ namespace ScanEngine.Core
         /// <param name="e">The progress data.</param>
         private void zipProgress(object sender, cProgressArgs e)
         {
-            // Progress from either archive library is forwarded to KhR2jX8dN7 only when it has a
+            // Progress from either archive library is forwarded to m_ShowScanProgressEvent only when it has a
             // subscriber. The null test prevents a NullReferenceException when nobody listens.
-            if (KhR2jX8dN7 != null)
+            if (m_ShowScanProgressEvent != null)
             {
-                KhR2jX8dN7(e);
+                m_ShowScanProgressEvent(e);
             }
         }
 
@@ -151,9 +151,9 @@ namespace ScanEngine.Core
         /// <param name="oProgress">The o progress.</param>
         public void oUnrar_oShowProgress(cProgressArgs oProgress)
         {
-            if (KhR2jX8dN7 != null)
+            if (m_ShowScanProgressEvent != null)
             {
-                KhR2jX8dN7(oProgress);
+                m_ShowScanProgressEvent(oProgress);
             }
         }
 
@@ -174,26 +174,26 @@ namespace ScanEngine.Core
                     try
                     {
 
-                        // e1Bj9Eau6i and gZFjO3h7KF are binary-searched with lowercased paths, so
+                        // m_IgnoredFiles and m_ExcludedFiles are binary-searched with lowercased paths, so
                         // they must be kept sorted and lowercase.
-                        if (e1Bj9Eau6i.BinarySearch(sFilestr.ToLower()) > -1)
+                        if (m_IgnoredFiles.BinarySearch(sFilestr.ToLower()) > -1)
                             continue;
-                        if (this.gZFjO3h7KF.BinarySearch(sFilestr.ToLower()) > -1)
+                        if (this.m_ExcludedFiles.BinarySearch(sFilestr.ToLower()) > -1)
                             continue;
 
                         #region Include Exclude Extention Check
 
                         // Both patterns are matched case-sensitively against the full path, not
-                        // just the extension. A file is scanned only if it matches oMsjLQpay2
-                        // (when set) and does not match lu8jDF0V8W (when set).
-                        if (!string.IsNullOrEmpty(oMsjLQpay2))
+                        // just the extension. A file is scanned only if it matches m_ExtentionIncluded
+                        // (when set) and does not match m_ExtentionExcluded (when set).
+                        if (!string.IsNullOrEmpty(m_ExtentionIncluded))
                         {
-                            if (!Regex.IsMatch(sFilestr, oMsjLQpay2))
+                            if (!Regex.IsMatch(sFilestr, m_ExtentionIncluded))
                                 continue;
                         }
-                        if (!string.IsNullOrEmpty(lu8jDF0V8W))
+                        if (!string.IsNullOrEmpty(m_ExtentionExcluded))
                         {
-                            if (Regex.IsMatch(sFilestr, lu8jDF0V8W))
+                            if (Regex.IsMatch(sFilestr, m_ExtentionExcluded))
                                 continue;
                         }
 
@@ -221,27 +221,27 @@ namespace ScanEngine.Core
                         else
                             oFoundItem.FoundType = cEnums.eDbType.FilePaths;
 
-                        oFoundItem.Value_4 = nQBm5eHl2C.getMD5(sFilestr);//keep it as last block
+                        oFoundItem.Value_4 = m_Utils.getMD5(sFilestr);//keep it as last block
                         oFoundItem.IsParentId = false;
 
 
-                        eUj27oOeFw++;
+                        m_iProgressValue_FileScan++;
                         CheckIfDatabaseMatchesTheItem<T>(oFoundItem, oKeyValue, cEnums.eDbType.Folders, cEnums.eScanArea.FileSystem, oFoundMalwareInfo);
 
                         oFoundItem = null;
                     }
                     catch (Exception exp)
                     {
-                        nQBm5eHl2C.WriteToFile(string.Format("cScanEngine.ScanFolderRecursive error :: {0} ' - ' {1} ' - ' {2}", this, exp.Message, sFilestr));
+                        m_Utils.WriteToFile(string.Format("cScanEngine.ScanFolderRecursive error :: {0} ' - ' {1} ' - ' {2}", this, exp.Message, sFilestr));
                     }
                 }
                 foreach (string sSubDir in Directory.GetDirectories(sBaseDir))
                 {
                     #region Include Exclude Directory/File Check
 
-                    if (this.itNjHiTvPd.BinarySearch(sSubDir.ToLower()) > -1)
+                    if (this.m_IgnoredDirectories.BinarySearch(sSubDir.ToLower()) > -1)
                         continue;
-                    if (this.t0LjgU0yXs.BinarySearch(sSubDir.ToLower()) > -1)
+                    if (this.m_ExcludedFolders.BinarySearch(sSubDir.ToLower()) > -1)
                         continue;
 
                     #endregion
@@ -260,7 +260,7 @@ namespace ScanEngine.Core
             }
             catch (Exception exp)
             {
-                nQBm5eHl2C.WriteToFile("cScanEngine.ScanFolderRecursive error :: " + exp.Message);
+                m_Utils.WriteToFile("cScanEngine.ScanFolderRecursive error :: " + exp.Message);
             }
         }
 
@@ -271,16 +271,16 @@ namespace ScanEngine.Core
         {
             try
             {
-                // pND2WTsaM2 holds every item reported in this registry pass. It is created here
+                // m_CachedKeyValues holds every item reported in this registry pass. It is created here
                 // and cleared in the finally block, so duplicate suppression spans exactly one
                 // call of this method.
-                if (this.pND2WTsaM2 == null)
-                    this.pND2WTsaM2 = new List<cFoundItems>();
+                if (this.m_CachedKeyValues == null)
+                    this.m_CachedKeyValues = new List<cFoundItems>();
                 // This forces a collection before the pass starts. A further collection runs every
                 // 5000 entries below.
                 GC.Collect();
 
-                IEnumerator<cMalwareInfo<string>> e = APL28bmlqe.GetEnumerator();
+                IEnumerator<cMalwareInfo<string>> e = m_RegistryKeys.GetEnumerator();
                 while (e.MoveNext())
                 {
                     // The inner try lets one failing database record be logged and skipped without
@@ -295,7 +295,7 @@ namespace ScanEngine.Core
                         while (PauseScan)
                             System.Threading.Thread.Sleep(200);
 
-                        if (this.ka5jw5WVgU)
+                        if (this.m_bScanCancelled)
                             return;
 
                         foreach (string sRegInfo in e.Current.NSpyware)
@@ -303,20 +303,20 @@ namespace ScanEngine.Core
                             while (PauseScan)
                                 System.Threading.Thread.Sleep(200);
 
-                            if (this.ka5jw5WVgU)
+                            if (this.m_bScanCancelled)
                                 return;
 
-                            this.daH2Q0N9cR++;
-                            eUj27oOeFw++;
+                            this.m_iProgressValue_RegistryScan++;
+                            m_iProgressValue_FileScan++;
 
                             cEnums.eDetectedRegistryType oRegInfection = cEnums.eDetectedRegistryType.None;
 
                             #region Updating current registry path in database
-                            // daH2Q0N9cR counts every registry entry checked. Progress is reported
+                            // m_iProgressValue_RegistryScan counts every registry entry checked. Progress is reported
                             // on every 125th entry, for example the 125th, 250th and 375th. Since
                             // 5000 = 40 × 125, every garbage-collect point below is also a
                             // progress point.
-                            if ((this.daH2Q0N9cR % 125) == 0)
+                            if ((this.m_iProgressValue_RegistryScan % 125) == 0)
                             {
                                 // The replacements only remove the full uppercase hive prefixes,
                                 // so any other spelling of the hive stays in the reported path.
@@ -327,7 +327,7 @@ namespace ScanEngine.Core
                             #endregion
 
                             #region garbage collect
-                            if ((this.daH2Q0N9cR % 5000) == 0)
+                            if ((this.m_iProgressValue_RegistryScan % 5000) == 0)
                                 GC.Collect();
                             #endregion
 
@@ -341,20 +341,20 @@ namespace ScanEngine.Core
                     }
                     catch (Exception exp)
                     {
-                        nQBm5eHl2C.WriteToFile("cScanEngine.RegistryInfection error :: " + exp.Message);
+                        m_Utils.WriteToFile("cScanEngine.RegistryInfection error :: " + exp.Message);
                     }
                 }//end while
             }
             catch (Exception exp)
             {
-                nQBm5eHl2C.WriteToFile("cScanEngine.ScanWindowsRegistry error :: " + exp.Message);
+                m_Utils.WriteToFile("cScanEngine.ScanWindowsRegistry error :: " + exp.Message);
             }
             finally
             {
-                if (this.pND2WTsaM2 != null)
+                if (this.m_CachedKeyValues != null)
                 {
-                    this.pND2WTsaM2.Clear();
-                    this.pND2WTsaM2 = null;
+                    this.m_CachedKeyValues.Clear();
+                    this.m_CachedKeyValues = null;
                 }
             }
         }
@@ -424,11 +424,11 @@ namespace ScanEngine.Core
                 {
                     // OpenSubKey with ReadSubTree opens read-only. An error opening the key is
                     // logged and leaves oRegistry null, so nothing below is matched.
-                    oRegistry = nQBm5eHl2C.GetRegistryHive(sRegHive).OpenSubKey(sRegKey, RegistryKeyPermissionCheck.ReadSubTree);
+                    oRegistry = m_Utils.GetRegistryHive(sRegHive).OpenSubKey(sRegKey, RegistryKeyPermissionCheck.ReadSubTree);
                 }
                 catch (Exception ex)
                 {
-                    nQBm5eHl2C.WriteToFile(string.Format("cScanEngine.GetRegistryType error :: {0}", ex.Message));
+                    m_Utils.WriteToFile(string.Format("cScanEngine.GetRegistryType error :: {0}", ex.Message));
                 }
 
                 if (oRegistry != null)
@@ -453,13 +453,13 @@ namespace ScanEngine.Core
                         // The check relies on cFoundItems.Equals, because List.Contains uses it.
                         // Once an identical item has been reported in this pass, it is not
                         // reported again.
-                        if (pND2WTsaM2.Contains(oBaseElement))
+                        if (m_CachedKeyValues.Contains(oBaseElement))
                         {
                             oBaseElement = null;
                             return iReturn;
                         }
 
-                        string sRegValueEncrypt = nQBm5eHl2C.EncryptString(sKeyPath);
+                        string sRegValueEncrypt = m_Utils.EncryptString(sKeyPath);
 
                         // GetSpywareDetails may mark the item Skipped. In that case it is neither
                         // stored, counted nor reported, and for a key hit its subtree is not
@@ -467,22 +467,22 @@ namespace ScanEngine.Core
                         GetSpywareDetails(e.NId, ref oBaseElement);
                         if (oBaseElement.ActionPerformed != cEnums.eActionType.Skipped)
                         {
-                            // Counters, the callback and the pND2WTsaM2 entry are only touched
+                            // Counters, the callback and the m_CachedKeyValues entry are only touched
                             // when AddFoundItemsInGenericArray reports the item as newly added
                             // under the encrypted path.
-                            if (AddFoundItemsInGenericArray<string>(ref CXG2wMEOAy, sRegValueEncrypt, oBaseElement) == true)
+                            if (AddFoundItemsInGenericArray<string>(ref m_DRegistryFoundItems, sRegValueEncrypt, oBaseElement) == true)
                             {
-                                m892rX1WAh++;
+                                m_NumberOfItemsFound++;
 
-                                this.TWR2BR5ug5++;
+                                this.m_iRegistryInfectionCount++;
 
-                                if (FhOjuQt7XX != null)
+                                if (m_RegistryFoundEvent != null)
                                 {
                                     // The item is passed by ref, so a handler may change it before
-                                    // it is stored in pND2WTsaM2.
-                                    FhOjuQt7XX(this.TWR2BR5ug5, ref oBaseElement, sRegValueEncrypt);
+                                    // it is stored in m_CachedKeyValues.
+                                    m_RegistryFoundEvent(this.m_iRegistryInfectionCount, ref oBaseElement, sRegValueEncrypt);
                                 }
-                                pND2WTsaM2.Add(oBaseElement);
+                                m_CachedKeyValues.Add(oBaseElement);
                             }
 
                             GetRegistryTree(oRegistry, sRegValueEncrypt, ref oBaseElement);
@@ -500,9 +500,9 @@ namespace ScanEngine.Core
                         oBaseElement.FoundArea = cEnums.eScanArea.Registry;
                         oBaseElement.IsParentId = true;
 
-                        string sRegValueEncrypt = nQBm5eHl2C.EncryptString(sKeyPath);
+                        string sRegValueEncrypt = m_Utils.EncryptString(sKeyPath);
 
-                        if (pND2WTsaM2.Contains(oBaseElement))
+                        if (m_CachedKeyValues.Contains(oBaseElement))
                         {
                             oBaseElement = null;
                             return iReturn;
@@ -511,18 +511,18 @@ namespace ScanEngine.Core
                         GetSpywareDetails(e.NId, ref oBaseElement);
                         if (oBaseElement.ActionPerformed != cEnums.eActionType.Skipped)
                         {
-                            if (AddFoundItemsInGenericArray<string>(ref CXG2wMEOAy, sRegValueEncrypt, oBaseElement) == true)
+                            if (AddFoundItemsInGenericArray<string>(ref m_DRegistryFoundItems, sRegValueEncrypt, oBaseElement) == true)
                             {
-                                m892rX1WAh++;
+                                m_NumberOfItemsFound++;
 
-                                this.TWR2BR5ug5++;
+                                this.m_iRegistryInfectionCount++;
 
-                                if (FhOjuQt7XX != null)
+                                if (m_RegistryFoundEvent != null)
                                 {
-                                    FhOjuQt7XX(this.TWR2BR5ug5, ref oBaseElement, sRegValueEncrypt);
+                                    m_RegistryFoundEvent(this.m_iRegistryInfectionCount, ref oBaseElement, sRegValueEncrypt);
                                 }
 
-                                pND2WTsaM2.Add(oBaseElement);
+                                m_CachedKeyValues.Add(oBaseElement);
                             }
                         }
                         oBaseElement = null;
@@ -540,9 +540,9 @@ namespace ScanEngine.Core
                         oBaseElement.FoundArea = cEnums.eScanArea.RegistryValueData;
                         oBaseElement.IsParentId = true;
 
-                        string sRegValueEncrypt = nQBm5eHl2C.EncryptString(sKeyPath);
+                        string sRegValueEncrypt = m_Utils.EncryptString(sKeyPath);
 
-                        if (pND2WTsaM2.Contains(oBaseElement))
+                        if (m_CachedKeyValues.Contains(oBaseElement))
                         {
                             oBaseElement = null;
                             return iReturn;
@@ -551,17 +551,17 @@ namespace ScanEngine.Core
                         GetSpywareDetails(e.NId, ref oBaseElement);
                         if (oBaseElement.ActionPerformed != cEnums.eActionType.Skipped)
                         {
-                            if (AddFoundItemsInGenericArray<string>(ref CXG2wMEOAy, sRegValueEncrypt, oBaseElement) == true)
+                            if (AddFoundItemsInGenericArray<string>(ref m_DRegistryFoundItems, sRegValueEncrypt, oBaseElement) == true)
                             {
-                                m892rX1WAh++;
+                                m_NumberOfItemsFound++;
 
-                                this.TWR2BR5ug5++;
+                                this.m_iRegistryInfectionCount++;
 
-                                if (FhOjuQt7XX != null)
+                                if (m_RegistryFoundEvent != null)
                                 {
-                                    FhOjuQt7XX(this.TWR2BR5ug5, ref oBaseElement, sRegValueEncrypt);
+                                    m_RegistryFoundEvent(this.m_iRegistryInfectionCount, ref oBaseElement, sRegValueEncrypt);
                                 }
-                                pND2WTsaM2.Add(oBaseElement);
+                                m_CachedKeyValues.Add(oBaseElement);
                             }
                         }
                         oBaseElement = null;
@@ -572,7 +572,7 @@ namespace ScanEngine.Core
             }
             catch (Exception exp)
             {
-                nQBm5eHl2C.WriteToFile(string.Format("cScanEngine.GetRegistryType error :: {0}", exp.Message));
+                m_Utils.WriteToFile(string.Format("cScanEngine.GetRegistryType error :: {0}", exp.Message));
             }
             finally
             {
@@ -654,7 +654,7 @@ namespace ScanEngine.Core
                     // Only HKEY_LOCAL_MACHINE entries are looked up in the 64-bit view; entries
                     // under any other hive return None from here and are covered only by
                     // GetRegistryType.
-                    if (nQBm5eHl2C.GetRegistryHive(sRegHive) != Microsoft.Win32.Registry.LocalMachine) {
+                    if (m_Utils.GetRegistryHive(sRegHive) != Microsoft.Win32.Registry.LocalMachine) {
                         return iReturn;
                     }
 
@@ -663,7 +663,7 @@ namespace ScanEngine.Core
                 }
                 catch (Exception ex)
                 {
-                    nQBm5eHl2C.WriteToFile(string.Format("cScanEngine.GetRegistryType error :: {0}", ex.Message));
+                    m_Utils.WriteToFile(string.Format("cScanEngine.GetRegistryType error :: {0}", ex.Message));
                 }
 
                 if (iPhandle != 0)
@@ -680,27 +680,27 @@ namespace ScanEngine.Core
                         oBaseElement.FoundArea = cEnums.eScanArea.Registry;
                         oBaseElement.IsParentId = true;
 
-                        if (pND2WTsaM2.Contains(oBaseElement))
+                        if (m_CachedKeyValues.Contains(oBaseElement))
                         {
                             oBaseElement = null;
                             return iReturn;
                         }
 
-                        string sRegValueEncrypt = nQBm5eHl2C.EncryptString(sKeyPath);
+                        string sRegValueEncrypt = m_Utils.EncryptString(sKeyPath);
 
                         GetSpywareDetails(e.NId, ref oBaseElement);
                         if (oBaseElement.ActionPerformed != cEnums.eActionType.Skipped)
                         {
-                            if (AddFoundItemsInGenericArray<string>(ref CXG2wMEOAy, sRegValueEncrypt, oBaseElement) == true)
+                            if (AddFoundItemsInGenericArray<string>(ref m_DRegistryFoundItems, sRegValueEncrypt, oBaseElement) == true)
                             {
                                 this.TotalItemsFound++;
-                                TWR2BR5ug5++;
+                                m_iRegistryInfectionCount++;
 
-                                if (FhOjuQt7XX != null)
+                                if (m_RegistryFoundEvent != null)
                                 {
-                                    FhOjuQt7XX(this.TWR2BR5ug5, ref oBaseElement, sRegValueEncrypt);
+                                    m_RegistryFoundEvent(this.m_iRegistryInfectionCount, ref oBaseElement, sRegValueEncrypt);
                                 }
-                                pND2WTsaM2.Add(oBaseElement);
+                                m_CachedKeyValues.Add(oBaseElement);
                             }
                         }
                         oBaseElement = null;
@@ -721,9 +721,9 @@ namespace ScanEngine.Core
                             oBaseElement.FoundArea = cEnums.eScanArea.Registry;
                             oBaseElement.IsParentId = true;
 
-                            string sRegValueEncrypt = nQBm5eHl2C.EncryptString(sKeyPath);
+                            string sRegValueEncrypt = m_Utils.EncryptString(sKeyPath);
 
-                            if (pND2WTsaM2.Contains(oBaseElement))
+                            if (m_CachedKeyValues.Contains(oBaseElement))
                             {
                                 oBaseElement = null;
                                 return iReturn;
@@ -732,16 +732,16 @@ namespace ScanEngine.Core
                             GetSpywareDetails(e.NId, ref oBaseElement);
                             if (oBaseElement.ActionPerformed != cEnums.eActionType.Skipped)
                             {
-                                if (AddFoundItemsInGenericArray<string>(ref CXG2wMEOAy, sRegValueEncrypt, oBaseElement) == true)
+                                if (AddFoundItemsInGenericArray<string>(ref m_DRegistryFoundItems, sRegValueEncrypt, oBaseElement) == true)
                                 {
                                     this.TotalItemsFound++;
-                                    TWR2BR5ug5++;
+                                    m_iRegistryInfectionCount++;
 
-                                    if (FhOjuQt7XX != null)
+                                    if (m_RegistryFoundEvent != null)
                                     {
-                                        FhOjuQt7XX(this.TWR2BR5ug5, ref oBaseElement, sRegValueEncrypt);
+                                        m_RegistryFoundEvent(this.m_iRegistryInfectionCount, ref oBaseElement, sRegValueEncrypt);
                                     }
-                                    pND2WTsaM2.Add(oBaseElement);
+                                    m_CachedKeyValues.Add(oBaseElement);
                                 }
                             }
                             oBaseElement = null;
@@ -759,9 +759,9 @@ namespace ScanEngine.Core
                             oBaseElement.FoundArea = cEnums.eScanArea.RegistryValueData;
                             oBaseElement.IsParentId = true;
 
-                            string sRegValueEncrypt = nQBm5eHl2C.EncryptString(sKeyPath);
+                            string sRegValueEncrypt = m_Utils.EncryptString(sKeyPath);
 
-                            if (pND2WTsaM2.Contains(oBaseElement))
+                            if (m_CachedKeyValues.Contains(oBaseElement))
                             {
                                 oBaseElement = null;
                                 return iReturn;
@@ -770,16 +770,16 @@ namespace ScanEngine.Core
                             GetSpywareDetails(e.NId, ref oBaseElement);
                             if (oBaseElement.ActionPerformed != cEnums.eActionType.Skipped)
                             {
-                                if (AddFoundItemsInGenericArray<string>(ref CXG2wMEOAy, sRegValueEncrypt, oBaseElement) == true)
+                                if (AddFoundItemsInGenericArray<string>(ref m_DRegistryFoundItems, sRegValueEncrypt, oBaseElement) == true)
                                 {
                                     this.TotalItemsFound++;
-                                    TWR2BR5ug5++;
+                                    m_iRegistryInfectionCount++;
 
-                                    if (FhOjuQt7XX != null)
+                                    if (m_RegistryFoundEvent != null)
                                     {
-                                        FhOjuQt7XX(this.TWR2BR5ug5, ref oBaseElement, sRegValueEncrypt);
+                                        m_RegistryFoundEvent(this.m_iRegistryInfectionCount, ref oBaseElement, sRegValueEncrypt);
                                     }
-                                    pND2WTsaM2.Add(oBaseElement);
+                                    m_CachedKeyValues.Add(oBaseElement);
                                 }
                             }
                             oBaseElement = null;
@@ -792,7 +792,7 @@ namespace ScanEngine.Core
             }
             catch (Exception exp)
             {
-                nQBm5eHl2C.WriteToFile(string.Format("cScanEngine.GetRegistryType error :: {0}", exp.Message));
+                m_Utils.WriteToFile(string.Format("cScanEngine.GetRegistryType error :: {0}", exp.Message));
             }
             finally
             {
@@ -874,24 +874,24 @@ namespace ScanEngine.Core
                     oFoundItem.SpywareName = oBaseFoundItem.SpywareName;
                     oFoundItem.Category = oBaseFoundItem.Category;
 
-                    if (pND2WTsaM2.Contains(oFoundItem))
+                    if (m_CachedKeyValues.Contains(oFoundItem))
                     {
                         oFoundItem = null;
                         continue;
                     }
-                    if (AddFoundItemsInGenericArray<string>(ref CXG2wMEOAy, FullKey, oFoundItem) == true)
+                    if (AddFoundItemsInGenericArray<string>(ref m_DRegistryFoundItems, FullKey, oFoundItem) == true)
                     {
-                        m892rX1WAh++;
-                        TWR2BR5ug5++;
-                        if (FhOjuQt7XX != null)
+                        m_NumberOfItemsFound++;
+                        m_iRegistryInfectionCount++;
+                        if (m_RegistryFoundEvent != null)
                         {
-                            FhOjuQt7XX(this.TWR2BR5ug5, ref oFoundItem, FullKey);
+                            m_RegistryFoundEvent(this.m_iRegistryInfectionCount, ref oFoundItem, FullKey);
                         }
-                        pND2WTsaM2.Add(oFoundItem);
+                        m_CachedKeyValues.Add(oFoundItem);
                     }
 
                     // The child's values are reported here, and again when the recursive call
-                    // below reads that child's own values. The pND2WTsaM2.Contains check is what
+                    // below reads that child's own values. The m_CachedKeyValues.Contains check is what
                     // drops the repeat.
                     GetRegistryValueTree(oRegistry, sSubKeys, FullKey, ref oBaseFoundItem);
                     oFoundItem = null;
@@ -902,7 +902,7 @@ namespace ScanEngine.Core
             }
             catch (Exception exp)
             {
-                nQBm5eHl2C.WriteToFile(string.Format("cScanEngine.GetRegistryTree error :: {0} ' - ' {1}", FullKey, exp.Message));
+                m_Utils.WriteToFile(string.Format("cScanEngine.GetRegistryTree error :: {0} ' - ' {1}", FullKey, exp.Message));
                 return;
             }
             finally
@@ -951,20 +951,20 @@ namespace ScanEngine.Core
                             oFoundItem.SpywareName = oBaseFoundItem.SpywareName;
                             oFoundItem.Category = oBaseFoundItem.Category;
 
-                            if (pND2WTsaM2.Contains(oFoundItem))
+                            if (m_CachedKeyValues.Contains(oFoundItem))
                             {
                                 oFoundItem = null;
                                 continue;
                             }
-                            if (AddFoundItemsInGenericArray<string>(ref CXG2wMEOAy, FullKey, oFoundItem) == true)
+                            if (AddFoundItemsInGenericArray<string>(ref m_DRegistryFoundItems, FullKey, oFoundItem) == true)
                             {
-                                m892rX1WAh++;
-                                TWR2BR5ug5++;
-                                if (FhOjuQt7XX != null)
+                                m_NumberOfItemsFound++;
+                                m_iRegistryInfectionCount++;
+                                if (m_RegistryFoundEvent != null)
                                 {
-                                    FhOjuQt7XX(this.TWR2BR5ug5, ref oFoundItem, FullKey);
+                                    m_RegistryFoundEvent(this.m_iRegistryInfectionCount, ref oFoundItem, FullKey);
                                 }
-                                pND2WTsaM2.Add(oFoundItem);
+                                m_CachedKeyValues.Add(oFoundItem);
                             }
 
                             oFoundItem = null;
@@ -974,7 +974,7 @@ namespace ScanEngine.Core
             }
             catch (Exception exp)
             {
-                nQBm5eHl2C.WriteToFile(string.Format("cScanEngine.GetRegistryValueTree error :: {0} ' - ' {1}", FullKey, exp.Message));
+                m_Utils.WriteToFile(string.Format("cScanEngine.GetRegistryValueTree error :: {0} ' - ' {1}", FullKey, exp.Message));
             }
         }
         #endregion

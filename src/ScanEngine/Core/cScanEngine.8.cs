@@ -50,8 +50,8 @@ namespace ScanEngine.Core
                 {
                     // For a file taken out of an archive, the archive path is checked first, so
                     // excluding an archive skips every entry scanned from it.
-                    if (e1Bj9Eau6i.BinarySearch(oExclusion.te4vR6aGmVY) > -1) return false;
-                    if (gZFjO3h7KF.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.te4vR6aGmVY, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0) return false;
+                    if (m_IgnoredFiles.BinarySearch(oExclusion.te4vR6aGmVY) > -1) return false;
+                    if (m_ExcludedFiles.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.te4vR6aGmVY, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0) return false;
 
                     // Builds the display name from the archive path, the separator, the entry's
                     // file name and a closing brace. For example, with cookies "c:\a.zip" and path
@@ -63,8 +63,8 @@ namespace ScanEngine.Core
                     oFiles.PackedType = cEnums.ePackedType.CompressedZip;
                 }
 
-                if (e1Bj9Eau6i.BinarySearch(oExclusion.nJevRRRbuxA) > -1) return false;
-                if (gZFjO3h7KF.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.nJevRRRbuxA, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0) return false;
+                if (m_IgnoredFiles.BinarySearch(oExclusion.nJevRRRbuxA) > -1) return false;
+                if (m_ExcludedFiles.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.nJevRRRbuxA, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0) return false;
 
                 eScanResult oResult = eScanResult.SCAN_RESULT_UNDEFINED;
                 try
@@ -80,7 +80,7 @@ namespace ScanEngine.Core
                         // If PE Scanning is successful, get the signature type
                         if (oScanFile.SignatureType == eSignatureType.MD5HASH)
                         {
-                            oBaseResult = SearchInGenericCollection<ulong>(oScanFile.Md5Signature, ref D7R2K8q7ZC);
+                            oBaseResult = SearchInGenericCollection<ulong>(oScanFile.Md5Signature, ref m_Md5Keys);
 
                             if (oBaseResult != null)
                             {
@@ -89,8 +89,8 @@ namespace ScanEngine.Core
                                 if (oScanFile.IsDigitallySigned)
                                 {
                                     // A match is dropped when the file's signer public key is in
-                                    // w842ee7bTn. BinarySearch needs that list sorted.
-                                    if (w842ee7bTn.BinarySearch(oScanFile.PublicKey) > -1)
+                                    // m_DigSignKeys. BinarySearch needs that list sorted.
+                                    if (m_DigSignKeys.BinarySearch(oScanFile.PublicKey) > -1)
                                     {
                                         oScanFile = null;
                                         return false;
@@ -105,7 +105,7 @@ namespace ScanEngine.Core
                                 oFiles.Value_2 = oScanFile.Md5Signature.ToString();
                                 oFiles.Value_3 = oScanFile.Signature.ToString();
 
-                                oFiles.Value_4 = nQBm5eHl2C.getMD5(oExclusion.nJevRRRbuxA);
+                                oFiles.Value_4 = m_Utils.getMD5(oExclusion.nJevRRRbuxA);
                                 oFiles.Value_5 = string.Format(Resources.frmMain.STRING_SIGNATURENAMECAPTION, oScanFile.PublicKey.ToString(), oScanFile.DigSignSubject);
                                 oFiles.DisplayValue = sFullName;
                                 oFiles.FoundType = cEnums.eDbType.Md5;
@@ -127,14 +127,14 @@ namespace ScanEngine.Core
                         }
                         else if (oScanFile.SignatureType == eSignatureType.STRINGHASH)
                         {
-                            oBaseResult = SearchInGenericCollection<ulong>(oScanFile.Signature, ref DRT24apeTB);
+                            oBaseResult = SearchInGenericCollection<ulong>(oScanFile.Signature, ref m_FileSignatureKeys);
                             if (oBaseResult != null)
                             {
                                 // verify digital signature while Malware found 
                                 oScanFile.VerifyDigitalSignature();
                                 if (oScanFile.IsDigitallySigned)
                                 {
-                                    if (w842ee7bTn.BinarySearch(oScanFile.PublicKey) > -1)
+                                    if (m_DigSignKeys.BinarySearch(oScanFile.PublicKey) > -1)
                                     {
                                         oScanFile = null;
                                         return false; ;
@@ -148,7 +148,7 @@ namespace ScanEngine.Core
                                 oFiles.Value_3 = oScanFile.Signature.ToString();
                                 oFiles.DisplayValue = sFullName;
                                 oFiles.FoundType = cEnums.eDbType.FileSignature;
-                                oFiles.Value_4 = nQBm5eHl2C.getMD5(oExclusion.nJevRRRbuxA);
+                                oFiles.Value_4 = m_Utils.getMD5(oExclusion.nJevRRRbuxA);
                                 oFiles.Value_5 = string.Format(Resources.frmMain.STRING_SIGNATURENAMECAPTION, oScanFile.PublicKey.ToString(), oScanFile.DigSignSubject);
                                 oDbTypeToSearch = cEnums.eDbType.FileSignature;
 
@@ -182,7 +182,7 @@ namespace ScanEngine.Core
                         string sFilePath = oExclusion.nJevRRRbuxA.ToLower();
                         // The CRC is taken over the normalized, lower-cased path, so path database
                         // entries only match if they were hashed the same way.
-                        nBTmz84iLb.ValidateFilePath(ref sFilePath);
+                        m_FileCacheManager.ValidateFilePath(ref sFilePath);
 
                         // Encoding.Default is the system ANSI code page, so characters outside it
                         // become '?' before hashing. The resulting CRC depends on the machine's
@@ -193,7 +193,7 @@ namespace ScanEngine.Core
 
                         if (!string.IsNullOrEmpty(sFilePath))
                         {
-                            oBaseResult = SearchInGenericCollection<ulong>(nCrc, ref CdR2sQ2q2c);
+                            oBaseResult = SearchInGenericCollection<ulong>(nCrc, ref m_FilePathKeys);
 
                             if (oBaseResult != null)
                             {
@@ -201,7 +201,7 @@ namespace ScanEngine.Core
                                 oScanFile.VerifyDigitalSignature();
                                 if (oScanFile.IsDigitallySigned)
                                 {
-                                    if (w842ee7bTn.BinarySearch(oScanFile.PublicKey) > -1)
+                                    if (m_DigSignKeys.BinarySearch(oScanFile.PublicKey) > -1)
                                     {
                                         oScanFile = null;
                                         return false;
@@ -213,19 +213,19 @@ namespace ScanEngine.Core
                                 oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.te4vR6aGmVY : oExclusion.nJevRRRbuxA;
                                 oFiles.Value_2 = oScanFile.Md5Signature.ToString();
                                 oFiles.Value_3 = oScanFile.Signature.ToString();
-                                oFiles.Value_4 = nQBm5eHl2C.getMD5(oExclusion.nJevRRRbuxA);
+                                oFiles.Value_4 = m_Utils.getMD5(oExclusion.nJevRRRbuxA);
                                 oFiles.Value_5 = string.Format(Resources.frmMain.STRING_SIGNATURENAMECAPTION, oScanFile.PublicKey.ToString(), oScanFile.DigSignSubject);
                                 oFiles.DisplayValue = sFullName;
                                 oFiles.FoundType = cEnums.eDbType.FilePaths;
 
                                 oDbTypeToSearch = cEnums.eDbType.FilePaths;
-                                // When swS0BriLtv accepts the matched path, its shortcut target is
+                                // When IsShortcut accepts the matched path, its shortcut target is
                                 // also reported. This happens only if the target is local and
                                 // exists, and it uses the same hash and malware info as the
                                 // shortcut.
-                                if (nQBm5eHl2C.IsShortcut(oExclusion.nJevRRRbuxA))
+                                if (m_Utils.IsShortcut(oExclusion.nJevRRRbuxA))
                                 {
-                                    string sTargetPath = nQBm5eHl2C.GetShortcutTargetFile(oExclusion.nJevRRRbuxA);
+                                    string sTargetPath = m_Utils.GetShortcutTargetFile(oExclusion.nJevRRRbuxA);
 
                                     if (!string.IsNullOrEmpty(sTargetPath))
                                     {
@@ -235,7 +235,7 @@ namespace ScanEngine.Core
 
                                             cFoundItems cf = new cFoundItems();
                                             cf.Value_1 = sTargetPath;
-                                            cf.Value_2 = nQBm5eHl2C.getMD5(sTargetPath);
+                                            cf.Value_2 = m_Utils.getMD5(sTargetPath);
                                             cf.Value_3 = string.Empty;
                                             cf.DisplayValue = sTargetPath;
                                             cf.FoundType = cEnums.eDbType.FilePaths;
@@ -277,13 +277,13 @@ namespace ScanEngine.Core
                 catch (Exception ex)
                 {
                     // Any failure while scanning is logged and treated as no detection.
-                    nQBm5eHl2C.WriteToFile(string.Format(Resources.frmMain.LOGS_ERROR_CODE, this.ToString(), ex.Message));
+                    m_Utils.WriteToFile(string.Format(Resources.frmMain.LOGS_ERROR_CODE, this.ToString(), ex.Message));
                     return false;
                 }
             }
             catch (Exception ex)
             {
-                nQBm5eHl2C.WriteToFile(string.Format(Resources.frmMain.LOGS_ERROR_CODE, this.ToString(), ex.Message));
+                m_Utils.WriteToFile(string.Format(Resources.frmMain.LOGS_ERROR_CODE, this.ToString(), ex.Message));
                 return false;
             }
             return false;
@@ -308,22 +308,22 @@ namespace ScanEngine.Core
                 string sFullName = oExclusion.TonvRFQp2Mm;
                 if (!string.IsNullOrEmpty(oExclusion.gDBvR45lDst))
                 {
-                    if (this.e1Bj9Eau6i.BinarySearch(oExclusion.gDBvR45lDst) > -1)
+                    if (this.m_IgnoredFiles.BinarySearch(oExclusion.gDBvR45lDst) > -1)
                     {
                         return false;
                     }
-                    if (this.gZFjO3h7KF.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.gDBvR45lDst, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0)
+                    if (this.m_ExcludedFiles.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.gDBvR45lDst, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0)
                     {
                         return false;
                     }
                     sFullName = oExclusion.gDBvR45lDst + cGlobal.STRING_COOKIESEPERATOR + oExclusion.TonvRFQp2Mm.Substring(oExclusion.TonvRFQp2Mm.LastIndexOf(cGlobal.STRING_BACKSLASH) + 1) + cGlobal.STRING_BRACESCLOSE;
                     oFiles.PackedType = cEnums.ePackedType.CompressedZip;
                 }
-                if (this.e1Bj9Eau6i.BinarySearch(oExclusion.TonvRFQp2Mm) > -1)
+                if (this.m_IgnoredFiles.BinarySearch(oExclusion.TonvRFQp2Mm) > -1)
                 {
                     return false;
                 }
-                if (this.gZFjO3h7KF.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.TonvRFQp2Mm, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0)
+                if (this.m_ExcludedFiles.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.TonvRFQp2Mm, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0)
                 {
                     return false;
                 }
@@ -333,7 +333,7 @@ namespace ScanEngine.Core
                 string sFileSign = string.Empty;
                 long nFileSize = 0L;
 
-                cEnums.eFileType oFileType = nQBm5eHl2C.isFilePE(oExclusion.TonvRFQp2Mm, out nFileSize);
+                cEnums.eFileType oFileType = m_Utils.isFilePE(oExclusion.TonvRFQp2Mm, out nFileSize);
                 // Hash lookups run only for files not typed NONPE and strictly smaller than
                 // cGlobal.nMaxFileSize. Other files go straight to the path lookup.
                 if (!oFileType.Equals(cEnums.eFileType.NONPE) && nFileSize < cGlobal.nMaxFileSize)
@@ -344,19 +344,19 @@ namespace ScanEngine.Core
                     {
                         return false;
                     }
-                    sMd5 = nQBm5eHl2C.getMD5(oExclusion.TonvRFQp2Mm);
+                    sMd5 = m_Utils.getMD5(oExclusion.TonvRFQp2Mm);
                     if (!string.IsNullOrEmpty(sMd5))
                     {
-                        nMd5Crc = nQBm5eHl2C.getUnmanagedFileCrc(sMd5);
-                        // The MD5 text is reduced to a CRC before lookup, so D7R2K8q7ZC must hold
+                        nMd5Crc = m_Utils.getUnmanagedFileCrc(sMd5);
+                        // The MD5 text is reduced to a CRC before lookup, so m_Md5Keys must hold
                         // CRCs computed by getUnmanagedFileCrc.
-                        oBaseResult = this.SearchInGenericCollection<ulong>(nMd5Crc, ref this.D7R2K8q7ZC);
+                        oBaseResult = this.SearchInGenericCollection<ulong>(nMd5Crc, ref this.m_Md5Keys);
                         if (oBaseResult != null)
                         {
                             nFileHashCode = nMd5Crc;
                             oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.gDBvR45lDst : oExclusion.TonvRFQp2Mm;
                             oFiles.Value_2 = sMd5;
-                            oFiles.Value_3 = nQBm5eHl2C.getFileSign(oExclusion.TonvRFQp2Mm);
+                            oFiles.Value_3 = m_Utils.getFileSign(oExclusion.TonvRFQp2Mm);
                             oFiles.DisplayValue = sFullName;
                             oFiles.FoundType = cEnums.eDbType.Md5;
                             oDbTypeToSearch = cEnums.eDbType.Md5;
@@ -367,11 +367,11 @@ namespace ScanEngine.Core
                     // that are not NONPE get only the MD5 lookup.
                     if (oFileType.Equals(cEnums.eFileType.PE) && !string.IsNullOrEmpty(sMd5))
                     {
-                        sFileSign = nQBm5eHl2C.getFileSign(oExclusion.TonvRFQp2Mm);
+                        sFileSign = m_Utils.getFileSign(oExclusion.TonvRFQp2Mm);
                         if (!string.IsNullOrEmpty(sFileSign))
                         {
-                            nSignCrc = nQBm5eHl2C.getUnmanagedFileCrc(sFileSign);
-                            oBaseResult = this.SearchInGenericCollection<ulong>(nSignCrc, ref this.DRT24apeTB);
+                            nSignCrc = m_Utils.getUnmanagedFileCrc(sFileSign);
+                            oBaseResult = this.SearchInGenericCollection<ulong>(nSignCrc, ref this.m_FileSignatureKeys);
                             if (oBaseResult != null)
                             {
                                 nFileHashCode = nSignCrc;
@@ -388,13 +388,13 @@ namespace ScanEngine.Core
                 }
                 ulong nPathCrc = 0uL;
                 string sFilePath = oExclusion.TonvRFQp2Mm.ToLower();
-                this.nBTmz84iLb.ValidateFilePath(ref sFilePath);
+                this.m_FileCacheManager.ValidateFilePath(ref sFilePath);
                 // This uses getUnmanagedFileCrc on the path, while ScanFilesInSystem uses Crc64New
                 // over ANSI bytes.
-                nPathCrc = nQBm5eHl2C.getUnmanagedFileCrc(sFilePath);
+                nPathCrc = m_Utils.getUnmanagedFileCrc(sFilePath);
                 if (!string.IsNullOrEmpty(sFilePath))
                 {
-                    oBaseResult = this.SearchInGenericCollection<ulong>(nPathCrc, ref this.CdR2sQ2q2c);
+                    oBaseResult = this.SearchInGenericCollection<ulong>(nPathCrc, ref this.m_FilePathKeys);
                     if (oBaseResult != null)
                     {
                         nFileHashCode = nPathCrc;
@@ -405,16 +405,16 @@ namespace ScanEngine.Core
                         oFiles.DisplayValue = sFullName;
                         oFiles.FoundType = cEnums.eDbType.FilePaths;
                         oDbTypeToSearch = cEnums.eDbType.FilePaths;
-                        if (nQBm5eHl2C.IsShortcut(oExclusion.TonvRFQp2Mm))
+                        if (m_Utils.IsShortcut(oExclusion.TonvRFQp2Mm))
                         {
-                            string sTargetPath = nQBm5eHl2C.GetShortcutTargetFile(oExclusion.TonvRFQp2Mm);
+                            string sTargetPath = m_Utils.GetShortcutTargetFile(oExclusion.TonvRFQp2Mm);
                             if (!string.IsNullOrEmpty(sTargetPath) && !cWin32APIs.PathIsNetworkPath(sTargetPath) && File.Exists(sTargetPath))
                             {
                                 ulong nHashCode = nPathCrc;
                                 cFoundItems oTargetFile = new cFoundItems
                                 {
                                     Value_1 = sTargetPath,
-                                    Value_2 = nQBm5eHl2C.getMD5(sTargetPath),
+                                    Value_2 = m_Utils.getMD5(sTargetPath),
                                     Value_3 = string.Empty,
                                     DisplayValue = sTargetPath,
                                     FoundType = cEnums.eDbType.FilePaths
@@ -431,7 +431,7 @@ namespace ScanEngine.Core
             }
             catch (Exception ex)
             {
-                nQBm5eHl2C.WriteToFile(string.Format(Resources.frmMain.LOGS_ERROR_CODE, this.ToString(), ex.Message));
+                m_Utils.WriteToFile(string.Format(Resources.frmMain.LOGS_ERROR_CODE, this.ToString(), ex.Message));
                 return false;
             }
             return false;
@@ -476,73 +476,73 @@ namespace ScanEngine.Core
                 if (m_ScanType == cEnums.eScanType.None)
                     return;
 
-                if (O7222gfQKw == null)
-                    O7222gfQKw = new cProgressArgs();
+                if (m_ScanProgressArgs == null)
+                    m_ScanProgressArgs = new cProgressArgs();
 
-                if (KhR2jX8dN7 != null)
+                if (m_ShowScanProgressEvent != null)
                 {
-                    O7222gfQKw.PrintOnNewLine = true;
-                    O7222gfQKw.CustomMessage = cResourceManager.LoadString(17549);
-                    KhR2jX8dN7(O7222gfQKw);
+                    m_ScanProgressArgs.PrintOnNewLine = true;
+                    m_ScanProgressArgs.CustomMessage = cResourceManager.LoadString(17549);
+                    m_ShowScanProgressEvent(m_ScanProgressArgs);
                 }
 
-                lICmNpGbW6.oShowResultProgress += new cLoadDatabase.delLoadResultProgress(oUnrar_oShowProgress);
+                m_BuildDatabase.oShowResultProgress += new cLoadDatabase.delLoadResultProgress(oUnrar_oShowProgress);
 
-                lICmNpGbW6.LoadResultSetArray<System.String>(ref aYq2XPwnCe, cEnums.eDbType.Cookies);
-                lICmNpGbW6.LoadResultSetArray<System.String>(ref Xwk2xgvAVe, cEnums.eDbType.FilePathFIX);                    
+                m_BuildDatabase.LoadResultSetArray<System.String>(ref m_DCookiesFoundItems, cEnums.eDbType.Cookies);
+                m_BuildDatabase.LoadResultSetArray<System.String>(ref m_DFixFilePathFoundItems, cEnums.eDbType.FilePathFIX);                    
 
-                lICmNpGbW6.LoadResultSetArray<UInt64>(ref d4X2ZJW37q, cEnums.eDbType.Md5);                
-                lICmNpGbW6.LoadResultSetArray<UInt64>(ref CZx2IJmGAX, cEnums.eDbType.FilePaths);
-                lICmNpGbW6.LoadResultSetArray<UInt64>(ref up921Tf2W6, cEnums.eDbType.Folders);
-                lICmNpGbW6.LoadResultSetArray<UInt64>(ref PBA2CbmYKB, cEnums.eDbType.FileSignature);
-                lICmNpGbW6.LoadResultSetArray<System.String>(ref CXG2wMEOAy, cEnums.eDbType.Registry);
+                m_BuildDatabase.LoadResultSetArray<UInt64>(ref m_DMd5FoundItems, cEnums.eDbType.Md5);                
+                m_BuildDatabase.LoadResultSetArray<UInt64>(ref m_DFilePathsFoundItems, cEnums.eDbType.FilePaths);
+                m_BuildDatabase.LoadResultSetArray<UInt64>(ref m_DFoldersFoundItems, cEnums.eDbType.Folders);
+                m_BuildDatabase.LoadResultSetArray<UInt64>(ref m_DFileSignatureFoundItems, cEnums.eDbType.FileSignature);
+                m_BuildDatabase.LoadResultSetArray<System.String>(ref m_DRegistryFoundItems, cEnums.eDbType.Registry);
                          
-                if (uMp2DEwvcI != null)
+                if (m_InitializeScanResultEvent != null)
                 {
                     string sDetail = string.Format(Resources.frmMain.LOGS_CLOSING_DATABASE, DateTime.Now);
-                    uMp2DEwvcI(sDetail);
+                    m_InitializeScanResultEvent(sDetail);
                 }
 
                 // String-keyed and hash-keyed result sets all merge into the same final
                 // dictionary.
-                lICmNpGbW6.CreateFinalList<System.String>(aYq2XPwnCe, ref gpF2oJpb7e);
-                lICmNpGbW6.CreateFinalList<System.String>(Xwk2xgvAVe, ref gpF2oJpb7e);                    
+                m_BuildDatabase.CreateFinalList<System.String>(m_DCookiesFoundItems, ref m_DFinalResultList);
+                m_BuildDatabase.CreateFinalList<System.String>(m_DFixFilePathFoundItems, ref m_DFinalResultList);                    
                 
-                lICmNpGbW6.CreateFinalList<UInt64>(d4X2ZJW37q, ref gpF2oJpb7e);
-                lICmNpGbW6.CreateFinalList<UInt64>(CZx2IJmGAX, ref gpF2oJpb7e);
-                lICmNpGbW6.CreateFinalList<UInt64>(up921Tf2W6, ref gpF2oJpb7e);
-                lICmNpGbW6.CreateFinalList<UInt64>(PBA2CbmYKB, ref gpF2oJpb7e);
-                lICmNpGbW6.CreateFinalList<System.String>(CXG2wMEOAy, ref gpF2oJpb7e);
+                m_BuildDatabase.CreateFinalList<UInt64>(m_DMd5FoundItems, ref m_DFinalResultList);
+                m_BuildDatabase.CreateFinalList<UInt64>(m_DFilePathsFoundItems, ref m_DFinalResultList);
+                m_BuildDatabase.CreateFinalList<UInt64>(m_DFoldersFoundItems, ref m_DFinalResultList);
+                m_BuildDatabase.CreateFinalList<UInt64>(m_DFileSignatureFoundItems, ref m_DFinalResultList);
+                m_BuildDatabase.CreateFinalList<System.String>(m_DRegistryFoundItems, ref m_DFinalResultList);
 
                 // The Windows settings group is added after all database result sets. It uses
                 // Dictionary.Add, so an existing entry with the same key makes the merge fail
                 // inside the callee, and the failure is only logged.
-                Merge_WindowsSettings_ResultIn_FinalList(ref gpF2oJpb7e);
+                Merge_WindowsSettings_ResultIn_FinalList(ref m_DFinalResultList);
 
                 // Cleared only after CreateFinalList has consumed them.
-                aYq2XPwnCe.Clear();
-                d4X2ZJW37q.Clear();
-                CZx2IJmGAX.Clear();
-                Xwk2xgvAVe.Clear();
-                up921Tf2W6.Clear();
-                PBA2CbmYKB.Clear();
-                CXG2wMEOAy.Clear();
+                m_DCookiesFoundItems.Clear();
+                m_DMd5FoundItems.Clear();
+                m_DFilePathsFoundItems.Clear();
+                m_DFixFilePathFoundItems.Clear();
+                m_DFoldersFoundItems.Clear();
+                m_DFileSignatureFoundItems.Clear();
+                m_DRegistryFoundItems.Clear();
 
                 // Drops every final-list entry whose key contains the cookie separator. Except
                 // compares whole key/value pairs, which match because both sides come from the
                 // same dictionary.
-                Dictionary<string, List<cFoundItems>> toBePurged = gpF2oJpb7e.Where(rowresults => rowresults.Key.Contains(Resources.frmMain.STRING_COOKIESEPERATOR)).ToDictionary(r => r.Key, r => r.Value);
-                gpF2oJpb7e = gpF2oJpb7e.Except(toBePurged).ToDictionary(r => r.Key, r => r.Value);
+                Dictionary<string, List<cFoundItems>> toBePurged = m_DFinalResultList.Where(rowresults => rowresults.Key.Contains(Resources.frmMain.STRING_COOKIESEPERATOR)).ToDictionary(r => r.Key, r => r.Value);
+                m_DFinalResultList = m_DFinalResultList.Except(toBePurged).ToDictionary(r => r.Key, r => r.Value);
 
                 toBePurged = null;
                 GC.Collect();
 
-                if (yb62iMMaNe != null)
-                    yb62iMMaNe(String.Format(Resources.frmMain.LOGS_SCAN_SUMMARY_INFECTIONCOUNTS, m892rX1WAh, DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()));
+                if (m_ScanResultLoadCompleteEvent != null)
+                    m_ScanResultLoadCompleteEvent(String.Format(Resources.frmMain.LOGS_SCAN_SUMMARY_INFECTIONCOUNTS, m_NumberOfItemsFound, DateTime.Now.ToLongDateString(), DateTime.Now.ToLongTimeString()));
             }
             catch (Exception ex)
             {
-                nQBm5eHl2C.WriteToFile(string.Format(Resources.frmMain.LOGS_SEARCHSCAN_COMPLETED, ex.Message));
+                m_Utils.WriteToFile(string.Format(Resources.frmMain.LOGS_SEARCHSCAN_COMPLETED, ex.Message));
             }
         }                
 
@@ -596,7 +596,7 @@ namespace ScanEngine.Core
             }
             catch (Exception ex)
             {
-                nQBm5eHl2C.WriteToFile(string.Format(Resources.frmMain.LOGS_ERROR_CODE, ex.Message));
+                m_Utils.WriteToFile(string.Format(Resources.frmMain.LOGS_ERROR_CODE, ex.Message));
             }
             return bMerged;
         }

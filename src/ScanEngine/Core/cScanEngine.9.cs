@@ -20,8 +20,8 @@ namespace ScanEngine.Core
     public partial class cScanEngine
     {
         /// <summary>
-        /// Two modes are handled. The first flag quarantines through l0c26wV1y6, and the else-if
-        /// flag deletes through Jp92J4IRjc. If neither flag is set, nothing happens. Any exception
+        /// Two modes are handled. The first flag quarantines through m_QuarantineSpyware, and the else-if
+        /// flag deletes through m_DeleteEngine. If neither flag is set, nothing happens. Any exception
         /// is only logged and is never rethrown to the caller.
         /// </summary>
         public void RemoveSpywares(Boolean nShowConfirm = true)
@@ -30,17 +30,17 @@ namespace ScanEngine.Core
 
             try
             {
-                if (s3vjWcFmR1)
+                if (m_bQuarantineOn)
                 {
-                    if (gpF2oJpb7e.Count > 0)
+                    if (m_DFinalResultList.Count > 0)
                     {
                         bool blnRemSpyware = false;
 
                         // In quarantine mode, a null confirmation callback means the run goes
                         // ahead without asking. nShowConfirm is ignored on this path.
-                        if (U452y0G2BM != null)
+                        if (m_AskForConfirmationEvent != null)
                         {
-                            blnRemSpyware = U452y0G2BM(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(-633246214)) ^ 631798386)));
+                            blnRemSpyware = m_AskForConfirmationEvent(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(-633246214)) ^ 631798386)));
                         }
                         else
                         {
@@ -51,20 +51,20 @@ namespace ScanEngine.Core
                         {
                             // Clear any abort left over from an earlier run, or this new
                             // quarantine could stop as soon as it starts.
-                            if (l0c26wV1y6.AbortQuarantine) l0c26wV1y6.AbortQuarantine = false;
+                            if (m_QuarantineSpyware.AbortQuarantine) m_QuarantineSpyware.AbortQuarantine = false;
 
-                            string sQuarantineLocation = Path.Combine(nQBm5eHl2C.GetCompanyName(), nQBm5eHl2C.GetProductName());
+                            string sQuarantineLocation = Path.Combine(m_Utils.GetCompanyName(), m_Utils.GetProductName());
                             // Set the destination before QuarantineItem runs, because the
                             // quarantine object reads it during processing.
-                            l0c26wV1y6.QuarantineLocation = Path.Combine(nQBm5eHl2C.getAppDataApplicationPath(), QuarantineFolderName);
+                            m_QuarantineSpyware.QuarantineLocation = Path.Combine(m_Utils.getAppDataApplicationPath(), QuarantineFolderName);
 
                             // Set the current action before the call, so observers see the state
                             // while items are processed.
-                            xKfjtDSQgl = cEnums.eCurrentAction.Quarantine_In_Progress;
+                            m_CurrentAction = cEnums.eCurrentAction.Quarantine_In_Progress;
                             // The found-items map is passed by ref and may be changed or replaced
                             // by the callee. The true flag is the difference from the
                             // optional-removal path, which passes false.
-                            l0c26wV1y6.QuarantineItem<string>(ref gpF2oJpb7e, m892rX1WAh, true);
+                            m_QuarantineSpyware.QuarantineItem<string>(ref m_DFinalResultList, m_NumberOfItemsFound, true);
                         }
                         else
                         {
@@ -76,19 +76,19 @@ namespace ScanEngine.Core
                         Console.WriteLine(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(1228123787 + -1736513045) ^ -509186932)));
                     }
                 }
-                else if (No7jZYJTRA)
+                else if (m_bDeleteOn)
                 {
-                    if (gpF2oJpb7e.Count > 0)
+                    if (m_DFinalResultList.Count > 0)
                     {
                         bool blnRemSpyware = false;
 
                         // In delete mode, nShowConfirm only matters when a callback exists.
                         // Without one, the user is always asked on the console.
-                        if (U452y0G2BM != null)
+                        if (m_AskForConfirmationEvent != null)
                         {
                             if (nShowConfirm)
                             {
-                                blnRemSpyware = U452y0G2BM(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1775149886 >> 3 ^ 221199601)));
+                                blnRemSpyware = m_AskForConfirmationEvent(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1775149886 >> 3 ^ 221199601)));
                             }
                             else
                             {
@@ -108,18 +108,18 @@ namespace ScanEngine.Core
                         {
                             // Stop any run already in progress before starting a new one, so two
                             // runs don't work on the same list.
-                            if (Jp92J4IRjc.IsQuarantineAlreadyInProgress()) Jp92J4IRjc.StopProcessing(false);
+                            if (m_DeleteEngine.IsQuarantineAlreadyInProgress()) m_DeleteEngine.StopProcessing(false);
 
-                            string sQuarantineLocation = Path.Combine(nQBm5eHl2C.GetCompanyName(), nQBm5eHl2C.GetProductName());
+                            string sQuarantineLocation = Path.Combine(m_Utils.GetCompanyName(), m_Utils.GetProductName());
 
                             // Register the notification callbacks before QuarantineItem, so
                             // messages raised during the run reach this engine.
-                            Jp92J4IRjc.ShowPopupMsg(new clsScanFiles.delShowPopupMsg(ShowPopupMsg));
-                            Jp92J4IRjc.ShowDoSNotification(new clsScanFiles.delShowDoSNotification(ShowDoSNotification));
-                            Jp92J4IRjc.BlockedFilesNotification(new clsScanFiles.delBlockedFilesNotification(BlockedFilesNotification));
+                            m_DeleteEngine.ShowPopupMsg(new clsScanFiles.delShowPopupMsg(ShowPopupMsg));
+                            m_DeleteEngine.ShowDoSNotification(new clsScanFiles.delShowDoSNotification(ShowDoSNotification));
+                            m_DeleteEngine.BlockedFilesNotification(new clsScanFiles.delBlockedFilesNotification(BlockedFilesNotification));
 
-                            xKfjtDSQgl = cEnums.eCurrentAction.Delete_In_Progress;
-                            Jp92J4IRjc.QuarantineItem<string>(ref gpF2oJpb7e, m892rX1WAh);
+                            m_CurrentAction = cEnums.eCurrentAction.Delete_In_Progress;
+                            m_DeleteEngine.QuarantineItem<string>(ref m_DFinalResultList, m_NumberOfItemsFound);
                         }
                         else
                         {
@@ -134,7 +134,7 @@ namespace ScanEngine.Core
             }
             catch (Exception ex)
             {
-                nQBm5eHl2C.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1169195065 << 5 ^ -1241059330), ex.Message));
+                m_Utils.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1169195065 << 5 ^ -1241059330), ex.Message));
             }
 
             #endregion
@@ -147,15 +147,15 @@ namespace ScanEngine.Core
         /// </summary>
         public void RemoveOptionalSpywares()
         {
-            if (s3vjWcFmR1)
+            if (m_bQuarantineOn)
             {
-                if (gpF2oJpb7e.Count > 0)
+                if (m_DFinalResultList.Count > 0)
                 {
                     bool blnRemSpyware = false;
 
-                    if (U452y0G2BM != null)
+                    if (m_AskForConfirmationEvent != null)
                     {
-                        blnRemSpyware = U452y0G2BM(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1587279458 ^ -1592509176 ^ -6741218)));
+                        blnRemSpyware = m_AskForConfirmationEvent(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1587279458 ^ -1592509176 ^ -6741218)));
                     }
                     else
                     {
@@ -164,21 +164,21 @@ namespace ScanEngine.Core
 
                     if (blnRemSpyware)
                     {
-                        if (l0c26wV1y6.AbortQuarantine) l0c26wV1y6.AbortQuarantine = false;
+                        if (m_QuarantineSpyware.AbortQuarantine) m_QuarantineSpyware.AbortQuarantine = false;
 
-                        string sQuarantineLocation = Path.Combine(nQBm5eHl2C.GetCompanyName(), nQBm5eHl2C.GetProductName());
-                        l0c26wV1y6.QuarantineLocation = Path.Combine(nQBm5eHl2C.getAppDataApplicationPath(), QuarantineFolderName);
+                        string sQuarantineLocation = Path.Combine(m_Utils.GetCompanyName(), m_Utils.GetProductName());
+                        m_QuarantineSpyware.QuarantineLocation = Path.Combine(m_Utils.getAppDataApplicationPath(), QuarantineFolderName);
 
                         // Exclude all PUA (Potentially Unwanted Applications) (Threat Level = 3)...
-                        var objQuarantineList = gpF2oJpb7e.ToDictionary(x => x.Key, x => x.Value).Where(x => x
+                        var objQuarantineList = m_DFinalResultList.ToDictionary(x => x.Key, x => x.Value).Where(x => x
                             .Value.Any(y => y.ThreatLevel != 3)).ToDictionary(x => x
                             .Key, x => x.Value.Where(y => y.ThreatLevel != 3).ToList());
 
-                        xKfjtDSQgl = cEnums.eCurrentAction.Quarantine_In_Progress;
+                        m_CurrentAction = cEnums.eCurrentAction.Quarantine_In_Progress;
                         // A filtered copy is passed, so the stored found-items map is not narrowed
                         // by this call. Example: {A:[3,5], B:[3]} becomes {A:[5]}. Key B is
                         // dropped entirely because it held only level-3 items.
-                        l0c26wV1y6.QuarantineItem<string>(ref objQuarantineList, m892rX1WAh, false);
+                        m_QuarantineSpyware.QuarantineItem<string>(ref objQuarantineList, m_NumberOfItemsFound, false);
                     }
                     else
                     {
@@ -190,15 +190,15 @@ namespace ScanEngine.Core
                     Console.WriteLine(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(726665166 ^ 725938996)));
                 }
             }
-            else if (No7jZYJTRA)
+            else if (m_bDeleteOn)
             {
-                if (gpF2oJpb7e.Count > 0)
+                if (m_DFinalResultList.Count > 0)
                 {
                     bool blnRemSpyware = false;
 
-                    if (U452y0G2BM != null)
+                    if (m_AskForConfirmationEvent != null)
                     {
-                        blnRemSpyware = U452y0G2BM(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(282599721 ^ 281987519)));
+                        blnRemSpyware = m_AskForConfirmationEvent(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(282599721 ^ 281987519)));
                     }
                     else
                     {
@@ -208,16 +208,16 @@ namespace ScanEngine.Core
 
                     if (blnRemSpyware)
                     {
-                        if (Jp92J4IRjc.IsQuarantineAlreadyInProgress()) Jp92J4IRjc.StopProcessing(false);
+                        if (m_DeleteEngine.IsQuarantineAlreadyInProgress()) m_DeleteEngine.StopProcessing(false);
 
-                        string sQuarantineLocation = Path.Combine(nQBm5eHl2C.GetCompanyName(), nQBm5eHl2C.GetProductName());
+                        string sQuarantineLocation = Path.Combine(m_Utils.GetCompanyName(), m_Utils.GetProductName());
 
-                        Jp92J4IRjc.ShowPopupMsg(new clsScanFiles.delShowPopupMsg(ShowPopupMsg));
-                        Jp92J4IRjc.ShowDoSNotification(new clsScanFiles.delShowDoSNotification(ShowDoSNotification));
-                        Jp92J4IRjc.BlockedFilesNotification(new clsScanFiles.delBlockedFilesNotification(BlockedFilesNotification));
+                        m_DeleteEngine.ShowPopupMsg(new clsScanFiles.delShowPopupMsg(ShowPopupMsg));
+                        m_DeleteEngine.ShowDoSNotification(new clsScanFiles.delShowDoSNotification(ShowDoSNotification));
+                        m_DeleteEngine.BlockedFilesNotification(new clsScanFiles.delBlockedFilesNotification(BlockedFilesNotification));
 
-                        xKfjtDSQgl = cEnums.eCurrentAction.Delete_In_Progress;
-                        Jp92J4IRjc.QuarantineItem<string>(ref gpF2oJpb7e, m892rX1WAh);
+                        m_CurrentAction = cEnums.eCurrentAction.Delete_In_Progress;
+                        m_DeleteEngine.QuarantineItem<string>(ref m_DFinalResultList, m_NumberOfItemsFound);
                     }
                     else
                     {
@@ -249,8 +249,8 @@ namespace ScanEngine.Core
             {
                 // Open the database and clear the old data before the loop, so every insert in
                 // this call goes into a fresh state.
-                gUq2RhqF9x.CreateConnection(nQBm5eHl2C.getAppDataApplicationPath(), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(346932815 ^ 347655033), false, true);
-                gUq2RhqF9x.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(617416278 ^ 618393464));
+                m_SqliteFunction.CreateConnection(m_Utils.getAppDataApplicationPath(), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(346932815 ^ 347655033), false, true);
+                m_SqliteFunction.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(617416278 ^ 618393464));
 
                 string[] arrIgnoreList_Items = m_IgnoreList.Split(new char[] { ';' });
 
@@ -265,14 +265,14 @@ namespace ScanEngine.Core
                             // are stored as given, whether or not they exist on disk.
                             if (bValidatePath && !File.Exists(arrIgnoreList_Items[inx]))
                             {
-                                if (YvTjJdOgZH != null) YvTjJdOgZH(String.Format(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(1238742306 + 537940473) ^ 1777397137)), arrIgnoreList_Items[inx]));
+                                if (m_AddtoIgnoreList_UpdatingEvent != null) m_AddtoIgnoreList_UpdatingEvent(String.Format(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(1238742306 + 537940473) ^ 1777397137)), arrIgnoreList_Items[inx]));
                                 return false;
                             }
                             break;
                         case cEnums.eIgnoreListType.Folder:
                             if (bValidatePath && !Directory.Exists(arrIgnoreList_Items[inx]))
                             {
-                                if (YvTjJdOgZH != null) YvTjJdOgZH(String.Format(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(133423639 + -1083585825) ^ -951368120)), arrIgnoreList_Items[inx]));
+                                if (m_AddtoIgnoreList_UpdatingEvent != null) m_AddtoIgnoreList_UpdatingEvent(String.Format(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(133423639 + -1083585825) ^ -951368120)), arrIgnoreList_Items[inx]));
                                 return false;
                             }
                             break;
@@ -296,13 +296,13 @@ namespace ScanEngine.Core
                     // Look for a duplicate by encrypted lowercased value plus type. This only
                     // finds earlier rows if EncryptString gives the same output for the same
                     // input. The same value form is used for the insert below.
-                    DataSet foRecords = gUq2RhqF9x.SelectData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-489891836 ^ -489016592), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(485440102 << 2 ^ 1940521640), new string[] { XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-306299006 ^ -307541380), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(1228123787 + -1736513045) ^ -509316336) },
-                                                        new byte[] { 1, 2 }, new string[] { nQBm5eHl2C.EncryptString(arrIgnoreList_Items[inx].ToLower()), ((int)oIgnoreListType).ToString() });
+                    DataSet foRecords = m_SqliteFunction.SelectData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-489891836 ^ -489016592), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(485440102 << 2 ^ 1940521640), new string[] { XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-306299006 ^ -307541380), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(1228123787 + -1736513045) ^ -509316336) },
+                                                        new byte[] { 1, 2 }, new string[] { m_Utils.EncryptString(arrIgnoreList_Items[inx].ToLower()), ((int)oIgnoreListType).ToString() });
 
                     if (foRecords.Tables[0].Rows.Count == 0)
                     {
-                        gUq2RhqF9x.insertData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-1978374031 + -1302963062) ^ 1014901019), new string[] { XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(-855518059)) ^ 854285973), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1734293339 >> 6 ^ -25925564), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-143137302 ^ -144634216) },
-                                            new byte[] { 1, 2, 1 }, new string[] { nQBm5eHl2C.EncryptString(arrIgnoreList_Items[inx].ToLower()), ((int)oIgnoreListType).ToString(), strNotes });
+                        m_SqliteFunction.insertData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-1978374031 + -1302963062) ^ 1014901019), new string[] { XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(-855518059)) ^ 854285973), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1734293339 >> 6 ^ -25925564), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-143137302 ^ -144634216) },
+                                            new byte[] { 1, 2, 1 }, new string[] { m_Utils.EncryptString(arrIgnoreList_Items[inx].ToLower()), ((int)oIgnoreListType).ToString(), strNotes });
                     }
                     else
                     {
@@ -315,13 +315,13 @@ namespace ScanEngine.Core
                 }     // for loop ends...
 
                 // The reported count is every split entry, including those skipped as duplicates.
-                if (YvTjJdOgZH != null) YvTjJdOgZH(String.Format(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1660683570 ^ 1659563708)), arrIgnoreList_Items.Length));
+                if (m_AddtoIgnoreList_UpdatingEvent != null) m_AddtoIgnoreList_UpdatingEvent(String.Format(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1660683570 ^ 1659563708)), arrIgnoreList_Items.Length));
                 return true;
             }
             catch (Exception ex)
             {
-                if (YvTjJdOgZH != null) YvTjJdOgZH(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(-1580277072)) ^ 1579544412)));
-                nQBm5eHl2C.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(1228123787 + -1736513045) ^ -509316146), m_IgnoreList, oIgnoreListType.ToString(), ex.Message));
+                if (m_AddtoIgnoreList_UpdatingEvent != null) m_AddtoIgnoreList_UpdatingEvent(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(-1580277072)) ^ 1579544412)));
+                m_Utils.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(1228123787 + -1736513045) ^ -509316146), m_IgnoreList, oIgnoreListType.ToString(), ex.Message));
                 return false;
             }
 
@@ -344,23 +344,23 @@ namespace ScanEngine.Core
             {
                 string strCondition = String.Concat(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1589789659 ^ -1590996935), (int)oIgnoreListType);
 
-                gUq2RhqF9x.CreateConnection(nQBm5eHl2C.getAppDataApplicationPath(), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(778145615 ^ 779387513), false, true);
-                if (gUq2RhqF9x.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(2104156342 - 1691511769) ^ 411867453)))
+                m_SqliteFunction.CreateConnection(m_Utils.getAppDataApplicationPath(), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(778145615 ^ 779387513), false, true);
+                if (m_SqliteFunction.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(2104156342 - 1691511769) ^ 411867453)))
                 {
-                    DataSet foRecords = gUq2RhqF9x.SelectData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(1844225447 + -424252461) ^ 1421212994) + strCondition);
+                    DataSet foRecords = m_SqliteFunction.SelectData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(1844225447 + -424252461) ^ 1421212994) + strCondition);
 
                     for (int i = 0; i < foRecords.Tables[0].Rows.Count; i++)
                     {
                         // Stored values are turned back by the same EncryptString call used when
                         // writing, then lowercased.
-                        arrResult.Add((nQBm5eHl2C.EncryptString(foRecords.Tables[0].Rows[i][XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~-647876804 ^ 646489405)].ToString())).ToLower());
+                        arrResult.Add((m_Utils.EncryptString(foRecords.Tables[0].Rows[i][XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~-647876804 ^ 646489405)].ToString())).ToLower());
                     }
                     foRecords.Dispose();
                 }
             }
             catch (Exception ex)
             {
-                nQBm5eHl2C.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(977708571 ^ 978340449), ex.Message));
+                m_Utils.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(977708571 ^ 978340449), ex.Message));
             }
 
             #endregion
@@ -382,21 +382,21 @@ namespace ScanEngine.Core
             {
                 string strCondition = String.Concat(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(1613019778 + -2031841031) ^ -417355929), (int)oIgnoreListType);
 
-                gUq2RhqF9x.CreateConnection(nQBm5eHl2C.getAppDataApplicationPath(), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1879566589 ^ 1880286667), false, true);
-                if (gUq2RhqF9x.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-61837380 >> 1 ^ -29566402)))
+                m_SqliteFunction.CreateConnection(m_Utils.getAppDataApplicationPath(), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1879566589 ^ 1880286667), false, true);
+                if (m_SqliteFunction.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-61837380 >> 1 ^ -29566402)))
                 {
-                    foResultData = gUq2RhqF9x.SelectData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(571960971 ^ 570524255) + strCondition);
+                    foResultData = m_SqliteFunction.SelectData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(571960971 ^ 570524255) + strCondition);
                     for (int i = 0; i < foResultData.Tables[0].Rows.Count; i++)
                     {
                         // Column 0 is converted in place, so the returned set holds readable
                         // values and not stored ones.
-                        foResultData.Tables[0].Rows[i][0] = nQBm5eHl2C.EncryptString(foResultData.Tables[0].Rows[i][0].ToString());
+                        foResultData.Tables[0].Rows[i][0] = m_Utils.EncryptString(foResultData.Tables[0].Rows[i][0].ToString());
                     }
                 }
             }
             catch (Exception ex)
             {
-                nQBm5eHl2C.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(2012977717 ^ 2012051023), ex.Message));
+                m_Utils.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(2012977717 ^ 2012051023), ex.Message));
             }
 
             #endregion
@@ -426,8 +426,8 @@ namespace ScanEngine.Core
                     strCondition = String.Concat(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(2012977717 ^ 2012051205), (int)oIgnoreListType);
                 }
 
-                gUq2RhqF9x.CreateConnection(nQBm5eHl2C.getAppDataApplicationPath(), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(148781699 ^ -558019577 ^ -696878158), false, false);
-                if (gUq2RhqF9x.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(617416278 ^ 618261430)))
+                m_SqliteFunction.CreateConnection(m_Utils.getAppDataApplicationPath(), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(148781699 ^ -558019577 ^ -696878158), false, false);
+                if (m_SqliteFunction.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(617416278 ^ 618261430)))
                 {
                     if (RemoveItemList != null)
                     {
@@ -435,7 +435,7 @@ namespace ScanEngine.Core
                         {
                             // Each item is lowercased and encrypted the same way as in
                             // AddToIgnoreList, so it matches the stored value.
-                            SelectedRecords.Append(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(902838147 ^ 902138083) + (nQBm5eHl2C.EncryptString(RemoveItemList[i].ToLower())) + XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(127743187 ^ 126418419));
+                            SelectedRecords.Append(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(902838147 ^ 902138083) + (m_Utils.EncryptString(RemoveItemList[i].ToLower())) + XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(127743187 ^ 126418419));
                         }
 
                         // Trim the trailing separator left by the loop. An empty array leaves
@@ -443,21 +443,21 @@ namespace ScanEngine.Core
                         if (SelectedRecords.ToString().EndsWith(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-935234755 ^ -935233079)))
                         {
                             SelectedRecords.Remove(SelectedRecords.Length - 1, 1);
-                            uiAffectedRecords = gUq2RhqF9x.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(369914581 ^ 370843549) + SelectedRecords.ToString() + XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(650310000 << 2 ^ -1692587922) + strCondition);
+                            uiAffectedRecords = m_SqliteFunction.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(369914581 ^ 370843549) + SelectedRecords.ToString() + XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(650310000 << 2 ^ -1692587922) + strCondition);
                         }
 
-                        if (acBj6WFMUU != null) acBj6WFMUU(String.Format(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(994106873 >> 1 ^ 498500420)), uiAffectedRecords));
+                        if (m_RemoveFromIgnoreList_UpdatingEvent != null) m_RemoveFromIgnoreList_UpdatingEvent(String.Format(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(994106873 >> 1 ^ 498500420)), uiAffectedRecords));
                     }
                     else
                     {
-                        if (U452y0G2BM(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-1978374031 + -1302963062) ^ 1014769931))))
+                        if (m_AskForConfirmationEvent(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-1978374031 + -1302963062) ^ 1014769931))))
                         {
-                            uiAffectedRecords = gUq2RhqF9x.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-2124743473 ^ -2125720851) + strCondition.Replace(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1084490941 >> 1 ^ 541361690), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1696011591 ^ 1694628639)));
-                            if (acBj6WFMUU != null) acBj6WFMUU(String.Format(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(778145615 ^ 779576055)), uiAffectedRecords));
+                            uiAffectedRecords = m_SqliteFunction.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-2124743473 ^ -2125720851) + strCondition.Replace(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1084490941 >> 1 ^ 541361690), XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1696011591 ^ 1694628639)));
+                            if (m_RemoveFromIgnoreList_UpdatingEvent != null) m_RemoveFromIgnoreList_UpdatingEvent(String.Format(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(778145615 ^ 779576055)), uiAffectedRecords));
                         }
                         else
                         {
-                            if (acBj6WFMUU != null) acBj6WFMUU(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1262551795 ^ 1264053397)));
+                            if (m_RemoveFromIgnoreList_UpdatingEvent != null) m_RemoveFromIgnoreList_UpdatingEvent(cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1262551795 ^ 1264053397)));
                         }
                     }
                 }
@@ -467,7 +467,7 @@ namespace ScanEngine.Core
             catch (Exception ex)
             {
                 blnIsRemoved = false;
-                nQBm5eHl2C.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1056912677 ^ 1055513477), ex.Message));
+                m_Utils.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1056912677 ^ 1055513477), ex.Message));
             }
 
             #endregion
@@ -483,18 +483,18 @@ namespace ScanEngine.Core
         {
             string returnData = String.Empty;
 
-            gUq2RhqF9x.CreateConnection(EnumUtils.DBFileNameValueOf(oDataType));
+            m_SqliteFunction.CreateConnection(EnumUtils.DBFileNameValueOf(oDataType));
 
             if (key.GetType() == typeof(Int64))
             {
-                returnData = gUq2RhqF9x.getScalarString(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1262551795 ^ 1264053747), oDataType.ToString(), (Int64)key));
+                returnData = m_SqliteFunction.getScalarString(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1262551795 ^ 1264053747), oDataType.ToString(), (Int64)key));
             }
             else
             {
-                returnData = gUq2RhqF9x.getScalarString(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~-655825134 ^ 654440237), oDataType.ToString(), key));
+                returnData = m_SqliteFunction.getScalarString(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~-655825134 ^ 654440237), oDataType.ToString(), key));
             }
 
-            return nQBm5eHl2C.EncryptString(returnData);
+            return m_Utils.EncryptString(returnData);
         }
 
         public void GetSpywareDetails(int NId, ref cFoundItems oFoundItem)
@@ -513,9 +513,9 @@ namespace ScanEngine.Core
                 {
                     // When the id is missing from the details list, only a log line is written,
                     // and oFoundItem is left unchanged.
-                    if (zu22TjqxEc.Count(objSpywareDetails => objSpywareDetails.Id == uintId) > 0)
+                    if (m_SpywareInfo.Count(objSpywareDetails => objSpywareDetails.Id == uintId) > 0)
                     {
-                        cSpywareDetails objSpywareDetails = zu22TjqxEc.Where(oDetails => oDetails.Id == uintId).First();
+                        cSpywareDetails objSpywareDetails = m_SpywareInfo.Where(oDetails => oDetails.Id == uintId).First();
 
                         oFoundItem.SpywareName = objSpywareDetails.SpywareName;
                         oFoundItem.ThreatLevel = objSpywareDetails.ThreatLevel;
@@ -524,7 +524,7 @@ namespace ScanEngine.Core
 
                         // A threat name on the ignore list is marked Skipped but still counted
                         // below.
-                        if (OKrjSUOpqS.Contains(oFoundItem.SpywareName.ToLower()))
+                        if (m_IgnoredSpywareNames.Contains(oFoundItem.SpywareName.ToLower()))
                         {
                             oFoundItem.ActionPerformed = cEnums.eActionType.Skipped;
                         }
@@ -546,13 +546,13 @@ namespace ScanEngine.Core
                     }
                     else
                     {
-                        nQBm5eHl2C.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(-633246214)) ^ 631792258), uintId, oFoundItem.Value_1));
+                        m_Utils.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(-633246214)) ^ 631792258), uintId, oFoundItem.Value_1));
                     }
                 }
             }
             catch (Exception ex)
             {
-                nQBm5eHl2C.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-1450252885 - -11001797) ^ -1440730018), ex.Message));
+                m_Utils.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-1450252885 - -11001797) ^ -1440730018), ex.Message));
             }
               #endregion
            
@@ -565,7 +565,7 @@ namespace ScanEngine.Core
             {
                // YARA matches carry their own name, so only the ignore check runs here. The name
                // is lowercased to match the lowercased ignore entries.
-               if (OKrjSUOpqS.Contains(oFoundItem.SpywareName.ToLower() ))
+               if (m_IgnoredSpywareNames.Contains(oFoundItem.SpywareName.ToLower() ))
                 {
                     oFoundItem.ActionPerformed = cEnums.eActionType.Skipped;
                 }
@@ -573,7 +573,7 @@ namespace ScanEngine.Core
             }
             catch (Exception ex)
             {
-                nQBm5eHl2C.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(977708571 ^ 978343831), ex.Message));
+                m_Utils.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(977708571 ^ 978343831), ex.Message));
             }
             #endregion
         }

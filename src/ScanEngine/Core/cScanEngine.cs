@@ -12,61 +12,61 @@ namespace ScanEngine.Core
     {
         #region Variables
 
-        private cLoadDatabase lICmNpGbW6;
-        private CUtils nQBm5eHl2C;
-        private cFileCacheManager nBTmz84iLb;
-        private cXceedZip i8A2uPL0yI;
-        private cUnrarWrapper x9f2vPQGky;
-        private cSerializer bZQ2b84eYk;
+        private cLoadDatabase m_BuildDatabase;
+        private CUtils m_Utils;
+        private cFileCacheManager m_FileCacheManager;
+        private cXceedZip m_XceedZip;
+        private cUnrarWrapper m_UnrarWrapper;
+        private cSerializer m_Serializer;
         private cUI m_UI;
-        private cQuarantineSpyware l0c26wV1y6;
-        private cSQliteFunction gUq2RhqF9x;
+        private cQuarantineSpyware m_QuarantineSpyware;
+        private cSQliteFunction m_SqliteFunction;
         private cReportTaskResult m_ReportResult;
 
         /// <summary>
         /// The signature collections for file names, paths, checksums and registry entries use
         /// ulong keys. Memory process names and Windows settings use string keys.
         /// </summary>
-        private ICollection<cMalwareInfo<ulong>> DRT24apeTB;
-        private ICollection<cMalwareInfo<ulong>> CdR2sQ2q2c;
-        private ICollection<cMalwareInfo<ulong>> D7R2K8q7ZC;
-        private ICollection<cMalwareInfo<ulong>> GMO2FcJEpJ;
-        private ICollection<cMalwareInfo<string>> PI52EMc7NT;
-        private ICollection<cMalwareInfo<string>> APL28bmlqe;
-        private ICollection<cMalwareInfo<string>> Ps023Vuk3i;
+        private ICollection<cMalwareInfo<ulong>> m_FileSignatureKeys;
+        private ICollection<cMalwareInfo<ulong>> m_FilePathKeys;
+        private ICollection<cMalwareInfo<ulong>> m_Md5Keys;
+        private ICollection<cMalwareInfo<ulong>> m_FolderKeys;
+        private ICollection<cMalwareInfo<string>> m_CookieKeys;
+        private ICollection<cMalwareInfo<string>> m_RegistryKeys;
+        private ICollection<cMalwareInfo<string>> m_FixFilePathKeys;
 
-        private List<cFoundItems> pND2WTsaM2;
-        private List<cSpywareDetails> zu22TjqxEc;
-        private List<ulong> w842ee7bTn;
-        private List<ulong> Dpo2qf0pnd;
-        private List<string> loJ2M7ZtEP;
+        private List<cFoundItems> m_CachedKeyValues;
+        private List<cSpywareDetails> m_SpywareInfo;
+        private List<ulong> m_DigSignKeys;
+        private List<ulong> m_SetupSignatures;
+        private List<string> m_SetupStrings;
 
         /// <summary>
         /// Found items are grouped per ulong signature key for each scan area. The string-keyed
         /// dictionaries below group found items under a text key instead.
         /// </summary>
-        private Dictionary<ulong, List<cFoundItems>> d4X2ZJW37q;
-        private Dictionary<ulong, List<cFoundItems>> CZx2IJmGAX;
-        private Dictionary<ulong, List<cFoundItems>> PBA2CbmYKB;
-        private Dictionary<ulong, List<cFoundItems>> up921Tf2W6;
+        private Dictionary<ulong, List<cFoundItems>> m_DMd5FoundItems;
+        private Dictionary<ulong, List<cFoundItems>> m_DFilePathsFoundItems;
+        private Dictionary<ulong, List<cFoundItems>> m_DFileSignatureFoundItems;
+        private Dictionary<ulong, List<cFoundItems>> m_DFoldersFoundItems;
 
-        private Dictionary<string, List<cFoundItems>> aYq2XPwnCe;
-        private Dictionary<string, List<cFoundItems>> Xwk2xgvAVe;
-        private Dictionary<string, List<cFoundItems>> CXG2wMEOAy;
-        private Dictionary<string, List<cFoundItems>> gpF2oJpb7e;
+        private Dictionary<string, List<cFoundItems>> m_DCookiesFoundItems;
+        private Dictionary<string, List<cFoundItems>> m_DFixFilePathFoundItems;
+        private Dictionary<string, List<cFoundItems>> m_DRegistryFoundItems;
+        private Dictionary<string, List<cFoundItems>> m_DFinalResultList;
 
         private int m_NumberOfItemsScanned;
-        private int m892rX1WAh;
-        private int eUj27oOeFw;
-        private int daH2Q0N9cR;
-        private int JqX2aAVgUo;
-        private int OJ62cnZLm1;
-        private int TWR2BR5ug5;
+        private int m_NumberOfItemsFound;
+        private int m_iProgressValue_FileScan;
+        private int m_iProgressValue_RegistryScan;
+        private int m_iFileInfectionCount;
+        private int m_iMemoryInfectionCount;
+        private int m_iRegistryInfectionCount;
         private int m_iCookiesInfectionCount;
         private int m_iWinSettingsInfectionCount;
         private string m_ScanStatus;
 
-        private cProgressArgs O7222gfQKw;
+        private cProgressArgs m_ScanProgressArgs;
         private cProgressArgs m_QuarantineProgressArgs;
 
         /// <summary>
@@ -76,19 +76,19 @@ namespace ScanEngine.Core
         public cEnums.eScanType m_ScanType;
 
         private bool m_bScanInProgress;
-        private bool ka5jw5WVgU;
-        private bool OptjxSMb4b;
+        private bool m_bScanCancelled;
+        private bool m_bScanPaused;
         private bool m_bScanCompleted;
-        private bool VmZjKT8gbS;
-        private bool Klrj4VNkAW;
-        private bool hKsjF7Pj7m;
-        private string UVxjGkiUU5;
-        private bool DyTjET6wag;
-        private bool SuUj8w3pMO;
+        private bool m_bScanFiles;
+        private bool m_bScanRegistry;
+        private bool m_bScanMemory;
+        private string m_ScanPath;
+        private bool m_bScanCookies;
+        private bool m_bScanWinSettings;
         private string m_ScanTaskName;
-        private bool s3vjWcFmR1;
-        private bool No7jZYJTRA;
-        private bool d2tjqhe92u;
+        private bool m_bQuarantineOn;
+        private bool m_bDeleteOn;
+        private bool m_bRestoreOn;
         private bool m_bIgnoreListUpdating;
         private bool m_bShowProgress;
         private bool m_bResultsLoaded;
@@ -111,15 +111,15 @@ namespace ScanEngine.Core
         private bool m_bSilent;
         private string m_LastError;
         private bool m_bBusy;
-        private cEnums.eCurrentAction xKfjtDSQgl;
-        private string[] uZpjPqHdM1;
-        private List<string> hlijpO3IkO;
-        private List<string> t0LjgU0yXs;
-        private List<string> gZFjO3h7KF;
+        private cEnums.eCurrentAction m_CurrentAction;
+        private string[] m_CustomFilePathList;
+        private List<string> m_QuickScanFolders;
+        private List<string> m_ExcludedFolders;
+        private List<string> m_ExcludedFiles;
         private string[] m_FileExtensions;
         private string[] m_ArchiveExtensions;
-        private List<string> e1Bj9Eau6i;
-        private List<string> itNjHiTvPd;
+        private List<string> m_IgnoredFiles;
+        private List<string> m_IgnoredDirectories;
         private List<string> m_IgnoredRegistryKeys;
         private bool m_bIgnoreListLoaded;
 
@@ -142,8 +142,8 @@ namespace ScanEngine.Core
         /// </summary>
         public Dictionary<string, List<cFoundItems>> DCookiesFoundItems
         {
-            get => aYq2XPwnCe;
-            set => aYq2XPwnCe = value;
+            get => m_DCookiesFoundItems;
+            set => m_DCookiesFoundItems = value;
         }
 
         /// <summary>
@@ -152,8 +152,8 @@ namespace ScanEngine.Core
         /// </summary>
         public Dictionary<string, List<cFoundItems>> DFinalResultList
         {
-            get => gpF2oJpb7e;
-            set => gpF2oJpb7e = value;
+            get => m_DFinalResultList;
+            set => m_DFinalResultList = value;
         }
 
         /// <summary>
@@ -167,8 +167,8 @@ namespace ScanEngine.Core
 
         public int TotalItemsFound
         {
-            get => m892rX1WAh;
-            set => m892rX1WAh = value;
+            get => m_NumberOfItemsFound;
+            set => m_NumberOfItemsFound = value;
         }
 
         /// <summary>
@@ -176,8 +176,8 @@ namespace ScanEngine.Core
         /// </summary>
         public int FileScanCount
         {
-            get => eUj27oOeFw;
-            set => eUj27oOeFw = value;
+            get => m_iProgressValue_FileScan;
+            set => m_iProgressValue_FileScan = value;
         }
 
         /// <summary>
@@ -185,8 +185,8 @@ namespace ScanEngine.Core
         /// </summary>
         public int RegistryScanCount
         {
-            get => daH2Q0N9cR;
-            set => daH2Q0N9cR = value;
+            get => m_iProgressValue_RegistryScan;
+            set => m_iProgressValue_RegistryScan = value;
         }
 
         /// <summary>
@@ -195,20 +195,20 @@ namespace ScanEngine.Core
         /// </summary>
         public int FileInfectionCount
         {
-            get => JqX2aAVgUo;
-            set => JqX2aAVgUo = value;
+            get => m_iFileInfectionCount;
+            set => m_iFileInfectionCount = value;
         }
 
         public int MemoryInfectionCount
         {
-            get => OJ62cnZLm1;
-            set => OJ62cnZLm1 = value;
+            get => m_iMemoryInfectionCount;
+            set => m_iMemoryInfectionCount = value;
         }
 
         public int RegistryInfectionCount
         {
-            get => TWR2BR5ug5;
-            set => TWR2BR5ug5 = value;
+            get => m_iRegistryInfectionCount;
+            set => m_iRegistryInfectionCount = value;
         }
 
         public int CookiesInfectionCount
@@ -231,49 +231,49 @@ namespace ScanEngine.Core
         /// Each event stays null until a handler subscribes. Code that raises these events must
         /// check for null or use ?.Invoke.
         /// </summary>
-        private delScanResultProgress Ray2LbA9Dt;
-        public event delScanResultProgress oShowScanResultProgressEvent { add { Ray2LbA9Dt += value; } remove { Ray2LbA9Dt -= value; } }
+        private delScanResultProgress m_ShowScanResultProgressEvent;
+        public event delScanResultProgress oShowScanResultProgressEvent { add { m_ShowScanResultProgressEvent += value; } remove { m_ShowScanResultProgressEvent -= value; } }
 
-        private delScanInitializeResultLoad uMp2DEwvcI;
-        public event delScanInitializeResultLoad oInitializeScanResultEvent { add { uMp2DEwvcI += value; } remove { uMp2DEwvcI -= value; } }
+        private delScanInitializeResultLoad m_InitializeScanResultEvent;
+        public event delScanInitializeResultLoad oInitializeScanResultEvent { add { m_InitializeScanResultEvent += value; } remove { m_InitializeScanResultEvent -= value; } }
 
-        private delScanResultLoadComplete yb62iMMaNe;
-        public event delScanResultLoadComplete oScanResultLoadCompleteEvent { add { yb62iMMaNe += value; } remove { yb62iMMaNe -= value; } }
+        private delScanResultLoadComplete m_ScanResultLoadCompleteEvent;
+        public event delScanResultLoadComplete oScanResultLoadCompleteEvent { add { m_ScanResultLoadCompleteEvent += value; } remove { m_ScanResultLoadCompleteEvent -= value; } }
 
-        private delScanInitialized hqw2U5dcB1;
-        public event delScanInitialized oShowScanInitializedEvent { add { hqw2U5dcB1 += value; } remove { hqw2U5dcB1 -= value; } }
+        private delScanInitialized m_ShowScanInitializedEvent;
+        public event delScanInitialized oShowScanInitializedEvent { add { m_ShowScanInitializedEvent += value; } remove { m_ShowScanInitializedEvent -= value; } }
 
-        private delScanFinished OA82mfuTcE;
-        public event delScanFinished oShowScanFinishedEvent { add { OA82mfuTcE += value; } remove { OA82mfuTcE -= value; } }
+        private delScanFinished m_ShowScanFinishedEvent;
+        public event delScanFinished oShowScanFinishedEvent { add { m_ShowScanFinishedEvent += value; } remove { m_ShowScanFinishedEvent -= value; } }
 
-        private delScaningProgress KhR2jX8dN7;
-        public event delScaningProgress oShowScanProgressEvent { add { KhR2jX8dN7 += value; } remove { KhR2jX8dN7 -= value; } }
+        private delScaningProgress m_ShowScanProgressEvent;
+        public event delScaningProgress oShowScanProgressEvent { add { m_ShowScanProgressEvent += value; } remove { m_ShowScanProgressEvent -= value; } }
 
         public event delShowQuarantineList oShowQuarantineListEvent;
 
-        private delUpdateProgress WIp2S3qe4W;
-        public event delUpdateProgress oShowUpdateProgress { add { WIp2S3qe4W += value; } remove { WIp2S3qe4W -= value; } }
+        private delUpdateProgress m_ShowUpdateProgressEvent;
+        public event delUpdateProgress oShowUpdateProgress { add { m_ShowUpdateProgressEvent += value; } remove { m_ShowUpdateProgressEvent -= value; } }
 
-        private delShowQuarantineProgress Wqs29xqNam;
-        public event delShowQuarantineProgress oShowQuarantineProgressEvent { add { Wqs29xqNam += value; } remove { Wqs29xqNam -= value; } }
+        private delShowQuarantineProgress m_ShowQuarantineProgressEvent;
+        public event delShowQuarantineProgress oShowQuarantineProgressEvent { add { m_ShowQuarantineProgressEvent += value; } remove { m_ShowQuarantineProgressEvent -= value; } }
 
-        private delShowQuarantineProgressFinished ddR2HRj8qF;
-        public event delShowQuarantineProgressFinished oShowQuarantineProgressFinishedEvent { add { ddR2HRj8qF += value; } remove { ddR2HRj8qF -= value; } }
+        private delShowQuarantineProgressFinished m_ShowQuarantineProgressFinishedEvent;
+        public event delShowQuarantineProgressFinished oShowQuarantineProgressFinishedEvent { add { m_ShowQuarantineProgressFinishedEvent += value; } remove { m_ShowQuarantineProgressFinishedEvent -= value; } }
 
-        private delAskForConfirmation U452y0G2BM;
-        public event delAskForConfirmation oAskForConfirmationEvent { add { U452y0G2BM += value; } remove { U452y0G2BM -= value; } }
+        private delAskForConfirmation m_AskForConfirmationEvent;
+        public event delAskForConfirmation oAskForConfirmationEvent { add { m_AskForConfirmationEvent += value; } remove { m_AskForConfirmationEvent -= value; } }
 
-        private delShowQuarantineRestoreInit OHd2Vdl0nk;
-        public event delShowQuarantineRestoreInit oShowQuarantineRestoreInitEvent { add { OHd2Vdl0nk += value; } remove { OHd2Vdl0nk -= value; } }
+        private delShowQuarantineRestoreInit m_ShowQuarantineRestoreInitEvent;
+        public event delShowQuarantineRestoreInit oShowQuarantineRestoreInitEvent { add { m_ShowQuarantineRestoreInitEvent += value; } remove { m_ShowQuarantineRestoreInitEvent -= value; } }
 
-        private delShowQuarantineRestoreProgress SJT2O3tteu;
-        public event delShowQuarantineRestoreProgress oShowQuarantineRestoreProgressEvent { add { SJT2O3tteu += value; } remove { SJT2O3tteu -= value; } }
+        private delShowQuarantineRestoreProgress m_ShowQuarantineRestoreProgressEvent;
+        public event delShowQuarantineRestoreProgress oShowQuarantineRestoreProgressEvent { add { m_ShowQuarantineRestoreProgressEvent += value; } remove { m_ShowQuarantineRestoreProgressEvent -= value; } }
 
-        private delShowQuarantineRestoreFinished rYj2g8hknL;
-        public event delShowQuarantineRestoreFinished oShowQuarantineRestoreFinishedEvent { add { rYj2g8hknL += value; } remove { rYj2g8hknL -= value; } }
+        private delShowQuarantineRestoreFinished m_ShowQuarantineRestoreFinishedEvent;
+        public event delShowQuarantineRestoreFinished oShowQuarantineRestoreFinishedEvent { add { m_ShowQuarantineRestoreFinishedEvent += value; } remove { m_ShowQuarantineRestoreFinishedEvent -= value; } }
 
-        private delShowQuarantineDeleteInit YIf2phsbZg;
-        public event delShowQuarantineDeleteInit oShowQuarantineDeleteInitEvent { add { YIf2phsbZg += value; } remove { YIf2phsbZg -= value; } }
+        private delShowQuarantineDeleteInit m_ShowQuarantineDeleteInitEvent;
+        public event delShowQuarantineDeleteInit oShowQuarantineDeleteInitEvent { add { m_ShowQuarantineDeleteInitEvent += value; } remove { m_ShowQuarantineDeleteInitEvent -= value; } }
 
         #endregion
     }
