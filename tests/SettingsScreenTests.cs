@@ -216,7 +216,7 @@ namespace Tests
             RunSettings((oMain, oSet) =>
             {
                 cScanEngine oEngine = oMain.oScannerUI.oScanEngine;
-                CheckedListBox lvExclusions = Get<CheckedListBox>(oSet, "uOGCrKXCYo");
+                CheckedListBox lvExclusions = Get<CheckedListBox>(oSet, "lvExclusions");
                 bool bDuplicate;
                 // As btnAddFolderToList_Click and btnAdfileToList_Click do with the chosen path: a
                 // path that does not exist is refused before the store is asked.
@@ -243,9 +243,9 @@ namespace Tests
             {
                 oSet.cTabSchedule_Click(null, null);
                 // Weekly on Monday and Friday.
-                Check(oSet, "tL6IjaXbfw", true);
-                Check(oSet, "sQeI0p8V0v", true);
-                Check(oSet, "IGVIavJP3R", true);
+                Check(oSet, "cRbSchWeekly", true);
+                Check(oSet, "cCbxSchMonday", true);
+                Check(oSet, "cCbxSchFriday", true);
                 Assert.Equal(new[] { "191" }, Save(oSet));
                 Task oTask = oTasks.GetTask(cGlobal.GetSchedulerName());
                 Assert.Equal(DaysOfTheWeek.Monday | DaysOfTheWeek.Friday, ((WeeklyTrigger)oTask.Definition.Triggers[0]).DaysOfWeek);
@@ -265,27 +265,27 @@ namespace Tests
 
                 oSet.cTabSchedule_Click(null, null);
                 // Changed to daily, then to once tomorrow; today is refused for a one-time scan.
-                Check(oSet, "mdGItBTCWf", true);
+                Check(oSet, "cRbSchDaily", true);
                 Assert.Equal(new[] { "191" }, Save(oSet));
                 Assert.Equal(TaskTriggerType.Daily, oTasks.GetTask(cGlobal.GetSchedulerName()).Definition.Triggers[0].TriggerType);
-                Check(oSet, "g6HI24jmpV", true);
-                Get<DateTimePicker>(oSet, "VRdIDZdBeB").Value = DateTime.Now;
+                Check(oSet, "cRbSchOnce", true);
+                Get<DateTimePicker>(oSet, "cDeSchDate").Value = DateTime.Now;
                 Assert.Equal(new[] { "192" }, Save(oSet));
-                Get<DateTimePicker>(oSet, "VRdIDZdBeB").Value = DateTime.Now.AddDays(1);
+                Get<DateTimePicker>(oSet, "cDeSchDate").Value = DateTime.Now.AddDays(1);
                 Assert.Equal(new[] { "191" }, Save(oSet));
                 Task oTask = oTasks.GetTask(cGlobal.GetSchedulerName());
                 Assert.Equal(TaskTriggerType.Time, oTask.Definition.Triggers[0].TriggerType);
                 Assert.Equal(DateTime.Now.AddDays(1).Date, oTask.Definition.Triggers[0].StartBoundary.Date);
 
                 // A weekly scan with no day is refused and the task stays as it was.
-                Check(oSet, "tL6IjaXbfw", true);
-                foreach (string sDay in new[] { "sQeI0p8V0v", "hqeIYOuxGV", "cbhIBp2sB9", "ptgIcXVoIM", "IGVIavJP3R", "fojIQo6ur6", "LLtIGco9p2" })
+                Check(oSet, "cRbSchWeekly", true);
+                foreach (string sDay in new[] { "cCbxSchMonday", "cCbxSchTuesday", "cCbxSchWednesday", "cCbxSchThursday", "cCbxSchFriday", "cCbxSchSaturday", "cCbxSchSunday" })
                     Check(oSet, sDay, false);
                 Assert.Equal(new[] { "190" }, Save(oSet));
                 Assert.Equal(TaskTriggerType.Time, oTasks.GetTask(cGlobal.GetSchedulerName()).Definition.Triggers[0].TriggerType);
 
                 // "Never" deletes it.
-                Check(oSet, "YlIImrDChQ", true);
+                Check(oSet, "cRbSchNever", true);
                 Assert.Contains("189", Save(oSet));
                 Assert.Null(oTasks.GetTask(cGlobal.GetSchedulerName()));
                 cEnums.eScanType eNone = cEnums.eScanType.None;
@@ -336,7 +336,7 @@ namespace Tests
                 bool bAllowClose = cGlobal.ALLOW_APPLICATION_TO_CLOSE;
                 Func<cScanSettings> fnStored = () => { cScanSettings o = new cScanSettings(); o.ShowGeneralSettings(); o.GetLanguageFromRegistry(); return o; };
                 int nStored = fnStored().LanguagePref;
-                ComboBox cbLanguages = Get<ComboBox>(oSet, "t34Cwg1Iud");
+                ComboBox cbLanguages = Get<ComboBox>(oSet, "cCmbLanguage");
                 System.Action fnBack = () =>
                 {
                     cGlobal.oScanSettings.LanguagePref = oLanguage.LangIdentifier;
@@ -389,10 +389,10 @@ namespace Tests
                     {
                         // What the update panel's three labels show, in turn.
                         List<string> lstShown = new List<string>();
-                        foreach (string sLabel in new[] { "TLCCSwSa4i", "LGcCYOiggm", "PBRCB0Wdne" })
+                        foreach (string sLabel in new[] { "cLblCheckUpdates", "cLblUpdateStatus", "cLblUpdateDownloadStatus" })
                             Get<Control>(oSet, sLabel).TextChanged += (s, e) => lstShown.Add(((Control)s).Text);
                         Control oButton = Get<Control>(oSet, "cTabDatabaseUpdateFromServer");
-                        System.ComponentModel.BackgroundWorker oWorker = Get<System.ComponentModel.BackgroundWorker>(oSet, "bTBCQOmaF7");
+                        System.ComponentModel.BackgroundWorker oWorker = Get<System.ComponentModel.BackgroundWorker>(oSet, "bworkerForceUpdate");
                         List<KeyValuePair<string, object[]>> lstPage = ((cWebBrowser.cPage)oMain.webMainWindow.Document).ScriptCalls;
                         Func<System.Action, List<string>> UpdateNow = oWhileRunning => Answering(DialogResult.Yes, () =>
                         {
@@ -410,7 +410,7 @@ namespace Tests
                         Assert.Equal(new[] { "L_CANCELUPDATE" }, UpdateNow(() =>
                         {
                             WaitFor(() => lstShown.Count > 0, 30);
-                            oSet.cBtnUpdateStop_Click(Get<Control>(oSet, "B2XCihX2m8"), EventArgs.Empty);
+                            oSet.cBtnUpdateStop_Click(Get<Control>(oSet, "cBtnUpdateStop"), EventArgs.Empty);
                         }));
                         Assert.Equal(cGlobal.MSG_Checking, lstShown[0]);
                         Assert.DoesNotContain("INSTALLINGUPDATES", lstShown);
@@ -436,15 +436,15 @@ namespace Tests
         {
             RunSettings((oMain, oSet) =>
             {
-                Check(oSet, "MSUCfLHqLr", true);
-                Check(oSet, "MIkChZkRnY", false);
-                Get<TextBox>(oSet, "YJP1vthULg").Text = "127.0.0";
-                Get<TextBox>(oSet, "yqE1uaEnIZ").Text = "58089";
+                Check(oSet, "cRbProxyManual", true);
+                Check(oSet, "cRbProxyNone", false);
+                Get<TextBox>(oSet, "cTxtProxyAddr").Text = "127.0.0";
+                Get<TextBox>(oSet, "cTxtProxyPort").Text = "58089";
                 // An address without four parts is refused; so is authentication without a password.
                 Assert.Equal(new[] { "L_M_MSG_SETVALIDIP" }, Answering(DialogResult.OK, () => oSet.ApplyInternetSettings()));
-                Get<TextBox>(oSet, "YJP1vthULg").Text = "127.0.0.1";
+                Get<TextBox>(oSet, "cTxtProxyAddr").Text = "127.0.0.1";
                 Check(oSet, "cCbxProxyValidate", true);
-                Get<TextBox>(oSet, "DRTCztyri1").Text = "proxyuser";
+                Get<TextBox>(oSet, "cTxtProxyUsername").Text = "proxyuser";
                 Assert.Equal(new[] { "L_M_MSG_SETVALIDAUTH" }, Answering(DialogResult.OK, () => oSet.ApplyInternetSettings()));
                 Assert.NotEqual("127.0.0.1", Stored().LoadProxySettings()?.Address?.Host);
                 // Without authentication it is saved.
@@ -462,9 +462,9 @@ namespace Tests
                     RunSettings((oMain, oSet) =>
                     {
                         // Shown again after the restart, and used by the update check.
-                        Assert.True(Get<RadioButton>(oSet, "MSUCfLHqLr").Checked);
-                        Assert.Equal("127.0.0.1", Get<TextBox>(oSet, "YJP1vthULg").Text);
-                        Assert.Equal("58089", Get<TextBox>(oSet, "yqE1uaEnIZ").Text);
+                        Assert.True(Get<RadioButton>(oSet, "cRbProxyManual").Checked);
+                        Assert.Equal("127.0.0.1", Get<TextBox>(oSet, "cTxtProxyAddr").Text);
+                        Assert.Equal("58089", Get<TextBox>(oSet, "cTxtProxyPort").Text);
                         Assert.False(Get<CheckBox>(oSet, "cCbxProxyValidate").Checked);
                         Assert.Equal(cEnums.eUpdateStatus.UptoDate, oSet.CheckForUpdateAndInstallLatest());
                     });

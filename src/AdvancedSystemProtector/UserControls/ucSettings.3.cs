@@ -17,37 +17,37 @@ namespace AdvancedSystemProtector.UserControls
         {
             try
             {
-                cGlobal.oScanParams.ScanFileSystem = pcCIVthu6M.Checked;
-                cGlobal.oScanParams.ScanMemory = pFFIgBcqpE.Checked;
-                cGlobal.oScanParams.ScanRegistry = haQIOgN9bx.Checked;
-                cGlobal.oScanParams.ScanCookies = v3kIpd5KqJ.Checked;
-                cGlobal.oScanParams.ScanWindowsSettings = nGk1aeq2bn.Checked;
+                cGlobal.oScanParams.ScanFileSystem = cCbxCSScanFileSystem.Checked;
+                cGlobal.oScanParams.ScanMemory = cCbxCSScanMemory.Checked;
+                cGlobal.oScanParams.ScanRegistry = cCbxCSScanRegistry.Checked;
+                cGlobal.oScanParams.ScanCookies = cCbxCSScanCookies.Checked;
+                cGlobal.oScanParams.ScanWindowsSettings = cCbxCSScanWindowsSettings.Checked;
                 // The first checked radio button wins, in the order Custom, Deep, Quick. If none
                 // is checked the scan type falls back to DeepScan.
-                if (UrOIdZk657.Checked)
+                if (cRbScanCustom.Checked)
                     cGlobal.oScanParams.ScanType = cEnums.eScanType.CustomScan;
-                else if (uGcIhLFHTf.Checked)
+                else if (cRbScanDeep.Checked)
                     cGlobal.oScanParams.ScanType = cEnums.eScanType.DeepScan;
-                else if (vqU16klSVq.Checked)
+                else if (cRbScanQuick.Checked)
                     cGlobal.oScanParams.ScanType = cEnums.eScanType.QuickScan;
                 else cGlobal.oScanParams.ScanType = cEnums.eScanType.DeepScan;
                 // The list is cleared and rebuilt so it mirrors the list box exactly. Each item is
                 // stored with 1 when checked and 0 when unchecked.
                 cGlobal.oScanParams.CustomScanItems.Clear();
-                for (int i = 0; i < XRR1Abjlli.Items.Count; i++)
+                for (int i = 0; i < lvCSFDList.Items.Count; i++)
                 {
-                    cGlobal.oScanParams.CustomScanItems.Add(new KeyValuePair<string, int>(XRR1Abjlli.Items[i].ToString(), 
-                        Convert.ToInt32(XRR1Abjlli.GetItemChecked(i))));
+                    cGlobal.oScanParams.CustomScanItems.Add(new KeyValuePair<string, int>(lvCSFDList.Items[i].ToString(), 
+                        Convert.ToInt32(lvCSFDList.GetItemChecked(i))));
                 }
                 // The second list is refreshed only for a deep scan. For other scan types it keeps
                 // whatever it held before.
                 if (cGlobal.oScanParams.ScanType == ScanEngine.Core.cEnums.eScanType.DeepScan)
                 {
-                    iGIIeMLwUj.Clear();
-                    for (int i = 0; i < XRR1Abjlli.Items.Count; i++)
+                    _ExclusionFileExtList.Clear();
+                    for (int i = 0; i < lvCSFDList.Items.Count; i++)
                     {
-                        iGIIeMLwUj.Add(new KeyValuePair<string, int>(XRR1Abjlli.Items[i].ToString(),
-                            Convert.ToInt32(XRR1Abjlli.GetItemChecked(i))));
+                        _ExclusionFileExtList.Add(new KeyValuePair<string, int>(lvCSFDList.Items[i].ToString(),
+                            Convert.ToInt32(lvCSFDList.GetItemChecked(i))));
                     }
                 }
                 // Persist only after both in-memory lists have been rebuilt, so the saved settings
@@ -57,7 +57,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1842115455 << 6 ^ -1930024072), this, ex.Message));
+                pUtils.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1842115455 << 6 ^ -1930024072), this, ex.Message));
             }
         }
         /// <summary>
@@ -70,7 +70,7 @@ namespace AdvancedSystemProtector.UserControls
             try
             {
                 //if no custom scan items are selected
-                if (XRR1Abjlli.CheckedItems.Count == 0)
+                if (lvCSFDList.CheckedItems.Count == 0)
                 {
                     System.Windows.Forms.MessageBoxEx.Show(this,
                         cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-1827440976 + 162198585) ^ -1666543905)), cGlobal.GetProductNameFromDesc(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
@@ -83,7 +83,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1507026992 ^ -1878390027 ^ 909350489), this, ex.Message));
+                pUtils.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1507026992 ^ -1878390027 ^ 909350489), this, ex.Message));
             }
         }
         private void btnApplyScanSettings_Click(object sender, EventArgs e)
@@ -96,7 +96,7 @@ namespace AdvancedSystemProtector.UserControls
 
                 // A custom scan with every scan area unchecked would scan nothing, so the user is
                 // told and the scanner is not opened.
-                if (UrOIdZk657.Checked && !nGk1aeq2bn.Checked && !pcCIVthu6M.Checked && !haQIOgN9bx.Checked && !pFFIgBcqpE.Checked && !v3kIpd5KqJ.Checked)
+                if (cRbScanCustom.Checked && !cCbxCSScanWindowsSettings.Checked && !cCbxCSScanFileSystem.Checked && !cCbxCSScanRegistry.Checked && !cCbxCSScanMemory.Checked && !cCbxCSScanCookies.Checked)
                 {
                     System.Windows.Forms.MessageBoxEx.Show(this,
                         cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(805409425 ^ 806656323)), cGlobal.GetProductNameFromDesc(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
@@ -104,11 +104,11 @@ namespace AdvancedSystemProtector.UserControls
                 }
                 // For a custom or deep scan that covers the file system, at least one item in the
                 // scan list must be checked.
-                if (UrOIdZk657.Checked || uGcIhLFHTf.Checked)
+                if (cRbScanCustom.Checked || cRbScanDeep.Checked)
                 {
-                    if (pcCIVthu6M.Checked)
+                    if (cCbxCSScanFileSystem.Checked)
                     {
-                        if (XRR1Abjlli.Items.Count == 0 || XRR1Abjlli.CheckedItems.Count == 0)
+                        if (lvCSFDList.Items.Count == 0 || lvCSFDList.CheckedItems.Count == 0)
                         {
                             System.Windows.Forms.MessageBoxEx.Show(this,
                                 cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(43761416 ^ 42906370)), cGlobal.GetProductNameFromDesc(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
@@ -122,7 +122,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~-1984211433 ^ 1985062316), this, ex.Message));
+                pUtils.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~-1984211433 ^ 1985062316), this, ex.Message));
             }
         }
 
@@ -131,9 +131,9 @@ namespace AdvancedSystemProtector.UserControls
             // The sender must be a CheckBox, or this line throws. Unchecking any area while
             // another scan type is selected switches to Custom, because only a custom scan allows
             // a partial set of areas.
-            if (!(sender as System.Windows.Forms.CheckBox).Checked && !UrOIdZk657.Checked)
+            if (!(sender as System.Windows.Forms.CheckBox).Checked && !cRbScanCustom.Checked)
             {
-                UrOIdZk657.Checked = true;
+                cRbScanCustom.Checked = true;
                 rbCustomScan_Click(sender, e);
             }
             // Every toggle saves at once, so the stored areas always follow the check boxes.
@@ -156,7 +156,7 @@ namespace AdvancedSystemProtector.UserControls
                     // A folder that is already covered by the scan list is also rejected, so one
                     // path is never both scanned and excluded.
                     if (((frmMain)(this.Parent)).CheckForExistingParentPath(dlgSelectFolder.SelectedPath
-                        , XRR1Abjlli.Items.Cast<string>().ToList(),true,true))
+                        , lvCSFDList.Items.Cast<string>().ToList(),true,true))
                         return;
                     ((frmMain)(this.Parent)).oScannerUI.oScanEngine.AddToIgnoreList(dlgSelectFolder.SelectedPath, cEnums.eIgnoreListType.Folder, true, out b);
                     // The flag is set by AddToIgnoreList. When it is true, a message is shown and
@@ -173,7 +173,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-557372789 << 3 ^ -164865854), this, ex.Message));
+                pUtils.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-557372789 << 3 ^ -164865854), this, ex.Message));
             }
         }
 
@@ -197,27 +197,27 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1998743332 ^ 2000120782), this, ex.Message));
+                pUtils.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1998743332 ^ 2000120782), this, ex.Message));
             }
         }
         private void cBtnExcDelete_Click(object sender, EventArgs e)
         {
             try
             {
-                uOGCrKXCYo.Items.Cast<string>().ToArray().All(a => a != cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1650165295)));
-                if (uOGCrKXCYo.CheckedItems.Count > 0)
+                lvExclusions.Items.Cast<string>().ToArray().All(a => a != cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1650165295)));
+                if (lvExclusions.CheckedItems.Count > 0)
                 {
                     if (DialogResult.Yes == System.Windows.Forms.MessageBoxEx.Show(this,
                         cResourceManager.LoadString(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-285587066 ^ -286347972))
                         , cGlobal.GetProductNameFromDesc(), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question))
                     {
-                        ((frmMain)(this.Parent)).oScannerUI.oScanEngine.RemoveFromIgnoreList(uOGCrKXCYo.CheckedItems.Cast<string>().ToArray(), cEnums.eIgnoreListType.Any);
+                        ((frmMain)(this.Parent)).oScannerUI.oScanEngine.RemoveFromIgnoreList(lvExclusions.CheckedItems.Cast<string>().ToArray(), cEnums.eIgnoreListType.Any);
 
                         // Items removed from the exclusion list are also removed from the scan
                         // list, keeping the two lists in step.
-                        foreach (string item in uOGCrKXCYo.CheckedItems)
+                        foreach (string item in lvExclusions.CheckedItems)
                         {
-                            XRR1Abjlli.Items.Remove(item);
+                            lvCSFDList.Items.Remove(item);
 
                         }
                         RefillExclusionList();
@@ -229,7 +229,7 @@ namespace AdvancedSystemProtector.UserControls
 
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-647640398 ^ -646894554), this, ex.Message));
+                pUtils.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-647640398 ^ -646894554), this, ex.Message));
             }
         }
 
@@ -239,21 +239,21 @@ namespace AdvancedSystemProtector.UserControls
             {
                 // The list is rebuilt from the engine's ignore lists, folders first and then
                 // files, so it never holds stale entries.
-                uOGCrKXCYo.Items.Clear();
-                uOGCrKXCYo.Items.AddRange(((frmMain)(this.Parent)).oScannerUI.oScanEngine.GetFromIgnoreList(cEnums.eIgnoreListType.Folder).ToArray());
-                uOGCrKXCYo.Items.AddRange(((frmMain)(this.Parent)).oScannerUI.oScanEngine.GetFromIgnoreList(cEnums.eIgnoreListType.Files).ToArray());
+                lvExclusions.Items.Clear();
+                lvExclusions.Items.AddRange(((frmMain)(this.Parent)).oScannerUI.oScanEngine.GetFromIgnoreList(cEnums.eIgnoreListType.Folder).ToArray());
+                lvExclusions.Items.AddRange(((frmMain)(this.Parent)).oScannerUI.oScanEngine.GetFromIgnoreList(cEnums.eIgnoreListType.Files).ToArray());
                 // Every entry starts checked. Pressing delete without unchecking anything removes
                 // the whole exclusion list.
-                for (int i = 0; i < uOGCrKXCYo.Items.Count; i++)
+                for (int i = 0; i < lvExclusions.Items.Count; i++)
                 {
-                    uOGCrKXCYo.SetItemChecked(i, true);
+                    lvExclusions.SetItemChecked(i, true);
                 }
                 // The delete button is disabled when there is nothing to delete.
-                cBtnExcDelete.Enabled = uOGCrKXCYo.Items.Count > 0;
+                cBtnExcDelete.Enabled = lvExclusions.Items.Count > 0;
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-1978374031 + -1302963062) ^ 1014900705), this, ex.Message));
+                pUtils.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-1978374031 + -1302963062) ^ 1014900705), this, ex.Message));
             }
 
         }
@@ -261,41 +261,41 @@ namespace AdvancedSystemProtector.UserControls
         {
             try
             {
-                hr5I337qbB.CreateConnection(AnGI8y9fLA.getAppDataApplicationPath(),
+                pSQliteFunction.CreateConnection(pUtils.getAppDataApplicationPath(),
                     XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1340058096 ^ -1338680538), false, true);
                 int iScanType = 0;
                 // The first checked option wins. When none of the first four is checked, the value
                 // 4 is stored.
-                if (YlIImrDChQ.Checked)
+                if (cRbSchNever.Checked)
                     iScanType = 0;
-                else if (g6HI24jmpV.Checked)
+                else if (cRbSchOnce.Checked)
                     iScanType = 1;
-                else if (mdGItBTCWf.Checked)
+                else if (cRbSchDaily.Checked)
                     iScanType = 2;
-                else if (tL6IjaXbfw.Checked)
+                else if (cRbSchWeekly.Checked)
                     iScanType = 3;
                 else iScanType = 4;
                 // Each check box is stored as 1 for checked and 0 for unchecked.
-                int iCleanVirusOption = sQeI0p8V0v.Checked ? 1 : 0;
-                int iRecycleOption = hqeIYOuxGV.Checked ? 1 : 0;
-                int iMessageAlert = cbhIBp2sB9.Checked ? 1 : 0;
-                int iShutdownSystem = ptgIcXVoIM.Checked ? 1 : 0;
-                int iSendEmailOption = IGVIavJP3R.Checked ? 1 : 0;
-                int iCloseOption = fojIQo6ur6.Checked ? 1 : 0;
-                int iCleanVirus = LLtIGco9p2.Checked ? 1 : 0;
-                int iQuarantine = XMPIoU3Exm.Checked ? 1 : 0;
-                if (!hr5I337qbB.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~-508358283 ^ 509207514)))
+                int iCleanVirusOption = cCbxSchMonday.Checked ? 1 : 0;
+                int iRecycleOption = cCbxSchTuesday.Checked ? 1 : 0;
+                int iMessageAlert = cCbxSchWednesday.Checked ? 1 : 0;
+                int iShutdownSystem = cCbxSchThursday.Checked ? 1 : 0;
+                int iSendEmailOption = cCbxSchFriday.Checked ? 1 : 0;
+                int iCloseOption = cCbxSchSaturday.Checked ? 1 : 0;
+                int iCleanVirus = cCbxSchSunday.Checked ? 1 : 0;
+                int iQuarantine = cCbxSchQuarantine.Checked ? 1 : 0;
+                if (!pSQliteFunction.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~-508358283 ^ 509207514)))
                 {
                     string rows = XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(778145615 ^ 779387429);
-                    hr5I337qbB.deleteData(rows);
+                    pSQliteFunction.deleteData(rows);
                 }
-                if (hr5I337qbB.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~-647876804 ^ 646503827)))
+                if (pSQliteFunction.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~-647876804 ^ 646503827)))
                 {
-                    hr5I337qbB.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(1737884684)) ^ -1736643708));
+                    pSQliteFunction.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(1737884684)) ^ -1736643708));
                     // The table is always cleared first. With a scan type of 0 no new row is
                     // written, so the table is left empty.
                     if (iScanType != 0)
-                        hr5I337qbB.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-441003898 ^ -442253276) + iScanType
+                        pSQliteFunction.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-441003898 ^ -442253276) + iScanType
                             + XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(214400624 ^ 214398084) + iCleanVirusOption
                             + XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~-1984211433 ^ 1984209692) + iRecycleOption
                             + XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(778145615 ^ 778143163) + iMessageAlert
@@ -313,7 +313,7 @@ namespace AdvancedSystemProtector.UserControls
 
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(-633246214)) ^ 631996434), ex.Message));
+                pUtils.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(-633246214)) ^ 631996434), ex.Message));
             }
         }
         public void SaveScheduleFromTaskScheduler()
@@ -328,7 +328,7 @@ namespace AdvancedSystemProtector.UserControls
                 Trigger trigger = DisplayPresentSchedules(ref oScanType);
                 if (trigger != null)
                 {
-                    hr5I337qbB.CreateConnection(AnGI8y9fLA.getAppDataApplicationPath(),
+                    pSQliteFunction.CreateConnection(pUtils.getAppDataApplicationPath(),
                     XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1084490941 >> 1 ^ 541527912), false, true);
                     int iSunday = 0, iMonday = 0, iTues = 0, iWed = 0, iThurs = 0, iFri = 0, iSat = 0, iTriggerType = 0;
                     iTriggerType = (int)trigger.TriggerType;
@@ -425,18 +425,18 @@ namespace AdvancedSystemProtector.UserControls
 
                     // set it this way, so fastly accesible in the schedule doer
                     int iDeepScan = Convert.ToInt32(oScanType == cEnums.eScanType.DeepScan);
-                    if (!hr5I337qbB.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~1239242612 ^ -1237867045)))
+                    if (!pSQliteFunction.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~1239242612 ^ -1237867045)))
                     {
                         string rows = XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(3428928 ^ 2187050);
-                        hr5I337qbB.deleteData(rows);
+                        pSQliteFunction.deleteData(rows);
                     }
-                    if (hr5I337qbB.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1507026992 ^ -1878390027 ^ 909348981)))
+                    if (pSQliteFunction.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1507026992 ^ -1878390027 ^ 909348981)))
                     {
-                        hr5I337qbB.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1734293339 >> 6 ^ -25717934));
+                        pSQliteFunction.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1734293339 >> 6 ^ -25717934));
                         // The table is always cleared first. A trigger type of 0 leaves it empty
                         // instead of writing a row.
                         if (iTriggerType != 0)
-                            hr5I337qbB.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~2115189895 ^ -2114333734) + iTriggerType
+                            pSQliteFunction.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(~2115189895 ^ -2114333734) + iTriggerType
                                 + XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1238742306 + 537940473 ^ 1776684527) + iMonday
                                 + XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1262551795 ^ 1262553095) + iTues
                                 + XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1005312157 >> 3 ^ 125661671) + iWed
@@ -454,12 +454,12 @@ namespace AdvancedSystemProtector.UserControls
                 else
                 {
                     // No product task was found, so any stored schedule is removed.
-                    hr5I337qbB.CreateConnection(AnGI8y9fLA.getAppDataApplicationPath(),
+                    pSQliteFunction.CreateConnection(pUtils.getAppDataApplicationPath(),
                                 XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1040047296 ^ 1038668278), false, true);
                     // scanning has been disbaled : thus clear db
-                    if (hr5I337qbB.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1849329106 ^ 1848608898)))
+                    if (pSQliteFunction.doesTableExist(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1849329106 ^ 1848608898)))
                     {
-                        hr5I337qbB.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-1329340304 + 874667531) ^ -453825013));
+                        pSQliteFunction.deleteData(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-1329340304 + 874667531) ^ -453825013));
                     }
                 }
                 // The scan time is refreshed on both paths, whether a schedule was stored or
@@ -469,7 +469,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1842115455 << 6 ^ -1930022316), ex.Message));
+                pUtils.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(-1842115455 << 6 ^ -1930022316), ex.Message));
             }
         }
         /// <summary>
@@ -530,7 +530,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1524731683 ^ 1525980523), this, ex.Message));
+                pUtils.WriteToFile(string.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(1524731683 ^ 1525980523), this, ex.Message));
             }
             // A null return means no matching task was found, or that enumerating the tasks failed
             // and the error was logged.

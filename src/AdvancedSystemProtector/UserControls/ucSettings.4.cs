@@ -19,23 +19,23 @@ namespace AdvancedSystemProtector.UserControls
         private void LoadSettings()
         {
             int nScheduleType = 0;
-            YlIImrDChQ.Checked = true;
-            XMPIoU3Exm.Checked = true;
+            cRbSchNever.Checked = true;
+            cCbxSchQuarantine.Checked = true;
             try
             {
-                hr5I337qbB.CreateConnection(AnGI8y9fLA.getAppDataApplicationPath(), Encoding.Unicode.GetString(new byte[28]
+                pSQliteFunction.CreateConnection(pUtils.getAppDataApplicationPath(), Encoding.Unicode.GetString(new byte[28]
                 {
                     29, 0, 29, 0, 31, 0, 29, 0, 31, 0,
                     28, 0, 31, 0, 30, 0, 29, 0, 29, 0,
                     28, 0, 28, 0, 28, 0, 29, 0
                 }), false, true);
-                if (hr5I337qbB.doesTableExist(Encoding.Unicode.GetString(new byte[20]
+                if (pSQliteFunction.doesTableExist(Encoding.Unicode.GetString(new byte[20]
                 {
                     8, 0, 14, 0, 12, 0, 18, 0, 19, 0,
                     12, 0, 14, 0, 4, 0, 20, 0, 21, 0
                 })))
                 {
-                    SQLiteDataReader reader = hr5I337qbB.SelectDataReader(Encoding.Unicode.GetString(new byte[]
+                    SQLiteDataReader reader = pSQliteFunction.SelectDataReader(Encoding.Unicode.GetString(new byte[]
                     {
                         253, 255, 1, 0, 24, 0, 26, 0, 254, 255,
                         1, 0, 254, 255, 1, 0, 22, 0, 30, 0, 254,
@@ -59,57 +59,57 @@ namespace AdvancedSystemProtector.UserControls
                             // uses this flag to decide whether "never" must delete one.
                             if (nScheduleType > 0)
                             {
-                                yUpIW2tk0j = true;
+                                bScheduledTaskExists = true;
                             }
                             // Type 0 and any unknown value fall back to "never".
                             switch (nScheduleType)
                             {
                                 case 1:
-                                    g6HI24jmpV.Checked = true;
+                                    cRbSchOnce.Checked = true;
                                     break;
                                 case 2:
-                                    mdGItBTCWf.Checked = true;
+                                    cRbSchDaily.Checked = true;
                                     break;
                                 case 3:
-                                    tL6IjaXbfw.Checked = true;
+                                    cRbSchWeekly.Checked = true;
                                     break;
                                 default:
-                                    YlIImrDChQ.Checked = true;
+                                    cRbSchNever.Checked = true;
                                     break;
                             }
                         }
                         // Stays 0 unless the weekly option is selected. The description then gets
                         // no day bits.
                         int weekCount = default(int);
-                        if (tL6IjaXbfw.Checked && reader[2] != null)
+                        if (cRbSchWeekly.Checked && reader[2] != null)
                         {
-                            sQeI0p8V0v.Checked = (Convert.ToInt32(reader[2]) == 1);
+                            cCbxSchMonday.Checked = (Convert.ToInt32(reader[2]) == 1);
                         }
-                        if (tL6IjaXbfw.Checked && reader[3] != null)
+                        if (cRbSchWeekly.Checked && reader[3] != null)
                         {
-                            hqeIYOuxGV.Checked = (Convert.ToInt32(reader[3]) == 1);
+                            cCbxSchTuesday.Checked = (Convert.ToInt32(reader[3]) == 1);
                         }
-                        if (tL6IjaXbfw.Checked && reader[4] != null)
+                        if (cRbSchWeekly.Checked && reader[4] != null)
                         {
-                            cbhIBp2sB9.Checked = (Convert.ToInt32(reader[4]) == 1);
+                            cCbxSchWednesday.Checked = (Convert.ToInt32(reader[4]) == 1);
                         }
-                        if (tL6IjaXbfw.Checked && reader[5] != null)
+                        if (cRbSchWeekly.Checked && reader[5] != null)
                         {
-                            ptgIcXVoIM.Checked = (Convert.ToInt32(reader[5]) == 1);
+                            cCbxSchThursday.Checked = (Convert.ToInt32(reader[5]) == 1);
                         }
-                        if (tL6IjaXbfw.Checked && reader[6] != null)
+                        if (cRbSchWeekly.Checked && reader[6] != null)
                         {
-                            IGVIavJP3R.Checked = (Convert.ToInt32(reader[6]) == 1);
+                            cCbxSchFriday.Checked = (Convert.ToInt32(reader[6]) == 1);
                         }
-                        if (tL6IjaXbfw.Checked && reader[7] != null)
+                        if (cRbSchWeekly.Checked && reader[7] != null)
                         {
-                            fojIQo6ur6.Checked = (Convert.ToInt32(reader[7]) == 1);
+                            cCbxSchSaturday.Checked = (Convert.ToInt32(reader[7]) == 1);
                         }
-                        if (tL6IjaXbfw.Checked && reader[8] != null)
+                        if (cRbSchWeekly.Checked && reader[8] != null)
                         {
-                            LLtIGco9p2.Checked = (Convert.ToInt32(reader[8]) == 1);
+                            cCbxSchSunday.Checked = (Convert.ToInt32(reader[8]) == 1);
                         }
-                        if (tL6IjaXbfw.Checked)
+                        if (cRbSchWeekly.Checked)
                         {
                             // Holds the DaysOfTheWeek bit mask that btnSave_Click writes.
                             // GetScheduleDescription casts it back to turn it into day names.
@@ -125,8 +125,8 @@ namespace AdvancedSystemProtector.UserControls
                         if (reader[11] != null)
                         {
                             d = Convert.ToDateTime(reader[11]);
-                            VRdIDZdBeB.Value = d;
-                            jYEIL0WPMr.Value = d;
+                            cDeSchDate.Value = d;
+                            cDeSchTime.Value = d;
                         }
                         // A one-time schedule whose time has already passed is removed. The task
                         // is deleted, the stored type is reset through UpdateTaskSchedule, and the
@@ -137,18 +137,18 @@ namespace AdvancedSystemProtector.UserControls
                             {
                                 cTaskScheduler oScheduler = new cTaskScheduler();
                                 oScheduler.DeleteSchedule(cGlobal.GetSchedulerName());
-                                YlIImrDChQ.Checked = true;
+                                cRbSchNever.Checked = true;
                                 StoreSchedule(0, d);
                                 // The reload reruns this branch unless the stored type is no
                                 // longer 1. The connection is closed only after the reload
                                 // returns.
                                 LoadSettings();
-                                hr5I337qbB.oConnection.Close();
+                                pSQliteFunction.oConnection.Close();
                                 return;
                             }
                             catch (Exception ex)
                             {
-                                AnGI8y9fLA.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[]
+                                pUtils.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[]
                                 {
                                     38, 0, 10, 0, 24, 0, 254, 255, 1, 0,
                                     20, 0, 29, 0, 28, 0, 23, 0, 29, 0,
@@ -157,24 +157,24 @@ namespace AdvancedSystemProtector.UserControls
                                 }), ex.Message));
                             }
                         }
-                        z1CInrVYEj.Text = GetScheduleDescription(nScheduleType, weekCount, d) + ".";
+                        cLblSchDescription.Text = GetScheduleDescription(nScheduleType, weekCount, d) + ".";
                     }
-                    hr5I337qbB.oConnection.Close();
+                    pSQliteFunction.oConnection.Close();
                 }
                 // Leaves this control disabled whenever "never" is selected.
-                OHe1FQ5dU1.Enabled = !YlIImrDChQ.Checked;
-                RW0C4oYnPT.Enabled = false;
+                pnlSchScanOptions.Enabled = !cRbSchNever.Checked;
+                cBtnSchSave.Enabled = false;
                 bUpdateSchedule = false;
                 // Passes 8 so that the switch in GetScheduleDescription takes its default branch
                 // and the "never" text is used.
                 if (nScheduleType == 0)
                 {
-                    z1CInrVYEj.Text = GetScheduleDescription(8, 0, DateTime.MinValue);
+                    cLblSchDescription.Text = GetScheduleDescription(8, 0, DateTime.MinValue);
                 }
             }
             catch (Exception ex2)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[]
+                pUtils.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[]
                 {
                     23, 15, 23, 15, 24, 3, 29, 3, 28, 3,
                     25, 3, 25, 3, 24, 3, 14, 3, 26, 3,
@@ -261,7 +261,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[]
+                pUtils.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[]
                 {
                     253, 255, 1, 0, 8, 0, 18, 0, 255, 255,
                     1, 0, 13, 0, 22, 0, 253, 255, 1, 0,
@@ -387,7 +387,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[]
+                pUtils.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[]
                 {
                     13, 4, 4, 4, 18, 4, 32, 4, 34, 4,
                     29, 4, 31, 4, 28, 4, 32, 4, 35, 4
@@ -424,7 +424,7 @@ namespace AdvancedSystemProtector.UserControls
                         13, 0
                     }))) == 4)
                     {
-                        AnGI8y9fLA.ExecuteProcess(Encoding.Unicode.GetString(new byte[]
+                        pUtils.ExecuteProcess(Encoding.Unicode.GetString(new byte[]
                         {
                             222, 255, 1, 0, 1, 0, 223, 255, 1, 0,
                             253, 255, 1, 0, 28, 0, 22, 0, 26, 0,
@@ -451,7 +451,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[30]
+                pUtils.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[30]
                 {
                     36, 13, 2, 13, 24, 3, 26, 3, 20, 3,
                     20, 3, 9, 3, 24, 3, 14, 3, 26, 3,
@@ -510,76 +510,76 @@ namespace AdvancedSystemProtector.UserControls
                             schedulerName = cGlobal.GetSchedulerName();
                             // Takes the date from one picker and the time of day from the other.
                             // Either picker's other half is ignored.
-                            DateTime dateTime = new DateTime(VRdIDZdBeB.Value.Year, VRdIDZdBeB.Value.Month, VRdIDZdBeB.Value.Day, jYEIL0WPMr.Value.Hour, jYEIL0WPMr.Value.Minute, jYEIL0WPMr.Value.Second);
+                            DateTime dateTime = new DateTime(cDeSchDate.Value.Year, cDeSchDate.Value.Month, cDeSchDate.Value.Day, cDeSchTime.Value.Hour, cDeSchTime.Value.Minute, cDeSchTime.Value.Second);
                             TaskDefinition taskDefinition = taskService.NewTask();
                             taskDefinition.RegistrationInfo.Author = Environment.UserName;
                             taskDefinition.RegistrationInfo.Description = schedulerName;
                             taskDefinition.Principal.LogonType = TaskLogonType.InteractiveToken;
                             cTaskScheduler oScheduler = new cTaskScheduler();
-                            cTaskScheduler.timePicker = jYEIL0WPMr.Value;
+                            cTaskScheduler.timePicker = cDeSchTime.Value;
                             cTaskScheduler.TriggerSettings triggerSettings = new cTaskScheduler.TriggerSettings();
-                            if (tL6IjaXbfw.Checked)
+                            if (cRbSchWeekly.Checked)
                             {
-                                triggerSettings.Weekly.DaysOfWeek[0] = sQeI0p8V0v.Checked;
-                                triggerSettings.Weekly.DaysOfWeek[1] = hqeIYOuxGV.Checked;
-                                triggerSettings.Weekly.DaysOfWeek[2] = cbhIBp2sB9.Checked;
-                                triggerSettings.Weekly.DaysOfWeek[3] = ptgIcXVoIM.Checked;
-                                triggerSettings.Weekly.DaysOfWeek[4] = IGVIavJP3R.Checked;
-                                triggerSettings.Weekly.DaysOfWeek[5] = fojIQo6ur6.Checked;
-                                triggerSettings.Weekly.DaysOfWeek[6] = LLtIGco9p2.Checked;
+                                triggerSettings.Weekly.DaysOfWeek[0] = cCbxSchMonday.Checked;
+                                triggerSettings.Weekly.DaysOfWeek[1] = cCbxSchTuesday.Checked;
+                                triggerSettings.Weekly.DaysOfWeek[2] = cCbxSchWednesday.Checked;
+                                triggerSettings.Weekly.DaysOfWeek[3] = cCbxSchThursday.Checked;
+                                triggerSettings.Weekly.DaysOfWeek[4] = cCbxSchFriday.Checked;
+                                triggerSettings.Weekly.DaysOfWeek[5] = cCbxSchSaturday.Checked;
+                                triggerSettings.Weekly.DaysOfWeek[6] = cCbxSchSunday.Checked;
                                 // These bits must match the DaysOfTheWeek flags that LoadSettings
-                                // casts the stored count back to. LLtIGco9p2 is 1 and the others
+                                // casts the stored count back to. cCbxSchSunday is 1 and the others
                                 // double from 2 to 64. For example, the 2, 8 and 32 boxes checked
                                 // give 42.
-                                if (sQeI0p8V0v.Checked)
+                                if (cCbxSchMonday.Checked)
                                 {
                                     weekDays += 2;
                                 }
-                                if (hqeIYOuxGV.Checked)
+                                if (cCbxSchTuesday.Checked)
                                 {
                                     weekDays += 4;
                                 }
-                                if (cbhIBp2sB9.Checked)
+                                if (cCbxSchWednesday.Checked)
                                 {
                                     weekDays += 8;
                                 }
-                                if (ptgIcXVoIM.Checked)
+                                if (cCbxSchThursday.Checked)
                                 {
                                     weekDays += 16;
                                 }
-                                if (IGVIavJP3R.Checked)
+                                if (cCbxSchFriday.Checked)
                                 {
                                     weekDays += 32;
                                 }
-                                if (fojIQo6ur6.Checked)
+                                if (cCbxSchSaturday.Checked)
                                 {
                                     weekDays += 64;
                                 }
-                                if (LLtIGco9p2.Checked)
+                                if (cCbxSchSunday.Checked)
                                 {
                                     weekDays++;
                                 }
                                 triggerSettings.iWeekCount = weekDays;
                                 triggerSettings.Daily.Interval = ushort.Parse(dateTime.Hour.ToString());
                             }
-                            if (g6HI24jmpV.Checked)
+                            if (cRbSchOnce.Checked)
                             {
-                                triggerSettings.OneTimeOnly.Active = g6HI24jmpV.Checked;
+                                triggerSettings.OneTimeOnly.Active = cRbSchOnce.Checked;
                                 triggerSettings.OneTimeOnly.Date = dateTime;
                             }
-                            triggerSettings.b_Daily = mdGItBTCWf.Checked;
-                            triggerSettings.b_Weekly = tL6IjaXbfw.Checked;
-                            triggerSettings.b_Once = g6HI24jmpV.Checked;
-                            triggerSettings.b_NoTask = YlIImrDChQ.Checked;
+                            triggerSettings.b_Daily = cRbSchDaily.Checked;
+                            triggerSettings.b_Weekly = cRbSchWeekly.Checked;
+                            triggerSettings.b_Once = cRbSchOnce.Checked;
+                            triggerSettings.b_NoTask = cRbSchNever.Checked;
                             bool bCreateSchedule = true;
                             // "Never" only deletes the task if one was active. With no active task
                             // it creates nothing and goes straight on to the general options.
-                            if (YlIImrDChQ.Checked)
+                            if (cRbSchNever.Checked)
                             {
-                                if (yUpIW2tk0j)
+                                if (bScheduledTaskExists)
                                 {
                                     oScheduler.DeleteSchedule(schedulerName);
-                                    yUpIW2tk0j = false;
+                                    bScheduledTaskExists = false;
                                     bCreateSchedule = false;
                                     StoreSchedule(weekDays, dateTime);
                                     cGlobal.oRegSettings.PbScheduleTime = DateTime.MinValue;
@@ -597,7 +597,7 @@ namespace AdvancedSystemProtector.UserControls
                                 }
                                 // bCreateSchedule is already true here, so every dated,
                                 // non-"never" choice reaches the task creation below.
-                                if (yUpIW2tk0j)
+                                if (bScheduledTaskExists)
                                 {
                                     bCreateSchedule = true;
                                 }
@@ -637,7 +637,7 @@ namespace AdvancedSystemProtector.UserControls
                                         // expected to replace it, which is why no delete comes
                                         // first.
                                         taskService.RootFolder.RegisterTaskDefinition(xml, taskDefinition);
-                                        yUpIW2tk0j = true;
+                                        bScheduledTaskExists = true;
                                         StoreSchedule(weekDays, dateTime);
                                         Microsoft.Win32.TaskScheduler.Task task = taskService.RootFolder.Tasks[schedulerName];
                                         // The stored next-run time comes from the task as
@@ -648,19 +648,19 @@ namespace AdvancedSystemProtector.UserControls
                                     }
                                 }
                             }
-                            else if (g6HI24jmpV.Checked)
+                            else if (cRbSchOnce.Checked)
                             {
                                 MessageBoxEx.Show(this, cResourceManager.LoadString("192"), cGlobal.GetProductNameFromDesc(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                 return;
                             }
-                            cGlobal.oScanSettings.AutoScan = MonCo0BSIk.Checked;
-                            cGlobal.oScanSettings.AutoLaunch = FcKISxBJ7M.Checked;
-                            cGlobal.oScanSettings.ProductMessages = X1w1YIEtrZ.Checked;
+                            cGlobal.oScanSettings.AutoScan = cCbxAutoScan.Checked;
+                            cGlobal.oScanSettings.AutoLaunch = cCbxAutoLaunch.Checked;
+                            cGlobal.oScanSettings.ProductMessages = cCbxNotify.Checked;
                             bool bSaved = cGlobal.oScanSettings.SaveGeneralSettings();
                             // This general "saved" message appears only when no schedule task is
                             // active. When a task is active, the schedule messages above stand in
                             // for it.
-                            if (!yUpIW2tk0j && bSaved)
+                            if (!bScheduledTaskExists && bSaved)
                             {
                                 MessageBoxEx.Show(this, cResourceManager.LoadString("193"), cGlobal.GetProductNameFromDesc(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             }
@@ -668,7 +668,7 @@ namespace AdvancedSystemProtector.UserControls
                         }
                         catch (Exception ex)
                         {
-                            AnGI8y9fLA.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[24]
+                            pUtils.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[24]
                             {
                                 223, 255, 1, 0, 18, 0, 1, 0, 32, 0,
                                 30, 0, 27, 0, 20, 0, 28, 0, 29, 0,
@@ -691,7 +691,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex2)
             {
-                AnGI8y9fLA.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[]
+                pUtils.WriteToFile(string.Format(Encoding.Unicode.GetString(new byte[]
                 {
                     18, 0, 18, 0, 13, 0, 17, 0, 14, 0,
                     8, 0, 253, 255, 1, 0, 222, 255, 1, 0,

@@ -66,7 +66,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             // The date rule applies only when the option checked in rbtnDailyUd_CheckedChanged is
             // selected. Any other choice is always valid.
-            if (!this.g6HI24jmpV.Checked)
+            if (!this.cRbSchOnce.Checked)
             {
                 b_ValidUpdateInterval = true;
             }
@@ -87,8 +87,8 @@ namespace AdvancedSystemProtector.UserControls
                 }
                 catch (Exception ex1)
                 {
-                    AnGI8y9fLA.WriteToFile(string.Format("{0},Initiate Update Error:{1}", this, ex1.Message));
-                    AnGI8y9fLA.WriteToFile(string.Format("{0},Initiate Update Error:{1}", this, ex1.Message));
+                    pUtils.WriteToFile(string.Format("{0},Initiate Update Error:{1}", this, ex1.Message));
+                    pUtils.WriteToFile(string.Format("{0},Initiate Update Error:{1}", this, ex1.Message));
                 }
 
                 finally
@@ -109,22 +109,22 @@ namespace AdvancedSystemProtector.UserControls
         {
             // A radio button raises CheckedChanged both when it gains and when it loses its check,
             // so work is done only for the one now checked.
-            if (this.mdGItBTCWf.Checked)
+            if (this.cRbSchDaily.Checked)
             {
 
-                this.eMcI7rTwP6.Enabled = false;
-                this.VRdIDZdBeB.Enabled = false;
-                this.jYEIL0WPMr.Enabled = true;
-                this.sQeI0p8V0v.Checked =
-                this.hqeIYOuxGV.Checked =
-                this.cbhIBp2sB9.Checked =
-                this.ptgIcXVoIM.Checked =
-                this.IGVIavJP3R.Checked =
-                this.fojIQo6ur6.Checked =
-                this.LLtIGco9p2.Checked = false;
-                // This comes last on purpose. eMcI7rTwP6 and OHe1FQ5dU1 end up enabled only when
-                // YlIImrDChQ is unchecked, whatever was set above.
-                this.eMcI7rTwP6.Enabled = OHe1FQ5dU1.Enabled = !this.YlIImrDChQ.Checked;
+                this.pnlSchWeekDays.Enabled = false;
+                this.cDeSchDate.Enabled = false;
+                this.cDeSchTime.Enabled = true;
+                this.cCbxSchMonday.Checked =
+                this.cCbxSchTuesday.Checked =
+                this.cCbxSchWednesday.Checked =
+                this.cCbxSchThursday.Checked =
+                this.cCbxSchFriday.Checked =
+                this.cCbxSchSaturday.Checked =
+                this.cCbxSchSunday.Checked = false;
+                // This comes last on purpose. pnlSchWeekDays and pnlSchScanOptions end up enabled only when
+                // cRbSchNever is unchecked, whatever was set above.
+                this.pnlSchWeekDays.Enabled = pnlSchScanOptions.Enabled = !this.cRbSchNever.Checked;
             }
             // Called on every change, checked or not, so the shared handler always sees the final
             // radio state.
@@ -134,60 +134,60 @@ namespace AdvancedSystemProtector.UserControls
         private void rbtnDailyUd_CheckedChanged(object sender, EventArgs e)
         {
 
-            if (this.g6HI24jmpV.Checked)
+            if (this.cRbSchOnce.Checked)
             {
-                this.eMcI7rTwP6.Enabled = false;
-                this.VRdIDZdBeB.Enabled =
-                this.jYEIL0WPMr.Enabled = true;
+                this.pnlSchWeekDays.Enabled = false;
+                this.cDeSchDate.Enabled =
+                this.cDeSchTime.Enabled = true;
 
-                this.sQeI0p8V0v.Checked =
-                 this.hqeIYOuxGV.Checked =
-                this.cbhIBp2sB9.Checked =
-                this.ptgIcXVoIM.Checked =
-                this.IGVIavJP3R.Checked =
-                this.fojIQo6ur6.Checked =
-                this.LLtIGco9p2.Checked = false;
-                this.eMcI7rTwP6.Enabled = OHe1FQ5dU1.Enabled = !this.YlIImrDChQ.Checked;
+                this.cCbxSchMonday.Checked =
+                 this.cCbxSchTuesday.Checked =
+                this.cCbxSchWednesday.Checked =
+                this.cCbxSchThursday.Checked =
+                this.cCbxSchFriday.Checked =
+                this.cCbxSchSaturday.Checked =
+                this.cCbxSchSunday.Checked = false;
+                this.pnlSchWeekDays.Enabled = pnlSchScanOptions.Enabled = !this.cRbSchNever.Checked;
             }
             dateSelect_ValueChanged(sender, e);
         }
 
         private void rbtnOnce_CheckedChanged(object sender, EventArgs e)
         {
-            if (this.tL6IjaXbfw.Checked)
+            if (this.cRbSchWeekly.Checked)
             {
-                // The Enabled value for eMcI7rTwP6 set here is replaced at the end of this block.
-                this.eMcI7rTwP6.Enabled = this.jYEIL0WPMr.Enabled = true;
-                this.VRdIDZdBeB.Enabled = false;
+                // The Enabled value for pnlSchWeekDays set here is replaced at the end of this block.
+                this.pnlSchWeekDays.Enabled = this.cDeSchTime.Enabled = true;
+                this.cDeSchDate.Enabled = false;
                 // Choosing the one-time option resets the picker to the current date and time.
-                this.jYEIL0WPMr.Value = DateTime.Now;
+                this.cDeSchTime.Value = DateTime.Now;
 
-                this.sQeI0p8V0v.Checked =
-                this.hqeIYOuxGV.Checked =
-                this.cbhIBp2sB9.Checked =
-                this.ptgIcXVoIM.Checked =
-                this.IGVIavJP3R.Checked =
-                this.fojIQo6ur6.Checked =
-                this.LLtIGco9p2.Checked = false;
-                this.eMcI7rTwP6.Enabled = OHe1FQ5dU1.Enabled = !this.YlIImrDChQ.Checked;
+                this.cCbxSchMonday.Checked =
+                this.cCbxSchTuesday.Checked =
+                this.cCbxSchWednesday.Checked =
+                this.cCbxSchThursday.Checked =
+                this.cCbxSchFriday.Checked =
+                this.cCbxSchSaturday.Checked =
+                this.cCbxSchSunday.Checked = false;
+                this.pnlSchWeekDays.Enabled = pnlSchScanOptions.Enabled = !this.cRbSchNever.Checked;
             }
             dateSelect_ValueChanged(sender, e);
         }
 
         private void rbtnAutomatically_CheckedChanged(object sender, EventArgs e)
         {
-            if (this.YlIImrDChQ.Checked)
+            if (this.cRbSchNever.Checked)
             {
-                this.jYEIL0WPMr.Enabled = this.VRdIDZdBeB.Enabled = false;
-                this.eMcI7rTwP6.Enabled = false;
-                this.sQeI0p8V0v.Checked =
-                this.hqeIYOuxGV.Checked =
-                this.cbhIBp2sB9.Checked =
-                this.ptgIcXVoIM.Checked =
-                this.IGVIavJP3R.Checked =
-                this.fojIQo6ur6.Checked =
-                this.LLtIGco9p2.Checked = false;
-                this.eMcI7rTwP6.Enabled = OHe1FQ5dU1.Enabled = !this.YlIImrDChQ.Checked;
+                this.cDeSchTime.Enabled = this.cDeSchDate.Enabled = false;
+                this.pnlSchWeekDays.Enabled = false;
+                this.cCbxSchMonday.Checked =
+                this.cCbxSchTuesday.Checked =
+                this.cCbxSchWednesday.Checked =
+                this.cCbxSchThursday.Checked =
+                this.cCbxSchFriday.Checked =
+                this.cCbxSchSaturday.Checked =
+                this.cCbxSchSunday.Checked = false;
+                this.pnlSchWeekDays.Enabled = pnlSchScanOptions.Enabled = !this.cRbSchNever.Checked;
 
             }
             dateSelect_ValueChanged(sender, e);
@@ -201,27 +201,27 @@ namespace AdvancedSystemProtector.UserControls
         {
             try
             {
-                this.McjCXvls7m.Items.Clear();
-                McjCXvls7m.Items.Add(cResourceManager.LoadString("ContinueToRunAPPClose").Replace("#AppName#", cGlobal.GetProductNameFromDesc()));
-                McjCXvls7m.Items.Add(cResourceManager.LoadString("ContinueToRunAPPAfterClose").Replace("#AppName#", cGlobal.GetProductNameFromDesc()));
+                this.cRbMinimizedAction.Items.Clear();
+                cRbMinimizedAction.Items.Add(cResourceManager.LoadString("ContinueToRunAPPClose").Replace("#AppName#", cGlobal.GetProductNameFromDesc()));
+                cRbMinimizedAction.Items.Add(cResourceManager.LoadString("ContinueToRunAPPAfterClose").Replace("#AppName#", cGlobal.GetProductNameFromDesc()));
                 // The order of the items matters. SaveSettings turns SelectedIndex into
                 // ExitOnClose, so index 0 gives false and index 1 gives true. Index 1 is the
                 // default.
-                this.McjCXvls7m.SelectedIndex = 1;
+                this.cRbMinimizedAction.SelectedIndex = 1;
                 //Select Language
-                if (t34Cwg1Iud.DataSource == null)
+                if (cCmbLanguage.DataSource == null)
                 {
-                    this.t34Cwg1Iud.DataSource = cGlobal.oScanSettings.LanguageDetails;
-                    t34Cwg1Iud.DisplayMember = "NameAbbv";
-                    t34Cwg1Iud.ValueMember = "LangIdentifier";
+                    this.cCmbLanguage.DataSource = cGlobal.oScanSettings.LanguageDetails;
+                    cCmbLanguage.DisplayMember = "NameAbbv";
+                    cCmbLanguage.ValueMember = "LangIdentifier";
                 }
                 // The selection depends on CurrentLangSettings being one of the objects in
                 // LanguageDetails.
-                this.t34Cwg1Iud.SelectedItem = cGlobal.oScanSettings.CurrentLangSettings;
+                this.cCmbLanguage.SelectedItem = cGlobal.oScanSettings.CurrentLangSettings;
             }
             catch (Exception ex1)
             {
-                AnGI8y9fLA.WriteToFile(string.Format("Class: {0} Exception: {1} ", this.Name, ex1.Message));
+                pUtils.WriteToFile(string.Format("Class: {0} Exception: {1} ", this.Name, ex1.Message));
             }
         }
 
@@ -231,16 +231,16 @@ namespace AdvancedSystemProtector.UserControls
             {
                 // One checkbox drives both the AutoUpdate setting and whether the download-now
                 // button is enabled.
-                this.x4UIT0hKr3.cBtnDownloadUpdateNow.Enabled = cGlobal.oScanSettings.AutoUpdate = FKhCeSjYxD.Checked;
-                cGlobal.ALLOW_APPLICATION_TO_CLOSE = cGlobal.oScanSettings.ExitOnClose = Convert.ToBoolean(McjCXvls7m.SelectedIndex);
-                cGlobal.oScanSettings.ScanCompressedFile = E9JCxM0vGJ.Checked;
+                this.ofrmMain.cBtnDownloadUpdateNow.Enabled = cGlobal.oScanSettings.AutoUpdate = cCbxUpdateAutoUpdate.Checked;
+                cGlobal.ALLOW_APPLICATION_TO_CLOSE = cGlobal.oScanSettings.ExitOnClose = Convert.ToBoolean(cRbMinimizedAction.SelectedIndex);
+                cGlobal.oScanSettings.ScanCompressedFile = cCbxGenScanCompressedFiles.Checked;
 
                 // A language change takes a separate path. Settings are written and the app
                 // restarted only if the user answers Yes. On No, nothing is saved and no
                 // confirmation appears, but the in-memory language fields keep the new values.
-                if (Convert.ToInt32(t34Cwg1Iud.SelectedValue) != (Int32)cGlobal.oScanSettings.CurrentLangSettings.LangIdentifier)
+                if (Convert.ToInt32(cCmbLanguage.SelectedValue) != (Int32)cGlobal.oScanSettings.CurrentLangSettings.LangIdentifier)
                 {
-                    cGlobal.oScanSettings.LanguagePref = Convert.ToInt32(t34Cwg1Iud.SelectedValue);
+                    cGlobal.oScanSettings.LanguagePref = Convert.ToInt32(cCmbLanguage.SelectedValue);
                     // First throws if no language entry has the chosen identifier. The outer catch
                     // then logs it.
                     cGlobal.oScanSettings.CurrentLangSettings = cGlobal.oScanSettings.LanguageDetails.Where(item => item.LangIdentifier == cGlobal.oScanSettings.LanguagePref).First();
@@ -248,8 +248,8 @@ namespace AdvancedSystemProtector.UserControls
 
                     if (MessageBoxEx.Show(this, cResourceManager.LoadString("SettingsConfirmToLoadLanguage"), cGlobal.GetProductNameFromDesc(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
-                        cGlobal.StrictScanPolicy = VLe1cZ3aE0.Checked;
-                        x4UIT0hKr3.SetFileTypehelperSettings();
+                        cGlobal.StrictScanPolicy = cCbxGenStrictScanPolicy.Checked;
+                        ofrmMain.SetFileTypehelperSettings();
                         cGlobal.oScanSettings.SaveGeneralSettings();
                         cGlobal.oScanSettings.SetLanguageInRegistry();
                         cGlobal.ALLOW_APPLICATION_TO_CLOSE = true;
@@ -266,9 +266,9 @@ namespace AdvancedSystemProtector.UserControls
                 }
                 else
                 {
-                    cGlobal.StrictScanPolicy = VLe1cZ3aE0.Checked;
+                    cGlobal.StrictScanPolicy = cCbxGenStrictScanPolicy.Checked;
                    
-                    x4UIT0hKr3.SetFileTypehelperSettings();
+                    ofrmMain.SetFileTypehelperSettings();
                     // The confirmation appears only when saving reports success.
                     if (cGlobal.oScanSettings.SaveGeneralSettings())
                     {
@@ -278,7 +278,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex1)
             {
-                AnGI8y9fLA.WriteToFile(string.Format("Class:{0}|Exception:{1}", this, ex1.Message));
+                pUtils.WriteToFile(string.Format("Class:{0}|Exception:{1}", this, ex1.Message));
             }
         }
         #endregion
@@ -289,15 +289,15 @@ namespace AdvancedSystemProtector.UserControls
         {
             try
             {
-                NwmIZrxS2O = false;
+                bUserStartedUpdate = false;
                 // A button click, the help menu item, or an empty signature database counts as a
-                // user-started update. It locks the window controls and sets NwmIZrxS2O so
+                // user-started update. It locks the window controls and sets bUserStartedUpdate so
                 // completion can unlock them.
                 if ((sender is cMultiResButton) || (cGlobal.DATABASE_VERSION == 0) || (sender is cEnums.eOpenHelpMenuItem))
                 {
                     cGlobal.b_UPDATER_RUNNING = true;
-                    NwmIZrxS2O = true;
-                    this.x4UIT0hKr3.DiableEnableControls(true, (Int32)WindowState.InitiateUpdate);
+                    bUserStartedUpdate = true;
+                    this.ofrmMain.DiableEnableControls(true, (Int32)WindowState.InitiateUpdate);
                 }
                 if (sender is cMultiResButton)
                 {
@@ -305,12 +305,12 @@ namespace AdvancedSystemProtector.UserControls
                 }
                 // RunWorkerAsync throws if the worker is still busy. The catch below logs that, so
                 // a second click while updating does nothing more.
-                bTBCQOmaF7.RunWorkerAsync(sender);
+                bworkerForceUpdate.RunWorkerAsync(sender);
 
             }
             catch (Exception ex2)
             {
-                AnGI8y9fLA.WriteToFile(string.Format("Class: {0} Exception: {1} ", this, ex2.Message));
+                pUtils.WriteToFile(string.Format("Class: {0} Exception: {1} ", this, ex2.Message));
             }
 
         }
@@ -324,7 +324,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format("{0},DoWork Exception:{1}", this, ex.Message));
+                pUtils.WriteToFile(string.Format("{0},DoWork Exception:{1}", this, ex.Message));
             }
         }
         private void bworkerForceUpdate_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -333,11 +333,11 @@ namespace AdvancedSystemProtector.UserControls
             {
                 // A failure notice is considered when the update was not user-started, when there
                 // is still no database, or when the window is in the tray.
-                if (!NwmIZrxS2O || (cGlobal.DATABASE_VERSION == 0) || x4UIT0hKr3.minimizedToTray)
+                if (!bUserStartedUpdate || (cGlobal.DATABASE_VERSION == 0) || ofrmMain.minimizedToTray)
                 {
-                    if (HhTC7pclDK.Enabled)
+                    if (cTabDatabaseUpdateFromServer.Enabled)
                     {
-                        this.x4UIT0hKr3.webMainWindow.UIThread(SaveFailed);
+                        this.ofrmMain.webMainWindow.UIThread(SaveFailed);
                         // A silent bundle run that ends without any database exits the process
                         // instead of continuing.
                         if ((cGlobal.DATABASE_VERSION == 0) && (cGlobal.m_bSilentPowerBundle == true))
@@ -349,14 +349,14 @@ namespace AdvancedSystemProtector.UserControls
                     }                    
                 }
 
-                HhTC7pclDK.UIThread(EnableUpdateButton);
-                this.x4UIT0hKr3.webMainWindow.UIThread(ReloadUpdatesPage);
+                cTabDatabaseUpdateFromServer.UIThread(EnableUpdateButton);
+                this.ofrmMain.webMainWindow.UIThread(ReloadUpdatesPage);
 
                 // A follow-up scan starts only if one was requested and a database now exists.
                 if (StartScanAfterUpdate && cGlobal.DATABASE_VERSION > 0)
                 {
                     HomeClient.RpcSetStateInfo_(0, HomeClientExports.HomeClient.RPC_STATES.RPC_STATE_ENABLE_STOP_SCANNING, HomeClientExports.HomeClient.EXIT_CODES.EXIT_CODE_OK, 0);
-                    this.x4UIT0hKr3.ShowScanner(false);
+                    this.ofrmMain.ShowScanner(false);
                 }
                 else
                 {
@@ -365,22 +365,22 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format("{0},RunWorkerCompleted Exception:{1}", this, ex.Message));
+                pUtils.WriteToFile(string.Format("{0},RunWorkerCompleted Exception:{1}", this, ex.Message));
             }
         }
 
         private void _UpdateProgress(cProgressArgs progress, bool NotToDO)
         {
-            this.ReyCcHIfBi.UIThread(delegate
+            this.cPrgUpdateDownload.UIThread(delegate
             {
-                ReyCcHIfBi.Value = (Int32)progress.PercentCompleted;
+                cPrgUpdateDownload.Value = (Int32)progress.PercentCompleted;
             });
 
-            this.PBRCB0Wdne.UIThread(delegate
+            this.cLblUpdateDownloadStatus.UIThread(delegate
             {
                 // Any "..." is removed and one is appended, so the text ends with a single
                 // ellipsis. For example, "Checking..." stays "Checking...".
-                this.PBRCB0Wdne.Text = string.Format("{0}...", progress.Message.Replace("...", string.Empty));
+                this.cLblUpdateDownloadStatus.Text = string.Format("{0}...", progress.Message.Replace("...", string.Empty));
             });
            
                 if (!cGlobal.m_bSilentPowerBundle)
@@ -394,14 +394,14 @@ namespace AdvancedSystemProtector.UserControls
 
         private void _UpdateDownloadProgress(cProgressArgs progress)
         {
-            this.ReyCcHIfBi.UIThread(delegate
+            this.cPrgUpdateDownload.UIThread(delegate
             {
-                ReyCcHIfBi.Value = (Int32)progress.PercentCompleted;
+                cPrgUpdateDownload.Value = (Int32)progress.PercentCompleted;
             });
 
-            this.PBRCB0Wdne.UIThread(delegate
+            this.cLblUpdateDownloadStatus.UIThread(delegate
             {
-                this.PBRCB0Wdne.Text = string.Format("{0}...", progress.Message.Replace("...", string.Empty));
+                this.cLblUpdateDownloadStatus.Text = string.Format("{0}...", progress.Message.Replace("...", string.Empty));
             });
             if (!cGlobal.m_bSilentPowerBundle)
             {
@@ -413,24 +413,24 @@ namespace AdvancedSystemProtector.UserControls
         {
             try
             {
-                this.LGcCYOiggm.UIThread(delegate
+                this.cLblUpdateStatus.UIThread(delegate
                 {
-                    this.LGcCYOiggm.Text = string.Format("{0}...", progress.Message.Replace("...", string.Empty));
+                    this.cLblUpdateStatus.Text = string.Format("{0}...", progress.Message.Replace("...", string.Empty));
                 });
-                this.ReyCcHIfBi.UIThread(SetCheckingForUpdatesStatus);
-                this.aDyC0HORX2.UIThread(delegate
+                this.cPrgUpdateDownload.UIThread(SetCheckingForUpdatesStatus);
+                this.cPrgUpdateTotal.UIThread(delegate
                 {
-                    this.aDyC0HORX2.Value = (Int32)progress.PercentCompleted;
+                    this.cPrgUpdateTotal.Value = (Int32)progress.PercentCompleted;
                 });
                 // The label is loaded once and reused. _DownloadFilesStatusInit clears it so it is
                 // loaded again on the next update.
-                if (string.IsNullOrEmpty(DHCIIg59EF))
+                if (string.IsNullOrEmpty(sUpdateRunningLabel))
                 {
-                    DHCIIg59EF = cResourceManager.LoadString("RunningLabel");
+                    sUpdateRunningLabel = cResourceManager.LoadString("RunningLabel");
                 }
-                string s_SendMessageToClient = String.Format("{0}: {1}", this.PBRCB0Wdne.Text, progress.CustomMessage);
+                string s_SendMessageToClient = String.Format("{0}: {1}", this.cLblUpdateDownloadStatus.Text, progress.CustomMessage);
                 HomeClient.RpcSetStateInfo_(0, HomeClientExports.HomeClient.RPC_STATES.RPC_STATE_DISABLE_STOP_SCANNING, HomeClientExports.HomeClient.EXIT_CODES.EXIT_CODE_OK, 0);
-                HomeClient.RpcSetProgress_(0, 22, DHCIIg59EF, s_SendMessageToClient, string.Empty, (Int32)0, (Int32)0, 0);
+                HomeClient.RpcSetProgress_(0, 22, sUpdateRunningLabel, s_SendMessageToClient, string.Empty, (Int32)0, (Int32)0, 0);
                 if (!cGlobal.m_bSilentPowerBundle)
                 {
                     System.Windows.Forms.Application.DoEvents();
@@ -439,7 +439,7 @@ namespace AdvancedSystemProtector.UserControls
 
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format("{0},_InitUpdate:{1}", this, ex.Message));
+                pUtils.WriteToFile(string.Format("{0},_InitUpdate:{1}", this, ex.Message));
             }
         }
         
@@ -448,15 +448,15 @@ namespace AdvancedSystemProtector.UserControls
         {
             try
             {
-                this.B2XCihX2m8.UIThread(CancelMouseClickEvent);
+                this.cBtnUpdateStop.UIThread(CancelMouseClickEvent);
                 SetWizardState(eWizardState.InstallUpdates);
-                this.aDyC0HORX2.UIThread(EnableUpdateIncrementTimer);
-                this.LGcCYOiggm.UIThread(delegate
+                this.cPrgUpdateTotal.UIThread(EnableUpdateIncrementTimer);
+                this.cLblUpdateStatus.UIThread(delegate
                 {
-                    this.LGcCYOiggm.Text = UpdateLabel;
+                    this.cLblUpdateStatus.Text = UpdateLabel;
                 });
-                this.ReyCcHIfBi.UIThread(HideProgressbarVisibility);
-                this.PBRCB0Wdne.UIThread(ResetStatusMessage);
+                this.cPrgUpdateDownload.UIThread(HideProgressbarVisibility);
+                this.cLblUpdateDownloadStatus.UIThread(ResetStatusMessage);
                 if (!cGlobal.m_bSilentPowerBundle)
                 {
                     System.Windows.Forms.Application.DoEvents();
@@ -468,7 +468,7 @@ namespace AdvancedSystemProtector.UserControls
 
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format("{0},_InitUpdate:{1}", this, ex.Message));
+                pUtils.WriteToFile(string.Format("{0},_InitUpdate:{1}", this, ex.Message));
             }
         }
    
@@ -479,16 +479,16 @@ namespace AdvancedSystemProtector.UserControls
                 // The download button state is not changed while the updater is paused or stopped.
                 if (!oUpdator.Pause && !oUpdator.Stop)
                 {
-                    this.B2XCihX2m8.UIThread(EnableButtonMouseClickEv);
+                    this.cBtnUpdateStop.UIThread(EnableButtonMouseClickEv);
                 }
-                this.aDyC0HORX2.UIThread(ResetDownloadFileProgress);
-                this.ReyCcHIfBi.UIThread(ResetDownloadProgress);
-                DHCIIg59EF = string.Empty;
-                this.LGcCYOiggm.UIThread(delegate
+                this.cPrgUpdateTotal.UIThread(ResetDownloadFileProgress);
+                this.cPrgUpdateDownload.UIThread(ResetDownloadProgress);
+                sUpdateRunningLabel = string.Empty;
+                this.cLblUpdateStatus.UIThread(delegate
                 {
-                    this.LGcCYOiggm.Text = DownloadLabel;
+                    this.cLblUpdateStatus.Text = DownloadLabel;
                 });
-                this.PBRCB0Wdne.UIThread(EmptyUpdateStatus);
+                this.cLblUpdateDownloadStatus.UIThread(EmptyUpdateStatus);
                 cGlobal.b_UPDATER_RUNNING = true;
                 if (!cGlobal.m_bSilentPowerBundle)
                 {
@@ -505,7 +505,7 @@ namespace AdvancedSystemProtector.UserControls
 
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format("{0},_InitUpdate:{1}", this, ex.Message));
+                pUtils.WriteToFile(string.Format("{0},_InitUpdate:{1}", this, ex.Message));
             }       
         }
 
@@ -520,7 +520,7 @@ namespace AdvancedSystemProtector.UserControls
                     System.Threading.Thread.Sleep(200);
                 }
                 cGlobal.b_UPDATER_RUNNING = false;
-                x4UIT0hKr3.StopTrayAnimation();
+                ofrmMain.StopTrayAnimation();
 
                 cTabUpdateSettings.UIThread(cTabUpdateSettings_Trigger);
 
@@ -530,7 +530,7 @@ namespace AdvancedSystemProtector.UserControls
                 
                 // The host client gets the final message only when no response was asked for and
                 // the window is not in the tray.
-                if ((!bSendResponse) && (!x4UIT0hKr3.minimizedToTray))
+                if ((!bSendResponse) && (!ofrmMain.minimizedToTray))
                 {
                     if (!cGlobal.m_bSilentPowerBundle)
                     {
@@ -557,15 +557,15 @@ namespace AdvancedSystemProtector.UserControls
                 }
                 // Unlocks the controls if they were locked for the update or for a user-started
                 // update.
-                if (x4UIT0hKr3.DiableControlsForUpdate || NwmIZrxS2O)
+                if (ofrmMain.DiableControlsForUpdate || bUserStartedUpdate)
                 {
-                    x4UIT0hKr3.DiableEnableControls(false, (Int32)WindowState.InitiateUpdate);
+                    ofrmMain.DiableEnableControls(false, (Int32)WindowState.InitiateUpdate);
                 }
                 ShowUpateMSG = true;
             }
             catch (Exception ex)
             {
-                AnGI8y9fLA.WriteToFile(string.Format("Class:{0}|Exception:{1}", this, ex.Message));
+                pUtils.WriteToFile(string.Format("Class:{0}|Exception:{1}", this, ex.Message));
             }
         }
         #endregion

@@ -37,8 +37,8 @@ namespace AdvancedSystemProtector.UserControls
                 this.oUpdator.Stop = false;
                 ControlExtensions.UIThread(this.cTabUpdateSettings, () =>
                 {
-                    this.TLCCSwSa4i.Text = cGlobal.MSG_Checking;
-                    this.E2HCPfREwE.Visible = true;
+                    this.cLblCheckUpdates.Text = cGlobal.MSG_Checking;
+                    this.cPicCheckUpdates.Visible = true;
                 });
                 ControlExtensions.UIThread(this.cTabMainSettings, () => this.cTabUpdateSettings.ShowTab());
                 cEnums.eUpdateStatus eUpdateStatus = cEnums.eUpdateStatus.None;
@@ -65,7 +65,7 @@ namespace AdvancedSystemProtector.UserControls
                     // as if the user had answered Yes.
                     if (cGlobal.m_AskMessageForOpenURLUpdate)
                     {
-                        this.x4UIT0hKr3.ShowWindow();
+                        this.ofrmMain.ShowWindow();
                         ControlExtensions.UIThread(this, () =>
                         {
                             // The question is raised on the UI thread and its answer is read back
@@ -88,7 +88,7 @@ namespace AdvancedSystemProtector.UserControls
 
                     if (Result == DialogResult.Yes)
                     {
-                        this.x4UIT0hKr3.StartTrayAnimation();
+                        this.ofrmMain.StartTrayAnimation();
                         this.SetWizardState(ucSettings.eWizardState.DownloadUpdates);
                         this.oUpdator.StartDownloadUpdates();
                     }
@@ -97,11 +97,11 @@ namespace AdvancedSystemProtector.UserControls
                 }
                 else if (eUpdateStatus == cEnums.eUpdateStatus.NewUpdateAvailable || eUpdateStatus == cEnums.eUpdateStatus.NewAppUpdateAvailable)
                 {
-                    this.x4UIT0hKr3.StartTrayAnimation();
+                    this.ofrmMain.StartTrayAnimation();
                     this.SetWizardState(ucSettings.eWizardState.DownloadUpdates);
                     this.oUpdator.StartDownloadUpdates();
                 }
-                else if (eUpdateStatus == cEnums.eUpdateStatus.UptoDate && this.NwmIZrxS2O)
+                else if (eUpdateStatus == cEnums.eUpdateStatus.UptoDate && this.bUserStartedUpdate)
                     ControlExtensions.UIThread(this, () => this._UpdateCompleted(cGlobal.MSG_Updated, false, true));
                 // True means the check and the download start ran without throwing, not that an
                 // update was found or installed.
@@ -109,7 +109,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                this.AnGI8y9fLA.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
                 bResult = false;
             }
             return bResult;
@@ -121,7 +121,7 @@ namespace AdvancedSystemProtector.UserControls
             {
                 // The stop button is disabled first so that a second click cannot open a second
                 // confirm box or send the stop twice.
-                ControlExtensions.UIThread(this.B2XCihX2m8, () => this.B2XCihX2m8.Enabled = false);
+                ControlExtensions.UIThread(this.cBtnUpdateStop, () => this.cBtnUpdateStop.Enabled = false);
                 if (!cGlobal.m_bSilentPowerBundle)
                 {
                     // If any drive being scanned is a system drive, the scan list is emptied and
@@ -149,7 +149,7 @@ namespace AdvancedSystemProtector.UserControls
                             // These lines touch the button and the updater directly rather than
                             // through UIThread. That holds only because a click handler runs on
                             // the UI thread.
-                            this.B2XCihX2m8.Enabled = true;
+                            this.cBtnUpdateStop.Enabled = true;
                             Application.DoEvents();
                         }
                         this.oUpdator.Pause = false;
@@ -160,7 +160,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                this.AnGI8y9fLA.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
             }
         }
 
@@ -177,45 +177,45 @@ namespace AdvancedSystemProtector.UserControls
                 Color foreColor2 = Color.FromArgb(254, 204, 38);
                 // The size is taken as pixels from the language settings, so a language with
                 // longer labels can shrink all three steps the same way.
-                Font font1 = new Font(this.d40CVMfW1j.Font.Name, (float)cGlobal.oScanSettings.CurrentLangSettings.ReduceFontSize, FontStyle.Regular, GraphicsUnit.Pixel);
-                Font font2 = new Font(this.d40CVMfW1j.Font.Name, (float)cGlobal.oScanSettings.CurrentLangSettings.ReduceFontSize, FontStyle.Bold, GraphicsUnit.Pixel);
+                Font font1 = new Font(this.cLblDownloadUpdates.Font.Name, (float)cGlobal.oScanSettings.CurrentLangSettings.ReduceFontSize, FontStyle.Regular, GraphicsUnit.Pixel);
+                Font font2 = new Font(this.cLblDownloadUpdates.Font.Name, (float)cGlobal.oScanSettings.CurrentLangSettings.ReduceFontSize, FontStyle.Bold, GraphicsUnit.Pixel);
                 switch (oWizardState)
                 {
                     case ucSettings.eWizardState.CheckUpdates:
-                        ControlExtensions.UIThread(this.d40CVMfW1j, () => this.d40CVMfW1j.ForeColor = foreColor1);
+                        ControlExtensions.UIThread(this.cLblDownloadUpdates, () => this.cLblDownloadUpdates.ForeColor = foreColor1);
                         // A new Font is made on the UI thread for each label, so no label shares a
                         // Font object with another. The install case assigns font1 and font2
                         // directly, so those labels do share them.
-                        ControlExtensions.UIThread(this.d40CVMfW1j, () => this.d40CVMfW1j.Font = new Font(font1.Name, font1.Size, FontStyle.Regular, GraphicsUnit.Pixel));
-                        ControlExtensions.UIThread(this.O3dCycjQNA, () => this.O3dCycjQNA.Image = Resources.Information2_1);
-                        ControlExtensions.UIThread(this.aGyC90WEFG, () => this.aGyC90WEFG.ForeColor = foreColor1);
-                        ControlExtensions.UIThread(this.aGyC90WEFG, () => this.aGyC90WEFG.Font = new Font(font1.Name, font1.Size, FontStyle.Regular, GraphicsUnit.Pixel));
-                        ControlExtensions.UIThread(this.rJtCH9NrrT, () => this.rJtCH9NrrT.Image = Resources.InformationDL1);
-                        ControlExtensions.UIThread(this.TLCCSwSa4i, () => this.TLCCSwSa4i.ForeColor = foreColor2);
-                        ControlExtensions.UIThread(this.TLCCSwSa4i, () => this.TLCCSwSa4i.Font = new Font(font2.Name, font2.Size, FontStyle.Bold, GraphicsUnit.Pixel));
-                        ControlExtensions.UIThread(this.E2HCPfREwE, () => this.E2HCPfREwE.Image = Resources.InProgress);
+                        ControlExtensions.UIThread(this.cLblDownloadUpdates, () => this.cLblDownloadUpdates.Font = new Font(font1.Name, font1.Size, FontStyle.Regular, GraphicsUnit.Pixel));
+                        ControlExtensions.UIThread(this.cPicDownloadUpdates, () => this.cPicDownloadUpdates.Image = Resources.Information2_1);
+                        ControlExtensions.UIThread(this.cLblInstallUpdates, () => this.cLblInstallUpdates.ForeColor = foreColor1);
+                        ControlExtensions.UIThread(this.cLblInstallUpdates, () => this.cLblInstallUpdates.Font = new Font(font1.Name, font1.Size, FontStyle.Regular, GraphicsUnit.Pixel));
+                        ControlExtensions.UIThread(this.cPicInstallUpdates, () => this.cPicInstallUpdates.Image = Resources.InformationDL1);
+                        ControlExtensions.UIThread(this.cLblCheckUpdates, () => this.cLblCheckUpdates.ForeColor = foreColor2);
+                        ControlExtensions.UIThread(this.cLblCheckUpdates, () => this.cLblCheckUpdates.Font = new Font(font2.Name, font2.Size, FontStyle.Bold, GraphicsUnit.Pixel));
+                        ControlExtensions.UIThread(this.cPicCheckUpdates, () => this.cPicCheckUpdates.Image = Resources.InProgress);
                         break;
                     case ucSettings.eWizardState.DownloadUpdates:
-                        ControlExtensions.UIThread(this.d40CVMfW1j, () => this.d40CVMfW1j.ForeColor = foreColor2);
-                        ControlExtensions.UIThread(this.d40CVMfW1j, () => this.d40CVMfW1j.Font = new Font(font2.Name, font2.Size, FontStyle.Bold, GraphicsUnit.Pixel));
-                        ControlExtensions.UIThread(this.O3dCycjQNA, () => this.O3dCycjQNA.Image = Resources.Information12);
-                        ControlExtensions.UIThread(this.aGyC90WEFG, () => this.aGyC90WEFG.ForeColor = foreColor2);
-                        ControlExtensions.UIThread(this.aGyC90WEFG, () => this.aGyC90WEFG.Font = new Font(font2.Name, font2.Size, FontStyle.Bold, GraphicsUnit.Pixel));
-                        ControlExtensions.UIThread(this.rJtCH9NrrT, () => this.rJtCH9NrrT.Image = Resources.InformationDL2);
-                        ControlExtensions.UIThread(this.TLCCSwSa4i, () => this.TLCCSwSa4i.ForeColor = foreColor1);
-                        ControlExtensions.UIThread(this.TLCCSwSa4i, () => this.TLCCSwSa4i.Font = new Font(font1.Name, font1.Size, FontStyle.Regular, GraphicsUnit.Pixel));
-                        ControlExtensions.UIThread(this.E2HCPfREwE, () => this.E2HCPfREwE.Image = Resources.InProgress);
+                        ControlExtensions.UIThread(this.cLblDownloadUpdates, () => this.cLblDownloadUpdates.ForeColor = foreColor2);
+                        ControlExtensions.UIThread(this.cLblDownloadUpdates, () => this.cLblDownloadUpdates.Font = new Font(font2.Name, font2.Size, FontStyle.Bold, GraphicsUnit.Pixel));
+                        ControlExtensions.UIThread(this.cPicDownloadUpdates, () => this.cPicDownloadUpdates.Image = Resources.Information12);
+                        ControlExtensions.UIThread(this.cLblInstallUpdates, () => this.cLblInstallUpdates.ForeColor = foreColor2);
+                        ControlExtensions.UIThread(this.cLblInstallUpdates, () => this.cLblInstallUpdates.Font = new Font(font2.Name, font2.Size, FontStyle.Bold, GraphicsUnit.Pixel));
+                        ControlExtensions.UIThread(this.cPicInstallUpdates, () => this.cPicInstallUpdates.Image = Resources.InformationDL2);
+                        ControlExtensions.UIThread(this.cLblCheckUpdates, () => this.cLblCheckUpdates.ForeColor = foreColor1);
+                        ControlExtensions.UIThread(this.cLblCheckUpdates, () => this.cLblCheckUpdates.Font = new Font(font1.Name, font1.Size, FontStyle.Regular, GraphicsUnit.Pixel));
+                        ControlExtensions.UIThread(this.cPicCheckUpdates, () => this.cPicCheckUpdates.Image = Resources.InProgress);
                         break;
                     case ucSettings.eWizardState.InstallUpdates:
-                        ControlExtensions.UIThread(this.d40CVMfW1j, () => this.d40CVMfW1j.ForeColor = foreColor1);
-                        ControlExtensions.UIThread(this.d40CVMfW1j, () => this.d40CVMfW1j.Font = font1);
-                        ControlExtensions.UIThread(this.O3dCycjQNA, () => this.O3dCycjQNA.Image = Resources.Information22);
-                        ControlExtensions.UIThread(this.aGyC90WEFG, () => this.aGyC90WEFG.ForeColor = foreColor1);
-                        ControlExtensions.UIThread(this.aGyC90WEFG, () => this.aGyC90WEFG.Font = font1);
-                        ControlExtensions.UIThread(this.rJtCH9NrrT, () => this.rJtCH9NrrT.Image = Resources.InformationDL3);
-                        ControlExtensions.UIThread(this.TLCCSwSa4i, () => this.TLCCSwSa4i.ForeColor = foreColor2);
-                        ControlExtensions.UIThread(this.TLCCSwSa4i, () => this.TLCCSwSa4i.Font = font2);
-                        ControlExtensions.UIThread(this.E2HCPfREwE, () => this.E2HCPfREwE.Image = Resources.InProgress);
+                        ControlExtensions.UIThread(this.cLblDownloadUpdates, () => this.cLblDownloadUpdates.ForeColor = foreColor1);
+                        ControlExtensions.UIThread(this.cLblDownloadUpdates, () => this.cLblDownloadUpdates.Font = font1);
+                        ControlExtensions.UIThread(this.cPicDownloadUpdates, () => this.cPicDownloadUpdates.Image = Resources.Information22);
+                        ControlExtensions.UIThread(this.cLblInstallUpdates, () => this.cLblInstallUpdates.ForeColor = foreColor1);
+                        ControlExtensions.UIThread(this.cLblInstallUpdates, () => this.cLblInstallUpdates.Font = font1);
+                        ControlExtensions.UIThread(this.cPicInstallUpdates, () => this.cPicInstallUpdates.Image = Resources.InformationDL3);
+                        ControlExtensions.UIThread(this.cLblCheckUpdates, () => this.cLblCheckUpdates.ForeColor = foreColor2);
+                        ControlExtensions.UIThread(this.cLblCheckUpdates, () => this.cLblCheckUpdates.Font = font2);
+                        ControlExtensions.UIThread(this.cPicCheckUpdates, () => this.cPicCheckUpdates.Image = Resources.InProgress);
                         break;
                 }
                 // DoEvents pumps messages so the new step is painted at once. In silent mode there
@@ -226,7 +226,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                this.AnGI8y9fLA.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
             }
         }
 
@@ -234,19 +234,19 @@ namespace AdvancedSystemProtector.UserControls
         {
             try
             {
-                ScanEngine.cGlobal.oScanSettings.AutoUpdate = this.FKhCeSjYxD.Checked;
+                ScanEngine.cGlobal.oScanSettings.AutoUpdate = this.cCbxUpdateAutoUpdate.Checked;
                 // The setting is stored as 1 or 0. Turning auto update on starts the download
                 // timer. Turning it off does not stop a timer that is already running.
                 ScanEngine.cGlobal.oScanSettings.SaveUpdateSettings(Convert.ToInt32(ScanEngine.cGlobal.oScanSettings.AutoUpdate));
                 if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
-                    this.x4UIT0hKr3.DLUpdateTimer.Enabled = true;
+                    this.ofrmMain.DLUpdateTimer.Enabled = true;
                 // Saving this checkbox also runs the full proxy validation and save. An invalid
                 // proxy entry shows an error here too, even though only auto update changed.
                 this.ApplyInternetSettings();
             }
             catch (Exception ex)
             {
-                this.AnGI8y9fLA.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
             }
         }
 
@@ -254,16 +254,16 @@ namespace AdvancedSystemProtector.UserControls
         {
             try
             {
-                bool UseProxy = this.MSUCfLHqLr.Checked;
-                bool AutoDetectIESettings = this.MIkChZkRnY.Checked;
-                string IPAddress = Convert.ToString(this.YJP1vthULg.Text.Trim());
+                bool UseProxy = this.cRbProxyManual.Checked;
+                bool AutoDetectIESettings = this.cRbProxyNone.Checked;
+                string IPAddress = Convert.ToString(this.cTxtProxyAddr.Text.Trim());
                 int Port = 0;
                 // If the port does not parse, it stays 0, and 0 is rejected below. A negative
                 // number or one above 65535 is not rejected.
-                int.TryParse(this.yqE1uaEnIZ.Text.Trim(), out Port);
-                bool UseAuthenication = this.hgw1bOASGh.Checked;
-                string UserName = this.DRTCztyri1.Text.Trim();
-                string Password = this.UnfC5W2uSx.Text.Trim();
+                int.TryParse(this.cTxtProxyPort.Text.Trim(), out Port);
+                bool UseAuthenication = this.cCbxProxyValidate.Checked;
+                string UserName = this.cTxtProxyUsername.Text.Trim();
+                string Password = this.cTxtProxyPassword.Text.Trim();
                 // Address, port and credentials are checked only when auto-detect is off. With
                 // auto-detect on, whatever is in the fields is saved without any check.
                 if (!AutoDetectIESettings)
@@ -309,7 +309,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                this.AnGI8y9fLA.WriteToFile(string.Format("{0}:ApplyInternetSettings:{1}", (object)this.Name, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0}:ApplyInternetSettings:{1}", (object)this.Name, (object)ex.Message));
             }
         }
 
@@ -333,32 +333,32 @@ namespace AdvancedSystemProtector.UserControls
                 // left in the fields are not cleared.
                 if (cGlobal.oScanSettings.UseProxy)
                 {
-                    this.MSUCfLHqLr.Checked = this.YWv1JOjL6D.Enabled = cGlobal.oScanSettings.UseProxy;
+                    this.cRbProxyManual.Checked = this.pnlProxyConfig.Enabled = cGlobal.oScanSettings.UseProxy;
                     if (!cGlobal.oScanSettings.AutoDetectIESettings)
                     {
-                        this.YJP1vthULg.Enabled = this.yqE1uaEnIZ.Enabled = true;
-                        this.YJP1vthULg.Text = cGlobal.oScanSettings.IPAddress;
-                        this.yqE1uaEnIZ.Text = cGlobal.oScanSettings.Port.ToString();
+                        this.cTxtProxyAddr.Enabled = this.cTxtProxyPort.Enabled = true;
+                        this.cTxtProxyAddr.Text = cGlobal.oScanSettings.IPAddress;
+                        this.cTxtProxyPort.Text = cGlobal.oScanSettings.Port.ToString();
                         if (cGlobal.oScanSettings.UseAuthenication)
                         {
-                            this.DRTCztyri1.Enabled = this.UnfC5W2uSx.Enabled = true;
-                            this.hgw1bOASGh.Checked = cGlobal.oScanSettings.UseAuthenication;
-                            this.DRTCztyri1.Text = cGlobal.oScanSettings.UserName;
-                            this.UnfC5W2uSx.Text = cGlobal.oScanSettings.Passoword;
+                            this.cTxtProxyUsername.Enabled = this.cTxtProxyPassword.Enabled = true;
+                            this.cCbxProxyValidate.Checked = cGlobal.oScanSettings.UseAuthenication;
+                            this.cTxtProxyUsername.Text = cGlobal.oScanSettings.UserName;
+                            this.cTxtProxyPassword.Text = cGlobal.oScanSettings.Passoword;
                         }
                         else
-                            this.hgw1bOASGh.Checked = this.DRTCztyri1.Enabled = this.UnfC5W2uSx.Enabled = false;
+                            this.cCbxProxyValidate.Checked = this.cTxtProxyUsername.Enabled = this.cTxtProxyPassword.Enabled = false;
                     }
                 }
                 else
                 {
-                    this.YWv1JOjL6D.Enabled = false;
-                    this.MIkChZkRnY.Checked = true;
+                    this.pnlProxyConfig.Enabled = false;
+                    this.cRbProxyNone.Checked = true;
                 }
             }
             catch (Exception ex)
             {
-                this.AnGI8y9fLA.WriteToFile(string.Format("{0}:SetInternetSettingsTab:{1}", (object)this.Name, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0}:SetInternetSettingsTab:{1}", (object)this.Name, (object)ex.Message));
             }
         }
 
@@ -368,63 +368,63 @@ namespace AdvancedSystemProtector.UserControls
         /// </summary>
         private void rdbManual_Click(object d, EventArgs e)
         {
-            this.YWv1JOjL6D.Enabled = true;
+            this.pnlProxyConfig.Enabled = true;
             this.ChkBoxAuth_Click(d, e);
         }
 
         private void ChkBoxAuth_Click(object d, EventArgs e)
         {
-            this.DRTCztyri1.Enabled = this.UnfC5W2uSx.Enabled = this.hgw1bOASGh.Checked;
+            this.cTxtProxyUsername.Enabled = this.cTxtProxyPassword.Enabled = this.cCbxProxyValidate.Checked;
         }
 
         private void rdbNoProxy_Click(object d, EventArgs e)
         {
-            this.YWv1JOjL6D.Enabled = !this.MIkChZkRnY.Checked;
+            this.pnlProxyConfig.Enabled = !this.cRbProxyNone.Checked;
         }
 
         public void rbDeepScan_Click(object sender, EventArgs e)
         {
             try
             {
-                this.CJA14ZM75M.Visible = true;
-                this.eqY1KgwIUR.Visible = false;
-                this.KhF1sHUkkM.Visible = false;
-                this.z871REDFdQ.Visible = true;
+                this.cLblDeepScanInfo.Visible = true;
+                this.cbtnCSAdd.Visible = false;
+                this.cBtnCSDelete.Visible = false;
+                this.pnlCSFDList.Visible = true;
                 bool flag1;
                 // The chained assignment sets all five checkboxes to true.
-                this.haQIOgN9bx.Checked = flag1 = this.nGk1aeq2bn.Checked = true;
-                this.pFFIgBcqpE.Checked = flag1;
-                this.pcCIVthu6M.Checked = flag1;
-                this.v3kIpd5KqJ.Checked = flag1;
-                this.XRR1Abjlli.Items.Clear();
+                this.cCbxCSScanRegistry.Checked = flag1 = this.cCbxCSScanWindowsSettings.Checked = true;
+                this.cCbxCSScanMemory.Checked = flag1;
+                this.cCbxCSScanFileSystem.Checked = flag1;
+                this.cCbxCSScanCookies.Checked = flag1;
+                this.lvCSFDList.Items.Clear();
                 cGlobal.oScanSettings.GetScanPathList(cEnums.eScanType.DeepScan);
-                // A saved deep-scan list is shown and also copied into iGIIeMLwUj. With no saved
-                // list, iGIIeMLwUj is filled with every system drive, each checked, but only if it
+                // A saved deep-scan list is shown and also copied into _ExclusionFileExtList. With no saved
+                // list, _ExclusionFileExtList is filled with every system drive, each checked, but only if it
                 // is empty, so entries from an earlier visit are kept.
                 if (cGlobal.oScanParams.CustomScanItems.Count > 0)
                 {
                     // The int value is shown as the check state: 0 is unchecked, and any other
                     // value is checked.
-                    cGlobal.oScanParams.CustomScanItems.ForEach((Action<KeyValuePair<string, int>>)(path => this.XRR1Abjlli.Items.Add((object)path.Key, Convert.ToBoolean(path.Value))));
-                    this.iGIIeMLwUj.Clear();
-                    cGlobal.oScanParams.CustomScanItems.ForEach(new Action<KeyValuePair<string, int>>(this.iGIIeMLwUj.Add));
+                    cGlobal.oScanParams.CustomScanItems.ForEach((Action<KeyValuePair<string, int>>)(path => this.lvCSFDList.Items.Add((object)path.Key, Convert.ToBoolean(path.Value))));
+                    this._ExclusionFileExtList.Clear();
+                    cGlobal.oScanParams.CustomScanItems.ForEach(new Action<KeyValuePair<string, int>>(this._ExclusionFileExtList.Add));
                 }
                 else
                 {
-                    if (this.iGIIeMLwUj.Count == 0)
-                        this.AnGI8y9fLA.GetSystemDrives().All<string>(sDrivePath =>
+                    if (this._ExclusionFileExtList.Count == 0)
+                        this.pUtils.GetSystemDrives().All<string>(sDrivePath =>
                         {
-                            this.iGIIeMLwUj.Add(new KeyValuePair<string, int>(sDrivePath, 1));
+                            this._ExclusionFileExtList.Add(new KeyValuePair<string, int>(sDrivePath, 1));
                             return true;
                         });
-                    this.iGIIeMLwUj.ForEach((Action<KeyValuePair<string, int>>)(path => this.XRR1Abjlli.Items.Add((object)path.Key, Convert.ToBoolean(path.Value))));
+                    this._ExclusionFileExtList.ForEach((Action<KeyValuePair<string, int>>)(path => this.lvCSFDList.Items.Add((object)path.Key, Convert.ToBoolean(path.Value))));
                 }
                 // Every scan-type switch saves at once, so the list shown becomes the stored one.
                 this.SaveScanSettings();
             }
             catch (Exception ex)
             {
-                this.AnGI8y9fLA.WriteToFile(string.Format("{0}:rbDeepScan_Click(object sender, EventArgs e):{1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0}:rbDeepScan_Click(object sender, EventArgs e):{1}", (object)this, (object)ex.Message));
             }
         }
 
@@ -432,22 +432,22 @@ namespace AdvancedSystemProtector.UserControls
         {
             try
             {
-                this.UrOIdZk657.Checked = true;
-                this.CJA14ZM75M.Visible = false;
-                this.eqY1KgwIUR.Visible = true;
-                this.KhF1sHUkkM.Visible = true;
-                this.z871REDFdQ.Visible = true;
-                this.XRR1Abjlli.Items.Clear();
+                this.cRbScanCustom.Checked = true;
+                this.cLblDeepScanInfo.Visible = false;
+                this.cbtnCSAdd.Visible = true;
+                this.cBtnCSDelete.Visible = true;
+                this.pnlCSFDList.Visible = true;
+                this.lvCSFDList.Items.Clear();
                 cGlobal.oScanSettings.GetScanPathList(cEnums.eScanType.CustomScan);
                 if (cGlobal.oScanParams.CustomScanItems.Count > 0)
-                    cGlobal.oScanParams.CustomScanItems.ForEach((Action<KeyValuePair<string, int>>)(path => this.XRR1Abjlli.Items.Add((object)path.Key, Convert.ToBoolean(path.Value))));
+                    cGlobal.oScanParams.CustomScanItems.ForEach((Action<KeyValuePair<string, int>>)(path => this.lvCSFDList.Items.Add((object)path.Key, Convert.ToBoolean(path.Value))));
                 else
-                    this.XRR1Abjlli.Items.Add((object)Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), true);
+                    this.lvCSFDList.Items.Add((object)Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), true);
                 this.SaveScanSettings();
             }
             catch (Exception ex)
             {
-                this.AnGI8y9fLA.WriteToFile(string.Format("{0}:rbCustomScan_Click(object sender, EventArgs e):{1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0}:rbCustomScan_Click(object sender, EventArgs e):{1}", (object)this, (object)ex.Message));
             }
         }
 
@@ -456,24 +456,24 @@ namespace AdvancedSystemProtector.UserControls
             try
             {
                 bool flag1;
-                this.haQIOgN9bx.Checked = flag1 = this.nGk1aeq2bn.Checked = true;
-                this.pFFIgBcqpE.Checked = flag1;
-                this.pcCIVthu6M.Checked = flag1;
-                this.v3kIpd5KqJ.Checked = flag1;
-                this.z871REDFdQ.Visible = false;
-                this.XRR1Abjlli.Items.Clear();
-                this.XRR1Abjlli.Items.Add((object)Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), true);
+                this.cCbxCSScanRegistry.Checked = flag1 = this.cCbxCSScanWindowsSettings.Checked = true;
+                this.cCbxCSScanMemory.Checked = flag1;
+                this.cCbxCSScanFileSystem.Checked = flag1;
+                this.cCbxCSScanCookies.Checked = flag1;
+                this.pnlCSFDList.Visible = false;
+                this.lvCSFDList.Items.Clear();
+                this.lvCSFDList.Items.Add((object)Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), true);
                 this.SaveScanSettings();
             }
             catch (Exception ex)
             {
-                this.AnGI8y9fLA.WriteToFile(string.Format("{0}:rbQuickScan_Click(object sender, EventArgs e):{1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0}:rbQuickScan_Click(object sender, EventArgs e):{1}", (object)this, (object)ex.Message));
             }
         }
 
         private void rdbUpdateOn_CheckedChanged(object d, EventArgs e)
         {
-            this.BB4CFdRE1s.Enabled = true;
+            this.pnlUpdateNow.Enabled = true;
         }
 
         private void dateTimePicker_ValueChanged(object d, EventArgs e)
@@ -484,13 +484,13 @@ namespace AdvancedSystemProtector.UserControls
         private void dateSelect_ValueChanged(object d, EventArgs e)
         {
             bUpdateSchedule = true;
-            this.RW0C4oYnPT.Enabled = true;
+            this.cBtnSchSave.Enabled = true;
         }
 
         private void lstbSelectPath_ItemCheck(object d, ItemCheckEventArgs e)
         {
             bool bEnabled;
-            this.r7OCKX2oR0.Enabled = bEnabled = this.cBtnExcDelete.Enabled = true;
+            this.cBtnExcAddFolder.Enabled = bEnabled = this.cBtnExcDelete.Enabled = true;
             this.cBtnExcAddFile.Enabled = bEnabled;
         }
 
@@ -502,26 +502,26 @@ namespace AdvancedSystemProtector.UserControls
         {
             try
             {
-                if (this.XRR1Abjlli.SelectedItem != null)
+                if (this.lvCSFDList.SelectedItem != null)
                 {
-                    if (this.UrOIdZk657.Checked)
+                    if (this.cRbScanCustom.Checked)
                     {
                         // e.Index is used as a position in the backing list, so the checked list
                         // box and the list must keep the same order and length. The key is stored
                         // in lower case and comes from the selected item, which can differ from
                         // the item at e.Index. CheckState values map to ints: Unchecked is 0,
                         // Checked is 1, Indeterminate is 2.
-                        cGlobal.oScanParams.CustomScanItems[e.Index] = new KeyValuePair<string, int>(this.XRR1Abjlli.SelectedItem.ToString().ToLower(), Convert.ToInt32((object)e.NewValue));
+                        cGlobal.oScanParams.CustomScanItems[e.Index] = new KeyValuePair<string, int>(this.lvCSFDList.SelectedItem.ToString().ToLower(), Convert.ToInt32((object)e.NewValue));
                     }
-                    if (this.uGcIhLFHTf.Checked)
+                    if (this.cRbScanDeep.Checked)
                     {
-                        this.iGIIeMLwUj[e.Index] = new KeyValuePair<string, int>(this.XRR1Abjlli.SelectedItem.ToString().ToLower(), Convert.ToInt32((object)e.NewValue));
+                        this._ExclusionFileExtList[e.Index] = new KeyValuePair<string, int>(this.lvCSFDList.SelectedItem.ToString().ToLower(), Convert.ToInt32((object)e.NewValue));
                     }
                 }
             }
             catch (Exception ex)
             {
-                this.AnGI8y9fLA.WriteToFile(string.Format("{0}:cExcDefPath_ItemCheck(object d, ItemCheckEventArgs e):{1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0}:cExcDefPath_ItemCheck(object d, ItemCheckEventArgs e):{1}", (object)this, (object)ex.Message));
             }
         }
 
@@ -539,7 +539,7 @@ namespace AdvancedSystemProtector.UserControls
                 // The start is built from the date of one picker and the time of another. Each
                 // picker's value carries both, so only those parts are combined. For example, a
                 // date of 5 March and a time of 14:30:00 give 5 March 14:30:00.
-                DateTime StartDate = new DateTime(this.VRdIDZdBeB.Value.Year, this.VRdIDZdBeB.Value.Month, this.VRdIDZdBeB.Value.Day, this.jYEIL0WPMr.Value.Hour, this.jYEIL0WPMr.Value.Minute, this.jYEIL0WPMr.Value.Second);
+                DateTime StartDate = new DateTime(this.cDeSchDate.Value.Year, this.cDeSchDate.Value.Month, this.cDeSchDate.Value.Day, this.cDeSchTime.Value.Hour, this.cDeSchTime.Value.Minute, this.cDeSchTime.Value.Second);
                 TaskDefinition taskDefinition = taskService.NewTask();
                 taskDefinition.RegistrationInfo.Author = Environment.UserName;
                 taskDefinition.RegistrationInfo.Description = name;
@@ -570,7 +570,7 @@ namespace AdvancedSystemProtector.UserControls
                         // Registering under a name that already exists replaces the existing task,
                         // so repeated saves keep one daily task.
                         taskService.RootFolder.RegisterTaskDefinition(name2, taskDefinition);
-                        this.yUpIW2tk0j = true;
+                        this.bScheduledTaskExists = true;
                         if (taskService.RootFolder.Tasks[name] != null)
                             return;
                     }
@@ -578,7 +578,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                this.AnGI8y9fLA.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
             }
             finally
             {

@@ -91,7 +91,7 @@ namespace AdvancedSystemProtector.UserControls
 					break;
 				case ucSettings.eIPMScheduleStatus.Generate_UID:
 				{
-					string path = System.IO.Path.Combine(this.AnGI8y9fLA.getAppDataApplicationPath(), "unique_id.txt");
+					string path = System.IO.Path.Combine(this.pUtils.getAppDataApplicationPath(), "unique_id.txt");
 					arguments = string.Format("\"{0}\" 1", path);
 					break;
 				}
@@ -113,7 +113,7 @@ namespace AdvancedSystemProtector.UserControls
 			catch (Exception ex)
 			{
 				// The action name is logged so a failure can be traced to one schtasks call.
-				this.AnGI8y9fLA.WriteToFile("Error:ucSettings# CreateOrUpdateIPMSchedular(eIPMScheduleStatus eStatus) Sch Name: " + eUpdateSchedule.ToString() + " Ex: " + ex.Message);
+				this.pUtils.WriteToFile("Error:ucSettings# CreateOrUpdateIPMSchedular(eIPMScheduleStatus eStatus) Sch Name: " + eUpdateSchedule.ToString() + " Ex: " + ex.Message);
 			}
 		}
 
@@ -136,7 +136,7 @@ namespace AdvancedSystemProtector.UserControls
 			try
 			{
 				cTaskScheduler cTaskScheduler = new cTaskScheduler();
-				if (this.X1w1YIEtrZ.Checked)
+				if (this.cCbxNotify.Checked)
 				{
 					cGlobal.oScanSettings.ProductMessages = true;
 					this.CreateOrUpdateIPMSchedular(ucSettings.eIPMScheduleStatus.Create);
@@ -147,7 +147,7 @@ namespace AdvancedSystemProtector.UserControls
 					this.CreateOrUpdateIPMSchedular(ucSettings.eIPMScheduleStatus.Delete);
 					this.CreateOrUpdateIPMSchedular(ucSettings.eIPMScheduleStatus.Exit);
 				}
-				if (this.k2g1BhWau2.Checked)
+				if (this.cCbxAutoLaunch.Checked)
 				{
 					cGlobal.oScanSettings.AutoLaunch = true;
 					cGlobal.oScanSettings.AddInStartupList();
@@ -171,12 +171,12 @@ namespace AdvancedSystemProtector.UserControls
 				if (bExit)
 				{
 					MessageBoxEx.Show(this, cResourceManager.LoadString("ASP_SETTINGS_SAVED"), cGlobal.GetProductNameFromDesc(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-					this.RW0C4oYnPT.Enabled = false;
+					this.cBtnSchSave.Enabled = false;
 				}
 			}
 			catch (Exception ex)
 			{
-				this.AnGI8y9fLA.WriteToFile("Error:ucSettings# btnOK_Click(object sender, EventArgs e) Ex: " + ex.Message);
+				this.pUtils.WriteToFile("Error:ucSettings# btnOK_Click(object sender, EventArgs e) Ex: " + ex.Message);
 			}
 		}
 
@@ -184,15 +184,15 @@ namespace AdvancedSystemProtector.UserControls
 		/// Any change to a checkbox enables the save button and flags the startup schedule for
 		/// update.
 		/// </summary>
-		private void X1w1YIEtrZ_CheckedChanged(object sender, EventArgs e)
+		private void cCbxNotify_CheckedChanged(object sender, EventArgs e)
 		{
-			this.RW0C4oYnPT.Enabled = true;
+			this.cBtnSchSave.Enabled = true;
 			ucSettings.bUpdateStartupSchedule = true;
 		}
 
-		private void k2g1BhWau2_CheckedChanged(object sender, EventArgs e)
+		private void cCbxAutoLaunch_CheckedChanged(object sender, EventArgs e)
 		{
-			this.RW0C4oYnPT.Enabled = true;
+			this.cBtnSchSave.Enabled = true;
 			ucSettings.bUpdateStartupSchedule = true;
 		}
 
@@ -208,7 +208,7 @@ namespace AdvancedSystemProtector.UserControls
 			}
 			catch (Exception ex)
 			{
-				this.AnGI8y9fLA.WriteToFile("UCSETTINGS_VSTA" + ex.Message);
+				this.pUtils.WriteToFile("UCSETTINGS_VSTA" + ex.Message);
 			}
 			return result;
 		}
@@ -222,49 +222,49 @@ namespace AdvancedSystemProtector.UserControls
 		{
 			try
 			{
-				if (this.AnGI8y9fLA.IsTaskExists(cGlobal.MP_IPM_SCHEDULE_NAME_NEW))
+				if (this.pUtils.IsTaskExists(cGlobal.MP_IPM_SCHEDULE_NAME_NEW))
 				{
-					this.X1w1YIEtrZ.Checked = true;
+					this.cCbxNotify.Checked = true;
 				}
 				else
 				{
-					this.X1w1YIEtrZ.Checked = false;
+					this.cCbxNotify.Checked = false;
 				}
 				if (this.IsWinVistaOrHigher())
 				{
-					if (this.AnGI8y9fLA.IsTaskExists(cGlobal.ASP_STARTUP_SCHEDULE_NAME))
+					if (this.pUtils.IsTaskExists(cGlobal.ASP_STARTUP_SCHEDULE_NAME))
 					{
-						this.k2g1BhWau2.Checked = true;
+						this.cCbxAutoLaunch.Checked = true;
 					}
 					else
 					{
-						this.k2g1BhWau2.Checked = false;
+						this.cCbxAutoLaunch.Checked = false;
 					}
 				}
 				else if (cGlobal.oScanSettings.CheckIfStartupExists_XP())
 				{
-					this.k2g1BhWau2.Checked = true;
+					this.cCbxAutoLaunch.Checked = true;
 				}
 				else
 				{
-					this.k2g1BhWau2.Checked = false;
+					this.cCbxAutoLaunch.Checked = false;
 				}
 			}
 			catch (Exception ex)
 			{
-				this.AnGI8y9fLA.WriteToFile("Error:ucSettings# GetStatus(ref CheckBox chkASP, ref CheckBox chkIPM) Ex: " + ex.Message);
+				this.pUtils.WriteToFile("Error:ucSettings# GetStatus(ref CheckBox chkASP, ref CheckBox chkIPM) Ex: " + ex.Message);
 			}
 			finally
 			{
-				this.RW0C4oYnPT.Enabled = false;
+				this.cBtnSchSave.Enabled = false;
 			}
 		}
 
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing && this.LunIC15Hon != null)
+			if (disposing && this.components != null)
 			{
-				this.LunIC15Hon.Dispose();
+				this.components.Dispose();
 			}
 			base.Dispose(disposing);
 		}

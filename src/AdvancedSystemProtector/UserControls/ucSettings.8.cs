@@ -62,7 +62,7 @@ namespace AdvancedSystemProtector.UserControls
         /// </summary>
         private void LoadScanItems_CustomScanItems(KeyValuePair<string, int> d)
         {
-            XRR1Abjlli.Items.Add(d.Key, Convert.ToBoolean(d.Value));
+            lvCSFDList.Items.Add(d.Key, Convert.ToBoolean(d.Value));
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace AdvancedSystemProtector.UserControls
         /// </summary>
         private bool LoadExcludeItems(string x)
         {
-            iGIIeMLwUj.Add(new KeyValuePair<string, int>(x, 1));
+            _ExclusionFileExtList.Add(new KeyValuePair<string, int>(x, 1));
             return true;
         }
 
@@ -82,7 +82,7 @@ namespace AdvancedSystemProtector.UserControls
         private void LoadScanItems_ScanItems(KeyValuePair<string, int> d)
         {
             cGlobal.oScanParams.CustomScanItems.Add(new KeyValuePair<string, int>(d.Key, d.Value));
-            XRR1Abjlli.Items.Add(d.Key, Convert.ToBoolean(d.Value));
+            lvCSFDList.Items.Add(d.Key, Convert.ToBoolean(d.Value));
         }
         
         /// <summary>
@@ -91,23 +91,23 @@ namespace AdvancedSystemProtector.UserControls
         /// </summary>
         private bool SaveSettings(string d)
         {
-            AnGI8y9fLA.WriteToFile(d);
+            pUtils.WriteToFile(d);
             return true;
         }
 
-        private void ResetCancelAction() { x4UIT0hKr3.ShowScreen(1, 1); }
+        private void ResetCancelAction() { ofrmMain.ShowScreen(1, 1); }
 
-        private void EnableUpdateButton() { HhTC7pclDK.Enabled = true; }
+        private void EnableUpdateButton() { cTabDatabaseUpdateFromServer.Enabled = true; }
 
         private void ReloadUpdatesPage()
         {
             // The cast throws InvalidCastException unless sUpdateMain holds an object array.
-            x4UIT0hKr3.webMainWindow.Document.InvokeScript(cGlobal.GetHomeUpdateLink(), (object[])x4UIT0hKr3.sUpdateMain);
+            ofrmMain.webMainWindow.Document.InvokeScript(cGlobal.GetHomeUpdateLink(), (object[])ofrmMain.sUpdateMain);
         }
 
-        private void SetMinUpdateIncrement() { aDyC0HORX2.Minimum = 0; }
+        private void SetMinUpdateIncrement() { cPrgUpdateTotal.Minimum = 0; }
 
-        private void DisableButtonMouseClickEv() { B2XCihX2m8.Enabled = false; }
+        private void DisableButtonMouseClickEv() { cBtnUpdateStop.Enabled = false; }
 
         /// <summary>
         /// Setting Maximum to 0 first clamps the current Value to 0. Raising it to 100 then
@@ -115,26 +115,26 @@ namespace AdvancedSystemProtector.UserControls
         /// </summary>
         private void EnableUpdateIncrementTimer()
         {
-            aDyC0HORX2.Style = ProgressBarStyle.Marquee;
-            aDyC0HORX2.Step = 10;
-            aDyC0HORX2.Maximum = 0;
-            aDyC0HORX2.Maximum = 100;
+            cPrgUpdateTotal.Style = ProgressBarStyle.Marquee;
+            cPrgUpdateTotal.Step = 10;
+            cPrgUpdateTotal.Maximum = 0;
+            cPrgUpdateTotal.Maximum = 100;
         }
 
-        private void HideProgressbarVisibility() { ReyCcHIfBi.Visible = false; }
+        private void HideProgressbarVisibility() { cPrgUpdateDownload.Visible = false; }
 
-        private void EmptyUpdateStatus() { PBRCB0Wdne.Text = string.Empty; }
+        private void EmptyUpdateStatus() { cLblUpdateDownloadStatus.Text = string.Empty; }
 
-        private void EnableButtonMouseClickEv() { B2XCihX2m8.Enabled = true; }
+        private void EnableButtonMouseClickEv() { cBtnUpdateStop.Enabled = true; }
 
         /// <summary>
         /// Maximum 0 forces Value to 0. Continuous style stops the marquee animation.
         /// </summary>
         private void DisableUpdateIncrementTimer()
         {
-            aDyC0HORX2.Maximum = 0;
-            aDyC0HORX2.Minimum = 0;
-            aDyC0HORX2.Style = ProgressBarStyle.Continuous;
+            cPrgUpdateTotal.Maximum = 0;
+            cPrgUpdateTotal.Minimum = 0;
+            cPrgUpdateTotal.Style = ProgressBarStyle.Continuous;
         }
 
         /// <summary>
@@ -142,12 +142,12 @@ namespace AdvancedSystemProtector.UserControls
         /// </summary>
         private void ResetUpdateProgressbarValue()
         {
-            ReyCcHIfBi.Maximum = 0;
-            ReyCcHIfBi.Maximum = 0;
-            ReyCcHIfBi.Style = ProgressBarStyle.Continuous;
+            cPrgUpdateDownload.Maximum = 0;
+            cPrgUpdateDownload.Maximum = 0;
+            cPrgUpdateDownload.Style = ProgressBarStyle.Continuous;
         }
 
-        private void ResetStatusMessage() { PBRCB0Wdne.Text = string.Empty; }
+        private void ResetStatusMessage() { cLblUpdateDownloadStatus.Text = string.Empty; }
 
         /// <summary>
         /// Passes null event args, so the click handler must not read its EventArgs.
@@ -168,50 +168,50 @@ namespace AdvancedSystemProtector.UserControls
             MessageBoxEx.Show(this, cResourceManager.LoadString("MBOXMSG86"), cGlobal.GetProductNameFromDesc(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
-        private void CancelMouseClickEvent() { B2XCihX2m8.Enabled = false; }
+        private void CancelMouseClickEvent() { cBtnUpdateStop.Enabled = false; }
 
-        private void SetChecked() { O3dCycjQNA.Image = Resources.update_2; }
+        private void SetChecked() { cPicDownloadUpdates.Image = Resources.update_2; }
 
-        private void SetChecked2() { rJtCH9NrrT.Image = Resources.update_4; }
+        private void SetChecked2() { cPicInstallUpdates.Image = Resources.update_4; }
 
-        private void SetCheckedFailed() { E2HCPfREwE.Image = Resources.update_3; }
+        private void SetCheckedFailed() { cPicCheckUpdates.Image = Resources.update_3; }
 
-        private void SetUnChecked() { O3dCycjQNA.Image = Resources.update_1; }
+        private void SetUnChecked() { cPicDownloadUpdates.Image = Resources.update_1; }
 
-        private void SetUnChecked2() { rJtCH9NrrT.Image = Resources.update_2; }
+        private void SetUnChecked2() { cPicInstallUpdates.Image = Resources.update_2; }
 
-        private void SetChecked4() { E2HCPfREwE.Image = Resources.update_3; }
+        private void SetChecked4() { cPicCheckUpdates.Image = Resources.update_3; }
 
-        private void SetScanProfile() { O3dCycjQNA.Image = Resources.update_4; }
+        private void SetScanProfile() { cPicDownloadUpdates.Image = Resources.update_4; }
 
-        private void SetScanProfile2() { rJtCH9NrrT.Image = Resources.update_1; }
+        private void SetScanProfile2() { cPicInstallUpdates.Image = Resources.update_1; }
 
-        private void SetUpdateStatus() { E2HCPfREwE.Image = Resources.update_5; }
+        private void SetUpdateStatus() { cPicCheckUpdates.Image = Resources.update_5; }
 
         private void LoadScanItems_CustomScanItems1(KeyValuePair<string, int> d)
         {
-            XRR1Abjlli.Items.Add(d.Key, Convert.ToBoolean(d.Value));
+            lvCSFDList.Items.Add(d.Key, Convert.ToBoolean(d.Value));
         }
 
         private void LoadScanItems_ScanItems1(KeyValuePair<string, int> d)
         {
-            iGIIeMLwUj.Add(new KeyValuePair<string, int>(d.Key, d.Value));
+            _ExclusionFileExtList.Add(new KeyValuePair<string, int>(d.Key, d.Value));
         }
 
         private bool LoadExcludeItems1(string x)
         {
-            iGIIeMLwUj.Add(new KeyValuePair<string, int>(x, 1));
+            _ExclusionFileExtList.Add(new KeyValuePair<string, int>(x, 1));
             return true;
         }
 
         private void LoadScanItems_CustomScanItems2(KeyValuePair<string, int> d)
         {
-            XRR1Abjlli.Items.Add(d.Key, Convert.ToBoolean(d.Value));
+            lvCSFDList.Items.Add(d.Key, Convert.ToBoolean(d.Value));
         }
 
         private void LoadScanItems_CustomScanItems3(KeyValuePair<string, int> d)
         {
-            XRR1Abjlli.Items.Add(d.Key, Convert.ToBoolean(d.Value));
+            lvCSFDList.Items.Add(d.Key, Convert.ToBoolean(d.Value));
         }
     }
 }

@@ -14,47 +14,22 @@ namespace AdvancedSystemProtector.UserControls
         #region One object under several names
         // The code parts name the same objects differently; each other name reads the one object.
         private frmMain mainapp { get { return ofrmMain; } }
-        private frmMain x4UIT0hKr3 { get { return ofrmMain; } }
         private CUtils cCommonFunctions { get { return pUtils; } }
-        private CUtils AnGI8y9fLA { get { return pUtils; } }
-        private cSQliteFunction hr5I337qbB { get { return pSQliteFunction; } }
-        private IContainer LunIC15Hon { get { return components; } }
-        private List<KeyValuePair<string, int>> iGIIeMLwUj { get { return _ExclusionFileExtList; } }
         private List<KeyValuePair<string, int>> cScanDrives { get { return _ExclusionFileExtList; } }
-        private CheckedListBox XRR1Abjlli { get { return lvCSFDList; } }
-        private CheckBox pcCIVthu6M { get { return cCbxCSScanFileSystem; } }
-        private CheckBox pFFIgBcqpE { get { return cCbxCSScanMemory; } }
-        private CheckBox haQIOgN9bx { get { return cCbxCSScanRegistry; } }
-        private CheckBox v3kIpd5KqJ { get { return cCbxCSScanCookies; } }
-        private CheckBox nGk1aeq2bn { get { return cCbxCSScanWindowsSettings; } }
-        private RadioButton UrOIdZk657 { get { return cRbScanCustom; } }
-        private RadioButton uGcIhLFHTf { get { return cRbScanDeep; } }
-        private RadioButton vqU16klSVq { get { return cRbScanQuick; } }
-        private cMultiResButton eqY1KgwIUR { get { return cbtnCSAdd; } }
-        private cMultiResButton KhF1sHUkkM { get { return cBtnCSDelete; } }
-        private cCheckBox MonCo0BSIk { get { return cCbxAutoScan; } }
-        private cCheckBox FcKISxBJ7M { get { return cCbxAutoLaunch; } }
-        private cCheckBox k2g1BhWau2 { get { return cCbxAutoLaunch; } }
-        private cCheckBox X1w1YIEtrZ { get { return cCbxNotify; } }
-        private cCheckBox FKhCeSjYxD { get { return cCbxUpdateAutoUpdate; } }
-        private cCheckBox E9JCxM0vGJ { get { return cCbxGenScanCompressedFiles; } }
-        private cCheckBox hgw1bOASGh { get { return cCbxProxyValidate; } }
-        private ComboBox McjCXvls7m { get { return cRbMinimizedAction; } }
-        private cMultiResButton HhTC7pclDK { get { return cTabDatabaseUpdateFromServer; } }
         #endregion
 
         /// <summary>
         /// True while the running update was started by the user, so its end unlocks the window.
         /// </summary>
-        private bool NwmIZrxS2O = false;
+        private bool bUserStartedUpdate = false;
         /// <summary>
         /// The status caption sent to the host during an update; emptied when a download starts.
         /// </summary>
-        private string DHCIIg59EF = string.Empty;
+        private string sUpdateRunningLabel = string.Empty;
         /// <summary>
         /// True while a scheduled scan task of this program exists.
         /// </summary>
-        private bool yUpIW2tk0j = false;
+        private bool bScheduledTaskExists = false;
 
         /// <summary>
         /// Tab id of the update page in the main window, passed when the window is locked for an
@@ -126,10 +101,10 @@ namespace AdvancedSystemProtector.UserControls
         /// </summary>
         private void CheckForLicense(bool bStartupOnly)
         {
-            if (!X1w1YIEtrZ.Checked && (!cGlobal.cRegDetails.IsRegistered || cGlobal.cRegDetails.IsExpired))
+            if (!cCbxNotify.Checked && (!cGlobal.cRegDetails.IsRegistered || cGlobal.cRegDetails.IsExpired))
             {
-                X1w1YIEtrZ.Checked = true;
-                x4UIT0hKr3.ShowScreen(6, 6);
+                cCbxNotify.Checked = true;
+                ofrmMain.ShowScreen(6, 6);
             }
             btnOK_Click(bStartupOnly);
         }
@@ -140,27 +115,27 @@ namespace AdvancedSystemProtector.UserControls
         /// </summary>
         private void bgwCheckForSignatureUpdate_DoWork(object sender, DoWorkEventArgs e)
         {
-            NwmIZrxS2O = false;
+            bUserStartedUpdate = false;
             StartScanAfterUpdate = Convert.ToBoolean(e.Argument);
             bworkerForceUpdate_DoWork(sender, e);
         }
 
-        private void SetCheckingForUpdatesStatus() { ReyCcHIfBi.Visible = true; }
+        private void SetCheckingForUpdatesStatus() { cPrgUpdateDownload.Visible = true; }
 
         private void ResetDownloadFileProgress()
         {
-            aDyC0HORX2.Style = ProgressBarStyle.Continuous;
-            aDyC0HORX2.Minimum = 0;
-            aDyC0HORX2.Maximum = 100;
-            aDyC0HORX2.Value = 0;
+            cPrgUpdateTotal.Style = ProgressBarStyle.Continuous;
+            cPrgUpdateTotal.Minimum = 0;
+            cPrgUpdateTotal.Maximum = 100;
+            cPrgUpdateTotal.Value = 0;
         }
 
         private void ResetDownloadProgress()
         {
-            ReyCcHIfBi.Visible = true;
-            ReyCcHIfBi.Style = ProgressBarStyle.Continuous;
-            ReyCcHIfBi.Maximum = 100;
-            ReyCcHIfBi.Value = 0;
+            cPrgUpdateDownload.Visible = true;
+            cPrgUpdateDownload.Style = ProgressBarStyle.Continuous;
+            cPrgUpdateDownload.Maximum = 100;
+            cPrgUpdateDownload.Value = 0;
         }
 
         /// <summary>
@@ -178,8 +153,8 @@ namespace AdvancedSystemProtector.UserControls
         /// </summary>
         private void SetContextMenuColor()
         {
-            cmsExclusions.BackColor = uOGCrKXCYo.BackColor;
-            cmsExclusions.ForeColor = uOGCrKXCYo.ForeColor;
+            cmsExclusions.BackColor = lvExclusions.BackColor;
+            cmsExclusions.ForeColor = lvExclusions.ForeColor;
             cmsExclusions.Items[0].Text = cBtnExcDelete.Text;
         }
 
