@@ -82,7 +82,7 @@ namespace Tests
             Assert.Equal("/buynow/rcp", oUrl.AbsolutePath);
             Assert.Contains("utm_source=setup%20page", sUrl);
             Assert.Contains("version=" + cGlobal.GetApplicationVersion(), sUrl);
-            Assert.Equal(new Uri(oUrl, "/help").ToString(), cGlobal.ueYrl8x4L6(cGlobal.NVF7CbG9GP(), false));
+            Assert.Equal(new Uri(oUrl, "/help").ToString(), cGlobal.GetUrl(cGlobal.GetHelpTopic(), false));
         }
 
         [Fact]

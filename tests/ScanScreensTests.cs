@@ -375,15 +375,15 @@ namespace Tests
                 OnMain(() =>
                 {
                     // Shut down chosen, declined at the end: the choice is forgotten.
-                    cGlobal.zrWQKlyQQ5 = true;
+                    cGlobal.bShutdownAfterScan = true;
                     m_eAnswer = DialogResult.No;
                     Scan(() => m_oMain.oHomeUI.LoadBaseScanner(true));
                     Assert.Single(m_lstMessages);
-                    Assert.False(cGlobal.zrWQKlyQQ5);
+                    Assert.False(cGlobal.bShutdownAfterScan);
                     Assert.DoesNotContain("Log_Shutdown_System_Automatically", fnLog().Substring(nLog));
 
                     // Accepted: SystemShutDown(6).
-                    cGlobal.zrWQKlyQQ5 = true;
+                    cGlobal.bShutdownAfterScan = true;
                     m_eAnswer = DialogResult.Yes;
                     Scan(() => m_oMain.oHomeUI.LoadBaseScanner(true));
                     Assert.Equal(2, m_lstMessages.Count);
@@ -391,8 +391,8 @@ namespace Tests
 
                     // A restart asked for while scanning (after the start cleared it), accepted:
                     // SystemShutDown(4).
-                    cGlobal.zrWQKlyQQ5 = false;
-                    m_oMain.oScannerUI.oScanEngine.oShowScanInitializedEvent += b => cGlobal.PBTQ4dvFeN = true;
+                    cGlobal.bShutdownAfterScan = false;
+                    m_oMain.oScannerUI.oScanEngine.oShowScanInitializedEvent += b => cGlobal.bPromptNoramlReboot = true;
                     Scan(() => m_oMain.oHomeUI.LoadBaseScanner(true));
                     Assert.Equal(3, m_lstMessages.Count);
                     Assert.True(fnReached("Log_Restart_System_Automatically"));
@@ -402,7 +402,7 @@ namespace Tests
             {
                 // SystemShutDown's first step, the start-up entry that finishes a clean after the
                 // restart, is undone.
-                cGlobal.zrWQKlyQQ5 = cGlobal.PBTQ4dvFeN = false;
+                cGlobal.bShutdownAfterScan = cGlobal.bPromptNoramlReboot = false;
                 cGlobal.oScanSettings.RemoveFromStartupList();
             }
         }

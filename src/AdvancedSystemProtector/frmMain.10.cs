@@ -13,27 +13,6 @@ namespace AdvancedSystemProtector
     {
         #region Names of the other parts
         // The parts .2-.7 use these names for the objects frmMain.cs declares under readable names.
-        private CUtils par3INAv7H { get { return oUtils; } }
-        private NotifyIcon UGK3UyEQ6U { get { return notifyIcon; } }
-        private ContextMenuStrip VtE3HWx7xt { get { return ctxMenu1; } }
-        private ToolStripMenuItem BLv3D5mVXa { get { return mnuOpen; } }
-        private ToolStripMenuItem VMx3ilyrNJ { get { return mnuExit; } }
-        private BackgroundWorker l3n3PL4EEP { get { return bgWorker1; } }
-        private BackgroundWorker YwL3V6fTUA { get { return bgWorker2; } }
-        private BackgroundWorker JYC3mIJ0Wl { get { return bgWorker3; } }
-        private BackgroundWorker saN3tqWFL1 { get { return bgWorker4; } }
-        private BackgroundWorker W8x3fI1rbp { get { return bgWorker5; } }
-        private BackgroundWorker l9A39lIv1w { get { return bgWorker6; } }
-        private System.Timers.Timer thF3amZR8R { get { return tmrResultToaster; } }
-        private System.Timers.Timer S1B3rxKqBu { get { return tmrUpdate; } }
-        private System.Timers.Timer x7S3QnbgbH { get { return tmrPowerBundleSilent; } }
-        private System.Timers.Timer zwk37CqLoK { get { return tmrActivation; } }
-        private System.Timers.Timer jLe30QHpd1 { get { return tmrBackground; } }
-        private System.Timers.Timer Jn03cKbUwl { get { return tmrAuxiliary; } set { tmrAuxiliary = value; } }
-        private bool fPH3X7uoZW { get { return m_bStateFlag; } set { m_bStateFlag = value; } }
-        private bool lUl3o6FrOB { get { return s_bIsRunning; } set { s_bIsRunning = value; } }
-        private bool EVX3nU7knk { get { return s_bIsWaiting; } set { s_bIsWaiting = value; } }
-        private int eav3BwafaX { get { return m_iStep; } set { m_iStep = value; } }
         #endregion
 
         // ucSettings' names for the settings screen's update button, the update timer and the
@@ -43,7 +22,7 @@ namespace AdvancedSystemProtector
         public object sUpdateMain { get { return GetMainUIText(); } }
 
         // Pumps the main-page wait loop in frmMain_Shown more slowly while set.
-        private bool jFW3xON4L9;
+        private bool m_bThrottlePageWait;
         private bool m_bSilentModeStarted;
         private cControlExtender oControlExtender;
         private cSystemEvents oSystemEvents;
@@ -76,10 +55,10 @@ namespace AdvancedSystemProtector
             {
                 LoadLanguageDetails();
             }
-            VtE3HWx7xt.Items.Clear();
+            ctxMenu1.Items.Clear();
             foreach (cLanguageSettings oLanguage in cGlobal.oScanSettings.LanguageDetails)
             {
-                VtE3HWx7xt.Items.Add(oLanguage.DisplayName, oLanguage.LangFlag);
+                ctxMenu1.Items.Add(oLanguage.DisplayName, oLanguage.LangFlag);
             }
             LoadConfiguration();
             try
@@ -90,7 +69,7 @@ namespace AdvancedSystemProtector
             catch (Exception ex)
             {
                 // Without power events the scan and update simply are not paused on suspend.
-                par3INAv7H.WriteToFile(string.Format("{0}:InitializeSettings::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}:InitializeSettings::{1}", this.Name, ex.Message));
             }
         }
 
@@ -132,7 +111,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}:InitializeIntercomControls::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}:InitializeIntercomControls::{1}", this.Name, ex.Message));
             }
         }
 
@@ -154,7 +133,7 @@ namespace AdvancedSystemProtector
         /// </summary>
         private void ProcessSilentInstall()
         {
-            if (cGlobal.oScanSettings.AutoLaunch && !par3INAv7H.IsTaskExists(cGlobal.ASP_STARTUP_SCHEDULE_NAME))
+            if (cGlobal.oScanSettings.AutoLaunch && !oUtils.IsTaskExists(cGlobal.ASP_STARTUP_SCHEDULE_NAME))
             {
                 cGlobal.oScanSettings.AddInStartupList();
             }
@@ -168,7 +147,7 @@ namespace AdvancedSystemProtector
         private void GenerateDomainSettings()
         {
             ApplySilentInstallSettings(true);
-            if (!par3INAv7H.IsTaskExists(cGlobal.ASP_STARTUP_SCHEDULE_NAME))
+            if (!oUtils.IsTaskExists(cGlobal.ASP_STARTUP_SCHEDULE_NAME))
             {
                 cGlobal.oScanSettings.AddInStartupList();
             }
@@ -211,7 +190,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}:SingleInstance_OnMessageReceivedEvent::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}:SingleInstance_OnMessageReceivedEvent::{1}", this.Name, ex.Message));
             }
         }
         #endregion
@@ -244,7 +223,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::bgwScan_RunWorkerCompleted::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::bgwScan_RunWorkerCompleted::{1}", this.Name, ex.Message));
             }
         }
         #endregion
@@ -271,7 +250,7 @@ namespace AdvancedSystemProtector
         /// </summary>
         private void oSerializationCompleted(cProgressArgs oArg)
         {
-            par3INAv7H.WriteToFile(string.Format("{0}::SerializationCompleted::{1}", this.Name, oArg.CustomMessage));
+            oUtils.WriteToFile(string.Format("{0}::SerializationCompleted::{1}", this.Name, oArg.CustomMessage));
             oScanStatus.LoadAllDetails();
         }
 
@@ -347,7 +326,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::LoadLastScanResults::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::LoadLastScanResults::{1}", this.Name, ex.Message));
             }
         }
 
@@ -390,7 +369,7 @@ namespace AdvancedSystemProtector
         private void ActivateMainApplication()
         {
             webMainWindow.DocumentText = Properties.Resources.mainscreen;
-            zwk37CqLoK.Enabled = true;
+            tmrActivation.Enabled = true;
         }
 
         /// <summary>
@@ -406,9 +385,9 @@ namespace AdvancedSystemProtector
             switch (eItem)
             {
                 case cEnums.eOpenHelpMenuItem.UpdateDialog:
-                    if (!l3n3PL4EEP.IsBusy)
+                    if (!bgWorker1.IsBusy)
                     {
-                        l3n3PL4EEP.RunWorkerAsync(true);
+                        bgWorker1.RunWorkerAsync(true);
                     }
                     break;
                 case cEnums.eOpenHelpMenuItem.RegistrationDialog:
@@ -438,7 +417,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::RefreshUpdateInformation::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::RefreshUpdateInformation::{1}", this.Name, ex.Message));
             }
         }
 
@@ -465,7 +444,7 @@ namespace AdvancedSystemProtector
         /// True when the close belongs to a restart asked for by the settings screen
         /// ("RebootAfterClose"); the flag is used up here, and the close needs no confirmation.
         /// </summary>
-        private bool YttE2c6cBs()
+        private bool CheckRebootAfterClose()
         {
             if (Convert.ToInt32(cGlobal.GetUserAppDataRegistryValue("RebootAfterClose", 0)) != 1)
             {
@@ -478,7 +457,7 @@ namespace AdvancedSystemProtector
         /// <summary>
         /// Shows the exit confirmation; true when the user confirms closing.
         /// </summary>
-        private bool wS4EhjRgkV()
+        private bool ConfirmExit()
         {
             Nags.frmBeforeClose oBeforeClose = new Nags.frmBeforeClose();
             Progress_Show(oBeforeClose, true);

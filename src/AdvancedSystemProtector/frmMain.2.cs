@@ -37,7 +37,7 @@ namespace AdvancedSystemProtector
                         }
                         else if (!cGlobal.isAppBusy())
                         {
-                            YwL3V6fTUA.RunWorkerAsync();
+                            bgWorker2.RunWorkerAsync();
                         }
                         break;
                     case Microsoft.Win32.PowerModes.Suspend:
@@ -60,7 +60,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception err)
             {
-                par3INAv7H.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
+                oUtils.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
             }
         }
 
@@ -92,7 +92,7 @@ namespace AdvancedSystemProtector
             }
             catch(Exception err)
             {
-                par3INAv7H.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
+                oUtils.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
             }
         }
 
@@ -114,7 +114,7 @@ namespace AdvancedSystemProtector
 
                     // The plain startup entry is added only when the scheduled task is absent, so
                     // the two do not both exist.
-                    if (!par3INAv7H.IsTaskExists(cGlobal.ASP_STARTUP_SCHEDULE_NAME))
+                    if (!oUtils.IsTaskExists(cGlobal.ASP_STARTUP_SCHEDULE_NAME))
                     {
                         cGlobal.oScanSettings.AddInStartupList();
                     }
@@ -128,12 +128,12 @@ namespace AdvancedSystemProtector
                 }
                 else if (iValueKey < 0)
                 {
-                    par3INAv7H.WriteToFile(string.Format("Class:{0} Update of exe engine to patched unsafe version found", this, iValueKey));
+                    oUtils.WriteToFile(string.Format("Class:{0} Update of exe engine to patched unsafe version found", this, iValueKey));
                 }
             }
             catch (Exception outerr)
             {
-                par3INAv7H.WriteToFile(string.Format("Class:{0} Message:{1}", this, outerr.Message));
+                oUtils.WriteToFile(string.Format("Class:{0} Message:{1}", this, outerr.Message));
             }
 
         }
@@ -146,7 +146,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception err)
             {
-                par3INAv7H.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
+                oUtils.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
             }
         }
 
@@ -166,9 +166,9 @@ namespace AdvancedSystemProtector
                 // Keeps the result in a field as well, then picks the toaster only when the
                 // conditions hold and the UI language is English; every other case falls back to
                 // the result roaster.
-                fPH3X7uoZW = CheckConditionsToStartASOSP();
+                m_bStateFlag = CheckConditionsToStartASOSP();
 
-                if (fPH3X7uoZW && cGlobal.oScanSettings.CurrentLangSettings.LangIdentifier == cEnums.LanguageIdentifier.Lang_English)
+                if (m_bStateFlag && cGlobal.oScanSettings.CurrentLangSettings.LangIdentifier == cEnums.LanguageIdentifier.Lang_English)
                 {
                     StartASOSPResultToaster();
                 }
@@ -179,7 +179,7 @@ namespace AdvancedSystemProtector
             }
             catch(Exception err)
             {
-                par3INAv7H.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
+                oUtils.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
             }
             
         }
@@ -239,7 +239,7 @@ namespace AdvancedSystemProtector
             }
             catch(Exception err)
             {
-                par3INAv7H.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
+                oUtils.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
             }
             return b_bool;
         }
@@ -260,8 +260,8 @@ namespace AdvancedSystemProtector
                             // shown.
                             if (fchk.Visible && fchk.Name == "frmRestore" || fchk.Visible && fchk.Name == "ScanLog")
                             {
-                                thF3amZR8R.Stop();
-                                thF3amZR8R.Enabled = false;
+                                tmrResultToaster.Stop();
+                                tmrResultToaster.Enabled = false;
                                 return;
                             }
                         }
@@ -277,8 +277,8 @@ namespace AdvancedSystemProtector
 
                             if (cGlobal.cRegDetails.IsRegistered && cGlobal.cRegDetails.IsExpired)
                             {
-                                thF3amZR8R.Stop();
-                                thF3amZR8R.Enabled = false;
+                                tmrResultToaster.Stop();
+                                tmrResultToaster.Enabled = false;
                                 Nags.frmResultRoasterExpired frmExpSplash = new Nags.frmResultRoasterExpired(idaysago);
                                 frmExpSplash.ShowDialog();
 
@@ -301,8 +301,8 @@ namespace AdvancedSystemProtector
                                 // first so it does not fire again while the dialog is modal.
                                 if (iresult > 0)
                                 {
-                                    thF3amZR8R.Stop();
-                                    thF3amZR8R.Enabled = false;
+                                    tmrResultToaster.Stop();
+                                    tmrResultToaster.Enabled = false;
                                     Nags.frmResultRoaster frmResultSplash = new Nags.frmResultRoaster(iresult);
                                     frmResultSplash.ShowDialog();
 
@@ -320,8 +320,8 @@ namespace AdvancedSystemProtector
                                 }
                                 else if (idaysago == 0)
                                 {
-                                    thF3amZR8R.Stop();
-                                    thF3amZR8R.Enabled = false;
+                                    tmrResultToaster.Stop();
+                                    tmrResultToaster.Enabled = false;
                                     // The scanner opens only when launched with "-showscanner"
                                     // (compared case-insensitively), with the flag and day count
                                     // both 0.
@@ -336,15 +336,15 @@ namespace AdvancedSystemProtector
                         {
                             // With the pop-up turned off, the timer stops so this check does not
                             // run again.
-                            thF3amZR8R.Stop();
-                            thF3amZR8R.Enabled = false;
+                            tmrResultToaster.Stop();
+                            tmrResultToaster.Enabled = false;
                         }
                     }
                 }
             }
             catch (Exception err)
             {
-                par3INAv7H.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
+                oUtils.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
             }
         }
 
@@ -364,13 +364,13 @@ namespace AdvancedSystemProtector
                             {
                                 if (fchk.Visible && fchk.Name == "ScanLog")
                                 {
-                                    thF3amZR8R.Stop();
-                                    thF3amZR8R.Enabled = false;
+                                    tmrResultToaster.Stop();
+                                    tmrResultToaster.Enabled = false;
                                     return;
                                 }
                             }
-                            thF3amZR8R.Stop();
-                            thF3amZR8R.Enabled = false;
+                            tmrResultToaster.Stop();
+                            tmrResultToaster.Enabled = false;
 
                             var frmExppSplash = new Nags.frmResultRoasterExpired(0);
                             frmExppSplash.ShowDialog();
@@ -386,13 +386,13 @@ namespace AdvancedSystemProtector
                             {
                                 if (fchk.Visible && fchk.Name == "ScanLog")
                                 {
-                                    thF3amZR8R.Stop();
-                                    thF3amZR8R.Enabled = false;
+                                    tmrResultToaster.Stop();
+                                    tmrResultToaster.Enabled = false;
                                     return;
                                 }
                             }
-                            thF3amZR8R.Stop();
-                            thF3amZR8R.Enabled = false;
+                            tmrResultToaster.Stop();
+                            tmrResultToaster.Enabled = false;
 
                             var frmToasterSplash = new Nags.frmResultToasterNormal();
                             frmToasterSplash.ShowDialog();
@@ -411,7 +411,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception err)
             {
-                par3INAv7H.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
+                oUtils.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
             }
         }
 
@@ -429,7 +429,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception err)
             {
-                par3INAv7H.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
+                oUtils.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
             }
         }
 
@@ -444,7 +444,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception err)
             {
-                par3INAv7H.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
+                oUtils.WriteToFile(string.Format("Class:{0} Message:{1}", this, err.Message));
             }
         }
     }

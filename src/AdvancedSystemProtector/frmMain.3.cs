@@ -65,12 +65,12 @@ public partial class frmMain : Form
           // RunWorkerAsync throws if the worker is still running from an earlier tick; that
           // exception lands in the catch below and is only logged, so overlapping ticks are
           // skipped rather than queued.
-          this.l3n3PL4EEP.RunWorkerAsync((object) false);
+          this.bgWorker1.RunWorkerAsync((object) false);
         }
       }
       catch (Exception ex)
       {
-        this.par3INAv7H.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1601684387 << 2 ^ 2110493956), (object) this, (object) ex.Message));
+        this.oUtils.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1601684387 << 2 ^ 2110493956), (object) this, (object) ex.Message));
       }
     }
 
@@ -130,7 +130,7 @@ public partial class frmMain : Form
       {
         // If any step throws, the entries added so far are still returned. The array is then
         // shorter than the page script expects.
-        this.par3INAv7H.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1056912677 ^ 1055631441), (object) this, (object) ex.Message));
+        this.oUtils.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1056912677 ^ 1055631441), (object) this, (object) ex.Message));
       }
       return p_lstMain_UIText.ToArray();
     }
@@ -172,8 +172,8 @@ public partial class frmMain : Form
           (object) cGlobal.oScanSettings.CurrentLangSettings.NameAbbv.ToString()
         });
         this.webMainWindow.Document.InvokeScript(cResourceManager.stringBlasapixlOws9nvs8oy8sv(unchecked(-735684396 + 1562858010) ^ 827929848), (object[]) this.GetMainUIText());
-        this.BLv3D5mVXa.Text = cResourceManager.LoadString(cResourceManager.stringBlasapixlOws9nvs8oy8sv(127743187 ^ 126462691));
-        this.VMx3ilyrNJ.Text = cResourceManager.LoadString(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1001459858 ^ 1000705758));        
+        this.mnuOpen.Text = cResourceManager.LoadString(cResourceManager.stringBlasapixlOws9nvs8oy8sv(127743187 ^ 126462691));
+        this.mnuExit.Text = cResourceManager.LoadString(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1001459858 ^ 1000705758));        
         // Only a registered copy that has not expired gets these two style changes and the extra
         // tab.
         if (cGlobal.cRegDetails.IsRegistered && !cGlobal.cRegDetails.IsExpired)
@@ -189,7 +189,7 @@ public partial class frmMain : Form
         // Application.DoEvents lets the control repaint before the rest of the setup continues.
         if (this.LAUNCHED_FROM_STARTUP)
         {
-          this.UGK3UyEQ6U.Visible = true;
+          this.notifyIcon.Visible = true;
           Application.DoEvents();
         }
         // The flag is cleared after the first completed load, so later document loads skip the
@@ -200,13 +200,13 @@ public partial class frmMain : Form
         // form stays hidden after loading.
         if (!cGlobal.m_bSilentPowerBundle)
         {
-          this.UGK3UyEQ6U.Visible = true;
+          this.notifyIcon.Visible = true;
           this.ShowWindow();
         }
       }
       catch (Exception ex)
       {
-        this.par3INAv7H.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(-978939415 ^ -978186577), (object) this, (object) ex.Message));
+        this.oUtils.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(-978939415 ^ -978186577), (object) this, (object) ex.Message));
       }
     }
 
@@ -222,7 +222,7 @@ public partial class frmMain : Form
       }
       catch (Exception ex)
       {
-        this.par3INAv7H.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1478673384 ^ 1479957592), (object) this, (object) ex.Message));
+        this.oUtils.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1478673384 ^ 1479957592), (object) this, (object) ex.Message));
       }
     }
   }

@@ -11,7 +11,7 @@ namespace AdvancedSystemProtector
         {
             try
             {
-                par3INAv7H.ClearTempDir();
+                oUtils.ClearTempDir();
 
                 ScanEngine.Core.AutoResponse.RefreshTaskbarNotificationArea();
                 // The method is re-entered from DocumentCompleted. It returns early while a scan,
@@ -39,23 +39,23 @@ namespace AdvancedSystemProtector
                 if (ScanEngine.cGlobal.MAKE_SILENT)
                 {
                     if (ScanEngine.cGlobal.m_bSilentApp || this.LAUNCHED_FROM_STARTUP)
-                        thF3amZR8R.Enabled = true;
+                        tmrResultToaster.Enabled = true;
 
                     // A startup launch with AutoScan stops the timer that was just enabled,
                     // because the scan started below takes its place.
                     if (this.LAUNCHED_FROM_STARTUP && ScanEngine.cGlobal.oScanSettings.AutoScan)
                     {
-                        thF3amZR8R.Stop();
-                        thF3amZR8R.Enabled = false;
+                        tmrResultToaster.Stop();
+                        tmrResultToaster.Enabled = false;
                     }
                 }
 
                 // This loop pumps messages until the HTML page reports Complete, because later
                 // steps call InvokeScript on the document and fail if it is not loaded yet. When
-                // jFW3xON4L9 is set, each pass also sleeps 100 ms to avoid a tight spin.
+                // m_bThrottlePageWait is set, each pass also sleeps 100 ms to avoid a tight spin.
                 while (webMainWindow.ReadyState != WebBrowserReadyState.Complete)
                 {
-                    if (this.jFW3xON4L9)
+                    if (this.m_bThrottlePageWait)
                     {
                         System.Threading.Thread.Sleep(100);
                     }
@@ -79,7 +79,7 @@ namespace AdvancedSystemProtector
                 }
                 catch (Exception ex)
                 {
-                    par3INAv7H.WriteToFile(string.Format("frmMain.frmHome_Shown: {0}: {1}", this, ex.Message));
+                    oUtils.WriteToFile(string.Format("frmMain.frmHome_Shown: {0}: {1}", this, ex.Message));
                 }
 
                 // Convert.ToInt32 turns a missing (null) value into 0, so only an explicit 1
@@ -97,7 +97,7 @@ namespace AdvancedSystemProtector
                 {
                     // For a registered, unexpired copy, an existing schedule is deleted and
                     // created again, which refreshes its definition on every launch.
-                    if(this.par3INAv7H.IsTaskExists(ScanEngine.cGlobal.MP_IPM_SCHEDULE_NAME_NEW))
+                    if(this.oUtils.IsTaskExists(ScanEngine.cGlobal.MP_IPM_SCHEDULE_NAME_NEW))
                     {
                         oSettingsUI.CreateOrUpdateIPMSchedular(UserControls.ucSettings.eIPMScheduleStatus.Delete);
                         oSettingsUI.CreateOrUpdateIPMSchedular(UserControls.ucSettings.eIPMScheduleStatus.Create);
@@ -123,7 +123,7 @@ namespace AdvancedSystemProtector
                         ScanEngine.cGlobal.oScanParams.ScanType = ScanEngine.Core.cEnums.eScanType.QuickScan;
                         if (COMMAND_LINE_PARAM.Contains("-autorun"))
                         {
-                            if (ScanEngine.cGlobal.oScanSettings.AutoLaunch && !this.par3INAv7H.IsTaskExists(ScanEngine.cGlobal.ASP_STARTUP_SCHEDULE_NAME))
+                            if (ScanEngine.cGlobal.oScanSettings.AutoLaunch && !this.oUtils.IsTaskExists(ScanEngine.cGlobal.ASP_STARTUP_SCHEDULE_NAME))
                             {
                                 ScanEngine.cGlobal.oScanSettings.AddInStartupList();
                             }
@@ -153,9 +153,9 @@ namespace AdvancedSystemProtector
                         ScanEngine.cGlobal.oScanParams.ScanType = ScanEngine.Core.cEnums.eScanType.DeepScan;
                         if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
                         {
-                            // The argument pair { true, true } is passed to the l3n3PL4EEP worker.
+                            // The argument pair { true, true } is passed to the bgWorker1 worker.
                             // When AutoUpdate is on, that worker starts in place of the scanner.
-                            l3n3PL4EEP.RunWorkerAsync(new object[] { true, true });
+                            bgWorker1.RunWorkerAsync(new object[] { true, true });
                         }
                         else
                         {
@@ -171,7 +171,7 @@ namespace AdvancedSystemProtector
                         oScannerUI.UseCustomScanSettings = true;
                         if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
                         {
-                            l3n3PL4EEP.RunWorkerAsync(new object[] { true, true });
+                            bgWorker1.RunWorkerAsync(new object[] { true, true });
                         }
                         else
                         {
@@ -184,7 +184,7 @@ namespace AdvancedSystemProtector
                         ScanEngine.cGlobal.oScanParams.ScanType = ScanEngine.Core.cEnums.eScanType.CustomScan;
                         if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
                         {
-                            l3n3PL4EEP.RunWorkerAsync(new object[] { true, true });
+                            bgWorker1.RunWorkerAsync(new object[] { true, true });
                         }
                         else
                         {
@@ -197,7 +197,7 @@ namespace AdvancedSystemProtector
                         ScanEngine.cGlobal.oScanParams.ScanType = ScanEngine.Core.cEnums.eScanType.QuickScan;
                         if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
                         {
-                            l3n3PL4EEP.RunWorkerAsync(new object[] { true, true });
+                            bgWorker1.RunWorkerAsync(new object[] { true, true });
                         }
                         else
                         {
@@ -239,11 +239,11 @@ namespace AdvancedSystemProtector
                         // are off.
                         if (ScanEngine.cGlobal.oScanSettings.AutoUpdate && ScanEngine.cGlobal.oScanSettings.AutoScan)
                         {
-                            l3n3PL4EEP.RunWorkerAsync(new object[] { true, ScanEngine.cGlobal.oScanSettings.AutoScan });
+                            bgWorker1.RunWorkerAsync(new object[] { true, ScanEngine.cGlobal.oScanSettings.AutoScan });
                         }
                         else if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
                         {
-                            YwL3V6fTUA.RunWorkerAsync();
+                            bgWorker2.RunWorkerAsync();
                         }
                         else if (ScanEngine.cGlobal.oScanSettings.AutoScan)
                         {
@@ -266,7 +266,7 @@ namespace AdvancedSystemProtector
                     ShowWindow();
                     if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
                     {
-                        YwL3V6fTUA.RunWorkerAsync();
+                        bgWorker2.RunWorkerAsync();
                     }
                     else
                     {
@@ -281,9 +281,9 @@ namespace AdvancedSystemProtector
 
                 // The update timer follows the AutoUpdate setting on every path, including after
                 // an early first-run exit.
-                S1B3rxKqBu.Enabled = ScanEngine.cGlobal.oScanSettings.AutoUpdate;
+                tmrUpdate.Enabled = ScanEngine.cGlobal.oScanSettings.AutoUpdate;
 
-                if (this.par3INAv7H.IsTaskExists(ScanEngine.cGlobal.MP_IPM_SCHEDULE_NAME_NEW))
+                if (this.oUtils.IsTaskExists(ScanEngine.cGlobal.MP_IPM_SCHEDULE_NAME_NEW))
                 {
                     // The schedule work runs on its own thread so the window does not wait on it.
                     // Exceptions on that thread are not caught by the handler below.
@@ -294,7 +294,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("frmMain.frmHome_Shown: {0}: {1}", this, ex.Message));
+                oUtils.WriteToFile(string.Format("frmMain.frmHome_Shown: {0}: {1}", this, ex.Message));
             }
         }
 
@@ -308,7 +308,7 @@ namespace AdvancedSystemProtector
             {
                 oSettingsUI.CreateOrUpdateIPMSchedular(UserControls.ucSettings.eIPMScheduleStatus.Generate_UID);
 
-                string _PtnrPath = System.IO.Path.Combine(this.par3INAv7H.getAppDataApplicationPath(), ScanEngine.cGlobal.REGISTRY_PARTNER_STRING);
+                string _PtnrPath = System.IO.Path.Combine(this.oUtils.getAppDataApplicationPath(), ScanEngine.cGlobal.REGISTRY_PARTNER_STRING);
                 if (System.IO.File.Exists(_PtnrPath))
                 {
                     string _PtnrCustomSet = System.IO.File.ReadAllText(_PtnrPath);
@@ -321,7 +321,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}:{1}", this, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}:{1}", this, ex.Message));
             }
         }
         private void _webframeMainWindow_DocumentCompleted(object sender, EventArgs e)
@@ -332,7 +332,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("frmMain._webframeMainWindow_DocumentCompleted: {0}: {1}", this, ex.Message));
+                oUtils.WriteToFile(string.Format("frmMain._webframeMainWindow_DocumentCompleted: {0}: {1}", this, ex.Message));
             }
         }
 
@@ -342,7 +342,7 @@ namespace AdvancedSystemProtector
             {
                 // The language menu is not shown while the app is busy. It is placed 100 px from
                 // the right edge of the browser and 20 px down.
-                VtE3HWx7xt.Show(webMainWindow, webMainWindow.Width - 100, 20);
+                ctxMenu1.Show(webMainWindow, webMainWindow.Width - 100, 20);
             }
         }
 
@@ -365,7 +365,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("frmMain.CloseMain: {0}: {1}", this, ex.Message));
+                oUtils.WriteToFile(string.Format("frmMain.CloseMain: {0}: {1}", this, ex.Message));
             }
         }
 
@@ -378,14 +378,14 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}: {1}", this, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}: {1}", this, ex.Message));
             }
             return _initBol;
         }
 
         public void MinimizeMain()
         {
-            this.UGK3UyEQ6U.Text = ScanEngine.cGlobal.GetProductNameFromDesc();
+            this.notifyIcon.Text = ScanEngine.cGlobal.GetProductNameFromDesc();
             WindowState = FormWindowState.Minimized;
             Application.DoEvents();
         }
@@ -422,7 +422,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}: {1}", this, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}: {1}", this, ex.Message));
             }
         }
 
@@ -537,7 +537,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}, ({2}): {1}", this, sTableIdToShow, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}, ({2}): {1}", this, sTableIdToShow, ex.Message));
             }
         }
 
@@ -582,14 +582,14 @@ namespace AdvancedSystemProtector
                         if (ScanEngine.cGlobal.m_bRunningForPowerBundle)
                         {
                             ScanEngine.cGlobal.oScanParams.ScanType = ScanEngine.Core.cEnums.eScanType.QuickScan;
-                            l3n3PL4EEP.RunWorkerAsync(new object[] { true, true });
+                            bgWorker1.RunWorkerAsync(new object[] { true, true });
                             return;
                         }
 
                         if (MessageBoxEx.Show(this, ScanEngine.Core.cResourceManager.LoadString("ExceptionNoDatabase"), ScanEngine.cGlobal.GetProductNameFromDesc() , MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
                             ScanEngine.cGlobal.oScanParams.ScanType = ScanEngine.Core.cEnums.eScanType.QuickScan;
-                            l3n3PL4EEP.RunWorkerAsync(new object[] { true, true });
+                            bgWorker1.RunWorkerAsync(new object[] { true, true });
                         }
                         return;
                     }
@@ -601,7 +601,7 @@ namespace AdvancedSystemProtector
 
                     System.GC.Collect();
 
-                    if (JYC3mIJ0Wl.IsBusy)
+                    if (bgWorker3.IsBusy)
                         return;
 
                     try
@@ -624,14 +624,14 @@ namespace AdvancedSystemProtector
                     }
                     catch (Exception ex)
                     {
-                        this.par3INAv7H.WriteToFile(string.Format("{0}:{1}", this.Name, ex.Message));
+                        this.oUtils.WriteToFile(string.Format("{0}:{1}", this.Name, ex.Message));
                     }
 
                     // Controls are disabled before the worker starts, so the user cannot start an
                     // update or another scan while the worker runs.
                     DiableEnableControls(true, 2);
 
-                    JYC3mIJ0Wl.RunWorkerAsync(null);
+                    bgWorker3.RunWorkerAsync(null);
 
                     ShowScreen(2, 2);
                     oScannerUI.Visible = true;
@@ -647,12 +647,12 @@ namespace AdvancedSystemProtector
                 }
                 catch (Exception ex)
                 {
-                    par3INAv7H.WriteToFile(string.Format("{0}.ShowScanner: {1}", this.Name, ex.Message));
+                    oUtils.WriteToFile(string.Format("{0}.ShowScanner: {1}", this.Name, ex.Message));
                 }
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}.ShowScanner: {1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}.ShowScanner: {1}", this.Name, ex.Message));
             }
         }
 
@@ -685,7 +685,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}.WndProc: {1}", m.Msg.ToString(), ex.Message));
+                oUtils.WriteToFile(string.Format("{0}.WndProc: {1}", m.Msg.ToString(), ex.Message));
             }
 
             // Every message except WM_SHOWFIRSTINSTANCE reaches the base handler, including
@@ -732,7 +732,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}.CloseIfOtherWindowsOpen: {1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}.CloseIfOtherWindowsOpen: {1}", this.Name, ex.Message));
             }
         }
     }

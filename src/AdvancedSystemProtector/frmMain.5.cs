@@ -75,7 +75,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::RestartApplication::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::RestartApplication::{1}", this.Name, ex.Message));
             }
         }
 
@@ -93,10 +93,10 @@ namespace AdvancedSystemProtector
         {
             try
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::OnScanStarted Called", this.Name));
+                oUtils.WriteToFile(string.Format("{0}::OnScanStarted Called", this.Name));
                 
                 //Reset LogName to empty
-                fPH3X7uoZW = false;
+                m_bStateFlag = false;
                 m_CurrentLogName = string.Empty;
 
                 oScannerUI.WindowsSettingsThreatLevel = oScannerUI.CookieThreatLevel = oScannerUI.FileThreatLevel = oScannerUI.MemoryThreatLevel = oScannerUI.RegistryThreatLevel = 0;
@@ -125,13 +125,13 @@ namespace AdvancedSystemProtector
                     }
                 });
                 
-                ScanEngine.cGlobal.PBTQ4dvFeN = false;
+                ScanEngine.cGlobal.bPromptNoramlReboot = false;
                 // IMPORTANT
                 ScanEngine.cGlobal.b_SCAN_STARTED = true;
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::OnScanStarted::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::OnScanStarted::{1}", this.Name, ex.Message));
             }
         }
 
@@ -162,7 +162,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::OnFileScanned::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::OnFileScanned::{1}", this.Name, ex.Message));
             }
         }
 
@@ -216,7 +216,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::OnItemScanned::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::OnItemScanned::{1}", this.Name, ex.Message));
             }
         }
 
@@ -267,7 +267,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::OnMemoryScanned::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::OnMemoryScanned::{1}", this.Name, ex.Message));
             }
         }
 
@@ -301,7 +301,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::OnRegItemScanned::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::OnRegItemScanned::{1}", this.Name, ex.Message));
             }
         }
 
@@ -323,7 +323,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::OnRegItemScanned::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::OnRegItemScanned::{1}", this.Name, ex.Message));
             }
         }
 
@@ -346,16 +346,16 @@ namespace AdvancedSystemProtector
         {
             try
             {
-                DialogResult oRes = MessageBoxEx.Show(sQuestion, par3INAv7H.GetProductName(), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                DialogResult oRes = MessageBoxEx.Show(sQuestion, oUtils.GetProductName(), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 return oRes == DialogResult.Yes;
             }
             catch (Exception ex)
             {
                 Console.WriteLine("{0}::Exception::oScanEngine_oAskForConfirmationEvent::{1}", this.Name, ex.Message);
-                lUl3o6FrOB = false;
-                if (EVX3nU7knk)
+                s_bIsRunning = false;
+                if (s_bIsWaiting)
                 {
-                    EVX3nU7knk = false;
+                    s_bIsWaiting = false;
                 }
 
                 return false;
@@ -366,7 +366,7 @@ namespace AdvancedSystemProtector
         public bool CleanIfOptionalItemsDetected()
         {
             // With the gate flag off, optional items are never cleaned, whatever was found.
-            if (!ScanEngine.cGlobal.WEF7VhX5eD)
+            if (!ScanEngine.cGlobal.bCleanOptionalItems)
             {
                 return false;
             }
@@ -375,9 +375,9 @@ namespace AdvancedSystemProtector
             // This counts entries whose first item reads "Start". An entry with an empty item list
             // would throw here.
             int mOptionalItems = oScannerUI.oScanEngine.DFinalResultList.Count(eachFoundItemsByName => eachFoundItemsByName.Value[0].DisplayValue.CompareTo("Start") == 0);
-            if (ScanEngine.cGlobal.WEF7VhX5eD && mOptionalItems > 0)
+            if (ScanEngine.cGlobal.bCleanOptionalItems && mOptionalItems > 0)
             {
-                W8x3fI1rbp.RunWorkerAsync();
+                bgWorker5.RunWorkerAsync();
                 blnResult = true;
             }
             return blnResult;
@@ -416,7 +416,7 @@ namespace AdvancedSystemProtector
                         }
                         else if (oBeforeCleanNag.DialogResult == System.Windows.Forms.DialogResult.Yes)
                         {
-                            saN3tqWFL1.RunWorkerAsync();
+                            bgWorker4.RunWorkerAsync();
                         }
                     }
                     else
@@ -449,7 +449,7 @@ namespace AdvancedSystemProtector
                             // and so also allows it.
                             if (ParseDateToTimeInHours() < 24) //If difference between current date and the one-time clean date > 24 hours, don't allow user to start free clean.
                             {
-                                saN3tqWFL1.RunWorkerAsync();
+                                bgWorker4.RunWorkerAsync();
                             }
                             else
                             {
@@ -464,12 +464,12 @@ namespace AdvancedSystemProtector
                 else
                 {
                     // Licensed users clean with no prompts.
-                    saN3tqWFL1.RunWorkerAsync();
+                    bgWorker4.RunWorkerAsync();
                 }
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::CleanSpywares::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::CleanSpywares::{1}", this.Name, ex.Message));
             }
         }
 
@@ -514,7 +514,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::ShowFinshScreen::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::ShowFinshScreen::{1}", this.Name, ex.Message));
             }
         }
 
@@ -537,7 +537,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::ShowFinshCleanedScreen::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::ShowFinshCleanedScreen::{1}", this.Name, ex.Message));
             }
         }
 
@@ -567,7 +567,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::CleanSpywares::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::CleanSpywares::{1}", this.Name, ex.Message));
             }
         }
 
@@ -597,7 +597,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::BackgroundWorker_Cleanspyware_DoWork::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::BackgroundWorker_Cleanspyware_DoWork::{1}", this.Name, ex.Message));
             }
         }
         private void BackgroundWorker_Cleanspyware_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -670,7 +670,7 @@ namespace AdvancedSystemProtector
              }
             catch (Exception ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::Exception::BackgroundWorker_Cleanspyware_RunWorkerCompleted::{1}", this.Name, ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::Exception::BackgroundWorker_Cleanspyware_RunWorkerCompleted::{1}", this.Name, ex.Message));
             }
         }
         #region Serialization
@@ -703,7 +703,7 @@ namespace AdvancedSystemProtector
 
             // A shutdown request takes precedence over a restart request. Declining clears the
             // request so it is not asked again.
-            if (cGlobal.zrWQKlyQQ5 && !ScanEngine.cGlobal.tuMQFm2JDV) //Shutting down system after scanning is completed
+            if (cGlobal.bShutdownAfterScan && !ScanEngine.cGlobal.tuMQFm2JDV) //Shutting down system after scanning is completed
             {
                 DialogResult ShutdownResult = DialogResult.Cancel;
                 ControlExtensions.UIThread(this, () => {
@@ -712,17 +712,17 @@ namespace AdvancedSystemProtector
                 });
                 if (ShutdownResult == System.Windows.Forms.DialogResult.Yes)
                 {
-                    par3INAv7H.WriteToFile("Log_Shutdown_System_Automatically");
+                    oUtils.WriteToFile("Log_Shutdown_System_Automatically");
                     // The shutdown is requested only after the user confirms.
-                    par3INAv7H.SystemShutDown(6);
+                    oUtils.SystemShutDown(6);
                 }
                 else
                 {
-                    cGlobal.zrWQKlyQQ5 = false;
+                    cGlobal.bShutdownAfterScan = false;
                 }
 
             }
-            else if (cGlobal.PBTQ4dvFeN)
+            else if (cGlobal.bPromptNoramlReboot)
             {
                 DialogResult result = DialogResult.Cancel;
                 ControlExtensions.UIThread(this, () => {
@@ -731,13 +731,13 @@ namespace AdvancedSystemProtector
                 });
                 if (result == System.Windows.Forms.DialogResult.Yes)
                 {
-                    par3INAv7H.WriteToFile("Log_Restart_System_Automatically");
+                    oUtils.WriteToFile("Log_Restart_System_Automatically");
                     // The restart is requested only after the user confirms.
-                    par3INAv7H.SystemShutDown(4);
+                    oUtils.SystemShutDown(4);
                 }
                 else
                 {
-                    cGlobal.PBTQ4dvFeN = false;
+                    cGlobal.bPromptNoramlReboot = false;
                 }
             }
             // The UI is updated after any shutdown or restart prompt has been answered.

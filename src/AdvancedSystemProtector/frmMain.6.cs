@@ -76,7 +76,7 @@ namespace AdvancedSystemProtector
 						}
 						catch (Exception exception)
 						{
-							this.par3INAv7H.WriteToFile(string.Format("{0}:WriteException::{1}\r\n", this.Name, exception.Message));
+							this.oUtils.WriteToFile(string.Format("{0}:WriteException::{1}\r\n", this.Name, exception.Message));
 						}
 					}
 				}
@@ -138,7 +138,7 @@ namespace AdvancedSystemProtector
 			}
 			catch (Exception exception)
 			{
-				this.par3INAv7H.WriteToFile(string.Format("{0}:CompareCurrentLogWithOldLogs::{1}\r\n", this.Name, exception.Message));
+				this.oUtils.WriteToFile(string.Format("{0}:CompareCurrentLogWithOldLogs::{1}\r\n", this.Name, exception.Message));
 			}
 			return dictionaries;
 		}
@@ -273,7 +273,7 @@ namespace AdvancedSystemProtector
 			}
 			catch (Exception exception)
 			{
-				this.par3INAv7H.WriteToFile(string.Format("{0}:UpdateUIForScanningStatus::{1}\r\n", this.Name, exception.Message));
+				this.oUtils.WriteToFile(string.Format("{0}:UpdateUIForScanningStatus::{1}\r\n", this.Name, exception.Message));
 			}
 		}
 
@@ -304,7 +304,7 @@ namespace AdvancedSystemProtector
 			}
 			catch (Exception exception)
 			{
-				this.par3INAv7H.WriteToFile(string.Format("{0}:UpdateUIForCleaningStatus::{1}\r\n", this.Name, exception.Message));
+				this.oUtils.WriteToFile(string.Format("{0}:UpdateUIForCleaningStatus::{1}\r\n", this.Name, exception.Message));
 			}
 		}
 
@@ -361,19 +361,19 @@ namespace AdvancedSystemProtector
 			}
 			catch (Exception exception)
 			{
-				this.par3INAv7H.WriteToFile(string.Format("{0}:Progress_Show::{1}\r\n", this.Name, exception.Message));
+				this.oUtils.WriteToFile(string.Format("{0}:Progress_Show::{1}\r\n", this.Name, exception.Message));
 			}
 		}
 
 		public void InitializeTrayAnimation()
 		{
-			this.UGK3UyEQ6U.Icon = new Icon(Properties.Resources.ASP, new Size(16, 16));
-			this.eav3BwafaX = 1;
+			this.notifyIcon.Icon = new Icon(Properties.Resources.ASP, new Size(16, 16));
+			this.m_iStep = 1;
 			// Interval is in milliseconds: at 300 ms the three frames cycle about once every 0.9
 			// s. This method attaches a handler but does not enable the timer; StartTrayAnimation
 			// does that.
-			this.jLe30QHpd1.Interval = 300;
-			this.jLe30QHpd1.Elapsed += new ElapsedEventHandler(this.TrayAnimationTimerElapsed);
+			this.tmrBackground.Interval = 300;
+			this.tmrBackground.Elapsed += new ElapsedEventHandler(this.TrayAnimationTimerElapsed);
 		}
 
 		/// <summary>
@@ -382,20 +382,20 @@ namespace AdvancedSystemProtector
 		/// </summary>
 		private void TrayAnimationTimerElapsed(object d, ElapsedEventArgs e)
 		{
-			if (this.eav3BwafaX == 1)
+			if (this.m_iStep == 1)
 			{
-				this.UGK3UyEQ6U.Icon = Properties.Resources._2;
-				this.eav3BwafaX = 2;
+				this.notifyIcon.Icon = Properties.Resources._2;
+				this.m_iStep = 2;
 				return;
 			}
-			if (this.eav3BwafaX == 2)
+			if (this.m_iStep == 2)
 			{
-				this.UGK3UyEQ6U.Icon = Properties.Resources._3;
-				this.eav3BwafaX = 3;
+				this.notifyIcon.Icon = Properties.Resources._3;
+				this.m_iStep = 3;
 				return;
 			}
-			this.UGK3UyEQ6U.Icon = Properties.Resources._1;
-			this.eav3BwafaX = 1;
+			this.notifyIcon.Icon = Properties.Resources._1;
+			this.m_iStep = 1;
 		}
 
 		public void StartTrayAnimation()
@@ -412,15 +412,15 @@ namespace AdvancedSystemProtector
 						sTrayText = sTrayText.Substring(0, 61) + "";
 					}
 					this.ShowNotifyIcon(3, cGlobal.GetProductNameFromDesc(), sTrayText, ToolTipIcon.Info);
-					this.eav3BwafaX = 1;
-					this.UGK3UyEQ6U.Text = sTrayText;
-					this.UGK3UyEQ6U.Visible = true;
-					this.jLe30QHpd1.Enabled = true;
+					this.m_iStep = 1;
+					this.notifyIcon.Text = sTrayText;
+					this.notifyIcon.Visible = true;
+					this.tmrBackground.Enabled = true;
 				}
 			}
 			catch (Exception exception)
 			{
-				this.par3INAv7H.WriteToFile(string.Format("", this.Name, exception.Message));
+				this.oUtils.WriteToFile(string.Format("", this.Name, exception.Message));
 			}
 		}
 
@@ -428,15 +428,15 @@ namespace AdvancedSystemProtector
 		{
 			try
 			{
-				this.jLe30QHpd1.Enabled = false;
+				this.tmrBackground.Enabled = false;
 				// After the animation stops, the tooltip shows the tray-status message while the
 				// window is hidden to the tray, and the product name otherwise.
-				this.UGK3UyEQ6U.Text = (this.minimizedToTray ? cResourceManager.LoadString("APP_STATUS_TRAY_MSG") : cGlobal.GetProductNameFromDesc());
-				this.UGK3UyEQ6U.Icon = new Icon(Properties.Resources.ASP, new Size(16, 16));
+				this.notifyIcon.Text = (this.minimizedToTray ? cResourceManager.LoadString("APP_STATUS_TRAY_MSG") : cGlobal.GetProductNameFromDesc());
+				this.notifyIcon.Icon = new Icon(Properties.Resources.ASP, new Size(16, 16));
 			}
 			catch (Exception exception)
 			{
-				this.par3INAv7H.WriteToFile(string.Format("", this.Name, exception.Message));
+				this.oUtils.WriteToFile(string.Format("", this.Name, exception.Message));
 			}
 		}
 
@@ -455,7 +455,7 @@ namespace AdvancedSystemProtector
 			}
 			catch (Exception exception)
 			{
-				this.par3INAv7H.WriteToFile(string.Format("{0}:FormDraggerMouseDown::{1}\r\n", this.Name, exception.Message));
+				this.oUtils.WriteToFile(string.Format("{0}:FormDraggerMouseDown::{1}\r\n", this.Name, exception.Message));
 			}
 		}
 
@@ -467,25 +467,25 @@ namespace AdvancedSystemProtector
 				{
 					return;
 				}
-				if (this.Jn03cKbUwl == null)
+				if (this.tmrAuxiliary == null)
 				{
-					this.Jn03cKbUwl = new System.Timers.Timer();
-					this.Jn03cKbUwl.Interval = 1000;
-					this.Jn03cKbUwl.Elapsed += new ElapsedEventHandler(this.LiveUpdateMouseHoverTimerProc);
+					this.tmrAuxiliary = new System.Timers.Timer();
+					this.tmrAuxiliary.Interval = 1000;
+					this.tmrAuxiliary.Elapsed += new ElapsedEventHandler(this.LiveUpdateMouseHoverTimerProc);
 				}
 				// The nag is shown only when the cursor is beyond x = 480 and the one-second timer
 				// is not already running, which stops it from being shown again on every hover
 				// event.
-				if (cGlobal.Y0I7lyxrCw && e.X > 480 && !this.Jn03cKbUwl.Enabled)
+				if (cGlobal.Y0I7lyxrCw && e.X > 480 && !this.tmrAuxiliary.Enabled)
 				{
 					this.ShowLiveSupportNag();
-					this.Jn03cKbUwl.Start();
-					this.Jn03cKbUwl.Enabled = true;
+					this.tmrAuxiliary.Start();
+					this.tmrAuxiliary.Enabled = true;
 				}
 			}
 			catch (Exception exception)
 			{
-				this.par3INAv7H.WriteToFile(string.Format("{0}:FormDraggerMouseHover::{1}\r\n", this.Name, exception.Message));
+				this.oUtils.WriteToFile(string.Format("{0}:FormDraggerMouseHover::{1}\r\n", this.Name, exception.Message));
 			}
 		}
 
@@ -493,15 +493,15 @@ namespace AdvancedSystemProtector
 		{
 			try
 			{
-				if (this.Jn03cKbUwl != null)
+				if (this.tmrAuxiliary != null)
 				{
-					this.Jn03cKbUwl.Stop();
-					this.Jn03cKbUwl.Enabled = false;
+					this.tmrAuxiliary.Stop();
+					this.tmrAuxiliary.Enabled = false;
 				}
 			}
 			catch (Exception exception)
 			{
-				this.par3INAv7H.WriteToFile(string.Format("{0}:LiveUpdateMouseHoverTimerProc::{1}\r\n", this.Name, exception.Message));
+				this.oUtils.WriteToFile(string.Format("{0}:LiveUpdateMouseHoverTimerProc::{1}\r\n", this.Name, exception.Message));
 			}
 		}
 
@@ -557,8 +557,8 @@ namespace AdvancedSystemProtector
 						}
 						else if (Convert.ToInt32(cGlobal.GetUserAppDataRegistryValue("DisableAppCloseConfirmation", 0)) == 0)
 						{
-							this.fPH3X7uoZW = this.YttE2c6cBs();
-							if (!this.fPH3X7uoZW && !this.wS4EhjRgkV())
+							this.m_bStateFlag = this.CheckRebootAfterClose();
+							if (!this.m_bStateFlag && !this.ConfirmExit())
 							{
 								e.Cancel = true;
 							}
@@ -569,16 +569,16 @@ namespace AdvancedSystemProtector
 					if (!e.Cancel)
 					{
 						HomeClientExports.HomeClient.RpcSetStateInfo_((uint)0, HomeClientExports.HomeClient.RPC_STATES.RPC_STATE_STOPPED, HomeClientExports.HomeClient.EXIT_CODES.EXIT_CODE_OK, 0);
-						if (this.UGK3UyEQ6U.Visible)
+						if (this.notifyIcon.Visible)
 						{
-							this.UGK3UyEQ6U.Visible = false;
+							this.notifyIcon.Visible = false;
 						}
 					}
 				}
 			}
 			catch (Exception exception)
 			{
-				this.par3INAv7H.WriteToFile(string.Format("{0}:AppClosingEnv::{1}\r\n", this.Name, exception.Message));
+				this.oUtils.WriteToFile(string.Format("{0}:AppClosingEnv::{1}\r\n", this.Name, exception.Message));
 			}
 		}
 
@@ -590,7 +590,7 @@ namespace AdvancedSystemProtector
 				{
 					this.minimizedToTray = true;
 					base.Hide();
-					this.UGK3UyEQ6U.Visible = true;
+					this.notifyIcon.Visible = true;
 					this.ShowNotifyIcon(3, cGlobal.GetProductNameFromDesc(), cResourceManager.LoadString("APP_STATUS_TRAY_MSG"), ToolTipIcon.Info);
 				}
 				else
@@ -602,17 +602,17 @@ namespace AdvancedSystemProtector
 					// arguments it is hidden.
 					if (this.COMMAND_LINE_PARAM.Count <= 0)
 					{
-						this.UGK3UyEQ6U.Visible = false;
+						this.notifyIcon.Visible = false;
 					}
 					else if (this.COMMAND_LINE_PARAM[0].ToLower() == cEnums.APPLICATION_COMMAND_LINE_PARM.SHOWAPPNOTIFICATION.ToString().ToLower())
 					{
-						this.UGK3UyEQ6U.Visible = true;
+						this.notifyIcon.Visible = true;
 					}
 				}
 			}
 			catch (Exception exception)
 			{
-				this.par3INAv7H.WriteToFile(string.Format("{0}:MinimizeAppToTray::{1}\r\n", this.Name, exception.Message));
+				this.oUtils.WriteToFile(string.Format("{0}:MinimizeAppToTray::{1}\r\n", this.Name, exception.Message));
 			}
 		}
 
@@ -631,16 +631,16 @@ namespace AdvancedSystemProtector
 			{
 				if (!string.IsNullOrEmpty(sNotifyToolTopText))
 				{
-					this.UGK3UyEQ6U.Text = sNotifyToolTopText;
+					this.notifyIcon.Text = sNotifyToolTopText;
 				}
-				this.UGK3UyEQ6U.BalloonTipText = sText;
-				this.UGK3UyEQ6U.BalloonTipTitle = sTitle;
-				this.UGK3UyEQ6U.BalloonTipIcon = oIcon;
-				this.UGK3UyEQ6U.ShowBalloonTip(timeout);
+				this.notifyIcon.BalloonTipText = sText;
+				this.notifyIcon.BalloonTipTitle = sTitle;
+				this.notifyIcon.BalloonTipIcon = oIcon;
+				this.notifyIcon.ShowBalloonTip(timeout);
 			}
 			catch (Exception exception)
 			{
-				this.par3INAv7H.WriteToFile(string.Format("{0}:ShowNotifyIcon::{1}\r\n", this.Name, exception.Message));
+				this.oUtils.WriteToFile(string.Format("{0}:ShowNotifyIcon::{1}\r\n", this.Name, exception.Message));
 			}
 		}
 
@@ -654,7 +654,7 @@ namespace AdvancedSystemProtector
 				this.webMainWindow.UIThread(() => bUpdateInstalled = AsyncCallProcessBackUpLogs.ApplicationUpdateInstalled());
 				if (!bUpdateInstalled)
 				{
-					if (cGlobal.Q0YQvOkQ7h.Count > 0)
+					if (cGlobal.StartupArgs.Count > 0)
 					{
 						HomeClientExports.HomeClient.RpcSetStateInfo_((uint)0, HomeClientExports.HomeClient.RPC_STATES.RPC_STATE_DB_UPDATE_FAILED, HomeClientExports.HomeClient.EXIT_CODES.EXIT_CODE_OK, 0);
 					}
@@ -673,11 +673,11 @@ namespace AdvancedSystemProtector
 					base.ShowInTaskbar = true;
 					if (this.minimizedToTray || base.WindowState == FormWindowState.Minimized)
 					{
-						if (!this.UGK3UyEQ6U.Visible)
+						if (!this.notifyIcon.Visible)
 						{
-							this.UGK3UyEQ6U.Visible = true;
+							this.notifyIcon.Visible = true;
 						}
-						this.UGK3UyEQ6U.Text = cGlobal.GetProductNameFromDesc();
+						this.notifyIcon.Text = cGlobal.GetProductNameFromDesc();
 						// TopMost is turned on and then off around Show to bring the restored
 						// window above other windows without leaving it always on top.
 						base.TopMost = true;
@@ -692,20 +692,20 @@ namespace AdvancedSystemProtector
 						base.TopMost = true;
 						base.Show();
 						base.TopMost = false;
-						if (!this.UGK3UyEQ6U.Visible)
+						if (!this.notifyIcon.Visible)
 						{
-							this.UGK3UyEQ6U.Visible = true;
+							this.notifyIcon.Visible = true;
 						}
-						this.UGK3UyEQ6U.Text = cGlobal.GetProductNameFromDesc();
+						this.notifyIcon.Text = cGlobal.GetProductNameFromDesc();
 						cWin32APIs.ShowToFront(base.Handle);
 					}
-					this.x7S3QnbgbH.Enabled = false;
+					this.tmrPowerBundleSilent.Enabled = false;
 					Application.DoEvents();
 				}
 			}
 			catch (Exception exception)
 			{
-				this.par3INAv7H.WriteToFile(string.Format("{0}:ShowWindow::{1}\r\n", this.Name, exception.Message));
+				this.oUtils.WriteToFile(string.Format("{0}:ShowWindow::{1}\r\n", this.Name, exception.Message));
 			}
 		}
 

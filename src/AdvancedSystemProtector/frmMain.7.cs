@@ -43,7 +43,7 @@ namespace AdvancedSystemProtector
             {
                 // Failures are only logged. The worker still completes normally, so no error
                 // reaches RunWorkerCompleted.
-                par3INAv7H.WriteToFile(string.Format("{0}::bgwClickUpdate_DoWork->Error->{1}.", this.Name, Ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::bgwClickUpdate_DoWork->Error->{1}.", this.Name, Ex.Message));
             }
         }
 
@@ -73,7 +73,7 @@ namespace AdvancedSystemProtector
                 sSelectedMainTab = 5;
                 ControlExtensions.UIThread(webMainWindow, delegate
                 {
-                    string sVirtualURL = cGlobal.ueYrl8x4L6("UpDateScreen", false);
+                    string sVirtualURL = cGlobal.GetUrl("UpDateScreen", false);
                     webMainWindow.Url = new Uri(sVirtualURL);
                 });
                 ControlExtensions.UIThread(oSettingsUI, delegate
@@ -102,7 +102,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception Ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::bgwCheckForSignatureUpdate_RunWorkerCompleted->Error->{1}.", this.Name, Ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::bgwCheckForSignatureUpdate_RunWorkerCompleted->Error->{1}.", this.Name, Ex.Message));
             }
         }
 
@@ -145,7 +145,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception Ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::CheckForUpdaterRunning->Error->{1}.", this.Name, Ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::CheckForUpdaterRunning->Error->{1}.", this.Name, Ex.Message));
             }
             return bUpdateOccured;
         }
@@ -178,21 +178,21 @@ namespace AdvancedSystemProtector
         /// </summary>
         private void tmrAutoUpdateChecker_Elapsed(object d, System.Timers.ElapsedEventArgs e)
         {
-            l9A39lIv1w.RunWorkerAsync();
+            bgWorker6.RunWorkerAsync();
         }
 
         private void bgwAutoUpdateChecker_DoWork(object d, System.ComponentModel.DoWorkEventArgs e)
         {
             // A re-entry guard. While the counter is above 0, any further call returns at once.
-            if (vAZ3GqwQB7 > 0)
+            if (m_iRunningAutoUpdateChecks > 0)
                 return;
 
             // The counter is raised before the update check and lowered after it.
-            System.Threading.Interlocked.Increment(ref vAZ3GqwQB7);
-            par3INAv7H.WriteToFile("Auto Updater Enter");
+            System.Threading.Interlocked.Increment(ref m_iRunningAutoUpdateChecks);
+            oUtils.WriteToFile("Auto Updater Enter");
             bgwDownloadUpdates_DoWork(d, e);
-            par3INAv7H.WriteToFile("Auto Updater Exit");
-            System.Threading.Interlocked.Decrement(ref vAZ3GqwQB7);
+            oUtils.WriteToFile("Auto Updater Exit");
+            System.Threading.Interlocked.Decrement(ref m_iRunningAutoUpdateChecks);
         }
 
         private void bgwAutoExpireChecker_DoWork(object d, System.ComponentModel.DoWorkEventArgs e)
@@ -221,13 +221,13 @@ namespace AdvancedSystemProtector
                     if (APIControllerNew.RegisterApplicationUsingKey(cGlobal.cRegDetails.Key) != Convert.ToString(LICENSE_STATUS.ACTIVE))
                     {
                         RestartApplication();
-                        zwk37CqLoK.Enabled = false;
+                        tmrActivation.Enabled = false;
                     }
                 }
             }
             catch (Exception Ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::bgwAutoExpireChecker_DoWork->Error->{1}.", this.Name, Ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::bgwAutoExpireChecker_DoWork->Error->{1}.", this.Name, Ex.Message));
             }
         }
         #endregion
@@ -239,7 +239,7 @@ namespace AdvancedSystemProtector
             try
             {
                 // The language menu is hidden before the confirmation box appears.
-                VtE3HWx7xt.Hide();
+                ctxMenu1.Hide();
                 String sLangDisplayName = e.ClickedItem.Text;
                 // Names are compared without regard to case. Picking the language already in use
                 // does nothing.
@@ -275,7 +275,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception Ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::cmsLanguageBar_ItemClicked->Error->{1}.", this.Name, Ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::cmsLanguageBar_ItemClicked->Error->{1}.", this.Name, Ex.Message));
             }
         }
 
@@ -348,7 +348,7 @@ namespace AdvancedSystemProtector
                                     {
                                         // The object[] is { show, startScan }. A scan follows the
                                         // update only for an automatic check when AutoScan is on.
-                                        l3n3PL4EEP.RunWorkerAsync(new object[] { true, !bManualCheck && cGlobal.oScanSettings.AutoScan });
+                                        bgWorker1.RunWorkerAsync(new object[] { true, !bManualCheck && cGlobal.oScanSettings.AutoScan });
                                     }
                                     else
                                     {
@@ -368,11 +368,11 @@ namespace AdvancedSystemProtector
                                 {
                                     // A database version of 0 always asks for a scan after the
                                     // update, whatever the AutoScan setting.
-                                    l3n3PL4EEP.RunWorkerAsync(new object[] { true, true });
+                                    bgWorker1.RunWorkerAsync(new object[] { true, true });
                                 }
                                 else
                                 {
-                                    l3n3PL4EEP.RunWorkerAsync(new object[] { true, !bManualCheck && cGlobal.oScanSettings.AutoScan });
+                                    bgWorker1.RunWorkerAsync(new object[] { true, !bManualCheck && cGlobal.oScanSettings.AutoScan });
                                 }
                             }
                             else
@@ -422,7 +422,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception Ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::bgwDownloadUpdates_DoWork->Error->{1}.", this.Name, Ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::bgwDownloadUpdates_DoWork->Error->{1}.", this.Name, Ex.Message));
             }
         }
 
@@ -433,7 +433,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception Ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::bgwDownloadUpdates_RunWorkerCompleted->Error->{1}.", this.Name, Ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::bgwDownloadUpdates_RunWorkerCompleted->Error->{1}.", this.Name, Ex.Message));
             }
         }
 
@@ -454,7 +454,7 @@ namespace AdvancedSystemProtector
                 sSelectedMainTab = 5;
                 ControlExtensions.UIThread(webMainWindow, delegate
                 {
-                    string sVirtualURL = cGlobal.ueYrl8x4L6("UpDateScreen", false);
+                    string sVirtualURL = cGlobal.GetUrl("UpDateScreen", false);
                     webMainWindow.Url = new Uri(sVirtualURL);
                 });
                 ControlExtensions.UIThread(oSettingsUI, delegate
@@ -464,7 +464,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception Ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::DownloadPowerBundleUpdates->Error->{1}.", this.Name, Ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::DownloadPowerBundleUpdates->Error->{1}.", this.Name, Ex.Message));
             }
         }
 
@@ -507,7 +507,7 @@ namespace AdvancedSystemProtector
             }
             catch (Exception Ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::webMainWindow_PreviewKeyDown->Error->{1}.", this.Name, Ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::webMainWindow_PreviewKeyDown->Error->{1}.", this.Name, Ex.Message));
             }
         }
 
@@ -517,11 +517,11 @@ namespace AdvancedSystemProtector
             {
                 // A failure to open help, such as having no handler for the address, is only
                 // logged.
-                Process.Start(cGlobal.ueYrl8x4L6(cGlobal.NVF7CbG9GP(), true));
+                Process.Start(cGlobal.GetUrl(cGlobal.GetHelpTopic(), true));
             }
             catch (Exception Ex)
             {
-                par3INAv7H.WriteToFile(string.Format("{0}::frmMain_HelpRequested->Error->{1}.", this.Name, Ex.Message));
+                oUtils.WriteToFile(string.Format("{0}::frmMain_HelpRequested->Error->{1}.", this.Name, Ex.Message));
             }
         }
         #endregion
@@ -572,7 +572,7 @@ namespace AdvancedSystemProtector
                 SizeInMb = cGlobal.MIN_DISK_REQUIREMENT;
             }
             // Checks the drive that holds the app-data folder, not the install drive.
-            if (cWin32APIs.IsMinDiskAvalaible(Directory.GetDirectoryRoot(par3INAv7H.getAppDataApplicationPath()), SizeInMb) == false)
+            if (cWin32APIs.IsMinDiskAvalaible(Directory.GetDirectoryRoot(oUtils.getAppDataApplicationPath()), SizeInMb) == false)
             {
                 if (bCloseApp == true)
                 {

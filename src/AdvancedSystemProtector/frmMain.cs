@@ -62,7 +62,7 @@ namespace AdvancedSystemProtector
         private int m_iStep = 1;
         private System.Windows.Forms.Timer tmrUI;
         private System.Timers.Timer tmrBackground;
-        private int vAZ3GqwQB7;
+        private int m_iRunningAutoUpdateChecks;
         public bool ShowSplash
         {
             get

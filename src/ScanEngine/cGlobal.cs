@@ -119,13 +119,12 @@ namespace ScanEngine
         public static bool m_AskMessageForOpenURLUpdate;
         public static bool m_IsMessageDisplayed;
         public static bool bPromptNoramlReboot;
-        public static bool PBTQ4dvFeN { get { return bPromptNoramlReboot; } set { bPromptNoramlReboot = value; } }
         public static bool bPromptLogOff;
         public static bool bRebootRequired;
         public static bool StrictScanPolicy;
-        public static bool zrWQKlyQQ5;
+        public static bool bShutdownAfterScan;
         public static bool tuMQFm2JDV;
-        public static bool WEF7VhX5eD;
+        public static bool bCleanOptionalItems;
         public static bool bIsSubmitSnapShotCompleted;
         public static bool bIsBHOSnapShotCompleted;
         public static bool bIsSetUpInstalled;
@@ -138,7 +137,6 @@ namespace ScanEngine
         public static List<string> StartupArguments { get { return StartupArgs; } }
         public static List<string> ActiveArguments { get { return StartupArgs; } }
         public static List<string> m_sCompleteArguments { get { return StartupArgs; } }
-        public static List<string> Q0YQvOkQ7h { get { return StartupArgs; } }
         public static List<string> CMD_LINE_ARGS_LIST = new List<string>();
         public static List<string> Scanning_Drives = new List<string>();
         public static List<string> m_ThreatNames = new List<string>();
@@ -176,7 +174,6 @@ namespace ScanEngine
         public const bool SuppressScriptErrors = true;
         public const bool bDEBUGGING = SuppressScriptErrors;
         public const bool IsDev = SuppressScriptErrors;
-        public const bool WPXQshVVkJ = SuppressScriptErrors;
         public const bool SUPPRESS_SCRIPT_ERRORS = SuppressScriptErrors;
         public const bool SUPRESS_WEBSCRIPT_ERRORS = SuppressScriptErrors;
         public const bool bScriptErrorsSuppressed = SuppressScriptErrors;
@@ -480,7 +477,6 @@ namespace ScanEngine
                     Uri.EscapeDataString(UTM_SOURCE), Uri.EscapeDataString(UTM_CAMPAIGN), Uri.EscapeDataString(UTM_MEDIUM), Uri.EscapeDataString(UTM_AFFILIATE), Uri.EscapeDataString(X_AT), Uri.EscapeDataString(GetApplicationVersion()));
             return sUrl;
         }
-        public static string ueYrl8x4L6(string sPage, bool bAddParams) { return GetUrl(sPage, bAddParams); }
         public static string GetWebHelpUrl(string sPage, bool bAddParams) { return GetUrl(sPage, bAddParams); }
 
         /// <summary>
@@ -493,7 +489,6 @@ namespace ScanEngine
         public static string getLocalizedKBPath(string sPage, bool bAddParams) { return GetLanguageSpecUUrl(sPage, bAddParams); }
 
         public static string GetHelpTopic() { return "help"; }
-        public static string NVF7CbG9GP() { return GetHelpTopic(); }
         public static string getKBPath() { return "kb"; }
         public static string GetWhatsThisURL() { return "whatsthis"; }
         // The script of the main page that reloads its update links.

@@ -38,7 +38,7 @@ namespace AdvancedSystemProtector.Nags
             webBrowser.IsWebBrowserContextMenuEnabled = true;
             webBrowser.WebBrowserShortcutsEnabled = false;
             webBrowser.ObjectForScripting = this;
-            webBrowser.ScriptErrorsSuppressed = cGlobal.WPXQshVVkJ;
+            webBrowser.ScriptErrorsSuppressed = cGlobal.SuppressScriptErrors;
             webBrowser.DocumentCompleted += WebBrowser_DocumentCompleted;
             webBrowser.DocumentText = Resources.AfterFree24CleanNag;
         }

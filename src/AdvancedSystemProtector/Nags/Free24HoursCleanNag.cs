@@ -98,7 +98,7 @@ namespace AdvancedSystemProtector.Nags
             // ShowRegistration through this object, so they must stay public and the class must
             // stay ComVisible.
             webBrowser.ObjectForScripting = this;
-            webBrowser.ScriptErrorsSuppressed = cGlobal.WPXQshVVkJ;
+            webBrowser.ScriptErrorsSuppressed = cGlobal.SuppressScriptErrors;
             webBrowser.DocumentCompleted += WebBrowser_DocumentCompleted;
             webBrowser.DocumentText = Properties.Resources.Free24CleanNag;
             ShowFinishScreen = false;

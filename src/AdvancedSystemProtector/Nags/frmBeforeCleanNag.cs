@@ -39,7 +39,7 @@ namespace AdvancedSystemProtector.Nags
             // Exposes this form to the page's script, so every public method here can be called
             // from the page.
             wbBrowser.ObjectForScripting = this;
-            wbBrowser.ScriptErrorsSuppressed = cGlobal.WPXQshVVkJ;
+            wbBrowser.ScriptErrorsSuppressed = cGlobal.SuppressScriptErrors;
             // The handler is attached before DocumentText is set so that the load raised by the
             // next line is not missed.
             wbBrowser.DocumentCompleted += wbBrowser_DocumentCompleted;

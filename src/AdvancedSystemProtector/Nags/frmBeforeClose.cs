@@ -39,7 +39,7 @@ namespace AdvancedSystemProtector.Nags
             wbBrowser.IsWebBrowserContextMenuEnabled = true;
             wbBrowser.WebBrowserShortcutsEnabled = false;
             wbBrowser.ObjectForScripting = this;
-            wbBrowser.ScriptErrorsSuppressed = cGlobal.WPXQshVVkJ;
+            wbBrowser.ScriptErrorsSuppressed = cGlobal.SuppressScriptErrors;
             // The handler is attached before DocumentText is assigned so that the load cannot
             // complete without it.
             wbBrowser.DocumentCompleted += wbBrowser_DocumentCompleted;

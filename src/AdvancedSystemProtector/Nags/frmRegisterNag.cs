@@ -102,7 +102,7 @@ namespace AdvancedSystemProtector.Nags
 			// Exposes this form's public methods (RegisterNow, BuyNow, frmClose, the paste
 			// handlers) to page script. The class must stay ComVisible for this to work.
 			webBrower.ObjectForScripting = this;
-			webBrower.ScriptErrorsSuppressed = cGlobal.WPXQshVVkJ;
+			webBrower.ScriptErrorsSuppressed = cGlobal.SuppressScriptErrors;
 			webBrower.DocumentCompleted += webBrower_DocumentCompleted;
 			// Setting DocumentText starts an asynchronous load. DocumentCompleted, wired just
 			// above, fires when it is done.
@@ -290,7 +290,7 @@ namespace AdvancedSystemProtector.Nags
 					}
 					else if (e.KeyCode == Keys.F1)
 					{
-						_ = System.Diagnostics.Process.Start(cGlobal.ueYrl8x4L6(cGlobal.NVF7CbG9GP(), true));
+						_ = System.Diagnostics.Process.Start(cGlobal.GetUrl(cGlobal.GetHelpTopic(), true));
 					}
 					htmlElement2 = null;
 				}

@@ -80,7 +80,7 @@ namespace AdvancedSystemProtector.Nags
 			// The page reaches the public methods of this form through window.external; a public
 			// method added here becomes callable from the HTML.
 			browser.ObjectForScripting = this;
-			browser.ScriptErrorsSuppressed = cGlobal.WPXQshVVkJ;
+			browser.ScriptErrorsSuppressed = cGlobal.SuppressScriptErrors;
 			// The handler must be attached before DocumentText is set, or the completion event for
 			// this page can be missed.
 			browser.DocumentCompleted += Browser_DocumentCompleted;

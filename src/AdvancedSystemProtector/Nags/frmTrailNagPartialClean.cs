@@ -80,7 +80,7 @@ namespace AdvancedSystemProtector.Nags
 			browser.IsWebBrowserContextMenuEnabled = true;
 			browser.WebBrowserShortcutsEnabled = false;
 			browser.ObjectForScripting = this;
-			browser.ScriptErrorsSuppressed = cGlobal.WPXQshVVkJ;
+			browser.ScriptErrorsSuppressed = cGlobal.SuppressScriptErrors;
 			browser.DocumentCompleted += Browser_DocumentCompleted;
 			// This uses the partial clean page, whose script expects three counts rather than two.
 			browser.DocumentText = Resources.Dlg_NAG_AFTER_HTML_PARTIALCLEAN;
