@@ -20,7 +20,7 @@ namespace BrowserCleaner
       {
         // Returns false without touching the registry while this flag is unset; the flag is set
         // elsewhere in the class.
-        if (!nmE9LF4XAR)
+        if (!_installed)
           return false;
         cRegistryBackupRestore rr = new cRegistryBackupRestore();
         // A false Backup flag makes reg.exe import the file, and the file is deleted after a
@@ -43,7 +43,7 @@ namespace BrowserCleaner
       {
         // The preferences folder is the directory of the combined path, so the "Widget
         // Preferences" name itself is dropped and serves only as a path component to strip.
-        string sWidgetPreferenceFile = Path.Combine(Path.GetDirectoryName(Path.Combine(XOr9DOBNff, "Widget Preferences")), sWidgetId + ".pref");
+        string sWidgetPreferenceFile = Path.Combine(Path.GetDirectoryName(Path.Combine(_opPath, "Widget Preferences")), sWidgetId + ".pref");
         if (File.Exists(sWidgetPreferenceFile))
         {
           XmlDocument oDoc = new XmlDocument();

@@ -16,10 +16,8 @@ namespace BrowserCleaner
     {
         private bool mbUserOutBreak { get { return this._installed; } }
         private bool mbNoOperaInStall { get { return !this._installed; } }
-        private bool nmE9LF4XAR { get { return this._installed; } }
         private string msOperaPrefFile { get { return this._opPath; } }
         private string msOperaBasePath { get { return this._opPath; } }
-        private string XOr9DOBNff { get { return this._opPath; } }
 
         /// <summary>
         /// Lists the extensions kept in widgets.xml: each entry's id, its "name" setting (or its

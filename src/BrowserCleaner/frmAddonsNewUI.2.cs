@@ -26,11 +26,11 @@ namespace BrowserCleaner
 			{
 				// A zero module handle means there is nothing to read from, and the method returns
 				// null; callers must handle a null image.
-				if (vEcH9hJbpp != IntPtr.Zero)
+				if (hResourceDll != IntPtr.Zero)
 				{
-					IntPtr hResInfo = UOFH0UsE00(vEcH9hJbpp, Type, Name);
-					uint resSize = YscHDFacdr(vEcH9hJbpp, hResInfo);
-					IntPtr ptrResource = SPlHLvYyUb(vEcH9hJbpp, hResInfo);
+					IntPtr hResInfo = FindResourceInfo(hResourceDll, Type, Name);
+					uint resSize = GetResourceSize(hResourceDll, hResInfo);
+					IntPtr ptrResource = LoadResourceData(hResourceDll, hResInfo);
 					Byte[] arrResource = new Byte[resSize];
 
 					// The byte count comes from the resource size query on the same handle, so the
@@ -64,14 +64,14 @@ namespace BrowserCleaner
 			{
 				// The engine is built once and only when a definitions database version above zero
 				// exists; a second call does nothing while the engine is alive.
-				if ((RCMHdpdbqT == null) && (cGlobal.DATABASE_VERSION > 0))
+				if ((scanEngine == null) && (cGlobal.DATABASE_VERSION > 0))
 				{
-					RCMHdpdbqT = new cScanEngine();
+					scanEngine = new cScanEngine();
 					// The order matters: prerequisites first, then spyware details, then the file
 					// system definitions that ScanFile matches against.
-					RCMHdpdbqT.LoadPrerequisites();
-					RCMHdpdbqT.InitializeSpywareDetails();
-					RCMHdpdbqT.InitializeFileSystemDB();
+					scanEngine.LoadPrerequisites();
+					scanEngine.InitializeSpywareDetails();
+					scanEngine.InitializeFileSystemDB();
 				}
 			}
 			catch (Exception oException)
@@ -87,12 +87,12 @@ namespace BrowserCleaner
 		{
 			try
 			{
-				if (RCMHdpdbqT != null)
+				if (scanEngine != null)
 				{
 					// File arrays are released before the reference is dropped, so the next
 					// InitializeScanner builds a fresh engine and reloads the definitions.
-					RCMHdpdbqT.DisposeFileArrays();
-					RCMHdpdbqT = null;
+					scanEngine.DisposeFileArrays();
+					scanEngine = null;
 				}
 			}
 			catch (Exception oException)
@@ -114,12 +114,12 @@ namespace BrowserCleaner
 					// Results from an earlier scan are cleared so LoadResults below holds only
 					// this pass; a null engine skips this reset, but ScanFile later in the method
 					// calls it without such a check.
-					if (RCMHdpdbqT != null)
-						RCMHdpdbqT.ResetAllResults();
+					if (scanEngine != null)
+						scanEngine.ResetAllResults();
 
-                    if (zQeHyADfWp.IEAddonList != null && zQeHyADfWp.IEAddonList.Count > 0)
+                    if (browsers.IEAddonList != null && browsers.IEAddonList.Count > 0)
 					{
-						foreach (KeyValuePair<string, List<cAddonDetailIE>> kvpairAddon in zQeHyADfWp.IEAddonList)
+						foreach (KeyValuePair<string, List<cAddonDetailIE>> kvpairAddon in browsers.IEAddonList)
 						{
 							foreach (cAddonDetailIE oAddonDetails in kvpairAddon.Value)
 							{
@@ -130,7 +130,7 @@ namespace BrowserCleaner
 								// NotScanned and never reach the engine.
 								if (!string.IsNullOrEmpty(oAddonDetails.Path) && File.Exists(oAddonDetails.Path))
 								{
-									RCMHdpdbqT.ScanFile(new FileInfo(oAddonDetails.Path), string.Empty, false);
+									scanEngine.ScanFile(new FileInfo(oAddonDetails.Path), string.Empty, false);
 								}
 
 								// DoEvents after each add-on keeps the form painting and
@@ -140,16 +140,16 @@ namespace BrowserCleaner
 						}
 					}
 
-					if (zQeHyADfWp.FFAddonList != null && zQeHyADfWp.FFAddonList.Count > 0)
+					if (browsers.FFAddonList != null && browsers.FFAddonList.Count > 0)
 					{
-						foreach (KeyValuePair<string, List<cAddonDetailFF>> kvpairAddon in zQeHyADfWp.FFAddonList)
+						foreach (KeyValuePair<string, List<cAddonDetailFF>> kvpairAddon in browsers.FFAddonList)
 						{
 							foreach (cAddonDetailFF oAddonDetails in kvpairAddon.Value)
 							{
 								oAddonDetails.Infected = eScanStatus.NotScanned;
 								if (!string.IsNullOrEmpty(oAddonDetails.Path) && File.Exists(oAddonDetails.Path))
 								{
-									RCMHdpdbqT.ScanFile(new FileInfo(oAddonDetails.Path), string.Empty, false);
+									scanEngine.ScanFile(new FileInfo(oAddonDetails.Path), string.Empty, false);
 								}
 
 								Application.DoEvents();
@@ -157,16 +157,16 @@ namespace BrowserCleaner
 						}
 					}
 
-					if (zQeHyADfWp.GoogleChromeAddonList != null && zQeHyADfWp.GoogleChromeAddonList.Count > 0)
+					if (browsers.GoogleChromeAddonList != null && browsers.GoogleChromeAddonList.Count > 0)
 					{
-						foreach (KeyValuePair<string, List<cAddonDetailGoogleChrome>> kvpairAddon in zQeHyADfWp.GoogleChromeAddonList)
+						foreach (KeyValuePair<string, List<cAddonDetailGoogleChrome>> kvpairAddon in browsers.GoogleChromeAddonList)
 						{
 							foreach (cAddonDetailGoogleChrome oAddonDetails in kvpairAddon.Value)
 							{
 								oAddonDetails.Infected = eScanStatus.NotScanned;
 								if (!string.IsNullOrEmpty(oAddonDetails.Path) && File.Exists(oAddonDetails.Path))
 								{
-									RCMHdpdbqT.ScanFile(new FileInfo(oAddonDetails.Path), string.Empty, false);
+									scanEngine.ScanFile(new FileInfo(oAddonDetails.Path), string.Empty, false);
 								}
 
 								Application.DoEvents();
@@ -174,16 +174,16 @@ namespace BrowserCleaner
 						}
 					}
 
-					if (zQeHyADfWp.OperaAddonList != null && zQeHyADfWp.OperaAddonList.Count > 0)
+					if (browsers.OperaAddonList != null && browsers.OperaAddonList.Count > 0)
 					{
-						foreach (KeyValuePair<string, List<cAddonDetailOpera>> kvpairAddon in zQeHyADfWp.OperaAddonList)
+						foreach (KeyValuePair<string, List<cAddonDetailOpera>> kvpairAddon in browsers.OperaAddonList)
 						{
 							foreach (cAddonDetailOpera oAddonDetails in kvpairAddon.Value)
 							{
 								oAddonDetails.Infected = eScanStatus.NotScanned;
 								if (!string.IsNullOrEmpty(oAddonDetails.Path) && File.Exists(oAddonDetails.Path))
 								{
-									RCMHdpdbqT.ScanFile(new FileInfo(oAddonDetails.Path), string.Empty, false);
+									scanEngine.ScanFile(new FileInfo(oAddonDetails.Path), string.Empty, false);
 								}
 
 								Application.DoEvents();
@@ -191,16 +191,16 @@ namespace BrowserCleaner
 						}
 					}
 
-					if (zQeHyADfWp.SafariAddonList != null && zQeHyADfWp.SafariAddonList.Count > 0)
+					if (browsers.SafariAddonList != null && browsers.SafariAddonList.Count > 0)
 					{
-						foreach (KeyValuePair<string, List<cAddonDetailSafari>> kvpairAddon in zQeHyADfWp.SafariAddonList)
+						foreach (KeyValuePair<string, List<cAddonDetailSafari>> kvpairAddon in browsers.SafariAddonList)
 						{
 							foreach (cAddonDetailSafari oAddonDetails in kvpairAddon.Value)
 							{
 								oAddonDetails.Infected = eScanStatus.NotScanned;
 								if (!string.IsNullOrEmpty(oAddonDetails.Path) && File.Exists(oAddonDetails.Path))
 								{
-									RCMHdpdbqT.ScanFile(new FileInfo(oAddonDetails.Path), string.Empty, false);
+									scanEngine.ScanFile(new FileInfo(oAddonDetails.Path), string.Empty, false);
 									Application.DoEvents();
 								}
 							}
@@ -209,17 +209,17 @@ namespace BrowserCleaner
 
                     // Results are collected only after every browser has been scanned, then
                     // matched back to add-ons by file path.
-                    RCMHdpdbqT.LoadResults();
+                    scanEngine.LoadResults();
 					
 				    // Each result key is the name written into MalwareName for every add-on
 				    // matched to an item under that key.
-				    foreach (KeyValuePair<string, List<cFoundItems>> oFoundItems in RCMHdpdbqT.DFinalResultList)
+				    foreach (KeyValuePair<string, List<cFoundItems>> oFoundItems in scanEngine.DFinalResultList)
 					{
 						foreach (cFoundItems oItem in oFoundItems.Value)
 						{
-							if (zQeHyADfWp.IEAddonList != null && zQeHyADfWp.IEAddonList.Count > 0)
+							if (browsers.IEAddonList != null && browsers.IEAddonList.Count > 0)
 							{
-								foreach (KeyValuePair<string, List<cAddonDetailIE>> kvpairAddon in zQeHyADfWp.IEAddonList)
+								foreach (KeyValuePair<string, List<cAddonDetailIE>> kvpairAddon in browsers.IEAddonList)
 								{
 									int nIndex = kvpairAddon.Value.FindIndex
                                     (delegate (cAddonDetailIE oServices)
@@ -241,9 +241,9 @@ namespace BrowserCleaner
 								}
 							}
 
-							if (zQeHyADfWp.FFAddonList != null && zQeHyADfWp.FFAddonList.Count > 0)
+							if (browsers.FFAddonList != null && browsers.FFAddonList.Count > 0)
 							{
-								foreach (KeyValuePair<string, List<cAddonDetailFF>> kvpairAddon in zQeHyADfWp.FFAddonList)
+								foreach (KeyValuePair<string, List<cAddonDetailFF>> kvpairAddon in browsers.FFAddonList)
 								{
 									int nIndex = kvpairAddon.Value.FindIndex
                                     (delegate (cAddonDetailFF oServices)
@@ -260,9 +260,9 @@ namespace BrowserCleaner
 								}
 							}
 
-							if (zQeHyADfWp.GoogleChromeAddonList != null && zQeHyADfWp.GoogleChromeAddonList.Count > 0)
+							if (browsers.GoogleChromeAddonList != null && browsers.GoogleChromeAddonList.Count > 0)
 							{
-								foreach (KeyValuePair<string, List<cAddonDetailGoogleChrome>> kvpairAddon in zQeHyADfWp.GoogleChromeAddonList)
+								foreach (KeyValuePair<string, List<cAddonDetailGoogleChrome>> kvpairAddon in browsers.GoogleChromeAddonList)
 								{
 									int nIndex = kvpairAddon.Value.FindIndex
                                     (delegate (cAddonDetailGoogleChrome oServices)
@@ -279,9 +279,9 @@ namespace BrowserCleaner
 								}
 							}
 
-							if (zQeHyADfWp.OperaAddonList != null && zQeHyADfWp.OperaAddonList.Count > 0)
+							if (browsers.OperaAddonList != null && browsers.OperaAddonList.Count > 0)
 							{
-								foreach (KeyValuePair<string, List<cAddonDetailOpera>> kvpairAddon in zQeHyADfWp.OperaAddonList)
+								foreach (KeyValuePair<string, List<cAddonDetailOpera>> kvpairAddon in browsers.OperaAddonList)
 								{
 									int nIndex = kvpairAddon.Value.FindIndex
                                     (delegate (cAddonDetailOpera oServices)
@@ -298,9 +298,9 @@ namespace BrowserCleaner
 								}
 							}
 
-							if (zQeHyADfWp.SafariAddonList != null && zQeHyADfWp.SafariAddonList.Count > 0)
+							if (browsers.SafariAddonList != null && browsers.SafariAddonList.Count > 0)
 							{
-								foreach (KeyValuePair<string, List<cAddonDetailSafari>> kvpairAddon in zQeHyADfWp.SafariAddonList)
+								foreach (KeyValuePair<string, List<cAddonDetailSafari>> kvpairAddon in browsers.SafariAddonList)
 								{
 									int nIndex = kvpairAddon.Value.FindIndex
                                     (delegate (cAddonDetailSafari oServices)
@@ -324,7 +324,7 @@ namespace BrowserCleaner
 			{
 				// Errors here go to a plain file writer rather than the shared logger used by the
 				// other methods.
-				hCHHhqaEi3.WriteToFile("CadddonsUI.cs" + ex.Message);
+				utils.WriteToFile("CadddonsUI.cs" + ex.Message);
 			}
 		}
 
@@ -340,11 +340,11 @@ namespace BrowserCleaner
 			try
 			{
 				///Clear the list first
-				QJmyb2ftpU.Nodes.Clear();
+				treeView.Nodes.Clear();
 				// The grid and text box are cleared together with the tree so no details of a
 				// previous selection stay visible while the list reloads.
-				ENCy7QIUgf.DataSource = null;
-				dkPyxA3ben.Text = string.Empty;
+				comboBox1.DataSource = null;
+				textBox1.Text = string.Empty;
 
 				//Assign the scanning progress bar. Because this function might get called from within Scanning.
 
@@ -352,7 +352,7 @@ namespace BrowserCleaner
 
 				// Loading runs on a background worker, so the tree is filled later; calling this
 				// while the worker is still busy throws, and that exception is only logged.
-				this.aWCyiC5Rcf.RunWorkerAsync(sBrowsers);
+				this.backgroundWorker1.RunWorkerAsync(sBrowsers);
 			}
 			catch (Exception oException)
 			{
@@ -747,7 +747,7 @@ namespace BrowserCleaner
 					oTypeNode.ToolTipText = sAddonTypeName;
 					///this image would actually not be shown, since it will be overwritten in the OnDrawNode function.
 					oTypeNode.SelectedImageKey = oTypeNode.ImageKey = "NA";
-					oTypeNode.NodeFont = this.cFUHpLOvck;
+					oTypeNode.NodeFont = this.boldFont;
 					tParentNode.Nodes.Add(oTypeNode);
 				}
 
@@ -762,7 +762,7 @@ namespace BrowserCleaner
 				oNode.Name = sAddonName;
 				///this image would actually not be shown, since it will be overwritten in the OnDrawNode function.
 				oNode.SelectedImageKey = oNode.ImageKey = "B";
-				oNode.NodeFont = this.b3SHfvCvpQ;
+				oNode.NodeFont = this.regularFont;
 				// The check box mirrors whether the add-on is enabled in the browser, and
 				// unchecked nodes are drawn in grey below.
 				oNode.Checked = bAddonEnabled;

@@ -81,10 +81,10 @@ namespace BrowserCleaner
 		{
 			try
 			{
-				// Any change of a tick enables sHLyZMq98T.
-				if (!sHLyZMq98T.Enabled)
+				// Any change of a tick enables multiResButton4.
+				if (!multiResButton4.Enabled)
 				{
-					sHLyZMq98T.Enabled = true;
+					multiResButton4.Enabled = true;
 				}
 				// Checked is set from code in the recursive helpers, which raises AfterCheck again
 				// with action Unknown; skipping those calls stops the cascade from starting again
@@ -214,7 +214,7 @@ namespace BrowserCleaner
 				{
 					cGlobal.oScanSettings.SetShieldSettings(cEnums.eShieldType.IEHomePageMonitor, false);
 				}
-				zQeHyADfWp.SetHomePage(string.Empty);
+				browsers.SetHomePage(string.Empty);
 				string text2 = string.Empty;
 				// Browsers still running are named in the message, one per line, since they may
 				// keep or rewrite the old start page.
@@ -229,7 +229,7 @@ namespace BrowserCleaner
 				MessageBoxEx.Show(this, text2, cGlobal.GetProductNameFromDesc(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				// The box is refreshed from what GetHomePage reads back, not from the value that
 				// was set.
-				dkPyxA3ben.Text = zQeHyADfWp.GetHomePage();
+				textBox1.Text = browsers.GetHomePage();
 				return;
 			}
 			catch (Exception ex)
@@ -286,16 +286,16 @@ namespace BrowserCleaner
 		{
 			try
 			{
-				// CjCHVwHnkU and DmaHO6gaD7 hold the top and bottom of the row whose tooltip was
+				// intState1 and intState2 hold the top and bottom of the row whose tooltip was
 				// last shown, so moving inside that same row returns early and the tooltip is not
 				// shown again on every mouse move.
-				if (e.Y >= CjCHVwHnkU & e.Y <= DmaHO6gaD7)
+				if (e.Y >= intState1 & e.Y <= intState2)
 				{
 					return;
 				}
 				// The hit test uses x = 0 so any point on a row finds its node whatever its
 				// indent; the horizontal position is checked against the node's bounds just below.
-				TreeViewHitTestInfo treeViewHitTestInfo = QJmyb2ftpU.HitTest(0, e.Y);
+				TreeViewHitTestInfo treeViewHitTestInfo = treeView.HitTest(0, e.Y);
 				if (treeViewHitTestInfo != null && treeViewHitTestInfo.Node != null)
 				{
 					int num = 0;
@@ -318,8 +318,8 @@ namespace BrowserCleaner
 					// The row band is stored only once the pointer is known to be over the node's
 					// text, so a move in the empty part of a row does not block a later tooltip
 					// for that row.
-					CjCHVwHnkU = treeViewHitTestInfo.Node.Bounds.Top;
-					DmaHO6gaD7 = treeViewHitTestInfo.Node.Bounds.Bottom;
+					intState1 = treeViewHitTestInfo.Node.Bounds.Top;
+					intState2 = treeViewHitTestInfo.Node.Bounds.Bottom;
 					string text2 = string.Empty;
 					string toolTipTitle = string.Empty;
 					string name = string.Empty;
@@ -338,14 +338,14 @@ namespace BrowserCleaner
 						enumAddonType enumAddonType = (enumAddonType)Convert.ToInt32(treeViewHitTestInfo.Node.Parent.Name);
 						enumBrowser enumBrowser = (enumBrowser)Convert.ToInt32(treeViewHitTestInfo.Node.Parent.Parent.Name);
 						toolTipTitle = cBrowserCleanerGlobal.GetEnumDescription(enumBrowser);
-						string keyFromNameAndType = zQeHyADfWp.GetKeyFromNameAndType(name, enumAddonType);
+						string keyFromNameAndType = browsers.GetKeyFromNameAndType(name, enumAddonType);
 						switch (enumBrowser)
 						{
 						case enumBrowser.InternetExplorer:
-							if (zQeHyADfWp.IEAddonList.ContainsKey(keyFromNameAndType))
+							if (browsers.IEAddonList.ContainsKey(keyFromNameAndType))
 							{
 								// Only the first detail stored under the key is shown.
-								cAddonDetailIE cAddonDetailIE = zQeHyADfWp.IEAddonList[keyFromNameAndType][0];
+								cAddonDetailIE cAddonDetailIE = browsers.IEAddonList[keyFromNameAndType][0];
 								text3 = cAddonDetailIE.Publisher;
 								if (cAddonDetailIE.AddonEnabled)
 								{
@@ -361,9 +361,9 @@ namespace BrowserCleaner
 								// An add-on not in the live list is looked up in the backup table,
 								// which gives only the publisher; the status is then always the
 								// "SignaturesChecked" text.
-								if (LHwHHKPRTp != null)
+								if (addonsTable != null)
 								{
-									DataRow addonDetailToRestore = GetAddonDetailToRestore(LHwHHKPRTp, name, (int)enumAddonType, (int)enumBrowser);
+									DataRow addonDetailToRestore = GetAddonDetailToRestore(addonsTable, name, (int)enumAddonType, (int)enumBrowser);
 									if (addonDetailToRestore != null)
 									{
 										text3 = Convert.ToString(addonDetailToRestore["Publisher"]);
@@ -374,9 +374,9 @@ namespace BrowserCleaner
 							break;
 						case enumBrowser.Firefox:
 						{
-							if (zQeHyADfWp.FFAddonList.ContainsKey(keyFromNameAndType))
+							if (browsers.FFAddonList.ContainsKey(keyFromNameAndType))
 							{
-								cAddonDetailFF cAddonDetailFF = zQeHyADfWp.FFAddonList[keyFromNameAndType][0];
+								cAddonDetailFF cAddonDetailFF = browsers.FFAddonList[keyFromNameAndType][0];
 								text3 = cAddonDetailFF.Publisher;
 								description = cAddonDetailFF.Description;
 								if (cAddonDetailFF.AddonEnabled)
@@ -394,9 +394,9 @@ namespace BrowserCleaner
 							}
 							else
 							{
-								if (LHwHHKPRTp != null)
+								if (addonsTable != null)
 								{
-									DataRow addonDetailToRestore2 = GetAddonDetailToRestore(LHwHHKPRTp, name, (int)enumAddonType, (int)enumBrowser);
+									DataRow addonDetailToRestore2 = GetAddonDetailToRestore(addonsTable, name, (int)enumAddonType, (int)enumBrowser);
 									if (addonDetailToRestore2 != null)
 									{
 										text3 = Convert.ToString(addonDetailToRestore2["Publisher"]);
@@ -408,9 +408,9 @@ namespace BrowserCleaner
 						}
 						case enumBrowser.GoogleChrome:
 						{
-							if (zQeHyADfWp.GoogleChromeAddonList.ContainsKey(keyFromNameAndType))
+							if (browsers.GoogleChromeAddonList.ContainsKey(keyFromNameAndType))
 							{
-								cAddonDetailGoogleChrome cAddonDetailGoogleChrome = zQeHyADfWp.GoogleChromeAddonList[keyFromNameAndType][0];
+								cAddonDetailGoogleChrome cAddonDetailGoogleChrome = browsers.GoogleChromeAddonList[keyFromNameAndType][0];
 								text3 = cAddonDetailGoogleChrome.Publisher;
 								description = cAddonDetailGoogleChrome.Description;
 								if (cAddonDetailGoogleChrome.AddonEnabled)
@@ -424,9 +424,9 @@ namespace BrowserCleaner
 							}
 							else
 							{
-								if (LHwHHKPRTp != null)
+								if (addonsTable != null)
 								{
-									DataRow addonDetailToRestore3 = GetAddonDetailToRestore(LHwHHKPRTp, name, (int)enumAddonType, (int)enumBrowser);
+									DataRow addonDetailToRestore3 = GetAddonDetailToRestore(addonsTable, name, (int)enumAddonType, (int)enumBrowser);
 									if (addonDetailToRestore3 != null)
 									{
 										text3 = Convert.ToString(addonDetailToRestore3["Publisher"]);
@@ -438,9 +438,9 @@ namespace BrowserCleaner
 						}
 						case enumBrowser.Opera:
 						{
-							if (zQeHyADfWp.OperaAddonList.ContainsKey(keyFromNameAndType))
+							if (browsers.OperaAddonList.ContainsKey(keyFromNameAndType))
 							{
-								cAddonDetailOpera cAddonDetailOpera = zQeHyADfWp.OperaAddonList[keyFromNameAndType][0];
+								cAddonDetailOpera cAddonDetailOpera = browsers.OperaAddonList[keyFromNameAndType][0];
 								text3 = cAddonDetailOpera.Publisher;
 								description = cAddonDetailOpera.Description;
 								if (cAddonDetailOpera.AddonEnabled)
@@ -454,9 +454,9 @@ namespace BrowserCleaner
 							}
 							else
 							{
-								if (LHwHHKPRTp != null)
+								if (addonsTable != null)
 								{
-									DataRow addonDetailToRestore4 = GetAddonDetailToRestore(LHwHHKPRTp, name, (int)enumAddonType, (int)enumBrowser);
+									DataRow addonDetailToRestore4 = GetAddonDetailToRestore(addonsTable, name, (int)enumAddonType, (int)enumBrowser);
 									if (addonDetailToRestore4 != null)
 									{
 										text3 = Convert.ToString(addonDetailToRestore4["Publisher"]);
@@ -468,9 +468,9 @@ namespace BrowserCleaner
 						}
 						case enumBrowser.Safari:
 						{
-							if (zQeHyADfWp.SafariAddonList.ContainsKey(keyFromNameAndType))
+							if (browsers.SafariAddonList.ContainsKey(keyFromNameAndType))
 							{
-								cAddonDetailSafari cAddonDetailSafari = zQeHyADfWp.SafariAddonList[keyFromNameAndType][0];
+								cAddonDetailSafari cAddonDetailSafari = browsers.SafariAddonList[keyFromNameAndType][0];
 								text3 = cAddonDetailSafari.Publisher;
 								description = cAddonDetailSafari.Description;
 								if (cAddonDetailSafari.AddonEnabled)
@@ -484,9 +484,9 @@ namespace BrowserCleaner
 							}
 							else
 							{
-								if (LHwHHKPRTp != null)
+								if (addonsTable != null)
 								{
-									DataRow addonDetailToRestore5 = GetAddonDetailToRestore(LHwHHKPRTp, name, (int)enumAddonType, (int)enumBrowser);
+									DataRow addonDetailToRestore5 = GetAddonDetailToRestore(addonsTable, name, (int)enumAddonType, (int)enumBrowser);
 									if (addonDetailToRestore5 != null)
 									{
 										text3 = Convert.ToString(addonDetailToRestore5["Publisher"]);
@@ -535,9 +535,9 @@ namespace BrowserCleaner
 					}
 					if (!string.IsNullOrEmpty(text2))
 					{
-						U0JyGb75wZ.ToolTipTitle = toolTipTitle;
+						toolTip1.ToolTipTitle = toolTipTitle;
 						// Shown at x 100 and just below the row's bottom edge, for 2500 ms.
-						U0JyGb75wZ.Show(text2, QJmyb2ftpU, 100, DmaHO6gaD7, 2500);
+						toolTip1.Show(text2, treeView, 100, intState2, 2500);
 					}
 				}
 			}
@@ -551,7 +551,7 @@ namespace BrowserCleaner
 		{
 			try
 			{
-				U0JyGb75wZ.Hide(QJmyb2ftpU);
+				toolTip1.Hide(treeView);
 			}
 			catch (Exception ex)
 			{
@@ -563,7 +563,7 @@ namespace BrowserCleaner
 		{
 			try
 			{
-				sHLyZMq98T.Enabled = true;
+				multiResButton4.Enabled = true;
 			}
 			catch (Exception ex)
 			{

@@ -19,7 +19,7 @@ namespace BrowserCleaner
       {
         if (!ScanEngine.cGlobal.cRegDetails.IsRegistered || ScanEngine.cGlobal.cRegDetails.IsExpired)
         {
-          AdvancedSystemProtector.Nags.frmTrailNag trialNag = new AdvancedSystemProtector.Nags.frmTrailNag(rC3HlT68Z5, 2);
+          AdvancedSystemProtector.Nags.frmTrailNag trialNag = new AdvancedSystemProtector.Nags.frmTrailNag(infectionCount, 2);
           trialNag.ShowLearnMore = false;
           this.Progress_Show((Object)trialNag, true);
           // Progress_Show with ShowAsDialog true shows the nag modally, so by this point the user
@@ -97,7 +97,7 @@ namespace BrowserCleaner
       {
         // The browser data is only filled by ScanAddons; before a scan has run, this returns false
         // and nothing is cleaned.
-        if (this.zQeHyADfWp != null)
+        if (this.browsers != null)
         {
           bResult = this.CleanIeInfections();
           if (bResult == true)
@@ -134,9 +134,9 @@ namespace BrowserCleaner
       bool bResult = false;
       try
       {
-        if (this.zQeHyADfWp.IEAddonList != null)
+        if (this.browsers.IEAddonList != null)
         {
-          foreach (System.Collections.Generic.KeyValuePair<string, System.Collections.Generic.List<cAddonDetailIE>> addonGroup in this.zQeHyADfWp.IEAddonList)
+          foreach (System.Collections.Generic.KeyValuePair<string, System.Collections.Generic.List<cAddonDetailIE>> addonGroup in this.browsers.IEAddonList)
           {
             if (addonGroup.Value != null)
             {
@@ -168,9 +168,9 @@ namespace BrowserCleaner
       bool bResult = false;
       try
       {
-        if (this.zQeHyADfWp.FFAddonList != null)
+        if (this.browsers.FFAddonList != null)
         {
-          foreach (System.Collections.Generic.KeyValuePair<string, System.Collections.Generic.List<BrowserCleaner.cAddonDetailFF>> addonGroup in this.zQeHyADfWp.FFAddonList)
+          foreach (System.Collections.Generic.KeyValuePair<string, System.Collections.Generic.List<BrowserCleaner.cAddonDetailFF>> addonGroup in this.browsers.FFAddonList)
           {
             if (addonGroup.Value != null)
             {
@@ -199,9 +199,9 @@ namespace BrowserCleaner
       bool bResult = false;
       try
       {
-        if (this.zQeHyADfWp.GoogleChromeAddonList != null)
+        if (this.browsers.GoogleChromeAddonList != null)
         {
-          foreach (System.Collections.Generic.KeyValuePair<string, System.Collections.Generic.List<BrowserCleaner.cAddonDetailGoogleChrome>> addonGroup in this.zQeHyADfWp.GoogleChromeAddonList)
+          foreach (System.Collections.Generic.KeyValuePair<string, System.Collections.Generic.List<BrowserCleaner.cAddonDetailGoogleChrome>> addonGroup in this.browsers.GoogleChromeAddonList)
           {
             if (addonGroup.Value != null)
             {
@@ -231,9 +231,9 @@ namespace BrowserCleaner
       bool bResult = false;
       try
       {
-        if (this.zQeHyADfWp.OperaAddonList != null)
+        if (this.browsers.OperaAddonList != null)
         {
-          foreach (System.Collections.Generic.KeyValuePair<string, System.Collections.Generic.List<BrowserCleaner.cAddonDetailOpera>> addonGroup in this.zQeHyADfWp.OperaAddonList)
+          foreach (System.Collections.Generic.KeyValuePair<string, System.Collections.Generic.List<BrowserCleaner.cAddonDetailOpera>> addonGroup in this.browsers.OperaAddonList)
           {
             if (addonGroup.Value != null)
             {
@@ -262,9 +262,9 @@ namespace BrowserCleaner
       bool bResult = false;
       try
       {
-        if (this.zQeHyADfWp.SafariAddonList != null)
+        if (this.browsers.SafariAddonList != null)
         {
-          foreach (System.Collections.Generic.KeyValuePair<string, System.Collections.Generic.List<BrowserCleaner.cAddonDetailSafari>> addonGroup in this.zQeHyADfWp.SafariAddonList)
+          foreach (System.Collections.Generic.KeyValuePair<string, System.Collections.Generic.List<BrowserCleaner.cAddonDetailSafari>> addonGroup in this.browsers.SafariAddonList)
           {
             if (addonGroup.Value != null)
             {
@@ -296,14 +296,14 @@ namespace BrowserCleaner
     /// </summary>
     public void Progress_Show(string sMessage)
     {
-      if (this.dU1HNOKIy1 == null || this.dU1HNOKIy1.IsDisposed)
+      if (this.transDialog == null || this.transDialog.IsDisposed)
       {
-        this.dU1HNOKIy1 = new AdvancedSystemProtector.frmShowTransDialog();
+        this.transDialog = new AdvancedSystemProtector.frmShowTransDialog();
       }
       System.Action showDialog = delegate()
       {
-        this.dU1HNOKIy1.Owner = this;
-        this.dU1HNOKIy1.ShowTransDialog(sMessage);
+        this.transDialog.Owner = this;
+        this.transDialog.ShowTransDialog(sMessage);
       };
       this.UIThread(showDialog);
     }
@@ -318,21 +318,21 @@ namespace BrowserCleaner
       {
         // The cast throws for anything that is not a Form; the catch below logs it.
         System.Windows.Forms.Form frm = (System.Windows.Forms.Form)frmObject;
-        if (this.dU1HNOKIy1 == null || this.dU1HNOKIy1.IsDisposed)
+        if (this.transDialog == null || this.transDialog.IsDisposed)
         {
-          this.dU1HNOKIy1 = new AdvancedSystemProtector.frmShowTransDialog();
+          this.transDialog = new AdvancedSystemProtector.frmShowTransDialog();
         }
-        this.dU1HNOKIy1.Owner = this;
-        this.dU1HNOKIy1.Show(this, ref frm, ShowAsDialog);
+        this.transDialog.Owner = this;
+        this.transDialog.Show(this, ref frm, ShowAsDialog);
         if (ShowAsDialog == true)
         {
           this.Activate();
-          this.dU1HNOKIy1.Hide();
+          this.transDialog.Hide();
         }
       }
       catch (System.Exception ex)
       {
-        this.hCHHhqaEi3.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(-855518059)) ^ 854235345), this.Name, ex.Message));
+        this.utils.WriteToFile(String.Format(XOpBj3vApnB5jwKLi1kT.UuJNLJvAgROm4WWl6UY9.wsAvs8oy8sv(unchecked(-(-855518059)) ^ 854235345), this.Name, ex.Message));
       }
     }
     /// <summary>
@@ -343,7 +343,7 @@ namespace BrowserCleaner
     {
       this.Activate();
       System.Windows.Forms.Form frm = (System.Windows.Forms.Form)frmObject;
-      this.dU1HNOKIy1.CloseShowedForm(ref frm);
+      this.transDialog.CloseShowedForm(ref frm);
     }
     /// <summary>
     /// Closes and disposes the overlay; the next Progress_Show creates a new one because IsDisposed
@@ -353,8 +353,8 @@ namespace BrowserCleaner
     {
       System.Action closeDialog = delegate()
       {
-        this.dU1HNOKIy1.Close();
-        this.dU1HNOKIy1.Dispose();
+        this.transDialog.Close();
+        this.transDialog.Dispose();
       };
       this.UIThread(closeDialog);
     }
@@ -403,9 +403,9 @@ namespace BrowserCleaner
     {
       try
       {
-        if (this.dkPyxA3ben.Text != System.Convert.ToString(this.dkPyxA3ben.Tag))
+        if (this.textBox1.Text != System.Convert.ToString(this.textBox1.Tag))
         {
-          this.sHLyZMq98T.Enabled = true;
+          this.multiResButton4.Enabled = true;
         }
       }
       catch (System.Exception ex)
@@ -423,10 +423,10 @@ namespace BrowserCleaner
       string sXml = String.Empty;
       try
       {
-        this.zQeHyADfWp = new BrowserCleaner.cBrowsers();
-        this.zQeHyADfWp.ListAllAddons();
+        this.browsers = new BrowserCleaner.cBrowsers();
+        this.browsers.ListAllAddons();
         this.ScanObjects();
-        sXml = this.zQeHyADfWp.GetXmlOfAddons(bAppendHeader);
+        sXml = this.browsers.GetXmlOfAddons(bAppendHeader);
       }
       catch (System.Exception ex)
       {

@@ -60,43 +60,23 @@ namespace BrowserCleaner
         private CheckBox chkUseOwnBrowserSearch { get { return checkBox3; } set { checkBox3 = value; } }
 
         // The same controls under the names of the other parts.
-        private cTreeView QJmyb2ftpU { get { return treeView; } }
         private cTreeView tvAddons { get { return treeView; } }
         private cTreeView oTreeView { get { return treeView; } }
         private cTreeView _tvAddons { get { return treeView; } }
         private PictureBox pbLogo { get { return pictureBox5; } }
-        private cMultiResButton sHLyZMq98T { get { return multiResButton4; } }
         private cMultiResButton btnSetHomePage { get { return multiResButton4; } }
-        private cMultiResButton bpIyLgRJAe { get { return multiResButton5; } }
-        private TextBox dkPyxA3ben { get { return textBox1; } }
-        private ComboBox ENCy7QIUgf { get { return comboBox1; } }
         private ImageList imgList { get { return imageList1; } }
-        private ImageList oGYyQXrBlS { get { return imageList1; } }
         private ToolTip _ttToolTip { get { return toolTip1; } }
-        private ToolTip U0JyGb75wZ { get { return toolTip1; } }
         private CheckBox chkSetForOtherBrowsers { get { return checkBox1; } }
         private CheckBox chkEnableProtection { get { return checkBox2; } }
         private CheckBox chkSetSearchEngine { get { return checkBox3; } }
         private CheckBox chkDefaultSearch { get { return checkBox3; } }
-        private BackgroundWorker aWCyiC5Rcf { get { return backgroundWorker1; } }
 
         // Objects of the form.
-        private cBrowsers zQeHyADfWp { get { return browsers; } set { browsers = value; } }
         private cBrowsers oAddonCollection { get { return browsers; } }
         private cBrowsers objBrowsers { get { return browsers; } }
         private cBrowsers m_oCBrowsers { get { return browsers; } }
-        private cScanEngine RCMHdpdbqT { get { return scanEngine; } set { scanEngine = value; } }
-        private frmShowTransDialog dU1HNOKIy1 { get { return transDialog; } set { transDialog = value; } }
-        private CUtils hCHHhqaEi3 { get { return utils; } }
-        private IntPtr vEcH9hJbpp { get { return hResourceDll; } }
-        private Font cFUHpLOvck { get { return boldFont; } }
-        private Font b3SHfvCvpQ { get { return regularFont; } }
-        private DataTable LHwHHKPRTp { get { return addonsTable; } set { addonsTable = value; } }
-        private DataTable menH5um7UE { get { return dataTable1; } }
-        private DataTable qXlHzEBk0r { get { return dataTable2; } }
         private DataTable dtAddonswhitelist { get { return dataTable3; } }
-        private int CjCHVwHnkU { get { return intState1; } set { intState1 = value; } }
-        private int DmaHO6gaD7 { get { return intState2; } set { intState2 = value; } }
 
         /// <summary>
         /// The drawing code calls this for the nodes whose check box is hidden: it is
@@ -127,8 +107,8 @@ namespace BrowserCleaner
         }
 
         // The resource functions under the names of the other generation (.2).
-        private static IntPtr UOFH0UsE00(IntPtr hModule, string name, string type) { return FindResource(hModule, name, type); }
-        private static uint YscHDFacdr(IntPtr hModule, IntPtr hResInfo) { return SizeofResource(hModule, hResInfo); }
-        private static IntPtr SPlHLvYyUb(IntPtr hModule, IntPtr hResInfo) { return LoadResource(hModule, hResInfo); }
+        private static IntPtr FindResourceInfo(IntPtr hModule, string name, string type) { return FindResource(hModule, name, type); }
+        private static uint GetResourceSize(IntPtr hModule, IntPtr hResInfo) { return SizeofResource(hModule, hResInfo); }
+        private static IntPtr LoadResourceData(IntPtr hModule, IntPtr hResInfo) { return LoadResource(hModule, hResInfo); }
     }
 }

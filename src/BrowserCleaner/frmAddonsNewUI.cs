@@ -44,7 +44,7 @@ namespace BrowserCleaner
 
 		private bool showRegistrationNag;
 
-		private int rC3HlT68Z5;
+		private int infectionCount;
 
 		private frmShowTransDialog transDialog;
 

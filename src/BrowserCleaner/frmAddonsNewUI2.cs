@@ -32,7 +32,7 @@ namespace BrowserCleaner
 
                 // The default browser is read once and drives two things: the "active" suffix on
                 // its node label, and its node being placed first in the tree.
-                dbwDefaultBrowser = this.zQeHyADfWp.GetDefaultBrowser();
+                dbwDefaultBrowser = this.browsers.GetDefaultBrowser();
 
                 // IE Node
 
@@ -40,7 +40,7 @@ namespace BrowserCleaner
                 string pDesc = cBrowserCleanerGlobal.GetEnumDescription(enumBrowser.InternetExplorer);
                 // Each browser root node gets a fixed numeric Name from 1 (IE) to 5 (Safari). Its
                 // image key (IE, FF, GC, OP, SF) must match the keys used when the browser icons
-                // are added to oGYyQXrBlS further down.
+                // are added to imageList1 further down.
                 Node.Name = Convert.ToString(1);
                 if (dbwDefaultBrowser == enumBrowser.InternetExplorer)
                 {
@@ -105,28 +105,28 @@ namespace BrowserCleaner
                 nodeSafari.SelectedImageKey = nodeSafari.ImageKey = "SF";
 
                 // The counter is reset before the five AddItemToList calls, which accumulate into
-                // it by ref. After the tree is built, a value above zero makes bpIyLgRJAe visible.
-                this.rC3HlT68Z5 = 0;
+                // it by ref. After the tree is built, a value above zero makes multiResButton5 visible.
+                this.infectionCount = 0;
 
                 //Adding the existing Addon details to the Treeview
-                this.AddItemToListIE(Node, this.zQeHyADfWp.IEAddonList, ref this.rC3HlT68Z5);
-                this.AddItemToListFF(nodeFF, this.zQeHyADfWp.FFAddonList, ref this.rC3HlT68Z5);
-                this.AddItemToListChrome(nodeChrome, this.zQeHyADfWp.GoogleChromeAddonList, ref this.rC3HlT68Z5);
-                this.AddItemToListOpera(nodeOpera, this.zQeHyADfWp.OperaAddonList, ref this.rC3HlT68Z5);
-                this.AddItemToListSafari(nodeSafari, this.zQeHyADfWp.SafariAddonList, ref this.rC3HlT68Z5);
+                this.AddItemToListIE(Node, this.browsers.IEAddonList, ref this.infectionCount);
+                this.AddItemToListFF(nodeFF, this.browsers.FFAddonList, ref this.infectionCount);
+                this.AddItemToListChrome(nodeChrome, this.browsers.GoogleChromeAddonList, ref this.infectionCount);
+                this.AddItemToListOpera(nodeOpera, this.browsers.OperaAddonList, ref this.infectionCount);
+                this.AddItemToListSafari(nodeSafari, this.browsers.SafariAddonList, ref this.infectionCount);
                 //Till here Adding the existing Addon details to the Treeview
 
-                this.oGYyQXrBlS.Images.Clear();
+                this.imageList1.Images.Clear();
 
                 //Adding the Disabled Addons to the Treeview
-                this.LHwHHKPRTp = this.GetDisableItemsList();
+                this.addonsTable = this.GetDisableItemsList();
                 // Disabled add-ons from the stored list are merged in here. A row is added only
                 // when its browser is installed, that browser's add-on list is non-null, and the
                 // key built from name and type is not already present. This keeps an add-on that
                 // is both listed and disabled from appearing twice.
-                if (this.LHwHHKPRTp != null && this.LHwHHKPRTp.Rows.Count > 0)
+                if (this.addonsTable != null && this.addonsTable.Rows.Count > 0)
                 {
-                    foreach (DataRow row in LHwHHKPRTp.Rows)
+                    foreach (DataRow row in addonsTable.Rows)
                     {
                         string sName = string.Empty;
                         enumBrowser eBrowserType = enumBrowser.None;
@@ -151,16 +151,16 @@ namespace BrowserCleaner
 
                      }
 
-                    string sAddonKey = this.zQeHyADfWp.GetKeyFromNameAndType(sName, eAType);
+                    string sAddonKey = this.browsers.GetKeyFromNameAndType(sName, eAType);
 
                     // There is no default case, so rows for enumBrowser.None or an unknown browser
                     // are dropped silently.
                     switch (eBrowserType)
                     {
                         case enumBrowser.InternetExplorer:
-                            if ((this.zQeHyADfWp.IeInstalled) && (this.zQeHyADfWp.IEAddonList != null))
+                            if ((this.browsers.IeInstalled) && (this.browsers.IEAddonList != null))
                             {
-                                if (!this.zQeHyADfWp.IEAddonList.ContainsKey(sAddonKey))
+                                if (!this.browsers.IEAddonList.ContainsKey(sAddonKey))
                                 {
                                     AddItemToList(Node, sName, eAType, false);
                                 }
@@ -168,9 +168,9 @@ namespace BrowserCleaner
                             break;
 
                         case enumBrowser.Firefox:
-                            if ((this.zQeHyADfWp.FFInstalled) && (this.zQeHyADfWp.FFAddonList != null))
+                            if ((this.browsers.FFInstalled) && (this.browsers.FFAddonList != null))
                             {
-                                if (!this.zQeHyADfWp.FFAddonList.ContainsKey(sAddonKey))
+                                if (!this.browsers.FFAddonList.ContainsKey(sAddonKey))
                                 {
                                     AddItemToList(nodeFF, sName, eAType, false);
                                 }
@@ -178,9 +178,9 @@ namespace BrowserCleaner
                             break;
 
                         case enumBrowser.GoogleChrome:
-                            if ((this.zQeHyADfWp.GoogleChromeInstalled) && (this.zQeHyADfWp.GoogleChromeAddonList != null))
+                            if ((this.browsers.GoogleChromeInstalled) && (this.browsers.GoogleChromeAddonList != null))
                             {
-                                if (!this.zQeHyADfWp.GoogleChromeAddonList.ContainsKey(sAddonKey))
+                                if (!this.browsers.GoogleChromeAddonList.ContainsKey(sAddonKey))
                                 {
                                     AddItemToList(nodeChrome, sName, eAType, false);
                                 }
@@ -188,9 +188,9 @@ namespace BrowserCleaner
                             break;
 
                         case enumBrowser.Opera:
-                            if ((this.zQeHyADfWp.OperaInstalled) && (this.zQeHyADfWp.OperaAddonList != null))
+                            if ((this.browsers.OperaInstalled) && (this.browsers.OperaAddonList != null))
                             {
-                                if (!this.zQeHyADfWp.OperaAddonList.ContainsKey(sAddonKey))
+                                if (!this.browsers.OperaAddonList.ContainsKey(sAddonKey))
                                 {
                                     AddItemToList(nodeOpera, sName, eAType, false);
                                 }
@@ -198,9 +198,9 @@ namespace BrowserCleaner
                             break;
 
                         case enumBrowser.Safari:
-                            if ((this.zQeHyADfWp.SafariInstalled) && (this.zQeHyADfWp.SafariAddonList != null))
+                            if ((this.browsers.SafariInstalled) && (this.browsers.SafariAddonList != null))
                             {
-                                if (!this.zQeHyADfWp.SafariAddonList.ContainsKey(sAddonKey))
+                                if (!this.browsers.SafariAddonList.ContainsKey(sAddonKey))
                                 {
                                     AddItemToList(nodeSafari, sName, eAType, false);
                                 }
@@ -215,7 +215,7 @@ namespace BrowserCleaner
 
             //If the IE browser is installed then check the subnodes of the IE node as if all the subnodes are checked,
             //then check the main node as well indicating that all the Add-ons are checked
-            if (this.zQeHyADfWp.IeInstalled)
+            if (this.browsers.IeInstalled)
             {
                 //number of nodes checked
 
@@ -255,8 +255,8 @@ namespace BrowserCleaner
                 //Till here all the sub nodes are checked or not
 
 
-                if (this.zQeHyADfWp.IconInternetExplorer != null)
-                    this.oGYyQXrBlS.Images.Add("IE", this.zQeHyADfWp.IconInternetExplorer);
+                if (this.browsers.IconInternetExplorer != null)
+                    this.imageList1.Images.Add("IE", this.browsers.IconInternetExplorer);
 
                 // The placeholder is added after the check states are worked out, so it never
                 // affects them. When the browser is open, the text becomes $CRTBUF$ formatted with
@@ -264,7 +264,7 @@ namespace BrowserCleaner
                 if (Node.Nodes.Count == 0)
                 {
                     string nouii = ScanEngine.Core.cResourceManager.LoadString("$NOAO$");
-                    if (this.zQeHyADfWp.IeOpen)
+                    if (this.browsers.IeOpen)
                     {
                         nouii = string.Format(ScanEngine.Core.cResourceManager.LoadString("$CRTBUF$"), cBrowserCleanerGlobal.GetEnumDescription(enumBrowser.InternetExplorer));
                     }
@@ -273,7 +273,7 @@ namespace BrowserCleaner
                     cNodeProperties Properties = new cNodeProperties();
                     Properties.DisplayName = nouii;
                     IETreeNode.Tag = Properties;
-                    IETreeNode.NodeFont = this.cFUHpLOvck;
+                    IETreeNode.NodeFont = this.boldFont;
                     Node.Nodes.Add(IETreeNode);
                 }
             }
@@ -282,7 +282,7 @@ namespace BrowserCleaner
             #region Check the Firefox Add-ons nodes
 
             // Same check-state and placeholder logic as the IE block, applied to the Firefox node.
-            if (this.zQeHyADfWp.FFInstalled)
+            if (this.browsers.FFInstalled)
             {
                 //number of nodes checked
                 int TChecked = 0;
@@ -317,13 +317,13 @@ namespace BrowserCleaner
              // Till here all the sub nodes are checked or not
 
 
-                if (this.zQeHyADfWp.IconFirefox != null)
-                    this.oGYyQXrBlS.Images.Add("FF", this.zQeHyADfWp.IconFirefox);
+                if (this.browsers.IconFirefox != null)
+                    this.imageList1.Images.Add("FF", this.browsers.IconFirefox);
 
                 if (nodeFF.Nodes.Count == 0)
                 {
                     string nouii = ScanEngine.Core.cResourceManager.LoadString("$NOAO$");
-                    if (this.zQeHyADfWp.FFOpen)
+                    if (this.browsers.FFOpen)
                     {
                         nouii = string.Format(ScanEngine.Core.cResourceManager.LoadString("$CRTBUF$"), cBrowserCleanerGlobal.GetEnumDescription(enumBrowser.Firefox));
                     }
@@ -332,7 +332,7 @@ namespace BrowserCleaner
                     cNodeProperties Properties_FF = new cNodeProperties();
                     Properties_FF.DisplayName = nouii;
                     nodeFF_.Tag = Properties_FF;
-                    nodeFF_.NodeFont = this.cFUHpLOvck;
+                    nodeFF_.NodeFont = this.boldFont;
                     nodeFF.Nodes.Add(nodeFF_);
                 }
             }
@@ -341,7 +341,7 @@ namespace BrowserCleaner
 
             #region Check the Chrome Add-ons nodes           
             // Same check-state and placeholder logic as the IE block, applied to the Chrome node.
-            if (this.zQeHyADfWp.GoogleChromeInstalled)
+            if (this.browsers.GoogleChromeInstalled)
             {
                 //number of nodes checked
                 int TChecked = 0;
@@ -376,13 +376,13 @@ namespace BrowserCleaner
                 // Till here all the sub nodes are checked or not
 
                 
-                if (this.zQeHyADfWp.IconChrome != null)
-                    this.oGYyQXrBlS.Images.Add("GC", this.zQeHyADfWp.IconChrome);
+                if (this.browsers.IconChrome != null)
+                    this.imageList1.Images.Add("GC", this.browsers.IconChrome);
 
                 if (nodeChrome.Nodes.Count == 0)
                 {
                     string nouii = ScanEngine.Core.cResourceManager.LoadString("$NOAO$");
-                    if (this.zQeHyADfWp.GoogleChromeOpen)
+                    if (this.browsers.GoogleChromeOpen)
                     {
                         nouii = string.Format(ScanEngine.Core.cResourceManager.LoadString("$CRTBUF$"), cBrowserCleanerGlobal.GetEnumDescription(enumBrowser.GoogleChrome));
                     }
@@ -391,7 +391,7 @@ namespace BrowserCleaner
                     cNodeProperties Properties_Chrome = new cNodeProperties();
                     Properties_Chrome.DisplayName = nouii;
                     nodeChrome_.Tag = Properties_Chrome;
-                    nodeChrome_.NodeFont = this.cFUHpLOvck;
+                    nodeChrome_.NodeFont = this.boldFont;
                     nodeChrome.Nodes.Add(nodeChrome_);
                 }
             }
@@ -399,7 +399,7 @@ namespace BrowserCleaner
             
             #region Check the Opera Add-ons nodes
             // Same check-state and placeholder logic as the IE block, applied to the Opera node.
-            if (this.zQeHyADfWp.OperaInstalled)
+            if (this.browsers.OperaInstalled)
             {
                 //number of nodes checked
                 int TChecked = 0;
@@ -433,13 +433,13 @@ namespace BrowserCleaner
                     nodeOpera.Checked = false;
                 // Till here all the sub nodes are checked or not
 
-                if (this.zQeHyADfWp.IconOpera != null)
-                    this.oGYyQXrBlS.Images.Add("OP", this.zQeHyADfWp.IconOpera);
+                if (this.browsers.IconOpera != null)
+                    this.imageList1.Images.Add("OP", this.browsers.IconOpera);
 
                 if (nodeOpera.Nodes.Count == 0)
                 {
                     string nouii = ScanEngine.Core.cResourceManager.LoadString("$NOAO$");
-                    if (this.zQeHyADfWp.OperaOpen)
+                    if (this.browsers.OperaOpen)
                     {
                         nouii = string.Format(ScanEngine.Core.cResourceManager.LoadString("$CRTBUF$"), cBrowserCleanerGlobal.GetEnumDescription(enumBrowser.Opera));
                     }
@@ -448,7 +448,7 @@ namespace BrowserCleaner
                     cNodeProperties Properties_Opera = new cNodeProperties();
                     Properties_Opera.DisplayName = nouii;
                     nodeOpera_.Tag = Properties_Opera;
-                    nodeOpera_.NodeFont = this.cFUHpLOvck;
+                    nodeOpera_.NodeFont = this.boldFont;
                     nodeOpera.Nodes.Add(nodeOpera_);
                 }
             }
@@ -456,7 +456,7 @@ namespace BrowserCleaner
 
             #region Check the Safari Add-ons nodes
             // Same check-state and placeholder logic as the IE block, applied to the Safari node.
-            if (this.zQeHyADfWp.SafariInstalled)
+            if (this.browsers.SafariInstalled)
             {
                 //number of nodes checked
                 int TChecked = 0;
@@ -493,13 +493,13 @@ namespace BrowserCleaner
 
 
 
-                if (this.zQeHyADfWp.IconSafari != null)
-                    this.oGYyQXrBlS.Images.Add("SF", this.zQeHyADfWp.IconSafari);
+                if (this.browsers.IconSafari != null)
+                    this.imageList1.Images.Add("SF", this.browsers.IconSafari);
 
                 if (nodeSafari.Nodes.Count == 0)
                 {
                     string nouii = ScanEngine.Core.cResourceManager.LoadString("$NOAO$");
-                    if (this.zQeHyADfWp.SafariOpen)
+                    if (this.browsers.SafariOpen)
                     {
                         nouii = string.Format(ScanEngine.Core.cResourceManager.LoadString("$CRTBUF$"), cBrowserCleanerGlobal.GetEnumDescription(enumBrowser.Safari));
                     }
@@ -508,7 +508,7 @@ namespace BrowserCleaner
                     cNodeProperties Properties_Safari = new cNodeProperties();
                     Properties_Safari.DisplayName = nouii;
                     nodeSafari_.Tag = Properties_Safari;
-                    nodeSafari_.NodeFont = this.cFUHpLOvck;
+                    nodeSafari_.NodeFont = this.boldFont;
                     nodeSafari.Nodes.Add(nodeSafari_);
                 }
             }
@@ -520,58 +520,58 @@ namespace BrowserCleaner
                 // The default browser's node goes in first, but only if that browser is installed.
                 // Otherwise nothing is added here, and the fixed order below decides the top node.
                 case enumBrowser.InternetExplorer:
-                    if (this.zQeHyADfWp.IeInstalled) this.QJmyb2ftpU.Nodes.Add(Node);
+                    if (this.browsers.IeInstalled) this.treeView.Nodes.Add(Node);
                     break;
 
                 case enumBrowser.Firefox:
-                    if (this.zQeHyADfWp.FFInstalled) this.QJmyb2ftpU.Nodes.Add(nodeFF);
+                    if (this.browsers.FFInstalled) this.treeView.Nodes.Add(nodeFF);
                     break;
 
                 case enumBrowser.GoogleChrome:
-                    if (this.zQeHyADfWp.GoogleChromeInstalled) this.QJmyb2ftpU.Nodes.Add(nodeChrome);
+                    if (this.browsers.GoogleChromeInstalled) this.treeView.Nodes.Add(nodeChrome);
                     break;
 
                 case enumBrowser.Opera:
-                    if (this.zQeHyADfWp.OperaInstalled) this.QJmyb2ftpU.Nodes.Add(nodeOpera);
+                    if (this.browsers.OperaInstalled) this.treeView.Nodes.Add(nodeOpera);
                     break;
 
                 case enumBrowser.Safari:
-                    if (this.zQeHyADfWp.SafariInstalled) this.QJmyb2ftpU.Nodes.Add(nodeSafari);
+                    if (this.browsers.SafariInstalled) this.treeView.Nodes.Add(nodeSafari);
                     break;
             }
 
             //add the rest of the nodes of the other installed browsers after the Default browser node.
-            if (this.zQeHyADfWp.IeInstalled && !this.QJmyb2ftpU.Nodes.Contains(Node)) this.QJmyb2ftpU.Nodes.Add(Node);
+            if (this.browsers.IeInstalled && !this.treeView.Nodes.Contains(Node)) this.treeView.Nodes.Add(Node);
             // The Contains test skips the node already added as the default. Adding a TreeNode
             // that already belongs to a tree throws ArgumentException, so these tests are
             // required.
-            if (this.zQeHyADfWp.FFInstalled && !this.QJmyb2ftpU.Nodes.Contains(nodeFF)) this.QJmyb2ftpU.Nodes.Add(nodeFF);
-            if (this.zQeHyADfWp.GoogleChromeInstalled && !this.QJmyb2ftpU.Nodes.Contains(nodeChrome)) this.QJmyb2ftpU.Nodes.Add(nodeChrome);
-            if (this.zQeHyADfWp.OperaInstalled && !this.QJmyb2ftpU.Nodes.Contains(nodeOpera)) this.QJmyb2ftpU.Nodes.Add(nodeOpera);
-            if (this.zQeHyADfWp.SafariInstalled && !this.QJmyb2ftpU.Nodes.Contains(nodeSafari)) this.QJmyb2ftpU.Nodes.Add(nodeSafari);
+            if (this.browsers.FFInstalled && !this.treeView.Nodes.Contains(nodeFF)) this.treeView.Nodes.Add(nodeFF);
+            if (this.browsers.GoogleChromeInstalled && !this.treeView.Nodes.Contains(nodeChrome)) this.treeView.Nodes.Add(nodeChrome);
+            if (this.browsers.OperaInstalled && !this.treeView.Nodes.Contains(nodeOpera)) this.treeView.Nodes.Add(nodeOpera);
+            if (this.browsers.SafariInstalled && !this.treeView.Nodes.Contains(nodeSafari)) this.treeView.Nodes.Add(nodeSafari);
             
             // These two images are added after the browser icons, so they sit at the end of the
             // list.
-            this.oGYyQXrBlS.Images.Add("CK", GetBMPFromResource("BrowserCleaner.1428.png", "BrowserCleaner.16_x_16.ico"));
-            this.oGYyQXrBlS.Images.Add("GD", GetBMPFromResource("BrowserCleaner.1430.png", "BrowserCleaner.16_x_16_Grey.ico"));
+            this.imageList1.Images.Add("CK", GetBMPFromResource("BrowserCleaner.1428.png", "BrowserCleaner.16_x_16.ico"));
+            this.imageList1.Images.Add("GD", GetBMPFromResource("BrowserCleaner.1430.png", "BrowserCleaner.16_x_16_Grey.ico"));
 
             //Load the default values
-            this.dkPyxA3ben.Text = this.zQeHyADfWp.GetHomePage();
+            this.textBox1.Text = this.browsers.GetHomePage();
             // Tag holds the home page as loaded. Later edits change Text but leave Tag unchanged.
-            this.dkPyxA3ben.Tag = this.dkPyxA3ben.Text;
+            this.textBox1.Tag = this.textBox1.Text;
             
             #region Load the Search engines list
             string DefaultSearchEngine = string.Empty;
             Dictionary<string, cSearchengineDetail> searchEngines = null;
-            searchEngines = this.zQeHyADfWp.GetSearchEngines(out DefaultSearchEngine);
+            searchEngines = this.browsers.GetSearchEngines(out DefaultSearchEngine);
 
             if (searchEngines != null)
             {
                 // A BindingSource over a Dictionary exposes KeyValuePair items, which is why the
                 // display and value members are "Key" and "Value".
-                this.ENCy7QIUgf.DataSource = new BindingSource(searchEngines, null);
-                this.ENCy7QIUgf.DisplayMember = "Key";
-                this.ENCy7QIUgf.ValueMember = "Value";
+                this.comboBox1.DataSource = new BindingSource(searchEngines, null);
+                this.comboBox1.DisplayMember = "Key";
+                this.comboBox1.ValueMember = "Value";
                 // The ContainsKey guard avoids a KeyNotFoundException when the reported default
                 // engine is not in the list. In that case the combo keeps its own initial
                 // selection.
@@ -580,36 +580,36 @@ namespace BrowserCleaner
                     // A fresh KeyValuePair still selects the matching list entry, because
                     // KeyValuePair equality compares both the key and the value.
                     KeyValuePair<string, cSearchengineDetail> defSearch = new KeyValuePair<string, cSearchengineDetail>(DefaultSearchEngine, searchEngines[DefaultSearchEngine]);
-                    this.ENCy7QIUgf.SelectedItem = defSearch;
+                    this.comboBox1.SelectedItem = defSearch;
                 }
             }
             #endregion
 
-            this.QJmyb2ftpU.ExpandAll();
+            this.treeView.ExpandAll();
 
-            if (this.QJmyb2ftpU.Nodes.Count > 0)
+            if (this.treeView.Nodes.Count > 0)
             {
                 // This runs after ExpandAll so the list scrolls back to the first node, normally
                 // the default browser.
-                this.QJmyb2ftpU.Nodes[0].EnsureVisible();
+                this.treeView.Nodes[0].EnsureVisible();
             } 
             
-            if (this.rC3HlT68Z5 > 0)
+            if (this.infectionCount > 0)
             {
-                // When bpIyLgRJAe is shown, sHLyZMq98T sits 10 px to its left. When it is hidden,
-                // sHLyZMq98T is right-aligned to bpIyLgRJAe's right edge. Example: Left=400,
+                // When multiResButton5 is shown, multiResButton4 sits 10 px to its left. When it is hidden,
+                // multiResButton4 is right-aligned to multiResButton5's right edge. Example: Left=400,
                 // Width=80, other width 75 gives 315 when shown and 405 when hidden.
-                this.sHLyZMq98T.Left = this.bpIyLgRJAe.Left - this.sHLyZMq98T.Width - 10;
-                this.bpIyLgRJAe.Visible = true;
+                this.multiResButton4.Left = this.multiResButton5.Left - this.multiResButton4.Width - 10;
+                this.multiResButton5.Visible = true;
             }
             else
             {
-                this.sHLyZMq98T.Left = this.bpIyLgRJAe.Left + (this.bpIyLgRJAe.Width - this.sHLyZMq98T.Width);
-                this.bpIyLgRJAe.Visible = false;
+                this.multiResButton4.Left = this.multiResButton5.Left + (this.multiResButton5.Width - this.multiResButton4.Width);
+                this.multiResButton5.Visible = false;
             }
 
-            // sHLyZMq98T always starts disabled after loading.
-            this.sHLyZMq98T.Enabled = false;
+            // multiResButton4 always starts disabled after loading.
+            this.multiResButton4.Enabled = false;
             if (!string.IsNullOrEmpty(text))
             {
                 // The progress display is closed before the message box so it does not stay over
@@ -633,7 +633,7 @@ namespace BrowserCleaner
         
         #region WhiteList Database Functions
         /// <summary>
-        /// Fills menH5um7UE from the WHITELIST table. Returns true only when the table exists and
+        /// Fills dataTable1 from the WHITELIST table. Returns true only when the table exists and
         /// the fill completes. A missing database file is first created empty, so a new install
         /// returns false without an error. Exceptions are logged and also give false.
         /// </summary>
@@ -667,10 +667,10 @@ namespace BrowserCleaner
                     {
                        
                         // SQLite matches table names case-insensitively, so WhiteList here reads
-                        // the WHITELIST table checked above. Fill adds rows to whatever menH5um7UE
+                        // the WHITELIST table checked above. Fill adds rows to whatever dataTable1
                         // already holds.
                         System.Data.SQLite.SQLiteDataAdapter oDataAdapter = new System.Data.SQLite.SQLiteDataAdapter("SELECT * FROM WhiteList", oData.oSQLiteConnection);
-                        oDataAdapter.Fill(this.menH5um7UE);
+                        oDataAdapter.Fill(this.dataTable1);
                         _tableExists = true;
                     }
                 }
@@ -696,7 +696,7 @@ namespace BrowserCleaner
 
         #region Safelist Database Functions
         /// <summary>
-        /// Same flow as LoadWhiteListDatabase, but reads the SAFELIST table into qXlHzEBk0r.
+        /// Same flow as LoadWhiteListDatabase, but reads the SAFELIST table into dataTable2.
         /// </summary>
         public bool LoadSafeListDatabase()
         {
@@ -728,8 +728,8 @@ namespace BrowserCleaner
                     if (oData.IsTableExists(cSafelist))
                     {
                         System.Data.SQLite.SQLiteDataAdapter oDataAdapter = new System.Data.SQLite.SQLiteDataAdapter("SELECT * FROM SAFELIST", oData.oSQLiteConnection);
-                        // Fill adds rows to whatever qXlHzEBk0r already holds.
-                        oDataAdapter.Fill(this.qXlHzEBk0r);
+                        // Fill adds rows to whatever dataTable2 already holds.
+                        oDataAdapter.Fill(this.dataTable2);
                         _tableExists = true;
                     }
                 }

@@ -144,7 +144,7 @@ namespace HomeClientExports
             {
                 // A zero handle stands for "use the global default handle", so callers may pass 0.
                 if (hwnd == 0)
-                    hwnd = ScanEngine.cGlobal.GSA75A4Lj2;
+                    hwnd = ScanEngine.cGlobal.MainWindowHandle;
 
                 StringBuilder sProgressTitleBuilder = new StringBuilder(255);
                 StringBuilder sItemNameBuilder = new StringBuilder(255);
@@ -197,7 +197,7 @@ namespace HomeClientExports
         public static UInt64 RpcSetStateInfo_(UInt32 hwnd, RPC_STATES nState, EXIT_CODES nExitCode, Int32 nRetCode)
         {
             if (hwnd == 0)
-                hwnd = ScanEngine.cGlobal.GSA75A4Lj2;
+                hwnd = ScanEngine.cGlobal.MainWindowHandle;
 
             // Same host-running check as for progress. Without the host, the call returns
             // RPC_ERR_NO_ERROR and sends nothing.

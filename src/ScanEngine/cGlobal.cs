@@ -106,7 +106,6 @@ namespace ScanEngine
         public static int DATABASE_YARA_VERSION;
         public static cEnums.eLoadConfiguration LOAD_CONFIGURATION = cEnums.eLoadConfiguration.BEST_SYSTEM_PERFORMANCE;
         public static uint MainWindowHandle;
-        public static uint GSA75A4Lj2 { get { return MainWindowHandle; } }
 
         public static bool b_SCAN_STARTED;
         public static bool b_UPDATER_RUNNING;
@@ -406,7 +405,6 @@ namespace ScanEngine
         {
             return Application.ExecutablePath;
         }
-        public static string sPw7ZOSeIT() { return GetAppExePath(); }
         public static string GetExecutablePath() { return GetAppExePath(); }
         public static string GetApplicationExecutable() { return GetAppExePath(); }
 

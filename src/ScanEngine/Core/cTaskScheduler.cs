@@ -334,7 +334,7 @@ namespace ScanEngine.Core
                 tskdef.RegistrationInfo.Description = @"CalveVan (WMP) Scheduled Task";
 
                 // Add an action that will launch WMP whenever the trigger fires
-                tskdef.Actions.Add(new ExecAction(cGlobal.sPw7ZOSeIT(), Params));
+                tskdef.Actions.Add(new ExecAction(cGlobal.GetAppExePath(), Params));
 
                 // Create the trigger and save the task
                 Scheduler.CreateSchedule(ref oSettings, ref tskdef);
