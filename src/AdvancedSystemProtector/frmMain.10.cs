@@ -11,10 +11,6 @@ namespace AdvancedSystemProtector
 {
     public partial class frmMain : Form
     {
-        #region Names of the other parts
-        // The parts .2-.7 use these names for the objects frmMain.cs declares under readable names.
-        #endregion
-
         // ucSettings' names for the settings screen's update button, the update timer and the
         // main page's text array.
         public cMultiResButton cBtnDownloadUpdateNow { get { return oSettingsUI.cTabDatabaseUpdateFromServer; } }
