@@ -7,8 +7,8 @@ using System.Xml;
 namespace BrowserCleaner
 {
     /// <summary>
-    /// The members the other parts of cOpera call but do not define. The Presto-era part (.2)
-    /// and .3 name the fields of cOpera.cs otherwise: they are joined here. The profile folder
+    /// The members the other parts of cOpera call but do not define. The Presto-era parts
+    /// (cOpera.AddonActions.cs, cOpera.Cleaning.cs) name the fields of cOpera.cs otherwise: they are joined here. The profile folder
     /// (%APPDATA%\Opera Software) holds operaprefs.ini, widgets.xml and the extensions' .pref
     /// files; the install folder holds the plugins.
     /// </summary>

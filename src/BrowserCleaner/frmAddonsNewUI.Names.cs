@@ -12,12 +12,12 @@ namespace BrowserCleaner
     /// <summary>
     /// The form's parts come from two generations that name the same controls and objects
     /// differently. The fields are declared once (frmAddonsNewUI.cs); every other name a part
-    /// uses for the same thing is joined to that field here. The designer part (.9) creates the
+    /// uses for the same thing is joined to that field here. The designer part (frmAddonsNewUI.Designer.cs) creates the
     /// controls under its names, so those have setters.
     /// </summary>
     public partial class frmAddonsNewUI
     {
-        // Controls created by InitializeComponent (.9).
+        // Controls created by InitializeComponent.
         private cTreeView tvList { get { return treeView; } set { treeView = value; } }
         private PictureBox sbRightTopCorner { get { return pictureBox1; } set { pictureBox1 = value; } }
         private PictureBox sbLeftTopCorner { get { return pictureBox2; } set { pictureBox2 = value; } }
@@ -106,7 +106,7 @@ namespace BrowserCleaner
             }
         }
 
-        // The resource functions under the names of the other generation (.2).
+        // The resource functions under the names of the other generation (frmAddonsNewUI.AddonList.cs).
         private static IntPtr FindResourceInfo(IntPtr hModule, string name, string type) { return FindResource(hModule, name, type); }
         private static uint GetResourceSize(IntPtr hModule, IntPtr hResInfo) { return SizeofResource(hModule, hResInfo); }
         private static IntPtr LoadResourceData(IntPtr hModule, IntPtr hResInfo) { return LoadResource(hModule, hResInfo); }

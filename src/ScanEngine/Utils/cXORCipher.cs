@@ -4,7 +4,7 @@ using System.Text;
 namespace ScanEngine.Utils
 {
     /// <summary>
-    /// The obfuscator's cipher for strings it hid in the code (cScanEngine.3). By the project's
+    /// The obfuscator's cipher for strings it hid in the code (cScanEngine.Constructor.cs). By the project's
     /// rule hidden strings are not decoded: DecryptString hands back its input unchanged as a
     /// placeholder.
     /// </summary>

@@ -368,7 +368,7 @@ namespace ScanEngine.Core
             }
         }
 
-#if false // YRuleMatched is built from cScanEngine.10.cs (List<string> RuleTag, as libyaraNET's Tags)
+#if false // YRuleMatched is built from cScanEngine.Delegates.cs (List<string> RuleTag, as libyaraNET's Tags)
         private class YRuleMatched
         {
             public string[] RuleTag = null;
