@@ -49,17 +49,17 @@ namespace ScanEngine.Core
         /// The captured values of ScanFilesInSystem's exclusion lambdas: the archive path and the
         /// file path.
         /// </summary>
-        private class VtLNBEvRvjvcwXg6vi1x
+        private class cScanFilesInSystemPaths
         {
-            public string te4vR6aGmVY, nJevRRRbuxA;
+            public string sArchivePath, sFilePath;
         }
 
         /// <summary>
         /// The same for ScanFilesInSystemByCrc.
         /// </summary>
-        private class i3IMSmvRABELDTbZB0lx
+        private class cScanFilesInSystemByCrcPaths
         {
-            public string gDBvR45lDst, TonvRFQp2Mm;
+            public string sArchivePath, sFilePath;
         }
 
         #endregion

@@ -28,9 +28,9 @@ namespace ScanEngine.Core
         /// </summary>
         private bool ScanFilesInSystem(string sFilePathToScan, ref cFoundItems oFiles, out UInt64 nFileHashCode, out cEnums.eDbType oDbTypeToSearch, string sCookies, out cMalwareInfo<UInt64> oBaseResult, bool SearchInYaraCache = false)
         {
-            VtLNBEvRvjvcwXg6vi1x oExclusion = new VtLNBEvRvjvcwXg6vi1x();
-            oExclusion.te4vR6aGmVY = sCookies;
-            oExclusion.nJevRRRbuxA = sFilePathToScan;
+            cScanFilesInSystemPaths oExclusion = new cScanFilesInSystemPaths();
+            oExclusion.sArchivePath = sCookies;
+            oExclusion.sFilePath = sFilePathToScan;
 
             oBaseResult = null;
             nFileHashCode = 0;
@@ -41,36 +41,36 @@ namespace ScanEngine.Core
                 // Both paths are lower-cased before the exclusion lookups and the path hash. The
                 // exclusion lists must therefore hold lower-case entries, and BinarySearch needs
                 // them sorted in that form.
-                oExclusion.nJevRRRbuxA = oExclusion.nJevRRRbuxA.ToLower();
-                oExclusion.te4vR6aGmVY = oExclusion.te4vR6aGmVY.ToLower();
-                string sFullName = oExclusion.nJevRRRbuxA;
+                oExclusion.sFilePath = oExclusion.sFilePath.ToLower();
+                oExclusion.sArchivePath = oExclusion.sArchivePath.ToLower();
+                string sFullName = oExclusion.sFilePath;
                 // Pass temporary file path which stores current compress file content
                 // Scan file path and temp file path for exclusion (if inside folder is found scanned file path will be ignored)
-                if (!string.IsNullOrEmpty(oExclusion.te4vR6aGmVY))
+                if (!string.IsNullOrEmpty(oExclusion.sArchivePath))
                 {
                     // For a file taken out of an archive, the archive path is checked first, so
                     // excluding an archive skips every entry scanned from it.
-                    if (m_IgnoredFiles.BinarySearch(oExclusion.te4vR6aGmVY) > -1) return false;
-                    if (m_ExcludedFiles.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.te4vR6aGmVY, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0) return false;
+                    if (m_IgnoredFiles.BinarySearch(oExclusion.sArchivePath) > -1) return false;
+                    if (m_ExcludedFiles.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.sArchivePath, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0) return false;
 
                     // Builds the display name from the archive path, the separator, the entry's
                     // file name and a closing brace. For example, with cookies "c:\a.zip" and path
                     // "c:\tmp\x.exe" it is "c:\a.zip" + separator + "x.exe" + brace. When the path
                     // has no backslash, LastIndexOf gives -1, so +1 keeps the whole path.
-                    sFullName = oExclusion.te4vR6aGmVY + cGlobal.STRING_COOKIESEPERATOR + oExclusion.nJevRRRbuxA.Substring(oExclusion.nJevRRRbuxA.LastIndexOf(cGlobal.STRING_BACKSLASH) + 1) + cGlobal.STRING_BRACESCLOSE;
+                    sFullName = oExclusion.sArchivePath + cGlobal.STRING_COOKIESEPERATOR + oExclusion.sFilePath.Substring(oExclusion.sFilePath.LastIndexOf(cGlobal.STRING_BACKSLASH) + 1) + cGlobal.STRING_BRACESCLOSE;
                     // Marks the item as compressed. Value_1 then holds the archive path, and the
                     // Packed/Setup flags below do not overwrite it.
                     oFiles.PackedType = cEnums.ePackedType.CompressedZip;
                 }
 
-                if (m_IgnoredFiles.BinarySearch(oExclusion.nJevRRRbuxA) > -1) return false;
-                if (m_ExcludedFiles.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.nJevRRRbuxA, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0) return false;
+                if (m_IgnoredFiles.BinarySearch(oExclusion.sFilePath) > -1) return false;
+                if (m_ExcludedFiles.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.sFilePath, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0) return false;
 
                 eScanResult oResult = eScanResult.SCAN_RESULT_UNDEFINED;
                 try
                 {
                     cScanFile oScanFile = new cScanFile();
-                    oScanFile.FileName = oExclusion.nJevRRRbuxA;
+                    oScanFile.FileName = oExclusion.sFilePath;
 
                     // If file type is PE
                     oResult = oScanFile.ScanFile();
@@ -101,11 +101,11 @@ namespace ScanEngine.Core
                                 nFileHashCode = oScanFile.Signature;
                                 // For an archive entry, the archive path is stored instead of the
                                 // temporary extracted path.
-                                oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.te4vR6aGmVY : oExclusion.nJevRRRbuxA;
+                                oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.sArchivePath : oExclusion.sFilePath;
                                 oFiles.Value_2 = oScanFile.Md5Signature.ToString();
                                 oFiles.Value_3 = oScanFile.Signature.ToString();
 
-                                oFiles.Value_4 = m_Utils.getMD5(oExclusion.nJevRRRbuxA);
+                                oFiles.Value_4 = m_Utils.getMD5(oExclusion.sFilePath);
                                 oFiles.Value_5 = string.Format(Resources.frmMain.STRING_SIGNATURENAMECAPTION, oScanFile.PublicKey.ToString(), oScanFile.DigSignSubject);
                                 oFiles.DisplayValue = sFullName;
                                 oFiles.FoundType = cEnums.eDbType.Md5;
@@ -143,12 +143,12 @@ namespace ScanEngine.Core
                                 }
 
                                 nFileHashCode = oScanFile.Signature;
-                                oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.te4vR6aGmVY : oExclusion.nJevRRRbuxA;
+                                oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.sArchivePath : oExclusion.sFilePath;
                                 oFiles.Value_2 = oScanFile.Md5Signature.ToString();
                                 oFiles.Value_3 = oScanFile.Signature.ToString();
                                 oFiles.DisplayValue = sFullName;
                                 oFiles.FoundType = cEnums.eDbType.FileSignature;
-                                oFiles.Value_4 = m_Utils.getMD5(oExclusion.nJevRRRbuxA);
+                                oFiles.Value_4 = m_Utils.getMD5(oExclusion.sFilePath);
                                 oFiles.Value_5 = string.Format(Resources.frmMain.STRING_SIGNATURENAMECAPTION, oScanFile.PublicKey.ToString(), oScanFile.DigSignSubject);
                                 oDbTypeToSearch = cEnums.eDbType.FileSignature;
 
@@ -166,7 +166,7 @@ namespace ScanEngine.Core
                         }
                         else if (cGlobal.bIsWindows7SP1OrAbove && SearchInYaraCache)
                         {
-                            if (ScanFile_YARA(oExclusion.nJevRRRbuxA, ref oFiles, oExclusion.te4vR6aGmVY, sFullName))
+                            if (ScanFile_YARA(oExclusion.sFilePath, ref oFiles, oExclusion.sArchivePath, sFullName))
                             {
                                 oDbTypeToSearch = cEnums.eDbType.YARARuleSet;
                                 oScanFile = null;
@@ -179,7 +179,7 @@ namespace ScanEngine.Core
                     if (oResult != eScanResult.SCAN_RESULT_FAIL)
                     {
                         ulong nCrc = 0;
-                        string sFilePath = oExclusion.nJevRRRbuxA.ToLower();
+                        string sFilePath = oExclusion.sFilePath.ToLower();
                         // The CRC is taken over the normalized, lower-cased path, so path database
                         // entries only match if they were hashed the same way.
                         m_FileCacheManager.ValidateFilePath(ref sFilePath);
@@ -210,10 +210,10 @@ namespace ScanEngine.Core
                                 }
 
                                 nFileHashCode = nCrc;
-                                oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.te4vR6aGmVY : oExclusion.nJevRRRbuxA;
+                                oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.sArchivePath : oExclusion.sFilePath;
                                 oFiles.Value_2 = oScanFile.Md5Signature.ToString();
                                 oFiles.Value_3 = oScanFile.Signature.ToString();
-                                oFiles.Value_4 = m_Utils.getMD5(oExclusion.nJevRRRbuxA);
+                                oFiles.Value_4 = m_Utils.getMD5(oExclusion.sFilePath);
                                 oFiles.Value_5 = string.Format(Resources.frmMain.STRING_SIGNATURENAMECAPTION, oScanFile.PublicKey.ToString(), oScanFile.DigSignSubject);
                                 oFiles.DisplayValue = sFullName;
                                 oFiles.FoundType = cEnums.eDbType.FilePaths;
@@ -223,9 +223,9 @@ namespace ScanEngine.Core
                                 // also reported. This happens only if the target is local and
                                 // exists, and it uses the same hash and malware info as the
                                 // shortcut.
-                                if (m_Utils.IsShortcut(oExclusion.nJevRRRbuxA))
+                                if (m_Utils.IsShortcut(oExclusion.sFilePath))
                                 {
-                                    string sTargetPath = m_Utils.GetShortcutTargetFile(oExclusion.nJevRRRbuxA);
+                                    string sTargetPath = m_Utils.GetShortcutTargetFile(oExclusion.sFilePath);
 
                                     if (!string.IsNullOrEmpty(sTargetPath))
                                     {
@@ -258,7 +258,7 @@ namespace ScanEngine.Core
                                 // the outer log.
                                 try
                                 {
-                                    if (ScanFile_YARA(oExclusion.nJevRRRbuxA, ref oFiles, oExclusion.te4vR6aGmVY, sFullName))
+                                    if (ScanFile_YARA(oExclusion.sFilePath, ref oFiles, oExclusion.sArchivePath, sFullName))
                                     {
                                         oDbTypeToSearch = cEnums.eDbType.YARARuleSet;
                                         oScanFile = null;
@@ -295,35 +295,35 @@ namespace ScanEngine.Core
         /// </summary>
         private bool ScanFilesInSystemByCrc(string sFilePathToScan, ref cFoundItems oFiles, out ulong nFileHashCode, out cEnums.eDbType oDbTypeToSearch, string sCookies, out cMalwareInfo<ulong> oBaseResult)
         {
-            cScanEngine.i3IMSmvRABELDTbZB0lx oExclusion = new cScanEngine.i3IMSmvRABELDTbZB0lx();
-            oExclusion.gDBvR45lDst = sCookies;
-            oExclusion.TonvRFQp2Mm = sFilePathToScan;
+            cScanEngine.cScanFilesInSystemByCrcPaths oExclusion = new cScanEngine.cScanFilesInSystemByCrcPaths();
+            oExclusion.sArchivePath = sCookies;
+            oExclusion.sFilePath = sFilePathToScan;
             oBaseResult = null;
             nFileHashCode = 0uL;
             oDbTypeToSearch = cEnums.eDbType.None;
             try
             {
-                oExclusion.TonvRFQp2Mm = oExclusion.TonvRFQp2Mm.ToLower();
-                oExclusion.gDBvR45lDst = oExclusion.gDBvR45lDst.ToLower();
-                string sFullName = oExclusion.TonvRFQp2Mm;
-                if (!string.IsNullOrEmpty(oExclusion.gDBvR45lDst))
+                oExclusion.sFilePath = oExclusion.sFilePath.ToLower();
+                oExclusion.sArchivePath = oExclusion.sArchivePath.ToLower();
+                string sFullName = oExclusion.sFilePath;
+                if (!string.IsNullOrEmpty(oExclusion.sArchivePath))
                 {
-                    if (this.m_IgnoredFiles.BinarySearch(oExclusion.gDBvR45lDst) > -1)
+                    if (this.m_IgnoredFiles.BinarySearch(oExclusion.sArchivePath) > -1)
                     {
                         return false;
                     }
-                    if (this.m_ExcludedFiles.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.gDBvR45lDst, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0)
+                    if (this.m_ExcludedFiles.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.sArchivePath, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0)
                     {
                         return false;
                     }
-                    sFullName = oExclusion.gDBvR45lDst + cGlobal.STRING_COOKIESEPERATOR + oExclusion.TonvRFQp2Mm.Substring(oExclusion.TonvRFQp2Mm.LastIndexOf(cGlobal.STRING_BACKSLASH) + 1) + cGlobal.STRING_BRACESCLOSE;
+                    sFullName = oExclusion.sArchivePath + cGlobal.STRING_COOKIESEPERATOR + oExclusion.sFilePath.Substring(oExclusion.sFilePath.LastIndexOf(cGlobal.STRING_BACKSLASH) + 1) + cGlobal.STRING_BRACESCLOSE;
                     oFiles.PackedType = cEnums.ePackedType.CompressedZip;
                 }
-                if (this.m_IgnoredFiles.BinarySearch(oExclusion.TonvRFQp2Mm) > -1)
+                if (this.m_IgnoredFiles.BinarySearch(oExclusion.sFilePath) > -1)
                 {
                     return false;
                 }
-                if (this.m_ExcludedFiles.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.TonvRFQp2Mm, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0)
+                if (this.m_ExcludedFiles.Count(s => System.Text.RegularExpressions.Regex.IsMatch(oExclusion.sFilePath, s, System.Text.RegularExpressions.RegexOptions.IgnoreCase)) > 0)
                 {
                     return false;
                 }
@@ -333,18 +333,18 @@ namespace ScanEngine.Core
                 string sFileSign = string.Empty;
                 long nFileSize = 0L;
 
-                cEnums.eFileType oFileType = m_Utils.isFilePE(oExclusion.TonvRFQp2Mm, out nFileSize);
+                cEnums.eFileType oFileType = m_Utils.isFilePE(oExclusion.sFilePath, out nFileSize);
                 // Hash lookups run only for files not typed NONPE and strictly smaller than
                 // cGlobal.nMaxFileSize. Other files go straight to the path lookup.
                 if (!oFileType.Equals(cEnums.eFileType.NONPE) && nFileSize < cGlobal.nMaxFileSize)
                 {
                     // A system-protected file returns false at once, so it also skips the path
                     // lookup.
-                    if (cWin32APIs.isFileSystemProtected(oExclusion.TonvRFQp2Mm))
+                    if (cWin32APIs.isFileSystemProtected(oExclusion.sFilePath))
                     {
                         return false;
                     }
-                    sMd5 = m_Utils.getMD5(oExclusion.TonvRFQp2Mm);
+                    sMd5 = m_Utils.getMD5(oExclusion.sFilePath);
                     if (!string.IsNullOrEmpty(sMd5))
                     {
                         nMd5Crc = m_Utils.getUnmanagedFileCrc(sMd5);
@@ -354,9 +354,9 @@ namespace ScanEngine.Core
                         if (oBaseResult != null)
                         {
                             nFileHashCode = nMd5Crc;
-                            oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.gDBvR45lDst : oExclusion.TonvRFQp2Mm;
+                            oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.sArchivePath : oExclusion.sFilePath;
                             oFiles.Value_2 = sMd5;
-                            oFiles.Value_3 = m_Utils.getFileSign(oExclusion.TonvRFQp2Mm);
+                            oFiles.Value_3 = m_Utils.getFileSign(oExclusion.sFilePath);
                             oFiles.DisplayValue = sFullName;
                             oFiles.FoundType = cEnums.eDbType.Md5;
                             oDbTypeToSearch = cEnums.eDbType.Md5;
@@ -367,7 +367,7 @@ namespace ScanEngine.Core
                     // that are not NONPE get only the MD5 lookup.
                     if (oFileType.Equals(cEnums.eFileType.PE) && !string.IsNullOrEmpty(sMd5))
                     {
-                        sFileSign = m_Utils.getFileSign(oExclusion.TonvRFQp2Mm);
+                        sFileSign = m_Utils.getFileSign(oExclusion.sFilePath);
                         if (!string.IsNullOrEmpty(sFileSign))
                         {
                             nSignCrc = m_Utils.getUnmanagedFileCrc(sFileSign);
@@ -375,7 +375,7 @@ namespace ScanEngine.Core
                             if (oBaseResult != null)
                             {
                                 nFileHashCode = nSignCrc;
-                                oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.gDBvR45lDst : oExclusion.TonvRFQp2Mm;
+                                oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.sArchivePath : oExclusion.sFilePath;
                                 oFiles.Value_2 = sMd5;
                                 oFiles.Value_3 = sFileSign;
                                 oFiles.DisplayValue = sFullName;
@@ -387,7 +387,7 @@ namespace ScanEngine.Core
                     }
                 }
                 ulong nPathCrc = 0uL;
-                string sFilePath = oExclusion.TonvRFQp2Mm.ToLower();
+                string sFilePath = oExclusion.sFilePath.ToLower();
                 this.m_FileCacheManager.ValidateFilePath(ref sFilePath);
                 // This uses getUnmanagedFileCrc on the path, while ScanFilesInSystem uses Crc64New
                 // over ANSI bytes.
@@ -398,16 +398,16 @@ namespace ScanEngine.Core
                     if (oBaseResult != null)
                     {
                         nFileHashCode = nPathCrc;
-                        oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.gDBvR45lDst : oExclusion.TonvRFQp2Mm;
+                        oFiles.Value_1 = oFiles.PackedType == cEnums.ePackedType.CompressedZip ? oExclusion.sArchivePath : oExclusion.sFilePath;
                         // sMd5 and sFileSign stay empty when the hash stage was skipped or failed.
                         oFiles.Value_2 = sMd5;
                         oFiles.Value_3 = sFileSign;
                         oFiles.DisplayValue = sFullName;
                         oFiles.FoundType = cEnums.eDbType.FilePaths;
                         oDbTypeToSearch = cEnums.eDbType.FilePaths;
-                        if (m_Utils.IsShortcut(oExclusion.TonvRFQp2Mm))
+                        if (m_Utils.IsShortcut(oExclusion.sFilePath))
                         {
-                            string sTargetPath = m_Utils.GetShortcutTargetFile(oExclusion.TonvRFQp2Mm);
+                            string sTargetPath = m_Utils.GetShortcutTargetFile(oExclusion.sFilePath);
                             if (!string.IsNullOrEmpty(sTargetPath) && !cWin32APIs.PathIsNetworkPath(sTargetPath) && File.Exists(sTargetPath))
                             {
                                 ulong nHashCode = nPathCrc;
