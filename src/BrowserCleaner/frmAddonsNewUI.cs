@@ -159,17 +159,17 @@ namespace BrowserCleaner
 		private static extern uint SizeofResource(IntPtr hModule, IntPtr hResInfo);
 
 		[DllImport("USER32.DLL", EntryPoint = "SendMessage", CharSet = CharSet.Auto)]
-		private static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, ref pN2pCavACYe90W9kODW5 lParam);
+		private static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, ref TVITEM lParam);
 
 		private void HideNodeCheckBox(System.Windows.Forms.TreeView treeView, TreeNode node)
 		{
 			// Fills the struct from a default value so any fields not set here are zero before it
 			// is passed by reference to the tree view.
-			pN2pCavACYe90W9kODW5 item = default(pN2pCavACYe90W9kODW5);
-			item.zvYvAX4srQo = node.Handle;
-			item.cfevA1l1Z3C = 8;
-			item.r7vvAxToA4T = 61440;
-			item.nS4vAwHxewx = 0;
+			TVITEM item = default(TVITEM);
+			item.hItem = node.Handle;
+			item.mask = 8;
+			item.stateMask = 61440;
+			item.state = 0;
 			// The message goes to the tree view's own window with the node's handle inside the
 			// struct, so the node must already have a handle, meaning it belongs to a tree that
 			// has been created.

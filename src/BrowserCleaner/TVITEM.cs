@@ -8,12 +8,12 @@ namespace BrowserCleaner
     /// item handle, the mask of the members set, and the state and its mask.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
-    internal struct pN2pCavACYe90W9kODW5
+    internal struct TVITEM
     {
-        public int cfevA1l1Z3C;
-        public IntPtr zvYvAX4srQo;
-        public int nS4vAwHxewx;
-        public int r7vvAxToA4T;
+        public int mask;
+        public IntPtr hItem;
+        public int state;
+        public int stateMask;
         public IntPtr pszText;
         public int cchTextMax;
         public int iImage;
