@@ -65,12 +65,12 @@ public partial class frmMain : Form
           // RunWorkerAsync throws if the worker is still running from an earlier tick; that
           // exception lands in the catch below and is only logged, so overlapping ticks are
           // skipped rather than queued.
-          this.bgWorker1.RunWorkerAsync((object) false);
+          this.bgWorker1.RunWorkerAsync(false);
         }
       }
       catch (Exception ex)
       {
-        this.oUtils.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1601684387 << 2 ^ 2110493956), (object) this, (object) ex.Message));
+        this.oUtils.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1601684387 << 2 ^ 2110493956), this, ex.Message));
       }
     }
 
@@ -96,7 +96,7 @@ public partial class frmMain : Form
         // DateInStringFormat reports through flag, and lines 81 and 82 both depend on that value.
         // Line 81 adds an empty string when flag is true and a loaded message when it is false.
         // Line 82 passes the flag itself as the text "True" or "False".
-        p_lstMain_UIText.Add(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1381363027 << 4 ^ 625625510), (object)cResourceManager.LoadString(cResourceManager.stringBlasapixlOws9nvs8oy8sv(-1340058096 ^ -1338717512)), (object)this.oHomeUI.DateInStringFormat(cGlobal.DATABASE_DATE, true, out flag)));
+        p_lstMain_UIText.Add(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1381363027 << 4 ^ 625625510), cResourceManager.LoadString(cResourceManager.stringBlasapixlOws9nvs8oy8sv(-1340058096 ^ -1338717512)), this.oHomeUI.DateInStringFormat(cGlobal.DATABASE_DATE, true, out flag)));
         p_lstMain_UIText.Add(flag ? string.Empty : cResourceManager.LoadString(cResourceManager.stringBlasapixlOws9nvs8oy8sv(650310000 << 2 ^ -1692449310)));
         p_lstMain_UIText.Add(flag.ToString());
         // Always empty; it only holds a fixed position in the array.
@@ -130,7 +130,7 @@ public partial class frmMain : Form
       {
         // If any step throws, the entries added so far are still returned. The array is then
         // shorter than the page script expects.
-        this.oUtils.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1056912677 ^ 1055631441), (object) this, (object) ex.Message));
+        this.oUtils.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1056912677 ^ 1055631441), this, ex.Message));
       }
       return p_lstMain_UIText.ToArray();
     }
@@ -206,7 +206,7 @@ public partial class frmMain : Form
       }
       catch (Exception ex)
       {
-        this.oUtils.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(-978939415 ^ -978186577), (object) this, (object) ex.Message));
+        this.oUtils.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(-978939415 ^ -978186577), this, ex.Message));
       }
     }
 
@@ -222,7 +222,7 @@ public partial class frmMain : Form
       }
       catch (Exception ex)
       {
-        this.oUtils.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1478673384 ^ 1479957592), (object) this, (object) ex.Message));
+        this.oUtils.WriteToFile(string.Format(cResourceManager.stringBlasapixlOws9nvs8oy8sv(1478673384 ^ 1479957592), this, ex.Message));
       }
     }
   }

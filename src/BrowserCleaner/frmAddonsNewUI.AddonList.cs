@@ -740,7 +740,7 @@ namespace BrowserCleaner
 					cNodeProperties oProperties = new cNodeProperties();
 					///Display name would have localized string
 					oProperties.DisplayName = sAddonTypeName;
-					oTypeNode.Tag = (object)oProperties;
+					oTypeNode.Tag = oProperties;
 					// The key set here is what ContainsKey looks up, so one type node is made per
 					// add-on type under each parent.
 					oTypeNode.Name = sNodeName;
@@ -756,7 +756,7 @@ namespace BrowserCleaner
 				cNodeProperties oNodeProperties = new cNodeProperties();
 				///Display name would have just addon name
 				oNodeProperties.DisplayName = sAddonName;
-				oNode.Tag = (object)oNodeProperties;
+				oNode.Tag = oNodeProperties;
 				// Add-on nodes are keyed by name; a duplicate name is added as a second node,
 				// since Nodes.Add does not reject repeated keys.
 				oNode.Name = sAddonName;

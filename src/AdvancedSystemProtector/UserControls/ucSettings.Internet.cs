@@ -109,7 +109,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                this.pUtils.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0} : {1}", this, ex.Message));
                 bResult = false;
             }
             return bResult;
@@ -160,7 +160,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                this.pUtils.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0} : {1}", this, ex.Message));
             }
         }
 
@@ -226,7 +226,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                this.pUtils.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0} : {1}", this, ex.Message));
             }
         }
 
@@ -246,7 +246,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                this.pUtils.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0} : {1}", this, ex.Message));
             }
         }
 
@@ -309,7 +309,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                this.pUtils.WriteToFile(string.Format("{0}:ApplyInternetSettings:{1}", (object)this.Name, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0}:ApplyInternetSettings:{1}", this.Name, ex.Message));
             }
         }
 
@@ -358,7 +358,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                this.pUtils.WriteToFile(string.Format("{0}:SetInternetSettingsTab:{1}", (object)this.Name, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0}:SetInternetSettingsTab:{1}", this.Name, ex.Message));
             }
         }
 
@@ -405,7 +405,7 @@ namespace AdvancedSystemProtector.UserControls
                 {
                     // The int value is shown as the check state: 0 is unchecked, and any other
                     // value is checked.
-                    cGlobal.oScanParams.CustomScanItems.ForEach((Action<KeyValuePair<string, int>>)(path => this.lvCSFDList.Items.Add((object)path.Key, Convert.ToBoolean(path.Value))));
+                    cGlobal.oScanParams.CustomScanItems.ForEach(path => this.lvCSFDList.Items.Add(path.Key, Convert.ToBoolean(path.Value)));
                     this._ExclusionFileExtList.Clear();
                     cGlobal.oScanParams.CustomScanItems.ForEach(new Action<KeyValuePair<string, int>>(this._ExclusionFileExtList.Add));
                 }
@@ -417,14 +417,14 @@ namespace AdvancedSystemProtector.UserControls
                             this._ExclusionFileExtList.Add(new KeyValuePair<string, int>(sDrivePath, 1));
                             return true;
                         });
-                    this._ExclusionFileExtList.ForEach((Action<KeyValuePair<string, int>>)(path => this.lvCSFDList.Items.Add((object)path.Key, Convert.ToBoolean(path.Value))));
+                    this._ExclusionFileExtList.ForEach(path => this.lvCSFDList.Items.Add(path.Key, Convert.ToBoolean(path.Value)));
                 }
                 // Every scan-type switch saves at once, so the list shown becomes the stored one.
                 this.SaveScanSettings();
             }
             catch (Exception ex)
             {
-                this.pUtils.WriteToFile(string.Format("{0}:rbDeepScan_Click(object sender, EventArgs e):{1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0}:rbDeepScan_Click(object sender, EventArgs e):{1}", this, ex.Message));
             }
         }
 
@@ -440,14 +440,14 @@ namespace AdvancedSystemProtector.UserControls
                 this.lvCSFDList.Items.Clear();
                 cGlobal.oScanSettings.GetScanPathList(cEnums.eScanType.CustomScan);
                 if (cGlobal.oScanParams.CustomScanItems.Count > 0)
-                    cGlobal.oScanParams.CustomScanItems.ForEach((Action<KeyValuePair<string, int>>)(path => this.lvCSFDList.Items.Add((object)path.Key, Convert.ToBoolean(path.Value))));
+                    cGlobal.oScanParams.CustomScanItems.ForEach(path => this.lvCSFDList.Items.Add(path.Key, Convert.ToBoolean(path.Value)));
                 else
-                    this.lvCSFDList.Items.Add((object)Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), true);
+                    this.lvCSFDList.Items.Add(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), true);
                 this.SaveScanSettings();
             }
             catch (Exception ex)
             {
-                this.pUtils.WriteToFile(string.Format("{0}:rbCustomScan_Click(object sender, EventArgs e):{1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0}:rbCustomScan_Click(object sender, EventArgs e):{1}", this, ex.Message));
             }
         }
 
@@ -462,12 +462,12 @@ namespace AdvancedSystemProtector.UserControls
                 this.cCbxCSScanCookies.Checked = flag1;
                 this.pnlCSFDList.Visible = false;
                 this.lvCSFDList.Items.Clear();
-                this.lvCSFDList.Items.Add((object)Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), true);
+                this.lvCSFDList.Items.Add(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), true);
                 this.SaveScanSettings();
             }
             catch (Exception ex)
             {
-                this.pUtils.WriteToFile(string.Format("{0}:rbQuickScan_Click(object sender, EventArgs e):{1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0}:rbQuickScan_Click(object sender, EventArgs e):{1}", this, ex.Message));
             }
         }
 
@@ -521,7 +521,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                this.pUtils.WriteToFile(string.Format("{0}:cExcDefPath_ItemCheck(object d, ItemCheckEventArgs e):{1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0}:cExcDefPath_ItemCheck(object d, ItemCheckEventArgs e):{1}", this, ex.Message));
             }
         }
 
@@ -578,7 +578,7 @@ namespace AdvancedSystemProtector.UserControls
             }
             catch (Exception ex)
             {
-                this.pUtils.WriteToFile(string.Format("{0} : {1}", (object)this, (object)ex.Message));
+                this.pUtils.WriteToFile(string.Format("{0} : {1}", this, ex.Message));
             }
             finally
             {

@@ -628,7 +628,7 @@ namespace ScanEngine.Core
                                 }
                                 catch (Exception ex)
                                 {
-                                    oUtilClass.WriteToFile(string.Format(" cQuarantineSpyware: QuarantineFileSystemItem: Setting attribute thread issue: {0}, Error:{1} ", (object)this, oItem.Value_1, ex.Message));
+                                    oUtilClass.WriteToFile(string.Format(" cQuarantineSpyware: QuarantineFileSystemItem: Setting attribute thread issue: {0}, Error:{1} ", this, oItem.Value_1, ex.Message));
                                 }
                                 fi.Delete();
                                 fi = null;
@@ -643,7 +643,7 @@ namespace ScanEngine.Core
                                 cWin32APIs.MoveFileExForRebootClean(oItem.Value_1);
                                 if (!bSuccess)
                                 {
-                                    oUtilClass.WriteToFile(string.Format("    cQuarantineSpyware: QuarantineFileSystemItem @ FileInfo.CopyTo (OR) FileInfo.Delete {0} :: Msg {1}", (object)this, oItem.Value_1, ex.Message));
+                                    oUtilClass.WriteToFile(string.Format("    cQuarantineSpyware: QuarantineFileSystemItem @ FileInfo.CopyTo (OR) FileInfo.Delete {0} :: Msg {1}", this, oItem.Value_1, ex.Message));
                                 }
 
                                 if (!cGlobal.bPromptNoramlReboot)
@@ -1651,7 +1651,7 @@ namespace ScanEngine.Core
                 else
                 {
                     oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + "'" + EscapeSqlValue(dr["l_valuename"].ToString()) + "'");
-                    ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_ITEM_DELETED_DUE_TO_SAME_FILE"), (object)sSpywareName), true, sSpywareName, index + 1, count);
+                    ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_ITEM_DELETED_DUE_TO_SAME_FILE"), sSpywareName), true, sSpywareName, index + 1, count);
                     DeleteSpywareFromQMasterIfBlank(spymasterid, sSpywareName);
                     return true;
                 }
@@ -1662,7 +1662,7 @@ namespace ScanEngine.Core
                     {
                         Directory.CreateDirectory(sItemSpywarePath);
                         oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + "'" + EscapeSqlValue(dr["l_valuename"].ToString()) + "'");
-                        ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_DIR_NOT_FOUND"), (object)sSpywareName), true, sSpywareName, index + 1, count);
+                        ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_DIR_NOT_FOUND"), sSpywareName), true, sSpywareName, index + 1, count);
                     }
                 }
                 else
@@ -1685,24 +1685,24 @@ namespace ScanEngine.Core
                                         Directory.Delete(RootDir, true);
                                 }
                                 oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + "'" + EscapeSqlValue(dr["l_valuename"].ToString()) + "'");
-                                ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_REG_SUCC"), (object)sSpywareName), true, sSpywareName, index + 1, count);
+                                ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_REG_SUCC"), sSpywareName), true, sSpywareName, index + 1, count);
                             }
                             else
                             {
-                                ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_FAILED_COULD_BE_ALREADY_EXIST"), (object)sSpywareName), true, sSpywareName, index + 1, count);
+                                ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_FAILED_COULD_BE_ALREADY_EXIST"), sSpywareName), true, sSpywareName, index + 1, count);
                                 bret = false;
                             }
                         }
                         else
                         {
                             oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + "'" + EscapeSqlValue(dr["l_valuename"].ToString()) + "'");
-                            ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_ITEM_SUCCESSFUL"), (object)sSpywareName), true, sSpywareName, index + 1, count);
+                            ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_ITEM_SUCCESSFUL"), sSpywareName), true, sSpywareName, index + 1, count);
                         }
                     }
                     else
                     {
                         oSQLiteFunction.deleteData(cGlobal.QUARANTINE_DELETE_BY_VALUENAME + "'" + EscapeSqlValue(dr["l_valuename"].ToString()) + "'");
-                        ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_FAILED_ZIP_NOT_FOUND"), (object)QItemType.ToString(), (object)sSpywareName), true, sSpywareName, index + 1, count);
+                        ExposeQRDelegateProperties(string.Format(cResourceManager.LoadString("MSG_RESTORE_FAILED_ZIP_NOT_FOUND"), QItemType.ToString(), sSpywareName), true, sSpywareName, index + 1, count);
                         bret = false;
                     }
                 }

@@ -60,12 +60,12 @@ namespace ScanEngine.Core
                     }
                     catch (Exception ex)
                     {
-                        this.utils.WriteToFile(string.Format("Line: 110 | Name: cResourceManager.LoadStringsFromIni() | Message: {0}", (object)ex.Message));
+                        this.utils.WriteToFile(string.Format("Line: 110 | Name: cResourceManager.LoadStringsFromIni() | Message: {0}", ex.Message));
                     }
                 }
                 // The support number is applied only after every section is loaded, so it
                 // overrides any header text the INI supplies.
-                string str = cGlobal.GetCommonAppDataRegistryValue("ASP", (object)string.Empty).ToString();
+                string str = cGlobal.GetCommonAppDataRegistryValue("ASP", string.Empty).ToString();
                 // MAINFORM_AUTODETECT_PHONE_NUMBER is written only when the header key exists; the
                 // indexer adds it if it is missing.
                 if (!string.IsNullOrEmpty(str) && cGlobal.dResStrings.ContainsKey("HEADER_STANDARD_FOR_BOTH_ROW3_DECRIPTION"))
@@ -76,7 +76,7 @@ namespace ScanEngine.Core
             }
             catch (Exception ex)
             {
-                this.utils.WriteToFile(string.Format("Line: 123 | Name: cResourceManager.LoadStringsFromIni() | Message: {0}", (object)ex.Message));
+                this.utils.WriteToFile(string.Format("Line: 123 | Name: cResourceManager.LoadStringsFromIni() | Message: {0}", ex.Message));
             }
             // Always returns true, even when loading failed; failures show up only in the log
             // file.
@@ -89,7 +89,7 @@ namespace ScanEngine.Core
         /// </summary>
         public static void SetPhoneNo()
         {
-            object commonAppDataRegistryValue = cGlobal.GetCommonAppDataRegistryValue("ASP", (object)string.Empty);
+            object commonAppDataRegistryValue = cGlobal.GetCommonAppDataRegistryValue("ASP", string.Empty);
             if (commonAppDataRegistryValue == null)
                 return;
             string str = commonAppDataRegistryValue.ToString();
@@ -314,7 +314,7 @@ namespace ScanEngine.Core
             }
             catch (Exception ex)
             {
-                this.utils.WriteToFile(string.Format("LoadStringsFromIni: (1072) Message : {0}", (object)ex.Message));
+                this.utils.WriteToFile(string.Format("LoadStringsFromIni: (1072) Message : {0}", ex.Message));
             }
             return true;
         }
@@ -357,7 +357,7 @@ namespace ScanEngine.Core
             }
             catch (Exception ex)
             {
-                this.utils.WriteToFile(string.Format("LoadListStringsFromIni: Message : {0}", (object)ex.Message));
+                this.utils.WriteToFile(string.Format("LoadListStringsFromIni: Message : {0}", ex.Message));
             }
         }
 
@@ -369,7 +369,7 @@ namespace ScanEngine.Core
                 return sKey;
             string str = cGlobal.dResStrings[sKey];
             if (str.IndexOf("<INNER_FAQ_<PRODUCT_NAME>>") != -1)
-                str = str.Replace("<INNER_FAQ_<PRODUCT_NAME>>", string.Format(cGlobal.dResStrings["LABEL_CATEGORY_QUESTION_02"], (object)cGlobal.GetProductNameFromDesc()));
+                str = str.Replace("<INNER_FAQ_<PRODUCT_NAME>>", string.Format(cGlobal.dResStrings["LABEL_CATEGORY_QUESTION_02"], cGlobal.GetProductNameFromDesc()));
             if (str.IndexOf("<PRODUCT_NAME>") != -1)
                 str = str.Replace("<PRODUCT_NAME>", cGlobal.GetProductNameFromDesc());
             if (str.IndexOf("<FALSE_ALERT_PAGE>") != -1)

@@ -217,7 +217,7 @@ namespace ScanEngine.Updator
             }
             catch (Exception ex)
             {
-                this.oUtils.WriteToFile(string.Format("Exception:{0}\nMethod:{1}", (object)this, (object)ex.Message));
+                this.oUtils.WriteToFile(string.Format("Exception:{0}\nMethod:{1}", this, ex.Message));
             }
             return bRet;
         }
@@ -556,7 +556,7 @@ namespace ScanEngine.Updator
                 }
                 catch (Exception ex)
                 {
-                    oUtils.WriteToFile(string.Format("Exception:{0}\nMethod:{1}", (object)this, (object)ex.Message));
+                    oUtils.WriteToFile(string.Format("Exception:{0}\nMethod:{1}", this, ex.Message));
                     return cEnums.eDownloadStatus.DownloadError;
                 }
                 finally
