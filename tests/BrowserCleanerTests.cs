@@ -221,7 +221,7 @@ namespace Tests
 
 
         [Fact]
-        public void Job1_ListsTheAddonsOfEveryInstalledBrowser()
+        public void ListsTheAddonsOfEveryInstalledBrowser()
         {
             cBrowsers oBrowsers = ListAll();
 
@@ -260,7 +260,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job3_ReadsAndSetsHomePageAndSearchEngine_LeavesARunningBrowserAlone()
+        public void ReadsAndSetsHomePageAndSearchEngine_LeavesARunningBrowserAlone()
         {
             // Firefox is the program that opens .htm files.
             SetValue(Registry.CurrentUser, @"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\.htm\UserChoice", "Progid", "TestFirefoxHTML");
@@ -303,7 +303,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_HidesTheSafeAddonsOfTheWhiteListDatabase()
+        public void HidesTheSafeAddonsOfTheWhiteListDatabase()
         {
             string sWhiteList = Path.Combine(cBrowserCleanerGlobal.m_AddonWhitelistPath, cBrowserCleanerGlobal.m_AddonWhitelistFileName);
             bool bExisted = File.Exists(sWhiteList);
@@ -408,7 +408,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job2_DisableBacksUpAndRemovesOrSwitchesOff_EnableSwitchesBackOn()
+        public void DisableBacksUpAndRemovesOrSwitchesOff_EnableSwitchesBackOn()
         {
             frmAddonsNewUI oForm = new frmAddonsNewUI();
             oForm.ScanAddons(false);
@@ -457,7 +457,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_CleanInfectionsOpensTheTrialNagForAnUnregisteredCopy()
+        public void CleanInfectionsOpensTheTrialNagForAnUnregisteredCopy()
         {
             frmAddonsNewUI oForm = OpenForm();
             try
@@ -478,7 +478,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job6_OpensTheTreeOfBrowsersAndAddons_ApplySetsTheHomePage()
+        public void OpensTheTreeOfBrowsersAndAddons_ApplySetsTheHomePage()
         {
             frmAddonsNewUI oForm = OpenForm();
             try
@@ -506,13 +506,13 @@ namespace Tests
         }
 
         [Fact]
-        public void Job7_ApplySwitchesOffAndOnAsTheCodeGoes_KeepsItsDatabaseEncrypted()
+        public void ApplySwitchesOffAndOnAsTheCodeGoes_KeepsItsDatabaseEncrypted()
         {
             // (Chrome's backup and removal stop at a profile whose Preferences is not JSON.)
             File.Delete(Path.Combine(sLocal, "Google", "Chrome", "User Data", "Profile 1", "Preferences"));
             string sPrefs = Path.Combine(sFirefoxProfile, "prefs.js");
             string[] asBackupsBefore = Directory.GetFiles(cBrowserCleanerGlobal.sRegistryBackupPath);
-            // (reg.exe from the current directory, as in Job8.)
+            // (reg.exe from the current directory, as in HelperObjectKeyIsExportedAndImportedBackByRegExe.)
             string sOldDirectory = Environment.CurrentDirectory;
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             frmAddonsNewUI oForm = OpenForm();
@@ -554,7 +554,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job8_HelperObjectKeyIsExportedAndImportedBackByRegExe()
+        public void HelperObjectKeyIsExportedAndImportedBackByRegExe()
         {
             string sBackup = Path.Combine(sTemp, "bho.reg");
             // reg.exe is started by name from the current directory: the stand-in of stubs/reg

@@ -151,9 +151,8 @@ namespace Tests
 
         #endregion
 
-        // Job 3
         [Fact]
-        public void Job3_DetailsListTheItem_FalsePositiveReachesTheWebService_WindowsSettingsOpenTheirDialog()
+        public void DetailsListTheItem_FalsePositiveReachesTheWebService_WindowsSettingsOpenTheirDialog()
         {
             string sStore = Path.Combine(m_sDir, "webservice");
             Directory.CreateDirectory(sStore);
@@ -241,9 +240,8 @@ namespace Tests
             Assert.Contains("user%40example.com", sReport);
         }
 
-        // Job 4
         [Fact]
-        public void Job4_AddToIgnoreList_StopsAtTheHiddenIgnoreListStrings_ResultsStay()
+        public void AddToIgnoreList_StopsAtTheHiddenIgnoreListStrings_ResultsStay()
         {
             OnMain(() =>
             {
@@ -259,9 +257,8 @@ namespace Tests
             });
         }
 
-        // Job 5
         [Fact]
-        public void Job5_ExportLog_WritesTheReportThroughItsStyleSheet()
+        public void ExportLog_WritesTheReportThroughItsStyleSheet()
         {
             // the style sheet ships beside the program; the screen reads it where an installer puts it
             string sXsl = Path.Combine(new CUtils().getCommonAppDataApplicationPath(), "Log.Xsl");
@@ -296,9 +293,8 @@ namespace Tests
             Assert.Contains(m_sListed, sPage);
         }
 
-        // Job 6
         [Fact]
-        public void Job6_CleanOnTheTrialPath_QuarantinesTheCheckedItems_ThenTheFinishScreen()
+        public void CleanOnTheTrialPath_QuarantinesTheCheckedItems_ThenTheFinishScreen()
         {
             string sEicar = Path.Combine(m_sDir, "eicar.com"), sTool = Path.Combine(m_sDir, "tool.exe");
             List<Type> lstNags = new List<Type>();

@@ -125,7 +125,6 @@ namespace Tests
             return new cLanguageSettings("en", "en", "English", "English.ini", string.Empty, 0, cEnums.LanguageIdentifier.Lang_English, null, "{0}: {1}");
         }
 
-        // Job 1
         [Fact]
         public void AddStartupProgram_AddsThroughTheStartupManager_EmptyPathRefused()
         {
@@ -161,7 +160,6 @@ namespace Tests
             Assert.Equal(sAgent, new cStartupManager().GetStatupInfo().Single(p => p.Item == "DialogsTestAgent").FilePath);
         }
 
-        // Job 2
         [Fact]
         public void StartupViewDetails_ShowsTheEntryAsTheListReadsIt()
         {
@@ -192,7 +190,6 @@ namespace Tests
             oClean.Close();
         }
 
-        // Job 3
         [Fact]
         public void SubmitFeedback_FalsePositiveReachesTheWebService_OversizedSampleRefused()
         {
@@ -246,7 +243,6 @@ namespace Tests
             }
         }
 
-        // Job 6
         [Fact]
         public void LicenceNags_EachActionDoesWhatItsHandlerWrites_NonePassesTheLicenceCheck()
         {
@@ -321,7 +317,6 @@ namespace Tests
             Assert.False(APIControllerNew.nRegistered);
         }
 
-        // Job 7
         [Fact]
         public void CreateResourceFile_ListsTheFilesItLooksFor()
         {
@@ -358,7 +353,6 @@ namespace Tests
             oNone.Close();
         }
 
-        // Job 4
         [Fact]
         public void ShieldToast_BlockRevertsTheHostsFile_AllowKeepsIt()
         {
@@ -438,7 +432,6 @@ namespace Tests
             }
         }
 
-        // Job 5
         [Fact]
         public void WindowsSettings_ListsTheScansResults_AndTheEnginesFixChangesThem()
         {

@@ -142,7 +142,7 @@ namespace Tests
         #endregion
 
         [Fact]
-        public void Job1_QuickScanListsTheEicarFileWithItsNameAndThreatLevel()
+        public void QuickScanListsTheEicarFileWithItsNameAndThreatLevel()
         {
             string sEicar = MakeFile("quick/eicar.com", EICAR);
             string sClean = MakeFile("quick/readme.txt", "nothing to see");
@@ -163,7 +163,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job2_DeepAndCustomScansFindByContentPathAndFolder()
+        public void DeepAndCustomScansFindByContentPathAndFolder()
         {
             MakeFile("a/eicar.com", EICAR);
             string sListedFile = MakeFile("b/tool.exe", "a harmless file listed by its path");
@@ -194,7 +194,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job3_RegistryScanFindsAListedKeyAndValue()
+        public void RegistryScanFindsAListedKeyAndValue()
         {
             using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(m_sRegKey + @"\badkey"))
                 oKey.SetValue("inside", "1");
@@ -236,7 +236,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_MemoryScanFindsARunningProcessWhoseFileIsListed()
+        public void MemoryScanFindsARunningProcessWhoseFileIsListed()
         {
             string sProgram = Path.Combine(m_sDir, "aspmem_sleep");
             // A copy of sleep made unique by trailing bytes, so no other running sleep matches it.
@@ -262,7 +262,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job6_WindowsSettingsScanReportsTheEntriesWhoseValueIsSet()
+        public void WindowsSettingsScanReportsTheEntriesWhoseValueIsSet()
         {
             using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(m_sRegKey + @"\policies\system"))
             {
@@ -287,7 +287,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job7_ListedFileInsideAZipIsFoundWhenCompressedFilesAreScanned()
+        public void ListedFileInsideAZipIsFoundWhenCompressedFilesAreScanned()
         {
             string sArchive = Path.Combine(m_sDir, "zip/tools.zip");
             Directory.CreateDirectory(Path.GetDirectoryName(sArchive));
@@ -310,7 +310,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job8_PauseHoldsAndAbortStopsAScanAndTheEventsFireInOrder()
+        public void PauseHoldsAndAbortStopsAScanAndTheEventsFireInOrder()
         {
             MakeFile("p/eicar.com", EICAR);
             cScanEngine oEngine = OnlyAreas(NewEngine(), true);
@@ -342,7 +342,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job9_SingleFileScanAsTheStartupManagerCallsIt()
+        public void SingleFileScanAsTheStartupManagerCallsIt()
         {
             string sEicar = MakeFile("s/startup.com", EICAR);
             string sClean = MakeFile("s/clean.exe", "clean");
@@ -364,7 +364,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_CommandLineParametersSetTheScanTypeAndAreas()
+        public void CommandLineParametersSetTheScanTypeAndAreas()
         {
             string sFolder = Path.Combine(m_sDir, "cmd");
             Directory.CreateDirectory(sFolder);

@@ -251,9 +251,8 @@ namespace Tests
 
         #endregion
 
-        // Job 1
         [Fact]
-        public void Job1_TheListShowsTheCleanedItemsBySpyware_TheHeaderChecksEveryRow()
+        public void TheListShowsTheCleanedItemsBySpyware_TheHeaderChecksEveryRow()
         {
             ScanAndClean("ListA|a/one.exe", "ListA|a/deeper/two.exe", "ListB|b/three.dll");
             OnScreen(() =>
@@ -274,9 +273,9 @@ namespace Tests
             });
         }
 
-        // Job 2, and the harmless mistake: restore with nothing checked
+        // And the harmless mistake: restore with nothing checked
         [Fact]
-        public void Job2_RestoreTheCheckedItems_FilesBackWithTheirBytes_NothingCheckedIsRefused()
+        public void RestoreTheCheckedItems_FilesBackWithTheirBytes_NothingCheckedIsRefused()
         {
             Dictionary<string, byte[]> dicFiles = ScanAndClean("RestA|r/one.exe", "RestA|r/sub/two.exe", "RestB|r/three.exe", "Kept|r/kept.exe");
             OnScreen(() =>
@@ -300,9 +299,8 @@ namespace Tests
             Assert.False(File.Exists(Path.Combine(m_sDir, "r/kept.exe")));
         }
 
-        // Job 3
         [Fact]
-        public void Job3_RemoveTheCheckedItems_TheyLeaveTheQuarantine()
+        public void RemoveTheCheckedItems_TheyLeaveTheQuarantine()
         {
             ScanAndClean("DelA|d/one.exe", "DelB|d/two.exe", "Stays|d/stays.exe");
             string sArchives = Path.Combine(new CUtils().getAppDataApplicationPath(), cGlobal.QUARANTINE_FOLDERNAME);
@@ -323,9 +321,8 @@ namespace Tests
             Assert.False(File.Exists(Path.Combine(m_sDir, "d/one.exe")));
         }
 
-        // Job 4
         [Fact]
-        public void Job4_IgnoreListTab_StopsAtTheHiddenIgnoreListStrings()
+        public void IgnoreListTab_StopsAtTheHiddenIgnoreListStrings()
         {
             OnScreen(() =>
             {
@@ -342,9 +339,8 @@ namespace Tests
             });
         }
 
-        // Job 5
         [Fact]
-        public void Job5_ScanLogsTab_ListsViewsSavesAndRemovesLogs_KeepsAutoSubmit()
+        public void ScanLogsTab_ListsViewsSavesAndRemovesLogs_KeepsAutoSubmit()
         {
             ScanAndClean("LogA|l/one.exe");
             ScanAndClean("LogB|l/two.exe", "LogB|l/three.exe");

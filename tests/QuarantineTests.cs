@@ -171,7 +171,7 @@ namespace Tests
         #endregion
 
         [Fact]
-        public void Job1_CleanQuarantinesTheFoundFilesUnderTheirSpywareNames()
+        public void CleanQuarantinesTheFoundFilesUnderTheirSpywareNames()
         {
             string sOneName = Name("CleanOne"), sTwoName = Name("CleanTwo");
             string sOne = MakeFile("clean/one.exe", Bytes("one"));
@@ -195,7 +195,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job1_RemoveOptionalSpywaresLeavesThreatLevelThree()
+        public void RemoveOptionalSpywaresLeavesThreatLevelThree()
         {
             string sPuaName = Name("Pua"), sBadName = Name("Bad");
             string sPua = MakeFile("opt/pua.exe", Bytes("pua"));
@@ -214,7 +214,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job2to4_ListRestoreAndDeleteBySpywareName()
+        public void ListRestoreAndDeleteBySpywareName()
         {
             string sAName = Name("ListA"), sBName = Name("ListB");
             byte[] arrA1 = Bytes("a1"), arrA2 = Bytes("a2"), arrB = Bytes("b");
@@ -251,7 +251,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_RegistryKeyCleanedAndRestored_ValuesCleanedAndKeptInQuarantine()
+        public void RegistryKeyCleanedAndRestored_ValuesCleanedAndKeptInQuarantine()
         {
             string sValueName = Name("RegValue"), sKeyName = Name("RegKey");
             using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(m_sRegKey + @"\run"))
@@ -324,7 +324,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job6_IgnoreListStopsAtItsHiddenStatements()
+        public void IgnoreListStopsAtItsHiddenStatements()
         {
             // The ignore list's database file, table, columns and statements are hidden strings;
             // their placeholders name a file in the app-data folder and no table or statement.

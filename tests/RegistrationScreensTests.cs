@@ -72,7 +72,6 @@ namespace Tests
             return arrOpen.OfType<T>().FirstOrDefault(f => f.Visible);
         }
 
-        // Job 1
         [Fact]
         public void Register_TypedKeyIsRefusedByTheLicenceServer_MalformedKeyCaughtFirst()
         {
@@ -123,7 +122,6 @@ namespace Tests
             }
         }
 
-        // Job 2
         [Fact]
         public void ResultRoaster_ShowsForTheUnregisteredProgramWithTheStoredCount()
         {
@@ -159,7 +157,7 @@ namespace Tests
             });
         }
 
-        // Job 2, for a registered copy that has expired: the roaster that timer's work makes
+        // For a registered copy that has expired: the roaster that timer's work makes
         [Fact]
         public void ResultRoasterExpired_ShowsItsControls_PurchaseClosesItToShowTheResults()
         {
@@ -179,7 +177,6 @@ namespace Tests
             });
         }
 
-        // Job 2
         [Fact]
         public void NormalToaster_ShowsWhenTheLastScanHasNoThreatFound_ClosesItselfAfterItsTime()
         {
@@ -226,7 +223,6 @@ namespace Tests
             });
         }
 
-        // Job 3
         [Fact]
         public void LiveSupport_OpensForEnglishWithTheStoredNumber_ClosesAndStaysShutWhenOff()
         {
@@ -266,7 +262,6 @@ namespace Tests
             }
         }
 
-        // Jobs 4 and 5
         [Fact]
         public void BuyRenewAndBundleLinks_ReachTheBrowserStart_LicenceNagsOpenFromCleanAndShield()
         {

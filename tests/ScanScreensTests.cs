@@ -212,7 +212,7 @@ namespace Tests
         #endregion
 
         [Fact]
-        public void Job1_ScansFromHomeAndStatus_ScannerShowsProgress_ResultsListWhatWasFound()
+        public void ScansFromHomeAndStatus_ScannerShowsProgress_ResultsListWhatWasFound()
         {
             // Today's scan log, as a scan that found nothing leaves it.
             cGlobal.oScanSettings.SaveLastScanLogDetails("Scan_" + DateTime.Now.ToString("dd-MMM-yyyy"), 0, 0, true, 0, 0, string.Empty);
@@ -253,7 +253,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job1_CustomScanFromHomeAndStatus_NoItemChosenStartsNone()
+        public void CustomScanFromHomeAndStatus_NoItemChosenStartsNone()
         {
             SaveCustomItems(cEnums.eScanType.CustomScan);
             OnMain(() =>
@@ -286,7 +286,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job2_StopARunningScan_AfterTheConfirmation()
+        public void StopARunningScan_AfterTheConfirmation()
         {
             // Enough files for the scan to be under way when the stop is asked for.
             for (int i = 0; i < 3000; i++)
@@ -331,7 +331,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job7_LastScanResults_ShowThePreviousScan()
+        public void LastScanResults_ShowThePreviousScan()
         {
             OnMain(() =>
             {
@@ -363,7 +363,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job8_ShutDownOrRestartChosen_AfterTheScanReachesSystemShutDown()
+        public void ShutDownOrRestartChosen_AfterTheScanReachesSystemShutDown()
         {
             // Under Mono, SystemShutDown's WMI class cannot be made (NotImplementedException,
             // caught and logged there): the call is reached and nothing is shut down.

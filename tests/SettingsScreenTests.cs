@@ -20,7 +20,7 @@ using WeeklyTrigger = Microsoft.Win32.TaskScheduler.WeeklyTrigger;
 namespace Tests
 {
     /// <summary>
-    /// The settings screen (issue 17) as the page drives it: frmMain made as Program.Main makes it,
+    /// The settings screen as the page drives it: frmMain made as Program.Main makes it,
     /// ShowScreen(5, tab), then ucSettings' handlers. Message boxes are answered as a user would;
     /// the Task Scheduler stand-in keeps its tasks in a folder of the test's own (XDG_DATA_HOME).
     /// </summary>
@@ -155,7 +155,7 @@ namespace Tests
         #endregion
 
         [Fact]
-        public void Job1_CustomScanSetup_SavedAndReadByTheNextCustomScan()
+        public void CustomScanSetup_SavedAndReadByTheNextCustomScan()
         {
             string sFolder = Path.Combine(m_sTemp, "scan me");
             Directory.CreateDirectory(sFolder);
@@ -208,7 +208,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job2_Exclusions_AddedAndDeletedAsFarAsTheHiddenIgnoreListLets()
+        public void Exclusions_AddedAndDeletedAsFarAsTheHiddenIgnoreListLets()
         {
             string sFolder = Path.Combine(m_sTemp, "skip me"), sFile = Path.Combine(m_sTemp, "skip.txt");
             Directory.CreateDirectory(sFolder);
@@ -236,7 +236,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job3_ScheduledScan_WeeklyKeptAndReadAfterARestart_ChangedAndDeleted()
+        public void ScheduledScan_WeeklyKeptAndReadAfterARestart_ChangedAndDeleted()
         {
             TaskService oTasks = new TaskService();
             RunSettings((oMain, oSet) =>
@@ -302,7 +302,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_GeneralSettings_SavedAndShownAgain_LanguageChangeSavedForTheRestart()
+        public void GeneralSettings_SavedAndShownAgain_LanguageChangeSavedForTheRestart()
         {
             RunSettings((oMain, oSet) =>
             {
@@ -313,7 +313,7 @@ namespace Tests
                 Check(oSet, "cCbxGenScanCompressedFiles", bCompressed);
                 Get<ComboBox>(oSet, "cRbMinimizedAction").SelectedIndex = Convert.ToInt32(bExit);
                 Assert.Equal(new[] { "SETTINGSSAVEDSETTINGS" }, Answering(DialogResult.OK, () => Call(oSet, "SaveSettings", null, EventArgs.Empty)));
-                // Schedule page: auto scan (auto launch and product messages are tasks: job 7).
+                // Schedule page: auto scan (auto launch and product messages are tasks: ProductMessagesAndAutoLaunch_GoToTheSchedulerThroughSchtasks).
                 oSet.cTabSchedule_Click(null, null);
                 Check(oSet, "cCbxAutoScan", true);
                 Assert.Equal(new[] { "193" }, Save(oSet));
@@ -373,7 +373,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_UpdateNow_StoppedThenInstalledThenUpToDate()
+        public void UpdateNow_StoppedThenInstalledThenUpToDate()
         {
             UnpackDatabase();
             string sServed = Path.Combine(m_sTemp, "served"), sSample = Path.Combine(m_sTemp, "sample.bin");
@@ -432,7 +432,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job6_ProxySettings_SavedShownAfterARestartAndUsedByTheUpdateCheck()
+        public void ProxySettings_SavedShownAfterARestartAndUsedByTheUpdateCheck()
         {
             RunSettings((oMain, oSet) =>
             {
@@ -480,7 +480,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job7_ProductMessagesAndAutoLaunch_GoToTheSchedulerThroughSchtasks()
+        public void ProductMessagesAndAutoLaunch_GoToTheSchedulerThroughSchtasks()
         {
             TaskService oTasks = new TaskService();
             RunSettings((oMain, oSet) =>

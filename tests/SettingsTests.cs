@@ -57,7 +57,6 @@ namespace Tests
             return Path.Combine(Path.GetDirectoryName(typeof(SettingsTests).Assembly.Location), sName);
         }
 
-        // Job 1
         [Fact]
         public void GeneralSettings_SavedAndReadBack()
         {
@@ -94,7 +93,6 @@ namespace Tests
                 Assert.Equal(cGlobal.DB_SQL_DEFAULT, oKey.GetValue(cGlobal.PRODUCT_REG_KEY_NAME5));
         }
 
-        // Job 2
         [Fact]
         public void CustomScanSettingsAndItems_SavedAndReadBack()
         {
@@ -132,7 +130,6 @@ namespace Tests
             Assert.Equal(cEnums.eScanType.QuickScan, cGlobal.oScanParams.ScanType);
         }
 
-        // Job 3
         [Fact]
         public void ProxySettings_SavedAndReadBack()
         {
@@ -158,7 +155,6 @@ namespace Tests
             Assert.NotEqual(new Uri("http://127.0.0.1:3128/"), oRead.LoadProxySettings().Address);
         }
 
-        // Job 4
         [Fact]
         public void ShieldSettingsAndEvents_SavedListedAndDeleted()
         {
@@ -185,7 +181,6 @@ namespace Tests
             Assert.Equal(cEnums.eShieldType.IEHomePageMonitor, new cScanSettings().ShieldEventList.Single().ShieldType);
         }
 
-        // Job 5
         [Fact]
         public void ScanHistory_SavedListedAndDeleted()
         {
@@ -226,7 +221,6 @@ namespace Tests
             Assert.DoesNotContain("scan2", rows);
         }
 
-        // Job 6
         [Fact]
         public void RegistrySettings_SaveSettingsPersistsLicenceAndLastScan()
         {
@@ -253,7 +247,6 @@ namespace Tests
             Assert.Null(cGlobal.GetUserAppDataRegistryValue(cRegistrySettings.REGSTR_LAST_SCAN_RESULTS));
         }
 
-        // Job 7
         [Fact]
         public void LanguageStrings_LoadedFromTheIniFiles()
         {
@@ -282,7 +275,6 @@ namespace Tests
             }
         }
 
-        // Job 8
         [Fact]
         public void ScheduledScan_CreatedAppliedEnabledDisabledAndDeleted()
         {
@@ -341,7 +333,6 @@ namespace Tests
             return condition();
         }
 
-        // Job 9
         [Fact]
         public void SingleInstance_SecondStartSeesTheFirst()
         {

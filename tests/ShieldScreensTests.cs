@@ -174,7 +174,6 @@ namespace Tests
 
         #endregion
 
-        // Job 1
         [Fact]
         public void HostsShield_ChangeRaisesTheToast_BlockReverts_AllowKeeps()
         {
@@ -233,7 +232,6 @@ namespace Tests
             });
         }
 
-        // Job 2
         [Fact]
         public void HomePageShield_ChangeOfTheStartPageRaisesTheToast_BlockSetsItBack()
         {
@@ -268,7 +266,6 @@ namespace Tests
             });
         }
 
-        // Job 3
         [Fact]
         public void ShieldToggle_Unregistered_OpensTheShieldTrial_SettingStaysOff()
         {
@@ -292,7 +289,7 @@ namespace Tests
             });
         }
 
-        // Job 4, its harmless mistake
+        // Its harmless mistake
         [Fact]
         public void RemoveEvents_NothingChecked_AsksForASelectionAndKeepsTheEvents()
         {
@@ -310,7 +307,6 @@ namespace Tests
             });
         }
 
-        // Job 5
         [Fact]
         public void StartupManagerTab_ListsDisablesEnablesRemovesAddsAndMarksTheInfected()
         {
@@ -379,7 +375,7 @@ namespace Tests
             });
         }
 
-        // Job 5: the details of listed entries, after the grid has painted their icons
+        // The details of listed entries, after the grid has painted their icons
         [Fact]
         public void StartupManagerTab_DetailsShowEachEntryAfterTheGridIsPainted()
         {
@@ -410,7 +406,6 @@ namespace Tests
             });
         }
 
-        // Job 6
         [Fact]
         public void BrowserAddonManagerButton_OpensTheManager_ThenTheRegistrationNagWhenAsked()
         {

@@ -74,7 +74,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job1_StartWithoutArguments_MainWindowUpAndLogged()
+        public void StartWithoutArguments_MainWindowUpAndLogged()
         {
             StartsAndStaysUp("Software Initilialized without Parameters");
         }
@@ -105,7 +105,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job1_MainWindow_SplashClosesHomeOnTopTrayHasOpenAndExit()
+        public void MainWindow_SplashClosesHomeOnTopTrayHasOpenAndExit()
         {
             RunMain(new string[0], oMain =>
             {
@@ -124,13 +124,13 @@ namespace Tests
         }
 
         [Fact]
-        public void Job3_UninstallSwitch_CleansUpAndEndsWithCodeOne()
+        public void UninstallSwitch_CleansUpAndEndsWithCodeOne()
         {
             EndsWithCodeOne("&u");
         }
 
         [Fact]
-        public void Job3_InitSwitch_TakesTheAutoLaunchPath()
+        public void InitSwitch_TakesTheAutoLaunchPath()
         {
             // With AutoLaunch off and the copy unregistered, the launch from Windows start asks for
             // activation and ends.
@@ -150,7 +150,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job3_SilentSwitch_StartsWithTheTrayIconHidden()
+        public void SilentSwitch_StartsWithTheTrayIconHidden()
         {
             bool bBundleTimer = false;
             RunMain(new[] { "&s" }, oMain =>
@@ -163,7 +163,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job3_SilentSwitch_EndsWhenNoBundleRuns()
+        public void SilentSwitch_EndsWhenNoBundleRuns()
         {
             // The bundle timer's check: silent, hidden and no bundle program running ends the program.
             EndsWithCodeOne("&s");
@@ -171,7 +171,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job3_LastScanResultsAndSchedule_Logged()
+        public void LastScanResultsAndSchedule_Logged()
         {
             foreach (string sSwitch in new[] { "-lastscanresults", "-schedule" })
             {
@@ -185,7 +185,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job2_QuickAndDeepScanSwitches_ScanAtStartAndShowWhatWasFound()
+        public void QuickAndDeepScanSwitches_ScanAtStartAndShowWhatWasFound()
         {
             // The quick scan's folder and the deep scan's stored items: a folder with EICAR in it
             // (in lower case: the engine lower-cases the paths it scans).
@@ -250,7 +250,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job3_LastScanResultsScheduleAndQuarantine_OpenTheirScreens()
+        public void LastScanResultsScheduleAndQuarantine_OpenTheirScreens()
         {
             RunOnce(() =>
             {
@@ -273,7 +273,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_GlobalKey_IsRefusedAndTheCopyStaysUnregistered()
+        public void GlobalKey_IsRefusedAndTheCopyStaysUnregistered()
         {
             using (new ReplacementServer("licence.py", 58085))
             {
@@ -289,7 +289,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_SecondStart_RunsItsOwnCopy()
+        public void SecondStart_RunsItsOwnCopy()
         {
             // Mono's named mutex is seen by its own process only: the second start cannot see the
             // first, so it runs as a copy of its own rather than handing its switches over.
@@ -316,7 +316,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job6_ShowScreen_ShowsEachNamedScreen()
+        public void ShowScreen_ShowsEachNamedScreen()
         {
             RunMain(new string[0], oMain =>
             {
@@ -336,7 +336,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job7_ClosingTheWindow_GoesToTheTray()
+        public void ClosingTheWindow_GoesToTheTray()
         {
             RunMain(new string[0], oMain =>
             {
@@ -390,7 +390,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job7_ExitFromTheTrayMenu_EndsTheProgram()
+        public void ExitFromTheTrayMenu_EndsTheProgram()
         {
             try
             {
@@ -413,7 +413,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job7_LanguageChange_AsksBeforeItRestarts()
+        public void LanguageChange_AsksBeforeItRestarts()
         {
             // Yes saves the language and calls Application.Restart (under Mono: mono with the same
             // arguments) and Environment.Exit, which would end this test's process: followed
@@ -440,7 +440,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job8_Timers_UpdateCheckInTheTray_LicenceRecheckRefused_ResultRoaster()
+        public void Timers_UpdateCheckInTheTray_LicenceRecheckRefused_ResultRoaster()
         {
             using (new ReplacementServer("update.py", 58087, "--folder \"" + Directory.CreateDirectory(Path.Combine(m_sHome, "served")).FullName + "\""))
             using (new ReplacementServer("licence.py", 58085))

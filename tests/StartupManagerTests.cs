@@ -73,7 +73,6 @@ namespace Tests
             CreateTask("NightlyBackup", new DailyTrigger(), Program("backup.exe"), null);
         }
 
-        // Job 1
         [Fact]
         public void GetStatupInfo_ListsTheLogonTasks()
         {
@@ -95,7 +94,6 @@ namespace Tests
             Assert.False(oSync.InvalidPath);
         }
 
-        // Jobs 2 and 3
         [Fact]
         public void DisableItem_ThenEnableItem_TaskIsKeptAndBackAsItWas()
         {
@@ -127,7 +125,6 @@ namespace Tests
             Assert.Equal(cSMGlobal.eResult.ITEMEXISTS, new cStartupManager().EnableItem(oItem));
         }
 
-        // Job 4
         [Fact]
         public void RemoveItem_TaskIsGone()
         {
@@ -141,7 +138,6 @@ namespace Tests
                 Assert.Null(service.GetTask("TrayHelper"));
         }
 
-        // Job 5
         [Fact]
         public void AddInStartupList_RunOnceProgramsLandInTheRunOnceKey_RunProgramStartsAtLogon()
         {

@@ -147,7 +147,7 @@ public class UpdateTests : IDisposable
     #endregion
 
     [Fact]
-    public void Job1_UpToDate_NothingIsDownloaded()
+    public void UpToDate_NothingIsDownloaded()
     {
         // The folder holds the update the program already has, and a setup of its own version.
         MakeUpdate("spyware_1", 1);
@@ -168,7 +168,7 @@ public class UpdateTests : IDisposable
     }
 
     [Fact]
-    public void Job2_NewerDatabase_IsDownloadedResumedCheckedMergedAndFindsTheNewFile()
+    public void NewerDatabase_IsDownloadedResumedCheckedMergedAndFindsTheNewFile()
     {
         string sSample = MakeFile("sample.bin", "a sample only the new signatures list");
         ulong nSignature = Md5SignatureOf(sSample);
@@ -222,7 +222,7 @@ public class UpdateTests : IDisposable
     }
 
     [Fact]
-    public void Job2_TwoNewerUpdates_AreBothInstalled()
+    public void TwoNewerUpdates_AreBothInstalled()
     {
         // Both are downloaded into the same folder before the first is installed.
         MakeUpdate("spyware_2", 2, 2222);
@@ -240,7 +240,7 @@ public class UpdateTests : IDisposable
     }
 
     [Fact]
-    public void Job3_DownloadWhoseHashDoesNotMatch_IsRefused()
+    public void DownloadWhoseHashDoesNotMatch_IsRefused()
     {
         string sSample = MakeFile("sample.bin", "listed by an update that arrives damaged");
         ulong nSignature = Md5SignatureOf(sSample);
@@ -262,7 +262,7 @@ public class UpdateTests : IDisposable
     }
 
     [Fact]
-    public void Job4_ProgramUpdate_IsReportedAsTheReplySays()
+    public void ProgramUpdate_IsReportedAsTheReplySays()
     {
         File.WriteAllText(Path.Combine(m_sServed, "setup_9.0.0.1.exe"), "the program's next setup");
         MakeUpdate("spyware_2", 2);
@@ -284,7 +284,7 @@ public class UpdateTests : IDisposable
     }
 
     [Fact]
-    public void Job5_YaraScanPathList_IsDownloadedWhereTheScanReadsIt()
+    public void YaraScanPathList_IsDownloadedWhereTheScanReadsIt()
     {
         // No server: the scan goes on without a list.
         new cScanEngine().LoadYaraScanPathsFromIni();
@@ -301,7 +301,7 @@ public class UpdateTests : IDisposable
     }
 
     [Fact]
-    public void Job6_TheAlternativeUpdaterChecksTheSameServer()
+    public void TheAlternativeUpdaterChecksTheSameServer()
     {
         // cXUpdator reads sections of its own (cAlroTra); the server's reply has none of them.
         Assert.Equal(cEnums.eUpdateStatus.ConnectionError, new cXUpdator().CheckForUpdate(false));
