@@ -14,9 +14,10 @@ namespace AdvancedSystemProtector
                 oUtils.ClearTempDir();
 
                 ScanEngine.Core.AutoResponse.RefreshTaskbarNotificationArea();
-                // The method is re-entered from DocumentCompleted. It returns early while a scan,
-                // an update or a disabled-controls state is active, so the page reload it triggers
-                // cannot restart startup work in the middle of an operation.
+                // The method runs again when a second start hands over its switches
+                // (SingleInstance_OnMessageReceivedEvent). It returns early while a scan, an update
+                // or a disabled-controls state is active, so that cannot restart startup work in the
+                // middle of an operation.
                 if (ScanEngine.cGlobal.b_SCAN_STARTED || ScanEngine.cGlobal.b_UPDATER_RUNNING || ScanEngine.cGlobal.b_CONTROLS_DISABLED)
                 {
                     return;
@@ -30,9 +31,8 @@ namespace AdvancedSystemProtector
                 webMainWindow.WebBrowserShortcutsEnabled = false;
                 webMainWindow.ObjectForScripting = this;
                 webMainWindow.ScriptErrorsSuppressed = ScanEngine.cGlobal.SUPPRESS_SCRIPT_ERRORS;
-                // Setting DocumentText loads a new page, and DocumentCompleted fires again
-                // afterward. The guard above is what stops that second call from repeating the
-                // whole startup.
+                // Setting DocumentText loads a new page; its DocumentCompleted goes to
+                // webMainWindow_DocumentCompleted, not back here.
                 webMainWindow.DocumentText = Properties.Resources.mainscreen;
 
                 
