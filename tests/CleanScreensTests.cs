@@ -136,7 +136,7 @@ namespace Tests
             int nDone = ((cWebBrowser.cPage)(object)m_oMain.oScannerUI.webScaner.Document).ScriptCalls.Count(x => x.Key == "ScanResult");
             m_oMain.oHomeUI.LoadBaseScanner(false);
             Assert.True(WaitFor(() => !cGlobal.b_SCAN_STARTED && ((cWebBrowser.cPage)(object)m_oMain.oScannerUI.webScaner.Document).ScriptCalls.Count(x => x.Key == "ScanResult") > nDone));
-            Assert.True(WaitFor(() => !((System.ComponentModel.BackgroundWorker)Field(m_oMain, "bgWorker3")).IsBusy && !cGlobal.b_CONTROLS_DISABLED));
+            Assert.True(WaitFor(() => !((System.ComponentModel.BackgroundWorker)Field(m_oMain, "bgwScan")).IsBusy && !cGlobal.b_CONTROLS_DISABLED));
             Page.ScriptCalls.Clear();
             m_oMain.oScanStatus.LoadBaseLastScanResults();
             Assert.True(m_oMain.oResultScreenUI.Visible);
@@ -311,7 +311,7 @@ namespace Tests
                     lstNags.Add(oNag.GetType());
                     oNag.BeginInvoke(oNag is Free24HoursCleanNag ? new MethodInvoker(((Free24HoursCleanNag)oNag).Start24FreeClean) : new MethodInvoker(oNag.Close));
                 };
-                System.ComponentModel.BackgroundWorker oClean = (System.ComponentModel.BackgroundWorker)Field(m_oMain, "bgWorker4");
+                System.ComponentModel.BackgroundWorker oClean = (System.ComponentModel.BackgroundWorker)Field(m_oMain, "bgwCleanSpyware");
 
                 // nothing checked: the screen asks for one, nothing is cleaned
                 Tick("chkAll", false);

@@ -197,7 +197,7 @@ namespace Tests
 
         private System.ComponentModel.BackgroundWorker ScanWorker
         {
-            get { return (System.ComponentModel.BackgroundWorker)typeof(frmMain).GetField("bgWorker3", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_oMain); }
+            get { return (System.ComponentModel.BackgroundWorker)typeof(frmMain).GetField("bgwScan", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_oMain); }
         }
 
         /// <summary>The scan-status page's choice of scan, as its check boxes hold it.</summary>

@@ -201,7 +201,7 @@ namespace Tests
                 Answering(DialogResult.OK, () =>
                 {
                     oMain.oScannerUI.oScanEngine.AbortScan = true;
-                    WaitFor(() => !Get<System.ComponentModel.BackgroundWorker>(oMain, "bgWorker3").IsBusy, 20);
+                    WaitFor(() => !Get<System.ComponentModel.BackgroundWorker>(oMain, "bgwScan").IsBusy, 20);
                 });
                 cGlobal.b_SCAN_STARTED = false;
             });

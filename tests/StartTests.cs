@@ -421,7 +421,7 @@ namespace Tests
             RunMain(new string[0], oMain =>
             {
                 string sCode = cGlobal.oScanSettings.LanguageCode;
-                ContextMenuStrip oLanguages = (ContextMenuStrip)typeof(frmMain).GetField("ctxMenu1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oMain);
+                ContextMenuStrip oLanguages = (ContextMenuStrip)typeof(frmMain).GetField("cmsLanguageBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oMain);
                 oMain.ShowLanguageList();
                 int nAsked = 0;
                 // A click on another language than the one in use (the menu's ItemClicked).

@@ -31,14 +31,14 @@ namespace AdvancedSystemProtector
             this.mnuSeparator = new System.Windows.Forms.ToolStripSeparator();
             this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuShowProgress = new System.Windows.Forms.ToolStripMenuItem();
-            this.ctxMenu1 = new System.Windows.Forms.ContextMenuStrip(this.components);
-            this.bgWorker1 = new System.ComponentModel.BackgroundWorker();
-            this.bgWorker2 = new System.ComponentModel.BackgroundWorker();
-            this.bgWorker3 = new System.ComponentModel.BackgroundWorker();
-            this.bgWorker4 = new System.ComponentModel.BackgroundWorker();
-            this.bgWorker5 = new System.ComponentModel.BackgroundWorker();
-            this.bgWorker6 = new System.ComponentModel.BackgroundWorker();
-            this.bgWorker7 = new System.ComponentModel.BackgroundWorker();
+            this.cmsLanguageBar = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.bgwClickUpdate = new System.ComponentModel.BackgroundWorker();
+            this.bgwDownloadUpdates = new System.ComponentModel.BackgroundWorker();
+            this.bgwScan = new System.ComponentModel.BackgroundWorker();
+            this.bgwCleanSpyware = new System.ComponentModel.BackgroundWorker();
+            this.bgwCleanOptionalItems = new System.ComponentModel.BackgroundWorker();
+            this.bgwAutoUpdateChecker = new System.ComponentModel.BackgroundWorker();
+            this.bgwAutoExpireChecker = new System.ComponentModel.BackgroundWorker();
             this.NotifyIconContextMenu.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -98,44 +98,44 @@ namespace AdvancedSystemProtector
             this.mnuShowProgress.Visible = false;
             this.mnuShowProgress.Click += new System.EventHandler(this.closeToolStripMenu_Click);
             // 
-            // ctxMenu1
+            // cmsLanguageBar
             // 
-            this.ctxMenu1.Name = "ctxMenu1";
-            this.ctxMenu1.Size = new System.Drawing.Size(61, 4);
-            this.ctxMenu1.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.cmsLanguageBar_ItemClicked);
+            this.cmsLanguageBar.Name = "cmsLanguageBar";
+            this.cmsLanguageBar.Size = new System.Drawing.Size(61, 4);
+            this.cmsLanguageBar.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.cmsLanguageBar_ItemClicked);
             // 
-            // bgWorker1
+            // bgwClickUpdate
             // 
-            this.bgWorker1.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwClickUpdate_DoWork);
+            this.bgwClickUpdate.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwClickUpdate_DoWork);
             // 
-            // bgWorker2
+            // bgwDownloadUpdates
             // 
-            this.bgWorker2.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwDownloadUpdates_DoWork);
-            this.bgWorker2.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.bgwDownloadUpdates_RunWorkerCompleted);
+            this.bgwDownloadUpdates.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwDownloadUpdates_DoWork);
+            this.bgwDownloadUpdates.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.bgwDownloadUpdates_RunWorkerCompleted);
             // 
-            // bgWorker3
+            // bgwScan
             // 
-            this.bgWorker3.WorkerSupportsCancellation = true;
-            this.bgWorker3.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwScan_DoWork);
-            this.bgWorker3.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.bgwScan_RunWorkerCompleted);
+            this.bgwScan.WorkerSupportsCancellation = true;
+            this.bgwScan.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwScan_DoWork);
+            this.bgwScan.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.bgwScan_RunWorkerCompleted);
             // 
-            // bgWorker4
+            // bgwCleanSpyware
             // 
-            this.bgWorker4.DoWork += new System.ComponentModel.DoWorkEventHandler(this.BackgroundWorker_Cleanspyware_DoWork);
-            this.bgWorker4.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.BackgroundWorker_Cleanspyware_RunWorkerCompleted);
+            this.bgwCleanSpyware.DoWork += new System.ComponentModel.DoWorkEventHandler(this.BackgroundWorker_Cleanspyware_DoWork);
+            this.bgwCleanSpyware.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.BackgroundWorker_Cleanspyware_RunWorkerCompleted);
             // 
-            // bgWorker5
+            // bgwCleanOptionalItems
             // 
-            this.bgWorker5.DoWork += new System.ComponentModel.DoWorkEventHandler(this.BackgroundWorker_Cleanspyware_DoWork);
-            this.bgWorker5.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.BackgroundWorker_Cleanspyware_RunWorkerCompleted);
+            this.bgwCleanOptionalItems.DoWork += new System.ComponentModel.DoWorkEventHandler(this.BackgroundWorker_Cleanspyware_DoWork);
+            this.bgwCleanOptionalItems.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.BackgroundWorker_Cleanspyware_RunWorkerCompleted);
             // 
-            // bgWorker6
+            // bgwAutoUpdateChecker
             // 
-            this.bgWorker6.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwAutoUpdateChecker_DoWork);
+            this.bgwAutoUpdateChecker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwAutoUpdateChecker_DoWork);
             // 
-            // bgWorker7
+            // bgwAutoExpireChecker
             // 
-            this.bgWorker7.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwAutoExpireChecker_DoWork);
+            this.bgwAutoExpireChecker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgwAutoExpireChecker_DoWork);
             // 
             // frmMain
             // 

@@ -51,10 +51,10 @@ namespace AdvancedSystemProtector
             {
                 LoadLanguageDetails();
             }
-            ctxMenu1.Items.Clear();
+            cmsLanguageBar.Items.Clear();
             foreach (cLanguageSettings oLanguage in cGlobal.oScanSettings.LanguageDetails)
             {
-                ctxMenu1.Items.Add(oLanguage.DisplayName, oLanguage.LangFlag);
+                cmsLanguageBar.Items.Add(oLanguage.DisplayName, oLanguage.LangFlag);
             }
             LoadConfiguration();
             try
@@ -198,9 +198,9 @@ namespace AdvancedSystemProtector
         /// </summary>
         private void tmrActivation_Elapsed(object d, System.Timers.ElapsedEventArgs e)
         {
-            if (!bgWorker7.IsBusy)
+            if (!bgwAutoExpireChecker.IsBusy)
             {
-                bgWorker7.RunWorkerAsync();
+                bgwAutoExpireChecker.RunWorkerAsync();
             }
         }
 
@@ -381,9 +381,9 @@ namespace AdvancedSystemProtector
             switch (eItem)
             {
                 case cEnums.eOpenHelpMenuItem.UpdateDialog:
-                    if (!bgWorker1.IsBusy)
+                    if (!bgwClickUpdate.IsBusy)
                     {
-                        bgWorker1.RunWorkerAsync(true);
+                        bgwClickUpdate.RunWorkerAsync(true);
                     }
                     break;
                 case cEnums.eOpenHelpMenuItem.RegistrationDialog:

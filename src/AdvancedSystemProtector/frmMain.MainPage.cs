@@ -65,7 +65,7 @@ public partial class frmMain : Form
           // RunWorkerAsync throws if the worker is still running from an earlier tick; that
           // exception lands in the catch below and is only logged, so overlapping ticks are
           // skipped rather than queued.
-          this.bgWorker1.RunWorkerAsync(false);
+          this.bgwClickUpdate.RunWorkerAsync(false);
         }
       }
       catch (Exception ex)

@@ -153,9 +153,9 @@ namespace AdvancedSystemProtector
                         ScanEngine.cGlobal.oScanParams.ScanType = ScanEngine.Core.cEnums.eScanType.DeepScan;
                         if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
                         {
-                            // The argument pair { true, true } is passed to the bgWorker1 worker.
+                            // The argument pair { true, true } is passed to the bgwClickUpdate worker.
                             // When AutoUpdate is on, that worker starts in place of the scanner.
-                            bgWorker1.RunWorkerAsync(new object[] { true, true });
+                            bgwClickUpdate.RunWorkerAsync(new object[] { true, true });
                         }
                         else
                         {
@@ -171,7 +171,7 @@ namespace AdvancedSystemProtector
                         oScannerUI.UseCustomScanSettings = true;
                         if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
                         {
-                            bgWorker1.RunWorkerAsync(new object[] { true, true });
+                            bgwClickUpdate.RunWorkerAsync(new object[] { true, true });
                         }
                         else
                         {
@@ -184,7 +184,7 @@ namespace AdvancedSystemProtector
                         ScanEngine.cGlobal.oScanParams.ScanType = ScanEngine.Core.cEnums.eScanType.CustomScan;
                         if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
                         {
-                            bgWorker1.RunWorkerAsync(new object[] { true, true });
+                            bgwClickUpdate.RunWorkerAsync(new object[] { true, true });
                         }
                         else
                         {
@@ -197,7 +197,7 @@ namespace AdvancedSystemProtector
                         ScanEngine.cGlobal.oScanParams.ScanType = ScanEngine.Core.cEnums.eScanType.QuickScan;
                         if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
                         {
-                            bgWorker1.RunWorkerAsync(new object[] { true, true });
+                            bgwClickUpdate.RunWorkerAsync(new object[] { true, true });
                         }
                         else
                         {
@@ -239,11 +239,11 @@ namespace AdvancedSystemProtector
                         // are off.
                         if (ScanEngine.cGlobal.oScanSettings.AutoUpdate && ScanEngine.cGlobal.oScanSettings.AutoScan)
                         {
-                            bgWorker1.RunWorkerAsync(new object[] { true, ScanEngine.cGlobal.oScanSettings.AutoScan });
+                            bgwClickUpdate.RunWorkerAsync(new object[] { true, ScanEngine.cGlobal.oScanSettings.AutoScan });
                         }
                         else if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
                         {
-                            bgWorker2.RunWorkerAsync();
+                            bgwDownloadUpdates.RunWorkerAsync();
                         }
                         else if (ScanEngine.cGlobal.oScanSettings.AutoScan)
                         {
@@ -266,7 +266,7 @@ namespace AdvancedSystemProtector
                     ShowWindow();
                     if (ScanEngine.cGlobal.oScanSettings.AutoUpdate)
                     {
-                        bgWorker2.RunWorkerAsync();
+                        bgwDownloadUpdates.RunWorkerAsync();
                     }
                     else
                     {
@@ -342,7 +342,7 @@ namespace AdvancedSystemProtector
             {
                 // The language menu is not shown while the app is busy. It is placed 100 px from
                 // the right edge of the browser and 20 px down.
-                ctxMenu1.Show(webMainWindow, webMainWindow.Width - 100, 20);
+                cmsLanguageBar.Show(webMainWindow, webMainWindow.Width - 100, 20);
             }
         }
 
@@ -582,14 +582,14 @@ namespace AdvancedSystemProtector
                         if (ScanEngine.cGlobal.m_bRunningForPowerBundle)
                         {
                             ScanEngine.cGlobal.oScanParams.ScanType = ScanEngine.Core.cEnums.eScanType.QuickScan;
-                            bgWorker1.RunWorkerAsync(new object[] { true, true });
+                            bgwClickUpdate.RunWorkerAsync(new object[] { true, true });
                             return;
                         }
 
                         if (MessageBoxEx.Show(this, ScanEngine.Core.cResourceManager.LoadString("ExceptionNoDatabase"), ScanEngine.cGlobal.GetProductNameFromDesc() , MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
                             ScanEngine.cGlobal.oScanParams.ScanType = ScanEngine.Core.cEnums.eScanType.QuickScan;
-                            bgWorker1.RunWorkerAsync(new object[] { true, true });
+                            bgwClickUpdate.RunWorkerAsync(new object[] { true, true });
                         }
                         return;
                     }
@@ -601,7 +601,7 @@ namespace AdvancedSystemProtector
 
                     System.GC.Collect();
 
-                    if (bgWorker3.IsBusy)
+                    if (bgwScan.IsBusy)
                         return;
 
                     try
@@ -631,7 +631,7 @@ namespace AdvancedSystemProtector
                     // update or another scan while the worker runs.
                     DiableEnableControls(true, 2);
 
-                    bgWorker3.RunWorkerAsync(null);
+                    bgwScan.RunWorkerAsync(null);
 
                     ShowScreen(2, 2);
                     oScannerUI.Visible = true;

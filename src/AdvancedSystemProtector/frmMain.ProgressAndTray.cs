@@ -368,12 +368,12 @@ namespace AdvancedSystemProtector
 		public void InitializeTrayAnimation()
 		{
 			this.notifyIcon.Icon = new Icon(Properties.Resources.ASP, new Size(16, 16));
-			this.m_iStep = 1;
+			this.m_iTrayAnimationStep = 1;
 			// Interval is in milliseconds: at 300 ms the three frames cycle about once every 0.9
 			// s. This method attaches a handler but does not enable the timer; StartTrayAnimation
 			// does that.
-			this.tmrBackground.Interval = 300;
-			this.tmrBackground.Elapsed += new ElapsedEventHandler(this.TrayAnimationTimerElapsed);
+			this.tmrTrayAnimation.Interval = 300;
+			this.tmrTrayAnimation.Elapsed += new ElapsedEventHandler(this.TrayAnimationTimerElapsed);
 		}
 
 		/// <summary>
@@ -382,20 +382,20 @@ namespace AdvancedSystemProtector
 		/// </summary>
 		private void TrayAnimationTimerElapsed(object d, ElapsedEventArgs e)
 		{
-			if (this.m_iStep == 1)
+			if (this.m_iTrayAnimationStep == 1)
 			{
 				this.notifyIcon.Icon = Properties.Resources._2;
-				this.m_iStep = 2;
+				this.m_iTrayAnimationStep = 2;
 				return;
 			}
-			if (this.m_iStep == 2)
+			if (this.m_iTrayAnimationStep == 2)
 			{
 				this.notifyIcon.Icon = Properties.Resources._3;
-				this.m_iStep = 3;
+				this.m_iTrayAnimationStep = 3;
 				return;
 			}
 			this.notifyIcon.Icon = Properties.Resources._1;
-			this.m_iStep = 1;
+			this.m_iTrayAnimationStep = 1;
 		}
 
 		public void StartTrayAnimation()
@@ -412,10 +412,10 @@ namespace AdvancedSystemProtector
 						sTrayText = sTrayText.Substring(0, 61) + "";
 					}
 					this.ShowNotifyIcon(3, cGlobal.GetProductNameFromDesc(), sTrayText, ToolTipIcon.Info);
-					this.m_iStep = 1;
+					this.m_iTrayAnimationStep = 1;
 					this.notifyIcon.Text = sTrayText;
 					this.notifyIcon.Visible = true;
-					this.tmrBackground.Enabled = true;
+					this.tmrTrayAnimation.Enabled = true;
 				}
 			}
 			catch (Exception exception)
@@ -428,7 +428,7 @@ namespace AdvancedSystemProtector
 		{
 			try
 			{
-				this.tmrBackground.Enabled = false;
+				this.tmrTrayAnimation.Enabled = false;
 				// After the animation stops, the tooltip shows the tray-status message while the
 				// window is hidden to the tray, and the product name otherwise.
 				this.notifyIcon.Text = (this.minimizedToTray ? cResourceManager.LoadString("APP_STATUS_TRAY_MSG") : cGlobal.GetProductNameFromDesc());
@@ -467,20 +467,20 @@ namespace AdvancedSystemProtector
 				{
 					return;
 				}
-				if (this.tmrAuxiliary == null)
+				if (this.tmrLiveUpdateMouseHover == null)
 				{
-					this.tmrAuxiliary = new System.Timers.Timer();
-					this.tmrAuxiliary.Interval = 1000;
-					this.tmrAuxiliary.Elapsed += new ElapsedEventHandler(this.LiveUpdateMouseHoverTimerProc);
+					this.tmrLiveUpdateMouseHover = new System.Timers.Timer();
+					this.tmrLiveUpdateMouseHover.Interval = 1000;
+					this.tmrLiveUpdateMouseHover.Elapsed += new ElapsedEventHandler(this.LiveUpdateMouseHoverTimerProc);
 				}
 				// The nag is shown only when the cursor is beyond x = 480 and the one-second timer
 				// is not already running, which stops it from being shown again on every hover
 				// event.
-				if (cGlobal.Y0I7lyxrCw && e.X > 480 && !this.tmrAuxiliary.Enabled)
+				if (cGlobal.Y0I7lyxrCw && e.X > 480 && !this.tmrLiveUpdateMouseHover.Enabled)
 				{
 					this.ShowLiveSupportNag();
-					this.tmrAuxiliary.Start();
-					this.tmrAuxiliary.Enabled = true;
+					this.tmrLiveUpdateMouseHover.Start();
+					this.tmrLiveUpdateMouseHover.Enabled = true;
 				}
 			}
 			catch (Exception exception)
@@ -493,10 +493,10 @@ namespace AdvancedSystemProtector
 		{
 			try
 			{
-				if (this.tmrAuxiliary != null)
+				if (this.tmrLiveUpdateMouseHover != null)
 				{
-					this.tmrAuxiliary.Stop();
-					this.tmrAuxiliary.Enabled = false;
+					this.tmrLiveUpdateMouseHover.Stop();
+					this.tmrLiveUpdateMouseHover.Enabled = false;
 				}
 			}
 			catch (Exception exception)

@@ -377,7 +377,7 @@ namespace AdvancedSystemProtector
             int mOptionalItems = oScannerUI.oScanEngine.DFinalResultList.Count(eachFoundItemsByName => eachFoundItemsByName.Value[0].DisplayValue.CompareTo("Start") == 0);
             if (ScanEngine.cGlobal.bCleanOptionalItems && mOptionalItems > 0)
             {
-                bgWorker5.RunWorkerAsync();
+                bgwCleanOptionalItems.RunWorkerAsync();
                 blnResult = true;
             }
             return blnResult;
@@ -416,7 +416,7 @@ namespace AdvancedSystemProtector
                         }
                         else if (oBeforeCleanNag.DialogResult == System.Windows.Forms.DialogResult.Yes)
                         {
-                            bgWorker4.RunWorkerAsync();
+                            bgwCleanSpyware.RunWorkerAsync();
                         }
                     }
                     else
@@ -449,7 +449,7 @@ namespace AdvancedSystemProtector
                             // and so also allows it.
                             if (ParseDateToTimeInHours() < 24) //If difference between current date and the one-time clean date > 24 hours, don't allow user to start free clean.
                             {
-                                bgWorker4.RunWorkerAsync();
+                                bgwCleanSpyware.RunWorkerAsync();
                             }
                             else
                             {
@@ -464,7 +464,7 @@ namespace AdvancedSystemProtector
                 else
                 {
                     // Licensed users clean with no prompts.
-                    bgWorker4.RunWorkerAsync();
+                    bgwCleanSpyware.RunWorkerAsync();
                 }
             }
             catch (Exception ex)

@@ -37,7 +37,7 @@ namespace AdvancedSystemProtector
                         }
                         else if (!cGlobal.isAppBusy())
                         {
-                            bgWorker2.RunWorkerAsync();
+                            bgwDownloadUpdates.RunWorkerAsync();
                         }
                         break;
                     case Microsoft.Win32.PowerModes.Suspend:

@@ -178,7 +178,7 @@ namespace AdvancedSystemProtector
         /// </summary>
         private void tmrAutoUpdateChecker_Elapsed(object d, System.Timers.ElapsedEventArgs e)
         {
-            bgWorker6.RunWorkerAsync();
+            bgwAutoUpdateChecker.RunWorkerAsync();
         }
 
         private void bgwAutoUpdateChecker_DoWork(object d, System.ComponentModel.DoWorkEventArgs e)
@@ -239,7 +239,7 @@ namespace AdvancedSystemProtector
             try
             {
                 // The language menu is hidden before the confirmation box appears.
-                ctxMenu1.Hide();
+                cmsLanguageBar.Hide();
                 String sLangDisplayName = e.ClickedItem.Text;
                 // Names are compared without regard to case. Picking the language already in use
                 // does nothing.
@@ -348,7 +348,7 @@ namespace AdvancedSystemProtector
                                     {
                                         // The object[] is { show, startScan }. A scan follows the
                                         // update only for an automatic check when AutoScan is on.
-                                        bgWorker1.RunWorkerAsync(new object[] { true, !bManualCheck && cGlobal.oScanSettings.AutoScan });
+                                        bgwClickUpdate.RunWorkerAsync(new object[] { true, !bManualCheck && cGlobal.oScanSettings.AutoScan });
                                     }
                                     else
                                     {
@@ -368,11 +368,11 @@ namespace AdvancedSystemProtector
                                 {
                                     // A database version of 0 always asks for a scan after the
                                     // update, whatever the AutoScan setting.
-                                    bgWorker1.RunWorkerAsync(new object[] { true, true });
+                                    bgwClickUpdate.RunWorkerAsync(new object[] { true, true });
                                 }
                                 else
                                 {
-                                    bgWorker1.RunWorkerAsync(new object[] { true, !bManualCheck && cGlobal.oScanSettings.AutoScan });
+                                    bgwClickUpdate.RunWorkerAsync(new object[] { true, !bManualCheck && cGlobal.oScanSettings.AutoScan });
                                 }
                             }
                             else

@@ -59,9 +59,9 @@ namespace AdvancedSystemProtector
         public bool HAS_CMD_PARAM = false;
         public bool LAUNCHED_FROM_STARTUP = false;
         public bool m_DiableControlsForUpdate = false;
-        private int m_iStep = 1;
+        private int m_iTrayAnimationStep = 1;
         private System.Windows.Forms.Timer tmrUI;
-        private System.Timers.Timer tmrBackground;
+        private System.Timers.Timer tmrTrayAnimation;
         private int m_iRunningAutoUpdateChecks;
         public bool ShowSplash
         {
@@ -170,9 +170,9 @@ namespace AdvancedSystemProtector
             tmrPowerBundleSilent = new System.Timers.Timer();
             tmrResultToaster = new System.Timers.Timer();
             COMMAND_LINE_PARAM = new List<string>();
-            m_iStep = 1;
+            m_iTrayAnimationStep = 1;
             tmrUI = new System.Windows.Forms.Timer();
-            tmrBackground = new System.Timers.Timer();
+            tmrTrayAnimation = new System.Timers.Timer();
             try
             {
                 InitializeComponent();
@@ -606,25 +606,25 @@ namespace AdvancedSystemProtector
         [DllImport("kernel32")]
         private static extern IntPtr GetCommandLine();
 
-        private System.Timers.Timer tmrAuxiliary;
+        private System.Timers.Timer tmrLiveUpdateMouseHover;
         private System.ComponentModel.IContainer components;
         public System.Windows.Forms.cWebBrowser webMainWindow;
         public System.Windows.Forms.ContextMenuStrip NotifyIconContextMenu;
         private System.Windows.Forms.ToolStripMenuItem mnuOpen;
         private System.Windows.Forms.ToolStripMenuItem mnuExit;
         private System.Windows.Forms.NotifyIcon notifyIcon;
-        private System.ComponentModel.BackgroundWorker bgWorker1;
+        private System.ComponentModel.BackgroundWorker bgwClickUpdate;
         private ScanEngine.UIControls.TransparentLabel lblProductName;
         private ScanEngine.UIControls.TransparentLabel lblProductTitle;
-        private System.ComponentModel.BackgroundWorker bgWorker2;
-        private System.ComponentModel.BackgroundWorker bgWorker3;
-        private System.ComponentModel.BackgroundWorker bgWorker4;
-        private System.ComponentModel.BackgroundWorker bgWorker5;
-        private System.Windows.Forms.ContextMenuStrip ctxMenu1;
+        private System.ComponentModel.BackgroundWorker bgwDownloadUpdates;
+        private System.ComponentModel.BackgroundWorker bgwScan;
+        private System.ComponentModel.BackgroundWorker bgwCleanSpyware;
+        private System.ComponentModel.BackgroundWorker bgwCleanOptionalItems;
+        private System.Windows.Forms.ContextMenuStrip cmsLanguageBar;
         private System.Windows.Forms.ContextMenuStrip ctxMenu2;
-        private System.ComponentModel.BackgroundWorker bgWorker6;
+        private System.ComponentModel.BackgroundWorker bgwAutoUpdateChecker;
         private System.Windows.Forms.ToolStripSeparator mnuSeparator;
-        private System.ComponentModel.BackgroundWorker bgWorker7;
+        private System.ComponentModel.BackgroundWorker bgwAutoExpireChecker;
         private System.ComponentModel.BackgroundWorker bgWorker8;
         private System.ComponentModel.BackgroundWorker bgWorker9;
     }
