@@ -490,8 +490,8 @@ namespace Tests
                 Assert.True(Node(oTree, enumBrowser.Firefox, enumAddonType.AddonTypeExtension, "Fox Helper").Checked);
                 Assert.NotNull(Node(oTree, enumBrowser.InternetExplorer, enumAddonType.AddonTypeBho, "Test Helper Object"));
 
-                CheckBox oSetHomePage = (CheckBox)typeof(frmAddonsNewUI).GetField("checkBox2", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oForm);
-                TextBox oHomePage = (TextBox)typeof(frmAddonsNewUI).GetField("textBox1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oForm);
+                CheckBox oSetHomePage = (CheckBox)typeof(frmAddonsNewUI).GetField("chkSetHomePage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oForm);
+                TextBox oHomePage = (TextBox)typeof(frmAddonsNewUI).GetField("txtHomePage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oForm);
                 oSetHomePage.Checked = true;
                 oHomePage.Text = "apply.example";
                 Press(oForm, "btnApply_Click");

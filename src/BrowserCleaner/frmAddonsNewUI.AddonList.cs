@@ -340,11 +340,11 @@ namespace BrowserCleaner
 			try
 			{
 				///Clear the list first
-				treeView.Nodes.Clear();
+				tvList.Nodes.Clear();
 				// The grid and text box are cleared together with the tree so no details of a
 				// previous selection stay visible while the list reloads.
-				comboBox1.DataSource = null;
-				textBox1.Text = string.Empty;
+				cmbSearchEngines.DataSource = null;
+				txtHomePage.Text = string.Empty;
 
 				//Assign the scanning progress bar. Because this function might get called from within Scanning.
 

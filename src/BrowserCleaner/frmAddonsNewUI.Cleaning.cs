@@ -403,9 +403,9 @@ namespace BrowserCleaner
     {
       try
       {
-        if (this.textBox1.Text != System.Convert.ToString(this.textBox1.Tag))
+        if (this.txtHomePage.Text != System.Convert.ToString(this.txtHomePage.Tag))
         {
-          this.multiResButton4.Enabled = true;
+          this.btnApply.Enabled = true;
         }
       }
       catch (System.Exception ex)

@@ -40,7 +40,7 @@ namespace BrowserCleaner
                 string pDesc = cBrowserCleanerGlobal.GetEnumDescription(enumBrowser.InternetExplorer);
                 // Each browser root node gets a fixed numeric Name from 1 (IE) to 5 (Safari). Its
                 // image key (IE, FF, GC, OP, SF) must match the keys used when the browser icons
-                // are added to imageList1 further down.
+                // are added to ilIcons further down.
                 Node.Name = Convert.ToString(1);
                 if (dbwDefaultBrowser == enumBrowser.InternetExplorer)
                 {
@@ -105,7 +105,7 @@ namespace BrowserCleaner
                 nodeSafari.SelectedImageKey = nodeSafari.ImageKey = "SF";
 
                 // The counter is reset before the five AddItemToList calls, which accumulate into
-                // it by ref. After the tree is built, a value above zero makes multiResButton5 visible.
+                // it by ref. After the tree is built, a value above zero makes btnCleanInfections visible.
                 this.infectionCount = 0;
 
                 //Adding the existing Addon details to the Treeview
@@ -116,7 +116,7 @@ namespace BrowserCleaner
                 this.AddItemToListSafari(nodeSafari, this.browsers.SafariAddonList, ref this.infectionCount);
                 //Till here Adding the existing Addon details to the Treeview
 
-                this.imageList1.Images.Clear();
+                this.ilIcons.Images.Clear();
 
                 //Adding the Disabled Addons to the Treeview
                 this.addonsTable = this.GetDisableItemsList();
@@ -256,7 +256,7 @@ namespace BrowserCleaner
 
 
                 if (this.browsers.IconInternetExplorer != null)
-                    this.imageList1.Images.Add("IE", this.browsers.IconInternetExplorer);
+                    this.ilIcons.Images.Add("IE", this.browsers.IconInternetExplorer);
 
                 // The placeholder is added after the check states are worked out, so it never
                 // affects them. When the browser is open, the text becomes $CRTBUF$ formatted with
@@ -318,7 +318,7 @@ namespace BrowserCleaner
 
 
                 if (this.browsers.IconFirefox != null)
-                    this.imageList1.Images.Add("FF", this.browsers.IconFirefox);
+                    this.ilIcons.Images.Add("FF", this.browsers.IconFirefox);
 
                 if (nodeFF.Nodes.Count == 0)
                 {
@@ -377,7 +377,7 @@ namespace BrowserCleaner
 
                 
                 if (this.browsers.IconChrome != null)
-                    this.imageList1.Images.Add("GC", this.browsers.IconChrome);
+                    this.ilIcons.Images.Add("GC", this.browsers.IconChrome);
 
                 if (nodeChrome.Nodes.Count == 0)
                 {
@@ -434,7 +434,7 @@ namespace BrowserCleaner
                 // Till here all the sub nodes are checked or not
 
                 if (this.browsers.IconOpera != null)
-                    this.imageList1.Images.Add("OP", this.browsers.IconOpera);
+                    this.ilIcons.Images.Add("OP", this.browsers.IconOpera);
 
                 if (nodeOpera.Nodes.Count == 0)
                 {
@@ -494,7 +494,7 @@ namespace BrowserCleaner
 
 
                 if (this.browsers.IconSafari != null)
-                    this.imageList1.Images.Add("SF", this.browsers.IconSafari);
+                    this.ilIcons.Images.Add("SF", this.browsers.IconSafari);
 
                 if (nodeSafari.Nodes.Count == 0)
                 {
@@ -520,45 +520,45 @@ namespace BrowserCleaner
                 // The default browser's node goes in first, but only if that browser is installed.
                 // Otherwise nothing is added here, and the fixed order below decides the top node.
                 case enumBrowser.InternetExplorer:
-                    if (this.browsers.IeInstalled) this.treeView.Nodes.Add(Node);
+                    if (this.browsers.IeInstalled) this.tvList.Nodes.Add(Node);
                     break;
 
                 case enumBrowser.Firefox:
-                    if (this.browsers.FFInstalled) this.treeView.Nodes.Add(nodeFF);
+                    if (this.browsers.FFInstalled) this.tvList.Nodes.Add(nodeFF);
                     break;
 
                 case enumBrowser.GoogleChrome:
-                    if (this.browsers.GoogleChromeInstalled) this.treeView.Nodes.Add(nodeChrome);
+                    if (this.browsers.GoogleChromeInstalled) this.tvList.Nodes.Add(nodeChrome);
                     break;
 
                 case enumBrowser.Opera:
-                    if (this.browsers.OperaInstalled) this.treeView.Nodes.Add(nodeOpera);
+                    if (this.browsers.OperaInstalled) this.tvList.Nodes.Add(nodeOpera);
                     break;
 
                 case enumBrowser.Safari:
-                    if (this.browsers.SafariInstalled) this.treeView.Nodes.Add(nodeSafari);
+                    if (this.browsers.SafariInstalled) this.tvList.Nodes.Add(nodeSafari);
                     break;
             }
 
             //add the rest of the nodes of the other installed browsers after the Default browser node.
-            if (this.browsers.IeInstalled && !this.treeView.Nodes.Contains(Node)) this.treeView.Nodes.Add(Node);
+            if (this.browsers.IeInstalled && !this.tvList.Nodes.Contains(Node)) this.tvList.Nodes.Add(Node);
             // The Contains test skips the node already added as the default. Adding a TreeNode
             // that already belongs to a tree throws ArgumentException, so these tests are
             // required.
-            if (this.browsers.FFInstalled && !this.treeView.Nodes.Contains(nodeFF)) this.treeView.Nodes.Add(nodeFF);
-            if (this.browsers.GoogleChromeInstalled && !this.treeView.Nodes.Contains(nodeChrome)) this.treeView.Nodes.Add(nodeChrome);
-            if (this.browsers.OperaInstalled && !this.treeView.Nodes.Contains(nodeOpera)) this.treeView.Nodes.Add(nodeOpera);
-            if (this.browsers.SafariInstalled && !this.treeView.Nodes.Contains(nodeSafari)) this.treeView.Nodes.Add(nodeSafari);
+            if (this.browsers.FFInstalled && !this.tvList.Nodes.Contains(nodeFF)) this.tvList.Nodes.Add(nodeFF);
+            if (this.browsers.GoogleChromeInstalled && !this.tvList.Nodes.Contains(nodeChrome)) this.tvList.Nodes.Add(nodeChrome);
+            if (this.browsers.OperaInstalled && !this.tvList.Nodes.Contains(nodeOpera)) this.tvList.Nodes.Add(nodeOpera);
+            if (this.browsers.SafariInstalled && !this.tvList.Nodes.Contains(nodeSafari)) this.tvList.Nodes.Add(nodeSafari);
             
             // These two images are added after the browser icons, so they sit at the end of the
             // list.
-            this.imageList1.Images.Add("CK", GetBMPFromResource("BrowserCleaner.1428.png", "BrowserCleaner.16_x_16.ico"));
-            this.imageList1.Images.Add("GD", GetBMPFromResource("BrowserCleaner.1430.png", "BrowserCleaner.16_x_16_Grey.ico"));
+            this.ilIcons.Images.Add("CK", GetBMPFromResource("BrowserCleaner.1428.png", "BrowserCleaner.16_x_16.ico"));
+            this.ilIcons.Images.Add("GD", GetBMPFromResource("BrowserCleaner.1430.png", "BrowserCleaner.16_x_16_Grey.ico"));
 
             //Load the default values
-            this.textBox1.Text = this.browsers.GetHomePage();
+            this.txtHomePage.Text = this.browsers.GetHomePage();
             // Tag holds the home page as loaded. Later edits change Text but leave Tag unchanged.
-            this.textBox1.Tag = this.textBox1.Text;
+            this.txtHomePage.Tag = this.txtHomePage.Text;
             
             #region Load the Search engines list
             string DefaultSearchEngine = string.Empty;
@@ -569,9 +569,9 @@ namespace BrowserCleaner
             {
                 // A BindingSource over a Dictionary exposes KeyValuePair items, which is why the
                 // display and value members are "Key" and "Value".
-                this.comboBox1.DataSource = new BindingSource(searchEngines, null);
-                this.comboBox1.DisplayMember = "Key";
-                this.comboBox1.ValueMember = "Value";
+                this.cmbSearchEngines.DataSource = new BindingSource(searchEngines, null);
+                this.cmbSearchEngines.DisplayMember = "Key";
+                this.cmbSearchEngines.ValueMember = "Value";
                 // The ContainsKey guard avoids a KeyNotFoundException when the reported default
                 // engine is not in the list. In that case the combo keeps its own initial
                 // selection.
@@ -580,36 +580,36 @@ namespace BrowserCleaner
                     // A fresh KeyValuePair still selects the matching list entry, because
                     // KeyValuePair equality compares both the key and the value.
                     KeyValuePair<string, cSearchengineDetail> defSearch = new KeyValuePair<string, cSearchengineDetail>(DefaultSearchEngine, searchEngines[DefaultSearchEngine]);
-                    this.comboBox1.SelectedItem = defSearch;
+                    this.cmbSearchEngines.SelectedItem = defSearch;
                 }
             }
             #endregion
 
-            this.treeView.ExpandAll();
+            this.tvList.ExpandAll();
 
-            if (this.treeView.Nodes.Count > 0)
+            if (this.tvList.Nodes.Count > 0)
             {
                 // This runs after ExpandAll so the list scrolls back to the first node, normally
                 // the default browser.
-                this.treeView.Nodes[0].EnsureVisible();
+                this.tvList.Nodes[0].EnsureVisible();
             } 
             
             if (this.infectionCount > 0)
             {
-                // When multiResButton5 is shown, multiResButton4 sits 10 px to its left. When it is hidden,
-                // multiResButton4 is right-aligned to multiResButton5's right edge. Example: Left=400,
+                // When btnCleanInfections is shown, btnApply sits 10 px to its left. When it is hidden,
+                // btnApply is right-aligned to btnCleanInfections's right edge. Example: Left=400,
                 // Width=80, other width 75 gives 315 when shown and 405 when hidden.
-                this.multiResButton4.Left = this.multiResButton5.Left - this.multiResButton4.Width - 10;
-                this.multiResButton5.Visible = true;
+                this.btnApply.Left = this.btnCleanInfections.Left - this.btnApply.Width - 10;
+                this.btnCleanInfections.Visible = true;
             }
             else
             {
-                this.multiResButton4.Left = this.multiResButton5.Left + (this.multiResButton5.Width - this.multiResButton4.Width);
-                this.multiResButton5.Visible = false;
+                this.btnApply.Left = this.btnCleanInfections.Left + (this.btnCleanInfections.Width - this.btnApply.Width);
+                this.btnCleanInfections.Visible = false;
             }
 
-            // multiResButton4 always starts disabled after loading.
-            this.multiResButton4.Enabled = false;
+            // btnApply always starts disabled after loading.
+            this.btnApply.Enabled = false;
             if (!string.IsNullOrEmpty(text))
             {
                 // The progress display is closed before the message box so it does not stay over

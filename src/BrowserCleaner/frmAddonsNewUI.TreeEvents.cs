@@ -81,10 +81,10 @@ namespace BrowserCleaner
 		{
 			try
 			{
-				// Any change of a tick enables multiResButton4.
-				if (!multiResButton4.Enabled)
+				// Any change of a tick enables btnApply.
+				if (!btnApply.Enabled)
 				{
-					multiResButton4.Enabled = true;
+					btnApply.Enabled = true;
 				}
 				// Checked is set from code in the recursive helpers, which raises AfterCheck again
 				// with action Unknown; skipping those calls stops the cascade from starting again
@@ -229,7 +229,7 @@ namespace BrowserCleaner
 				MessageBoxEx.Show(this, text2, cGlobal.GetProductNameFromDesc(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				// The box is refreshed from what GetHomePage reads back, not from the value that
 				// was set.
-				textBox1.Text = browsers.GetHomePage();
+				txtHomePage.Text = browsers.GetHomePage();
 				return;
 			}
 			catch (Exception ex)
@@ -295,7 +295,7 @@ namespace BrowserCleaner
 				}
 				// The hit test uses x = 0 so any point on a row finds its node whatever its
 				// indent; the horizontal position is checked against the node's bounds just below.
-				TreeViewHitTestInfo treeViewHitTestInfo = treeView.HitTest(0, e.Y);
+				TreeViewHitTestInfo treeViewHitTestInfo = tvList.HitTest(0, e.Y);
 				if (treeViewHitTestInfo != null && treeViewHitTestInfo.Node != null)
 				{
 					int num = 0;
@@ -535,9 +535,9 @@ namespace BrowserCleaner
 					}
 					if (!string.IsNullOrEmpty(text2))
 					{
-						toolTip1.ToolTipTitle = toolTipTitle;
+						tipHint.ToolTipTitle = toolTipTitle;
 						// Shown at x 100 and just below the row's bottom edge, for 2500 ms.
-						toolTip1.Show(text2, treeView, 100, intState2, 2500);
+						tipHint.Show(text2, tvList, 100, intState2, 2500);
 					}
 				}
 			}
@@ -551,7 +551,7 @@ namespace BrowserCleaner
 		{
 			try
 			{
-				toolTip1.Hide(treeView);
+				tipHint.Hide(tvList);
 			}
 			catch (Exception ex)
 			{
@@ -563,7 +563,7 @@ namespace BrowserCleaner
 		{
 			try
 			{
-				multiResButton4.Enabled = true;
+				btnApply.Enabled = true;
 			}
 			catch (Exception ex)
 			{

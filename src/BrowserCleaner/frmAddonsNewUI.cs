@@ -56,89 +56,89 @@ namespace BrowserCleaner
 
 		private IContainer components;
 
-		private cTreeView treeView;
+		private cTreeView tvList;
 
-		private PictureBox pictureBox1;
+		private PictureBox sbRightTopCorner;
 
-		private PictureBox pictureBox2;
+		private PictureBox sbLeftTopCorner;
 
-		private PictureBox pictureBox3;
+		private PictureBox sbRightBottomCorner;
 
-		private PictureBox pictureBox4;
+		private PictureBox sbLeftBottomCorner;
 
-		private PictureBox pictureBox5;
+		private PictureBox pLogo;
 
-		private PictureBox pictureBox6;
+		private PictureBox sbRightBorder;
 
-		private PictureBox pictureBox7;
+		private PictureBox sbLeftBorder;
 
-		private PictureBox pictureBox8;
+		private PictureBox sbTopArea;
 
-		private PictureBox pictureBox9;
+		private PictureBox sbTopBorder;
 
-		private PictureBox pictureBox10;
+		private PictureBox sbBottomBorder;
 
-		private Label label1;
+		private Label lblTitle;
 
-		private Label label2;
+		private Label lblSettingsName;
 
-		private cMultiResButton multiResButton1;
+		private cMultiResButton btnMaximize;
 
-		private cMultiResButton multiResButton2;
+		private cMultiResButton btnMinimize;
 
-		private cMultiResButton multiResButton3;
+		private cMultiResButton btnClose;
 
-		private PictureBox pictureBox11;
+		private PictureBox sbBottomArea;
 
-		private cMultiResButton multiResButton4;
+		private cMultiResButton btnApply;
 
-		private PictureBox pictureBox12;
+		private PictureBox sbMainBorderRight;
 
-		private PictureBox pictureBox13;
+		private PictureBox sbMainBorderLeft;
 
-		private PictureBox pictureBox14;
+		private PictureBox sbMainBorderBottomButton;
 
-		private PictureBox pictureBox15;
+		private PictureBox sbMainBorderTop;
 
-		private Panel panel1;
+		private Panel pContainer;
 
-		private TextBox textBox1;
+		private TextBox txtHomePage;
 
-		private Label label3;
+		private Label lblSetHomePage;
 
-		private PictureBox pictureBox16;
+		private PictureBox pbHomePage;
 
-		private Label label4;
+		private Label lblSearchEngine;
 
-		private ComboBox comboBox1;
+		private ComboBox cmbSearchEngines;
 
-		private ImageList imageList1;
+		private ImageList ilIcons;
 
-		private PictureBox pictureBox17;
+		private PictureBox pOutdatedVersion;
 
-		private Label label5;
+		private Label lblOutdatedVersion;
 
-		private LinkLabel linkLabel1;
+		private LinkLabel lblUseDefault;
 
-		private Label label6;
+		private Label lblTitle2;
 
-		private LinkLabel linkLabel2;
+		private LinkLabel lnkRefresh;
 
-		private ToolTip toolTip1;
+		private ToolTip tipHint;
 
-		private cMultiResButton multiResButton5;
+		private cMultiResButton btnCleanInfections;
 
-		private CheckBox checkBox1;
+		private CheckBox chkDeleteOtherFiles;
 
 		private BackgroundWorker backgroundWorker1;
 
 		private TableLayoutPanel tableLayoutPanel1;
 
-		private Label label7;
+		private Label lblDeleteOtherFiles;
 
-		private CheckBox checkBox2;
+		private CheckBox chkSetHomePage;
 
-		private CheckBox checkBox3;
+		private CheckBox chkUseOwnBrowserSearch;
 
 		[DllImport("kernel32.dll", EntryPoint = "LoadLibraryEx", SetLastError = true)]
 		private static extern IntPtr LoadLibraryEx(string fileName, IntPtr file, uint flags);
@@ -219,53 +219,53 @@ namespace BrowserCleaner
 				// All sizes use pixel units so text keeps the same size regardless of the system
 				// DPI setting.
 				this.Font = new Font(text, 12f, GraphicsUnit.Pixel);
-				this.treeView.Font = new Font(text, 12f, FontStyle.Bold, GraphicsUnit.Pixel);
+				this.tvList.Font = new Font(text, 12f, FontStyle.Bold, GraphicsUnit.Pixel);
 				this.boldFont = new Font(text, 12f, FontStyle.Bold, GraphicsUnit.Pixel);
 				this.regularFont = new Font(text, 12f, GraphicsUnit.Pixel);
 				this.normalFont = new Font(text, 12f, GraphicsUnit.Pixel);
-				this.label6.Font = new Font(text, 12f, GraphicsUnit.Pixel);
-				this.label2.Font = new Font(text, 13f, GraphicsUnit.Pixel);
-				this.label1.Font = new Font(text, 21f, FontStyle.Bold, GraphicsUnit.Pixel);
-				this.label5.Font = new Font(text, 12f, FontStyle.Bold, GraphicsUnit.Pixel);
-				this.label4.Font = new Font(text, 11f, FontStyle.Regular, GraphicsUnit.Pixel);
-				this.label3.Font = new Font(text, 11f, FontStyle.Regular, GraphicsUnit.Pixel);
-				this.linkLabel1.Font = new Font(text, 11f, GraphicsUnit.Pixel);
-				this.linkLabel2.Font = new Font(text, 12f, GraphicsUnit.Pixel);
-				this.multiResButton4.Font = new Font(text, 12f, FontStyle.Bold, GraphicsUnit.Pixel);
-				this.multiResButton5.Font = new Font(text, 12f, FontStyle.Bold, GraphicsUnit.Pixel);
-				this.comboBox1.Font = new Font(text, 12f, GraphicsUnit.Pixel);
-				this.checkBox1.Font = new Font(text, 12f, GraphicsUnit.Pixel);
-				this.checkBox1.Checked = true;
+				this.lblTitle2.Font = new Font(text, 12f, GraphicsUnit.Pixel);
+				this.lblSettingsName.Font = new Font(text, 13f, GraphicsUnit.Pixel);
+				this.lblTitle.Font = new Font(text, 21f, FontStyle.Bold, GraphicsUnit.Pixel);
+				this.lblOutdatedVersion.Font = new Font(text, 12f, FontStyle.Bold, GraphicsUnit.Pixel);
+				this.lblSearchEngine.Font = new Font(text, 11f, FontStyle.Regular, GraphicsUnit.Pixel);
+				this.lblSetHomePage.Font = new Font(text, 11f, FontStyle.Regular, GraphicsUnit.Pixel);
+				this.lblUseDefault.Font = new Font(text, 11f, GraphicsUnit.Pixel);
+				this.lnkRefresh.Font = new Font(text, 12f, GraphicsUnit.Pixel);
+				this.btnApply.Font = new Font(text, 12f, FontStyle.Bold, GraphicsUnit.Pixel);
+				this.btnCleanInfections.Font = new Font(text, 12f, FontStyle.Bold, GraphicsUnit.Pixel);
+				this.cmbSearchEngines.Font = new Font(text, 12f, GraphicsUnit.Pixel);
+				this.chkDeleteOtherFiles.Font = new Font(text, 12f, GraphicsUnit.Pixel);
+				this.chkDeleteOtherFiles.Checked = true;
 				// Texts are loaded after the fonts so the labels are measured with their final
 				// fonts.
 				this.LoadStrings();
 				this.Icon = this.GetICOFromResource(StringTable.Get(-(-633246214) ^ 631897772), StringTable.Get(~1239242612 ^ -1237990311));
-				this.multiResButton2.MiddleImage = this.GetBMPFromResource(StringTable.Get((-1450252885 - -11001797) ^ -1440634452), StringTable.Get(~-1984211433 ^ 1985029810));
-				this.multiResButton3.MiddleImage = this.GetBMPFromResource(StringTable.Get(1875926993 ^ 1875325737), StringTable.Get(902838147 ^ 902150361));
-				this.multiResButton1.MiddleImage = this.GetBMPFromResource(StringTable.Get(-(2037788492) ^ -2036417112), StringTable.Get(-(-1648023990) ^ 1647269612));
-				this.pictureBox5.Image = this.GetBMPFromResource(StringTable.Get(unchecked(2067491031 + 492668423) ^ -1735425052), StringTable.Get(~1239242612 ^ -1237899311));
-				this.pictureBox6.Image = this.GetBMPFromResource(StringTable.Get(-1936207874 ^ -1937726814), StringTable.Get(-306299006 ^ -307515176));
-				this.pictureBox1.BackgroundImage = this.GetBMPFromResource(StringTable.Get(-304074905 ^ -302562585), StringTable.Get(1169195065 << 5 ^ -1241151366));
-				this.pictureBox7.Image = this.GetBMPFromResource(StringTable.Get(1849329106 ^ 1848502394), StringTable.Get(-1255836116 ^ -1255081610));
-				this.pictureBox2.BackgroundImage = this.GetBMPFromResource(StringTable.Get(unchecked(-1978374031 + -1302963062) ^ 1014868287), StringTable.Get((2104156342 - 1691511769) ^ 411958151));
-				this.pictureBox8.Image = this.GetBMPFromResource(StringTable.Get((-1329340304 + 874667531) ^ -453946467), StringTable.Get((1228123787 + -1736513045) ^ -509143252));
-				this.pictureBox3.BackgroundImage = this.GetBMPFromResource(StringTable.Get(-1842115455 << 6 ^ -1930146236), StringTable.Get(127743187 ^ 126401417));
-				this.pictureBox4.BackgroundImage = this.GetBMPFromResource(StringTable.Get(-1272975719 ^ -1274511183), StringTable.Get(-935234755 ^ -933954457));
-				this.pictureBox10.Image = this.GetBMPFromResource(StringTable.Get(1402630195 ^ -940357373 ^ -1803659394), StringTable.Get(2012977717 ^ 2012091759));
-				this.pictureBox11.BackgroundImage = this.GetBMPFromResource(StringTable.Get(-1589789659 ^ -1591029083), StringTable.Get(-615541275 ^ -614925443));
-				this.multiResButton4.LeftImage = this.GetBMPFromResource(StringTable.Get(-1389847100 ^ 1536955340 ^ -157032278), StringTable.Get(~-1984211433 ^ 1985029810));
-				this.multiResButton4.MiddleImage = this.GetBMPFromResource(StringTable.Get(956243617 ^ 954757225), StringTable.Get(264370369 ^ 265582491));
-				this.multiResButton4.RightImage = this.GetBMPFromResource(StringTable.Get(-(1737884684) ^ -1736534778), StringTable.Get(485440102 << 2 ^ 1940481730));
-				this.multiResButton5.LeftImage = this.GetBMPFromResource(StringTable.Get(148781699 ^ -558019577 ^ -697034714), StringTable.Get(unchecked(-1045435879 - 1842885088) ^ 1405237091));
-				this.multiResButton5.MiddleImage = this.GetBMPFromResource(StringTable.Get(-1823571260 ^ -1822823412), StringTable.Get(1381363027 << 4 ^ 625695338));
-				this.multiResButton5.RightImage = this.GetBMPFromResource(StringTable.Get(1084490941 >> 1 ^ 541420716), StringTable.Get(-306299006 ^ -307515176));
-				this.pictureBox16.Image = this.GetBMPFromResource(StringTable.Get(-734811657 << 1 ^ -1469039372), StringTable.Get(-680303171 ^ -681122509));
-				this.pictureBox17.BackgroundImage = this.GetBMPFromResource(StringTable.Get(-734811657 << 1 ^ -1469039424), StringTable.Get(-2076650038 ^ 2065001148 ^ -13090824));
+				this.btnMinimize.MiddleImage = this.GetBMPFromResource(StringTable.Get((-1450252885 - -11001797) ^ -1440634452), StringTable.Get(~-1984211433 ^ 1985029810));
+				this.btnClose.MiddleImage = this.GetBMPFromResource(StringTable.Get(1875926993 ^ 1875325737), StringTable.Get(902838147 ^ 902150361));
+				this.btnMaximize.MiddleImage = this.GetBMPFromResource(StringTable.Get(-(2037788492) ^ -2036417112), StringTable.Get(-(-1648023990) ^ 1647269612));
+				this.pLogo.Image = this.GetBMPFromResource(StringTable.Get(unchecked(2067491031 + 492668423) ^ -1735425052), StringTable.Get(~1239242612 ^ -1237899311));
+				this.sbRightBorder.Image = this.GetBMPFromResource(StringTable.Get(-1936207874 ^ -1937726814), StringTable.Get(-306299006 ^ -307515176));
+				this.sbRightTopCorner.BackgroundImage = this.GetBMPFromResource(StringTable.Get(-304074905 ^ -302562585), StringTable.Get(1169195065 << 5 ^ -1241151366));
+				this.sbLeftBorder.Image = this.GetBMPFromResource(StringTable.Get(1849329106 ^ 1848502394), StringTable.Get(-1255836116 ^ -1255081610));
+				this.sbLeftTopCorner.BackgroundImage = this.GetBMPFromResource(StringTable.Get(unchecked(-1978374031 + -1302963062) ^ 1014868287), StringTable.Get((2104156342 - 1691511769) ^ 411958151));
+				this.sbTopArea.Image = this.GetBMPFromResource(StringTable.Get((-1329340304 + 874667531) ^ -453946467), StringTable.Get((1228123787 + -1736513045) ^ -509143252));
+				this.sbRightBottomCorner.BackgroundImage = this.GetBMPFromResource(StringTable.Get(-1842115455 << 6 ^ -1930146236), StringTable.Get(127743187 ^ 126401417));
+				this.sbLeftBottomCorner.BackgroundImage = this.GetBMPFromResource(StringTable.Get(-1272975719 ^ -1274511183), StringTable.Get(-935234755 ^ -933954457));
+				this.sbBottomBorder.Image = this.GetBMPFromResource(StringTable.Get(1402630195 ^ -940357373 ^ -1803659394), StringTable.Get(2012977717 ^ 2012091759));
+				this.sbBottomArea.BackgroundImage = this.GetBMPFromResource(StringTable.Get(-1589789659 ^ -1591029083), StringTable.Get(-615541275 ^ -614925443));
+				this.btnApply.LeftImage = this.GetBMPFromResource(StringTable.Get(-1389847100 ^ 1536955340 ^ -157032278), StringTable.Get(~-1984211433 ^ 1985029810));
+				this.btnApply.MiddleImage = this.GetBMPFromResource(StringTable.Get(956243617 ^ 954757225), StringTable.Get(264370369 ^ 265582491));
+				this.btnApply.RightImage = this.GetBMPFromResource(StringTable.Get(-(1737884684) ^ -1736534778), StringTable.Get(485440102 << 2 ^ 1940481730));
+				this.btnCleanInfections.LeftImage = this.GetBMPFromResource(StringTable.Get(148781699 ^ -558019577 ^ -697034714), StringTable.Get(unchecked(-1045435879 - 1842885088) ^ 1405237091));
+				this.btnCleanInfections.MiddleImage = this.GetBMPFromResource(StringTable.Get(-1823571260 ^ -1822823412), StringTable.Get(1381363027 << 4 ^ 625695338));
+				this.btnCleanInfections.RightImage = this.GetBMPFromResource(StringTable.Get(1084490941 >> 1 ^ 541420716), StringTable.Get(-306299006 ^ -307515176));
+				this.pbHomePage.Image = this.GetBMPFromResource(StringTable.Get(-734811657 << 1 ^ -1469039372), StringTable.Get(-680303171 ^ -681122509));
+				this.pOutdatedVersion.BackgroundImage = this.GetBMPFromResource(StringTable.Get(-734811657 << 1 ^ -1469039424), StringTable.Get(-2076650038 ^ 2065001148 ^ -13090824));
 				ShowRegistrationNag = false;
 				// Right-aligns the link inside the picture box with an 11 pixel margin; it must
 				// run after the link text is set by LoadStrings, because the width depends on that
 				// text. For example, a 300 pixel box and an 80 pixel link give a left edge of 209.
-				this.linkLabel2.Left = this.pictureBox17.Width - this.linkLabel2.Width - 11;
+				this.lnkRefresh.Left = this.pOutdatedVersion.Width - this.lnkRefresh.Width - 11;
 				cBrowserCleanerGlobal.LoadAllSafeLists();
 				// The language abbreviation is lower-cased so the comparisons below do not depend
 				// on how it is stored in the settings.
@@ -289,16 +289,16 @@ namespace BrowserCleaner
 					// these two labels, on top of the narrower layout applied to the whole group.
 					if (nameAbbv == StringTable.Get(1097635687 ^ 1098388739) || nameAbbv == StringTable.Get(-1802051995 ^ -1803396003))
 					{
-						this.label4.Font = new Font(text, 10f, FontStyle.Regular, GraphicsUnit.Pixel);
-						this.label3.Font = new Font(text, 10f, FontStyle.Regular, GraphicsUnit.Pixel);
+						this.lblSearchEngine.Font = new Font(text, 10f, FontStyle.Regular, GraphicsUnit.Pixel);
+						this.lblSetHomePage.Font = new Font(text, 10f, FontStyle.Regular, GraphicsUnit.Pixel);
 					}
 					// Panel, text box and combo box are all set to a width of 250 so they stay
 					// lined up with each other.
-					this.panel1.Size = new Size(250, 23);
-					this.textBox1.Size = new Size(250, this.textBox1.Size.Height);
-					this.comboBox1.Size = new Size(250, this.comboBox1.Size.Height);
-					this.checkBox1.Location = new Point(16, 6);
-					this.label7.Location = new Point(13, 22);
+					this.pContainer.Size = new Size(250, 23);
+					this.txtHomePage.Size = new Size(250, this.txtHomePage.Size.Height);
+					this.cmbSearchEngines.Size = new Size(250, this.cmbSearchEngines.Size.Height);
+					this.chkDeleteOtherFiles.Location = new Point(16, 6);
+					this.lblDeleteOtherFiles.Location = new Point(13, 22);
 					// Pumps pending messages so the changed sizes and positions are drawn before
 					// the constructor returns.
 					Application.DoEvents();
@@ -315,29 +315,29 @@ namespace BrowserCleaner
 		{
 			try
 			{
-				this.multiResButton4.Text = cResourceManager.LoadString(StringTable.Get(~1784724682 ^ -1786101029));
+				this.btnApply.Text = cResourceManager.LoadString(StringTable.Get(~1784724682 ^ -1786101029));
 				// The two heading labels are filled only for English with the global flag set; in
 				// every other case they are emptied, so they never show text left over from the
 				// designer.
 				if (cGlobal.oScanSettings.CurrentLangSettings.LangIdentifier == cEnums.LanguageIdentifier.Lang_English && cGlobal.Y0I7lyxrCw)
 				{
-					this.label2.Text = cResourceManager.LoadString(StringTable.Get(unchecked(2067491031 + 492668423) ^ -1735626226));
-					this.label1.Text = cResourceManager.LoadString(StringTable.Get(-143137302 ^ -144481516));
+					this.lblSettingsName.Text = cResourceManager.LoadString(StringTable.Get(unchecked(2067491031 + 492668423) ^ -1735626226));
+					this.lblTitle.Text = cResourceManager.LoadString(StringTable.Get(-143137302 ^ -144481516));
 				}
 				else
 				{
 					// Both labels are cleared in one chained assignment.
-					this.label2.Text = this.label1.Text = string.Empty;
+					this.lblSettingsName.Text = this.lblTitle.Text = string.Empty;
 				}
-				this.label6.Text = cResourceManager.LoadString(StringTable.Get(1555314194 ^ 1554209136));
-				this.label5.Text = cResourceManager.LoadString(StringTable.Get(-1460159504 ^ 1374600157 ^ -116494511));
-				this.label3.Text = cResourceManager.LoadString(StringTable.Get(-306299006 ^ -307671006));
-				this.linkLabel2.Text = cResourceManager.LoadString(StringTable.Get(-939268833 >> 3 ^ -116051007));
-				this.linkLabel1.Text = cResourceManager.LoadString(StringTable.Get(915114843 ^ 916251799));
-				this.label4.Text = cResourceManager.LoadString(StringTable.Get(~-647876804 ^ 646627121));
-				this.checkBox1.Text = cResourceManager.LoadString(StringTable.Get(1056912677 ^ 1055409411));
-				this.multiResButton5.Text = cResourceManager.LoadString(StringTable.Get(-557372789 << 3 ^ -164748284));
-				this.label7.Text = cResourceManager.LoadString(StringTable.Get(-61837380 >> 1 ^ -29407406));
+				this.lblTitle2.Text = cResourceManager.LoadString(StringTable.Get(1555314194 ^ 1554209136));
+				this.lblOutdatedVersion.Text = cResourceManager.LoadString(StringTable.Get(-1460159504 ^ 1374600157 ^ -116494511));
+				this.lblSetHomePage.Text = cResourceManager.LoadString(StringTable.Get(-306299006 ^ -307671006));
+				this.lnkRefresh.Text = cResourceManager.LoadString(StringTable.Get(-939268833 >> 3 ^ -116051007));
+				this.lblUseDefault.Text = cResourceManager.LoadString(StringTable.Get(915114843 ^ 916251799));
+				this.lblSearchEngine.Text = cResourceManager.LoadString(StringTable.Get(~-647876804 ^ 646627121));
+				this.chkDeleteOtherFiles.Text = cResourceManager.LoadString(StringTable.Get(1056912677 ^ 1055409411));
+				this.btnCleanInfections.Text = cResourceManager.LoadString(StringTable.Get(-557372789 << 3 ^ -164748284));
+				this.lblDeleteOtherFiles.Text = cResourceManager.LoadString(StringTable.Get(-61837380 >> 1 ^ -29407406));
 			}
 			catch (Exception ex)
 			{
