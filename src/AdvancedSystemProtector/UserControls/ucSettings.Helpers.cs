@@ -71,7 +71,7 @@ namespace AdvancedSystemProtector.UserControls
         /// </summary>
         private bool LoadExcludeItems(string x)
         {
-            _ExclusionFileExtList.Add(new KeyValuePair<string, int>(x, 1));
+            cScanDrives.Add(new KeyValuePair<string, int>(x, 1));
             return true;
         }
 
@@ -195,12 +195,12 @@ namespace AdvancedSystemProtector.UserControls
 
         private void LoadScanItems_ScanItems1(KeyValuePair<string, int> d)
         {
-            _ExclusionFileExtList.Add(new KeyValuePair<string, int>(d.Key, d.Value));
+            cScanDrives.Add(new KeyValuePair<string, int>(d.Key, d.Value));
         }
 
         private bool LoadExcludeItems1(string x)
         {
-            _ExclusionFileExtList.Add(new KeyValuePair<string, int>(x, 1));
+            cScanDrives.Add(new KeyValuePair<string, int>(x, 1));
             return true;
         }
 

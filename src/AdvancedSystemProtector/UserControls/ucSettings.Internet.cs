@@ -398,26 +398,26 @@ namespace AdvancedSystemProtector.UserControls
                 this.cCbxCSScanCookies.Checked = flag1;
                 this.lvCSFDList.Items.Clear();
                 cGlobal.oScanSettings.GetScanPathList(cEnums.eScanType.DeepScan);
-                // A saved deep-scan list is shown and also copied into _ExclusionFileExtList. With no saved
-                // list, _ExclusionFileExtList is filled with every system drive, each checked, but only if it
+                // A saved deep-scan list is shown and also copied into cScanDrives. With no saved
+                // list, cScanDrives is filled with every system drive, each checked, but only if it
                 // is empty, so entries from an earlier visit are kept.
                 if (cGlobal.oScanParams.CustomScanItems.Count > 0)
                 {
                     // The int value is shown as the check state: 0 is unchecked, and any other
                     // value is checked.
                     cGlobal.oScanParams.CustomScanItems.ForEach(path => this.lvCSFDList.Items.Add(path.Key, Convert.ToBoolean(path.Value)));
-                    this._ExclusionFileExtList.Clear();
-                    cGlobal.oScanParams.CustomScanItems.ForEach(new Action<KeyValuePair<string, int>>(this._ExclusionFileExtList.Add));
+                    this.cScanDrives.Clear();
+                    cGlobal.oScanParams.CustomScanItems.ForEach(new Action<KeyValuePair<string, int>>(this.cScanDrives.Add));
                 }
                 else
                 {
-                    if (this._ExclusionFileExtList.Count == 0)
+                    if (this.cScanDrives.Count == 0)
                         this.pUtils.GetSystemDrives().All<string>(sDrivePath =>
                         {
-                            this._ExclusionFileExtList.Add(new KeyValuePair<string, int>(sDrivePath, 1));
+                            this.cScanDrives.Add(new KeyValuePair<string, int>(sDrivePath, 1));
                             return true;
                         });
-                    this._ExclusionFileExtList.ForEach(path => this.lvCSFDList.Items.Add(path.Key, Convert.ToBoolean(path.Value)));
+                    this.cScanDrives.ForEach(path => this.lvCSFDList.Items.Add(path.Key, Convert.ToBoolean(path.Value)));
                 }
                 // Every scan-type switch saves at once, so the list shown becomes the stored one.
                 this.SaveScanSettings();
@@ -515,7 +515,7 @@ namespace AdvancedSystemProtector.UserControls
                     }
                     if (this.cRbScanDeep.Checked)
                     {
-                        this._ExclusionFileExtList[e.Index] = new KeyValuePair<string, int>(this.lvCSFDList.SelectedItem.ToString().ToLower(), Convert.ToInt32((object)e.NewValue));
+                        this.cScanDrives[e.Index] = new KeyValuePair<string, int>(this.lvCSFDList.SelectedItem.ToString().ToLower(), Convert.ToInt32((object)e.NewValue));
                     }
                 }
             }

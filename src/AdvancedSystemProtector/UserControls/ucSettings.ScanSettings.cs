@@ -43,10 +43,10 @@ namespace AdvancedSystemProtector.UserControls
                 // whatever it held before.
                 if (cGlobal.oScanParams.ScanType == ScanEngine.Core.cEnums.eScanType.DeepScan)
                 {
-                    _ExclusionFileExtList.Clear();
+                    cScanDrives.Clear();
                     for (int i = 0; i < lvCSFDList.Items.Count; i++)
                     {
-                        _ExclusionFileExtList.Add(new KeyValuePair<string, int>(lvCSFDList.Items[i].ToString(),
+                        cScanDrives.Add(new KeyValuePair<string, int>(lvCSFDList.Items[i].ToString(),
                             Convert.ToInt32(lvCSFDList.GetItemChecked(i))));
                     }
                 }

@@ -15,7 +15,6 @@ namespace AdvancedSystemProtector.UserControls
         // The code parts name the same objects differently; each other name reads the one object.
         private frmMain mainapp { get { return ofrmMain; } }
         private CUtils cCommonFunctions { get { return pUtils; } }
-        private List<KeyValuePair<string, int>> cScanDrives { get { return _ExclusionFileExtList; } }
         #endregion
 
         /// <summary>

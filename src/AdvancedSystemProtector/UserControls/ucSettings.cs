@@ -38,7 +38,7 @@ namespace AdvancedSystemProtector.UserControls
         /// allowed by the list type itself, so any uniqueness has to be enforced by the code that
         /// adds entries.
         /// </summary>
-        private List<KeyValuePair<string, int>> _ExclusionFileExtList = new List<KeyValuePair<string, int>>();
+        private List<KeyValuePair<string, int>> cScanDrives = new List<KeyValuePair<string, int>>();
         /// <summary>
         /// When true, a message is shown to the user once an update finishes.
         /// </summary>
