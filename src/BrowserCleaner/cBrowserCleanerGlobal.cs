@@ -47,9 +47,6 @@ namespace BrowserCleaner
 
         private const uint LOAD_LIBRARY_AS_DATAFILE = 0x00000002;
 
-        [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
-        private static extern IntPtr LoadLibraryEx(string lpFileName, IntPtr hFile, uint dwFlags);
-
 
         /// <summary>
         /// initialize static entities
@@ -96,7 +93,7 @@ namespace BrowserCleaner
             {
                 if (File.Exists(sPath))
                 {
-                    IntPtr hMod = LoadLibraryEx(sPath, IntPtr.Zero, LOAD_LIBRARY_AS_DATAFILE);
+                    IntPtr hMod = ScanEngine.Core.cWin32APIs.LoadLibraryEx(sPath, IntPtr.Zero, LOAD_LIBRARY_AS_DATAFILE);
                     if (hMod != IntPtr.Zero)
                     {
                         IntPtr lpBuffer;
@@ -116,7 +113,7 @@ namespace BrowserCleaner
                     string sDllFilePath = sPath + @".dll";
                     if (File.Exists(sDllFilePath))
                     {
-                        IntPtr hMod = LoadLibraryEx(sDllFilePath, IntPtr.Zero, LOAD_LIBRARY_AS_DATAFILE);
+                        IntPtr hMod = ScanEngine.Core.cWin32APIs.LoadLibraryEx(sDllFilePath, IntPtr.Zero, LOAD_LIBRARY_AS_DATAFILE);
                         if (hMod != IntPtr.Zero)
                         {
                             IntPtr lpBuffer;

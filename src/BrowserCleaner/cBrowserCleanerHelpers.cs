@@ -15,9 +15,6 @@ namespace BrowserCleaner
         public enum CSIDL { CSIDL_WINDOWS, CSIDL_SYSTEMX86 }
         public enum Platform { X86, X64 }
 
-        [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
-        public static extern IntPtr LoadLibrary(string lpFileName);
-
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         public static extern int LoadString(IntPtr hInstance, int uID, out IntPtr lpBuffer, int nBufferMax);
 
