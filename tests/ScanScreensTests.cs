@@ -244,6 +244,10 @@ namespace Tests
                 ChooseOnStatusPage(true, false);
                 Assert.True(Lists(Scan(() => m_oMain.oScanStatus.LoadBaseScanner(true)), "EICAR-Test-File", "eicar.com"));
                 Assert.Equal(cEnums.eScanType.QuickScan, m_oMain.oScannerUI.oScanEngine.ScanType);
+                // the page's scanning title: the language's pattern filled with the scan type
+                cGlobal.dResStrings["SCANNINGTITLE"] = "{0}: {1}";
+                Assert.Equal(cResourceManager.LoadString("QuickScan") + ": " + cResourceManager.LoadString("FullScanDescV9"), m_oMain.oScannerUI.GetStrings()[3]);
+                cGlobal.dResStrings.Remove("SCANNINGTITLE");
                 SaveCustomItems(cEnums.eScanType.DeepScan);
                 ChooseOnStatusPage(false, true);
                 Assert.True(Lists(Scan(() => m_oMain.oScanStatus.LoadBaseScanner(true)), "EICAR-Test-File", "eicar.com"));
