@@ -246,6 +246,12 @@ namespace Tests
                     // opened again, then closed by the page's call
                     oMain.ShowLiveSupportNag();
                     Assert.True(oMain.supportNag.Visible);
+                    // asked again while it is open (its flag cleared): the same popup stays
+                    frmLiveSupport oOpen = oMain.supportNag;
+                    frmLiveSupport.IsOpen = false;
+                    oMain.ShowLiveSupportNag();
+                    Assert.Same(oOpen, oMain.supportNag);
+                    Assert.True(oOpen.Visible);
                     oMain.HideLiveSupportNag();
                     Assert.True(oMain.supportNag.IsDisposed);
 

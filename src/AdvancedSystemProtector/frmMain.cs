@@ -517,8 +517,6 @@ namespace AdvancedSystemProtector
 
                 foreach (Form f in Application.OpenForms)
                 {
-                    supportNag.Close();
-                    supportNag.Dispose();
                     if (f.Name == "frmLiveSupport")
                     {
                         frmLiveSupport.IsOpen = true;
@@ -526,8 +524,8 @@ namespace AdvancedSystemProtector
                         break;
                     }
                 }
-                // A fresh popup is created on each open, because the previous one was closed and
-                // disposed above.
+                // With no popup open, the previous one is closed and disposed and a fresh one is
+                // created.
                 if (frmLiveSupport.IsOpen == false)
                 {
                     supportNag.Close();
