@@ -656,10 +656,10 @@ namespace ScanEngine.Updator
                         {
                             AddDeltaCookiesToDatabase("select COOKIENAME from COOKIES where STATUS = 0", "D_COOKIES", cGlobal.DB_DATABASE_FILE_SPYWARE, szReadDirectory, szDatabaseName);
                             AddDeltaDataToDatabase<string>("select * from COOKIES where STATUS=0", cEnums.eDbType.Cookies, szReadDirectory, szDatabaseName, ref cookiesToAdd);
-                            AddDeltaDataToDatabase<ulong>("select FILEPATH from FILEPATH where STATUS=0", cEnums.eDbType.FilePaths, szReadDirectory, szDatabaseName, ref filePathsToAdd);
-                            AddDeltaDataToDatabase<ulong>("select MD5 from MD5 where STATUS=0", cEnums.eDbType.Md5, szReadDirectory, szDatabaseName, ref md5ToAdd);
-                            AddDeltaDataToDatabase<string>("select REGISTRY from REGISTRY where STATUS=0", cEnums.eDbType.Registry, szReadDirectory, szDatabaseName, ref registryToAdd);
-                            AddDeltaDataToDatabase<ulong>("select SPYHASH from FILESIGNATURE WHERE STATUS=0", cEnums.eDbType.FileSignature, szReadDirectory, szDatabaseName, ref signaturesToAdd);
+                            AddDeltaDataToDatabase<ulong>("select * from FILEPATH where STATUS=0", cEnums.eDbType.FilePaths, szReadDirectory, szDatabaseName, ref filePathsToAdd);
+                            AddDeltaDataToDatabase<ulong>("select * from MD5 where STATUS=0", cEnums.eDbType.Md5, szReadDirectory, szDatabaseName, ref md5ToAdd);
+                            AddDeltaDataToDatabase<string>("select * from REGISTRY where STATUS=0", cEnums.eDbType.Registry, szReadDirectory, szDatabaseName, ref registryToAdd);
+                            AddDeltaDataToDatabase<ulong>("select * from FILESIGNATURE WHERE STATUS=0", cEnums.eDbType.FileSignature, szReadDirectory, szDatabaseName, ref signaturesToAdd);
                             AddDeltaDataToDatabase<ulong>("select * from FOLDERS where STATUS=0", cEnums.eDbType.Folders, szReadDirectory, szDatabaseName, ref foldersToAdd);
                             bRetValue = true;
                         }
@@ -674,10 +674,10 @@ namespace ScanEngine.Updator
                             AddDeltaDataUsingInQuery<ulong>("select * from FOLDERS where STATUS=2", cEnums.eDbType.Folders, "FOLDER", szReadDirectory, szDatabaseName, ref foldersToDelete);
 
                             AddDeltaDataToDatabase<string>("select * from COOKIES where STATUS=1", cEnums.eDbType.Cookies, szReadDirectory, szDatabaseName, ref cookiesToAdd);
-                            AddDeltaDataToDatabase<ulong>("select FILEPATH from FILEPATH where STATUS=1", cEnums.eDbType.FilePaths, szReadDirectory, szDatabaseName, ref filePathsToAdd);
-                            AddDeltaDataToDatabase<ulong>("select MD5 from MD5 where STATUS=1", cEnums.eDbType.Md5, szReadDirectory, szDatabaseName, ref md5ToAdd);
-                            AddDeltaDataToDatabase<string>("select REGISTRY from REGISTRY where STATUS=1", cEnums.eDbType.Registry, szReadDirectory, szDatabaseName, ref registryToAdd);
-                            AddDeltaDataToDatabase<ulong>("select SPYHASH from FILESIGNATURE WHERE STATUS=1", cEnums.eDbType.FileSignature, szReadDirectory, szDatabaseName, ref signaturesToAdd);
+                            AddDeltaDataToDatabase<ulong>("select * from FILEPATH where STATUS=1", cEnums.eDbType.FilePaths, szReadDirectory, szDatabaseName, ref filePathsToAdd);
+                            AddDeltaDataToDatabase<ulong>("select * from MD5 where STATUS=1", cEnums.eDbType.Md5, szReadDirectory, szDatabaseName, ref md5ToAdd);
+                            AddDeltaDataToDatabase<string>("select * from REGISTRY where STATUS=1", cEnums.eDbType.Registry, szReadDirectory, szDatabaseName, ref registryToAdd);
+                            AddDeltaDataToDatabase<ulong>("select * from FILESIGNATURE WHERE STATUS=1", cEnums.eDbType.FileSignature, szReadDirectory, szDatabaseName, ref signaturesToAdd);
                             AddDeltaDataToDatabase<ulong>("select * from FOLDERS where STATUS=1", cEnums.eDbType.Folders, szReadDirectory, szDatabaseName, ref foldersToAdd);
                         }
 
