@@ -102,10 +102,10 @@ public class UpdateTests : IDisposable
         }
     }
 
-    private List<object> Column(string sSql)
+    private List<object> Column(string sSql, string sDatabase = null)
     {
         List<object> lstValues = new List<object>();
-        using (SQLiteConnection oConnection = new SQLiteConnection("Data Source=" + m_sDatabase))
+        using (SQLiteConnection oConnection = new SQLiteConnection("Data Source=" + (sDatabase ?? m_sDatabase)))
         using (SQLiteCommand oCommand = new SQLiteCommand(sSql, oConnection))
         {
             oConnection.Open();
@@ -237,6 +237,26 @@ public class UpdateTests : IDisposable
         Assert.Contains(2222UL, StoredMd5());
         Assert.Contains(3333UL, StoredMd5());
         Assert.Equal(3u, cGlobal.DATABASE_VERSION);
+    }
+
+    [Fact]
+    public void DailyUpdateAddonSafelist_ReplacesTheAddonDatabasesRows()
+    {
+        string sDaily = Path.Combine(m_sDir, "spyware_2.txt"), sAddon = Path.Combine(m_sDir, "addon.db");
+        foreach (string sPath in new[] { sDaily, sAddon })
+            using (SQLiteConnection oConnection = new SQLiteConnection("Data Source=" + sPath))
+            {
+                oConnection.Open();
+                Execute(oConnection, "CREATE TABLE addonsafelist (key INTEGER PRIMARY KEY, value TEXT)");
+                Execute(oConnection, "INSERT INTO addonsafelist VALUES (1, @p0)", sPath == sDaily ? "new add-on" : "old add-on");
+            }
+        SQLiteConnection.ClearAllPools();
+
+        cUpdateInstall oInstall = new cUpdateInstall();
+        oInstall.InitialzeConnection(sDaily, m_sDatabase);
+        Assert.True(oInstall.CreateSafeAddonDatabase(sAddon));
+        Assert.Equal(new object[] { "new add-on" }, Column("SELECT value FROM addonsafelist", sAddon).ToArray());
+        Assert.Empty(Column("SELECT value FROM addonsafelist", sDaily));
     }
 
     [Fact]

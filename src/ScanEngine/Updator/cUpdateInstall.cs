@@ -5,6 +5,7 @@ using ScanEngine.Utils;
 using ScanEngine.Core;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SQLite;
 using System.Text.RegularExpressions;
 using System.Linq;
 using System.ServiceProcess;
@@ -892,9 +893,16 @@ namespace ScanEngine.Updator
                 {
                     cSQliteFunction oSQLiteDatabaseAddon = new cSQliteFunction();
                     oSQLiteDatabaseAddon = new cSQliteFunction(string.Format("Data Source = {0}", sSafeAddonDbPath));
-                    // The same table name is cleared in both the addon database and the daily
-                    // database.
+                    // The addon database's table is cleared and takes the daily database's rows,
+                    // which are then cleared from the daily database.
                     oSQLiteDatabaseAddon.deleteData(string.Format("DELETE FROM {0};", cEnums.eDbType.AddonSafelist.DescriptionValueOf()));
+                    using (SQLiteCommand oCopyCommand = new SQLiteCommand(string.Format("ATTACH DATABASE @AddonPath AS ADDON; INSERT INTO ADDON.{0} SELECT * FROM {0}; DETACH DATABASE ADDON;", cEnums.eDbType.AddonSafelist.DescriptionValueOf()), oSQLiteDailyUpdate.DatabaseConnection))
+                    {
+                        oCopyCommand.Parameters.AddWithValue("@AddonPath", sSafeAddonDbPath);
+                        oCopyCommand.Connection.Open();
+                        oCopyCommand.ExecuteNonQuery();
+                        oCopyCommand.Connection.Close();
+                    }
                     oSQLiteDailyUpdate.deleteData(string.Format("DELETE FROM {0};", cEnums.eDbType.AddonSafelist.DescriptionValueOf()));
                 }
                 bReturn = true;
