@@ -1492,7 +1492,7 @@ namespace BrowserCleaner
                                     lData.Dispose(); lData = null;
                                 }
                             }
-                            string sFilePath = System.IO.Path.Combine(lPProfiles, "Preferences");
+                            string sFilePath = System.IO.Path.Combine(lPProfiles, "web data");
                             DataTable lRetDataTableFinal = null;
                             if (System.IO.File.Exists(sFilePath))
                             {
