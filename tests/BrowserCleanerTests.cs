@@ -303,6 +303,32 @@ namespace Tests
         }
 
         [Fact]
+        public void ChromeListsTheDefaultSearchEngineOfItsWebData()
+        {
+            // The profile's "web data": one default, active engine whose icon is found by its favicon_id.
+            System.IO.MemoryStream oPng = new System.IO.MemoryStream();
+            new System.Drawing.Bitmap(1, 1).Save(oPng, System.Drawing.Imaging.ImageFormat.Png);
+            cData oData = new cData();
+            oData.DatabasePath = sChromeProfile;
+            oData.DatabaseName = "web data";
+            oData.CreateDatabase();
+            oData.OpenDatabase();
+            oData.oSQLitecommand.CommandText = "CREATE TABLE keywords (id INTEGER PRIMARY KEY, short_name TEXT, keyword TEXT, favicon_id INTEGER, image_data BLOB, is_default INTEGER, is_active INTEGER," +
+                " sync_guid TEXT, date_created INTEGER, last_modified INTEGER, prepopulate_id INTEGER); INSERT INTO keywords VALUES (1, 'Chrome Search', 'chrome.example', 1, X'" +
+                BitConverter.ToString(oPng.ToArray()).Replace("-", "") + "', 1, 1, NULL, 1, 2, 0), (2, 'Other', 'other.example', NULL, NULL, 0, 1, NULL, 1, 2, 0);";
+            oData.oSQLitecommand.ExecuteNonQuery();
+            oData.CloseDatabase();
+            oData.Dispose();
+
+            string sDefaultEngine;
+            Dictionary<string, cSearchengineDetail> oEngines = new cGoogleChrome().GetSearchEngines(out sDefaultEngine);
+            Assert.Equal(new[] { "chrome.example" }, oEngines.Keys);
+            Assert.Equal("Chrome Search", oEngines["chrome.example"].DisplayName);
+            Assert.NotNull(oEngines["chrome.example"].FavIconImage);
+            Assert.Equal("chrome.example", sDefaultEngine);
+        }
+
+        [Fact]
         public void HidesTheSafeAddonsOfTheWhiteListDatabase()
         {
             string sWhiteList = Path.Combine(cBrowserCleanerGlobal.m_AddonWhitelistPath, cBrowserCleanerGlobal.m_AddonWhitelistFileName);

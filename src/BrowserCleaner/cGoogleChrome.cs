@@ -1481,7 +1481,7 @@ namespace BrowserCleaner
                                         {
                                             // This result table is used only to look up favicons
                                             // by id below.
-                                            string strQuery = "SELECT \"id\",\"short_name\",\"keyword\",\"favicon_id\" FROM keywords WHERE sync_guid IS NULL AND \"date_created\" <> \"last_modified\" ORDER BY \"prepopulate_id\" ASC, \"id\" ASC";
+                                            string strQuery = "SELECT \"id\",\"short_name\",\"keyword\",\"favicon_id\",\"image_data\" FROM keywords WHERE sync_guid IS NULL AND \"date_created\" <> \"last_modified\" ORDER BY \"prepopulate_id\" ASC, \"id\" ASC";
                                             lRetDataTable = new DataTable();
                                             SQLiteDataAdapter lsqlDataAdapter = new SQLiteDataAdapter(strQuery, lData.oSQLiteConnection);
                                             lsqlDataAdapter.Fill(lRetDataTable);
@@ -1507,7 +1507,7 @@ namespace BrowserCleaner
                                     {
                                         if (lData.IsTableExists("keywords"))
                                         {
-                                            string strQuery = "SELECT \"keyword\",\"short_name\" FROM keywords WHERE is_default=\"1\"";
+                                            string strQuery = "SELECT \"keyword\",\"short_name\",\"is_active\",\"favicon_id\" FROM keywords WHERE is_default=1";
                                             lRetDataTableFinal = new DataTable();
                                             SQLiteDataAdapter lsqlDataAdapter = new SQLiteDataAdapter(strQuery, lData.oSQLiteConnection);
                                             lsqlDataAdapter.Fill(lRetDataTableFinal);
@@ -1532,7 +1532,7 @@ namespace BrowserCleaner
                                                                 string sId = Convert.ToString(row["favicon_id"]);
                                                                 // The id is placed into a DataTable filter
                                                                 // expression, so it must be numeric text.
-                                                                DataRow[] drSelected = lRetDataTable.Select("\"id\"=" + sId);
+                                                                DataRow[] drSelected = lRetDataTable.Select("id=" + sId);
                                                                 if (drSelected != null && drSelected.Length > 0)
                                                                 {
                                                                     object objFavIcon = drSelected[0]["image_data"];
@@ -1561,7 +1561,7 @@ namespace BrowserCleaner
                                         // the earlier ones.
                                         if (lData.IsTableExists("keywords"))
                                         {
-                                            string strQuery = "SELECT \"keyword\" FROM keywords WHERE is_default=\"1\"";
+                                            string strQuery = "SELECT \"keyword\" FROM keywords WHERE is_default=1";
                                             lData.oSQLitecommand.CommandText = strQuery;
                                             object objValue = lData.oSQLitecommand.ExecuteScalar();
                                             if (objValue != null)
