@@ -130,6 +130,21 @@ namespace Tests
         }
 
         [Fact]
+        public void SubkeysOfAMissingRegistryKeyAreAnEmptyList()
+        {
+            // The home page shield reads Internet Explorer's key, which may not be there yet.
+            string sKey = @"Software\FoundationTests" + Guid.NewGuid().ToString("N");
+            try
+            {
+                Assert.Empty(new CUtils().GetRegistryExtWithValue("main", Microsoft.Win32.Registry.CurrentUser, sKey, "start page", string.Empty));
+            }
+            finally
+            {
+                Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(sKey, false);
+            }
+        }
+
+        [Fact]
         public void APathHasOneCrcWhicheverScanTakesIt()
         {
             // The file scan hashes paths with Crc64New over their ANSI bytes, the CRC scan through

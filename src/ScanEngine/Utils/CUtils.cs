@@ -1613,7 +1613,7 @@ namespace ScanEngine.Utils
                         }
                     }
                     if (RegExt == null)
-                        oRegistryHive.CreateSubKey(sSubKey);
+                        RegExt = oRegistryHive.CreateSubKey(sSubKey);
                     string[] sRegName = RegExt.GetSubKeyNames();
                     if (sRegName == null)
                     {
