@@ -332,6 +332,13 @@ namespace Tests
             Find<TextBox>(oForm, "txtRedundantLocation").Text = sScan.Replace('/', '\\');
             List<string> lstCount = Answering(() => Find<Button>(oForm, "btnCreateFile").PerformClick());
             string[] asLines = Find<RichTextBox>(oForm, "richTextBox1").Text.Split('\n');
+            // the redundant location typed with a trailing separator cuts the same; left empty, nothing is cut
+            foreach (string sRedundant in new[] { sScan.Replace('/', '\\') + "\\", string.Empty })
+            {
+                Find<TextBox>(oForm, "txtRedundantLocation").Text = sRedundant;
+                Answering(() => Find<Button>(oForm, "btnCreateFile").PerformClick());
+                Assert.EndsWith(sRedundant.Length > 0 ? "\tde/ascii\t" : "\t" + sScan + "/de/ascii\t", Find<RichTextBox>(oForm, "richTextBox1").Text.Split('\n')[0]);
+            }
             oForm.Close();
             // Mono lists a folder given with backslashes as that folder, a slash and the rest: the
             // name column takes what follows the last backslash

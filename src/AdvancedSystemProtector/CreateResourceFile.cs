@@ -11,8 +11,8 @@ namespace AdvancedSystemProtector
     public class CreateResourceFile : Form
     {
         /// <summary>
-        /// Holds the prefix cut from each found path; it is read from txtRedundantLocation on every
-        /// click.
+        /// Holds the prefix cut from each found path; it is read from txtRedundantLocation, without a
+        /// trailing backslash, on every click.
         /// </summary>
         string BasePath;
         List<string> lstTemp;
@@ -39,7 +39,7 @@ namespace AdvancedSystemProtector
         private void CreateFile(object sender, EventArgs e)
         {
             string iPath = txtScanLocation.Text;
-            BasePath = txtRedundantLocation.Text;
+            BasePath = txtRedundantLocation.Text.TrimEnd('\\');
             lstTemp.Clear();
 
             StringBuilder sb = new StringBuilder();
@@ -107,8 +107,9 @@ namespace AdvancedSystemProtector
             lstTemp.Add(FileName);
 
             // Cuts BasePath plus one separator character and turns backslashes into forward
-            // slashes. With BasePath "C:\res", the file "C:\res\x\ascii" gives "x/ascii".
-            string sIPPath = sFile.Substring(sFile.IndexOf(BasePath) + BasePath.Length + 1).Replace(@"\", @"/");
+            // slashes. With BasePath "C:\res", the file "C:\res\x\ascii" gives "x/ascii". An empty
+            // BasePath, or one the path does not hold, cuts nothing.
+            string sIPPath = (BasePath.Length == 0 || sFile.IndexOf(BasePath) < 0 ? sFile : sFile.Substring(sFile.IndexOf(BasePath) + BasePath.Length + 1)).Replace(@"\", @"/");
             // The type column is the last path segment in upper case, for example "ASCII".
             string exeType = sIPPath.Substring(sIPPath.LastIndexOf(@"/") + 1).ToUpper();
             // Each line has four tab-separated fields and ends with a trailing tab.
