@@ -40,13 +40,13 @@ namespace BrowserCleaner
         {
           if (string.IsNullOrEmpty(RegVal))
           {
-            sRegArgument = string.Format("export \"{0}\" \"{1}\"", EscapeArgument(RegistryFilePath), EscapeArgument(RegKey));
+            sRegArgument = string.Format("export \"{0}\" \"{1}\"", EscapeArgument(RegKey), EscapeArgument(RegistryFilePath));
             // When the target file already exists, the export goes to a random temp folder and is
             // then appended, so the earlier contents are kept.
             if (File.Exists(RegistryFilePath))
             {
               sTempFile = Path.Combine(GetTempExtPathWithRandID(true), sRegistryBackupFileName);
-              sRegArgument = string.Format("export \"{0}\" \"{1}\"", EscapeArgument(sTempFile), EscapeArgument(RegKey));
+              sRegArgument = string.Format("export \"{0}\" \"{1}\"", EscapeArgument(RegKey), EscapeArgument(sTempFile));
             }
           }
         }

@@ -1,8 +1,8 @@
 // Stands in for the Windows command processor cmd.exe as the quarantine starts it (by name, from
-// the current directory): "/C reg export "FILE" "KEY" /Y" and "/c reg import "FILE"", acting on the
+// the current directory): "/C reg export "KEY" "FILE" /Y" and "/c reg import "FILE"", acting on the
 // registry (Mono keeps it in files). Built a second time as reg.exe (stubs/reg), it stands in for
 // reg.exe as the browser add-on manager starts it (by name, from the current directory):
-// "export "FILE" "KEY"" and "import "FILE"". An export writes the key and everything below it as
+// "export "KEY" "FILE"" and "import "FILE"". An export writes the key and everything below it as
 // a registry script in UTF-16 with its byte-order mark, as reg.exe does; an import reads such a
 // script (several may follow one another in a file) and writes its keys and values. A file
 // that does not start with the script header is refused. Exit code 0 on success, 1 otherwise.
@@ -49,7 +49,7 @@ static class Program
         throw new ArgumentException("Unknown hive: " + sName);
     }
 
-    static int Export(string sFile, string sKey)
+    static int Export(string sKey, string sFile)
     {
         int nSlash = sKey.IndexOf('\\');
         using (RegistryKey oKey = Hive(nSlash < 0 ? sKey : sKey.Substring(0, nSlash)).OpenSubKey(nSlash < 0 ? string.Empty : sKey.Substring(nSlash + 1)))

@@ -1208,14 +1208,14 @@ namespace ScanEngine.Core
                     if (string.IsNullOrEmpty(RegVal))
                     {
                         #region [ Entire Path ]
-                        sCmdArgs = string.Format("/C reg export \"{0}\" \"{1}\" /Y ", RegistryFilePath, RegKey);
+                        sCmdArgs = string.Format("/C reg export \"{0}\" \"{1}\" /Y ", RegKey, RegistryFilePath);
 
                         // When the target .reg already exists, export goes to a temp file and its
                         // content is then appended through WriteToRegFile instead of overwriting.
                         if (File.Exists(RegistryFilePath))
                         {
                             sExportedFile = Path.Combine(oUtilClass.GetTempExtPathWithRandID(true), sToken);
-                            sCmdArgs = string.Format("/C reg export \"{0}\" \"{1}\" /Y ", sExportedFile, RegKey);
+                            sCmdArgs = string.Format("/C reg export \"{0}\" \"{1}\" /Y ", RegKey, sExportedFile);
                         }
                         #endregion [ Entire Path ]
                     }
