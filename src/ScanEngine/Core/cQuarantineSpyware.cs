@@ -1194,9 +1194,9 @@ namespace ScanEngine.Core
             try
             {
                 string sToken = string.IsNullOrEmpty(RegVal) ? "file" : "path";
-                string sSysPath = cWin32APIs.GetShFolderPath(cEnums.CSIDL.CSIDL_WINDOWS);
+                string sSysPath = cWin32APIs.GetShFolderPath(cEnums.CSIDL.CSIDL_SYSTEM);
                 // On x64, cmd.exe is taken from the path for CSIDL_SYSTEMX86, otherwise from
-                // CSIDL_WINDOWS.
+                // CSIDL_SYSTEM.
                 if (cWin32APIs.GetPlatform().Equals(cEnums.Platform.X64))
                 {
                     sSysPath = cWin32APIs.GetShFolderPath(cEnums.CSIDL.CSIDL_SYSTEMX86);
