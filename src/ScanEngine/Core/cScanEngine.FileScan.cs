@@ -576,21 +576,21 @@ namespace ScanEngine.Core
                         if ( iYaraScanResult != 0
                             && oRulesMatches != null && oRulesMatches.Count > 0 )
                         {
-                            // The first matching rule names the item and needs at least one tag,
-                            // since RuleTag[0] throws otherwise. Zip items keep the archive-based
+                            // The first matching rule names the item by its first tag, or by its
+                            // own name when it declares no tag. Zip items keep the archive-based
                             // path and display name.
                             oFoundItem.Value_1 = ( oFoundItem.PackedType == cEnums.ePackedType.CompressedZip ) ? sFilePath_Compressed : sFilePath;
                             oFoundItem.Value_2 = "";
                             oFoundItem.Value_3 = "";
                             oFoundItem.DisplayValue = ( oFoundItem.PackedType == cEnums.ePackedType.CompressedZip ) ? sDispName_Compressed : oRulesMatches[0].RuleName;
-                            oFoundItem.SpywareName = oRulesMatches[0].RuleTag[0] + "  - "+ cGlobal.cGaldaDex;
+                            oFoundItem.SpywareName = ( oRulesMatches[0].RuleTag.FirstOrDefault( ) ?? oRulesMatches[0].RuleName ) + "  - "+ cGlobal.cGaldaDex;
                             oFoundItem.FoundType = cEnums.eDbType.YARARuleSet;
                             oFoundItem.Value_4 = m_Utils.getMD5( sFilePath );
 
                             // Rule logging happens only when the registry value is exactly "yes",
                             // compared with case.
                             if ( Convert.ToString( cGlobal.GetUserAppDataRegistryValue( cGlobal.REGVALUE_MYPCPROTECT_LOGYARARULESMATCHED ) ) == "yes" )
-                                m_Utils.WriteToYARAFile( string.Format( "[{0}]{1}:{2}", sFilePath, oRulesMatches[0].RuleTag[0], oRulesMatches[0].RuleName ) );
+                                m_Utils.WriteToYARAFile( string.Format( "[{0}]{1}:{2}", sFilePath, oRulesMatches[0].RuleTag.FirstOrDefault( ), oRulesMatches[0].RuleName ) );
                         }
                     }
                 }
