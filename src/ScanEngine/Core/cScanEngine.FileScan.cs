@@ -347,18 +347,28 @@ namespace ScanEngine.Core
 
             catch ( UnauthorizedAccessException )
             {
-                File.SetAttributes( sFile.FullName, FileAttributes.Normal );
-                if ( File.GetAttributes( sFile.FullName ) == FileAttributes.Normal )
+                try
                 {
-                    UInt64 sCrc64 = 0;
-                    cFoundItems oScanResults = new cFoundItems( );
-                    cEnums.eDbType eFoundType;
-                    cMalwareInfo<UInt64> oMatchedInfo = null;
-                    if ( ScanFilesInSystem( sFile.FullName, ref oScanResults, out sCrc64, out eFoundType,
-                        PathIfFileIsCompressed, out oMatchedInfo, bPerformYaraScan ) )
+                    // The attributes are cleared for one more try and then put back.
+                    FileAttributes oAttributes = File.GetAttributes( sFile.FullName );
+                    File.SetAttributes( sFile.FullName, FileAttributes.Normal );
+                    if ( File.GetAttributes( sFile.FullName ) == FileAttributes.Normal )
                     {
-                        CheckIfDatabaseMatchesTheItem( oScanResults, sCrc64, eFoundType, cEnums.eScanArea.FileSystem, oMatchedInfo );
+                        UInt64 sCrc64 = 0;
+                        cFoundItems oScanResults = new cFoundItems( );
+                        cEnums.eDbType eFoundType;
+                        cMalwareInfo<UInt64> oMatchedInfo = null;
+                        if ( ScanFilesInSystem( sFile.FullName, ref oScanResults, out sCrc64, out eFoundType,
+                            PathIfFileIsCompressed, out oMatchedInfo, bPerformYaraScan ) )
+                        {
+                            CheckIfDatabaseMatchesTheItem( oScanResults, sCrc64, eFoundType, cEnums.eScanArea.FileSystem, oMatchedInfo );
+                        }
                     }
+                    File.SetAttributes( sFile.FullName, oAttributes );
+                }
+                catch ( Exception e )
+                {
+                    m_Utils.WriteToFile( string.Format( "{0} Exception: {1}\r\n{2}", this, e.Message, sFile.Name ) );
                 }
             }
 
