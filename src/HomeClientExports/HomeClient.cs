@@ -115,7 +115,7 @@ namespace HomeClientExports
             RPC_PROGRESS_PATH = 0x0002,
             RPC_PROGRESS_COUNT = 0x0004,
             RPC_PROGRESS_PERC = 0x0008,
-            RPC_PROGRESS_TITLE = 0x0016
+            RPC_PROGRESS_TITLE = 0x0010
         }
         #endregion Enums
 
