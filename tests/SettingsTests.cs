@@ -179,6 +179,9 @@ namespace Tests
             oRead.DeleteShieldEvent(cEnums.eShieldType.HostFileMonitor, @"c:\windows\system32\drivers\etc\hosts");
             Assert.Single(oRead.ShieldEventList);
             Assert.Equal(cEnums.eShieldType.IEHomePageMonitor, new cScanSettings().ShieldEventList.Single().ShieldType);
+            // the shield screen's events are those stored under the shield's labels
+            oDb.insertData(cGlobal.DB_TABLE_SHIELD_EVENTS, new[] { "ShieldType", "Allowed", "Path" }, new byte[] { 2, 2, 1 }, new[] { "1", "1", cResourceManager.LoadString("oMessageIESettingsHomePage") });
+            Assert.Single(oRead.GetShieldEvents(cEnums.eShieldType.IEHomePageMonitor).Tables[0].Rows);
         }
 
         [Fact]

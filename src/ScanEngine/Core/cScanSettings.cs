@@ -1545,7 +1545,8 @@ namespace ScanEngine.Core
             {
                 var sPath = cResourceManager.LoadString("oMessageHost");
                 var sTargetType = cResourceManager.LoadString("oMessageIESettingsHomePage");
-                oResultSet = oDbconnection.SelectData(string.Concat(cGlobal.DB_SQL_LOG_DET_SELECT_LOG_TYPE_CONDITION, sPath, "' OR Path = ", sTargetType, " AND ShieldType=", (int)oShieldType));
+                oResultSet = oDbconnection.SelectData(cGlobal.DB_SQL_SHIELDEVENTS_SELECT, "WHERE Path = @Path OR Path = @TargetType AND ShieldType = @ShieldType",
+                    new string[] { "Path", "TargetType", "ShieldType" }, new byte[] { 1, 1, 2 }, new string[] { sPath, sTargetType, ((int)oShieldType).ToString() });
             }
             catch (Exception ex)
             {
