@@ -251,6 +251,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ContextMenuEntry_StartsTheProgramByItsQuotedPath()
+        {
+            var oSettings = new cScanSettings();
+            oSettings.AddInWindowsContextMenu();
+            try
+            {
+                using (RegistryKey oKey = Registry.ClassesRoot.OpenSubKey(cGlobal.PRODUCT_ASOSP_LEGACY_REG_KEY + @"\Scan with " + cGlobal.GetProductNameFromDesc() + @"\command"))
+                    Assert.Equal("\"" + Application.ExecutablePath + "\" \"%1\"", oKey.GetValue(string.Empty));
+            }
+            finally
+            {
+                oSettings.RemoveFromWindowsContextMenu();
+            }
+        }
+
+        [Fact]
         public void LanguageStrings_LoadedFromTheIniFiles()
         {
             cGlobal.dResStrings = new Dictionary<string, string>();

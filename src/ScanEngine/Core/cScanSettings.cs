@@ -1041,7 +1041,7 @@ namespace ScanEngine.Core
                 var key = Registry.ClassesRoot.CreateSubKey(sContextMenuKeyName + @"\Scan with " + cGlobal.GetProductNameFromDesc() + @"\command");
                 if (key != null)
                 {
-                    key.SetValue(string.Empty, Application.ExecutablePath + @" ""%1""");
+                    key.SetValue(string.Empty, "\"" + Application.ExecutablePath + "\" \"%1\"");
                     key.Close();
                 }
             }
