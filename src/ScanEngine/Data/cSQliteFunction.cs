@@ -665,7 +665,7 @@ namespace ScanEngine.Data
 						}
 						else if (Convert.ToString(sFieldType[i]) == "3")
 						{
-							this.m_sqliteCmd.Parameters.Add("@" + Convert.ToString(sFieldName[i]), DbType.Currency).Value = Convert.ToDateTime(sFieldValue[i]);
+							this.m_sqliteCmd.Parameters.Add("@" + Convert.ToString(sFieldName[i]), DbType.DateTime).Value = Convert.ToDateTime(sFieldValue[i]);
 						}
 					}
 					if (this.m_sqliteConnection.State == ConnectionState.Open)
@@ -804,7 +804,7 @@ namespace ScanEngine.Data
 				}
 				else if (aFieldTypes[i] == 3)
 				{
-					this.m_sqliteCmd.Parameters.Add("@" + aFieldNames[i], DbType.Currency).Value = Convert.ToDateTime(aFieldValues[i]);
+					this.m_sqliteCmd.Parameters.Add("@" + aFieldNames[i], DbType.DateTime).Value = Convert.ToDateTime(aFieldValues[i]);
 				}
 			}
 
@@ -820,7 +820,7 @@ namespace ScanEngine.Data
 				}
 				else if (aWhereFieldTypes[i] == 3)
 				{
-					this.m_sqliteCmd.Parameters.Add("@" + aWhereFieldNames[i], DbType.Currency).Value = aWhereFieldValues[i];
+					this.m_sqliteCmd.Parameters.Add("@" + aWhereFieldNames[i], DbType.DateTime).Value = aWhereFieldValues[i];
 				}
 			}
 
@@ -870,7 +870,7 @@ namespace ScanEngine.Data
 				}
 				else if (aFieldTypes[i] == 3)
 				{
-					this.m_sqliteCmd.Parameters.Add("@" + Convert.ToString(aFieldNames[i]), DbType.Currency).Value = Convert.ToDateTime(aFieldValues[i]);
+					this.m_sqliteCmd.Parameters.Add("@" + Convert.ToString(aFieldNames[i]), DbType.DateTime).Value = Convert.ToDateTime(aFieldValues[i]);
 				}
 			}
 
