@@ -131,6 +131,7 @@ namespace Tests
             oDb.deleteData("CREATE TABLE Scans (Name TEXT, ScanDate DATETIME)");
             // code 3 binds the value as a date
             Assert.Equal(1u, oDb.insertData("Scans", new[] { "Name", "ScanDate" }, new byte[] { 1, 3 }, new[] { "first", "2024-05-01 10:00:00" }));
+            Assert.Single(oDb.SelectData("SELECT * FROM Scans", "WHERE ScanDate = @ScanDate", new[] { "ScanDate" }, new byte[] { 3 }, new[] { "2024-05-01 10:00:00" }).Tables[0].Rows);
             Assert.Equal(1u, oDb.updateData("Scans", new[] { "ScanDate" }, new byte[] { 3 }, new[] { "2024-06-01 10:00:00" }, "WHERE ScanDate = @OldDate", new[] { "OldDate" }, new byte[] { 3 }, new[] { "2024-05-01 10:00:00" }));
             Assert.Equal(1u, oDb.deleteData("Scans", "WHERE ScanDate = @ScanDate", new[] { "ScanDate" }, new byte[] { 3 }, new[] { "2024-06-01 10:00:00" }));
         }

@@ -383,7 +383,7 @@ namespace ScanEngine.Data
 						}
 						else if (byFieldType[i] == 3)
 						{
-							this.m_sqliteCmd.Parameters.Add("@" + sFieldName[i], DbType.Currency).Value = Convert.ToDateTime(sFieldValue[i]);
+							this.m_sqliteCmd.Parameters.Add("@" + sFieldName[i], DbType.DateTime).Value = Convert.ToDateTime(sFieldValue[i]);
 						}
 					}
 
