@@ -86,7 +86,7 @@ public class OleDbFunction
         cmd = new OleDbCommand();
         dbAdapter = new OleDbDataAdapter();
         //Constructor to Create a connection object to Connect with our Access Database.
-        con = new OleDbConnection("Data Source=" + fileName);
+        con = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + fileName);
     }
 
     /// <summary>
