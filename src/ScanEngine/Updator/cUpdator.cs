@@ -381,7 +381,7 @@ namespace ScanEngine.Updator
                 {
                     if (oShowUpdateFinishedEvent != null & bRaiseEvents)
                     {
-                        oShowUpdateFinishedEvent(cResourceManager.LoadString("New_App_Update_Available"), true, false);
+                        oShowUpdateFinishedEvent(cResourceManager.LoadString("Connection_Error"), true, false);
                     }
                     return cEnums.eUpdateStatus.ConnectionError;
                 }
