@@ -109,7 +109,8 @@ namespace AdvancedSystemProtector
             // Cuts BasePath plus one separator character and turns backslashes into forward
             // slashes. With BasePath "C:\res", the file "C:\res\x\ascii" gives "x/ascii". An empty
             // BasePath, or one the path does not hold, cuts nothing.
-            string sIPPath = (BasePath.Length == 0 || sFile.IndexOf(BasePath) < 0 ? sFile : sFile.Substring(sFile.IndexOf(BasePath) + BasePath.Length + 1)).Replace(@"\", @"/");
+            int nBase = BasePath.Length == 0 ? -1 : sFile.IndexOf(BasePath);
+            string sIPPath = (nBase < 0 ? sFile : sFile.Substring(nBase + BasePath.Length + 1)).Replace(@"\", @"/");
             // The type column is the last path segment in upper case, for example "ASCII".
             string exeType = sIPPath.Substring(sIPPath.LastIndexOf(@"/") + 1).ToUpper();
             // Each line has four tab-separated fields and ends with a trailing tab.
