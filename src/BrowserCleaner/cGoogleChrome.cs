@@ -1224,7 +1224,7 @@ namespace BrowserCleaner
         }
 
         /// <summary>
-        /// Reports one plugin file to the listeners. Files without a version Description are
+        /// Reports one plugin file to the listeners. Files without a version FileDescription are
         /// skipped, and a given product name plus file name is reported only once per GetPlugins
         /// run.
         /// </summary>
@@ -1338,7 +1338,7 @@ namespace BrowserCleaner
         }
 
         /// <summary>
-        /// Reads the Description string from the file's version resource in its first translation
+        /// Reads the FileDescription string from the file's version resource in its first translation
         /// block. It returns empty when the file has no version resource or the query fails, and
         /// ParseFileForPlugin then skips the file.
         /// </summary>
@@ -1375,7 +1375,7 @@ namespace BrowserCleaner
                     short Hby = System.Runtime.InteropServices.Marshal.ReadInt16((IntPtr)(t.ToInt64() + System.Runtime.InteropServices.Marshal.SizeOf(typeof(short))));
                     // Each word is written as four hex digits and the two are joined. Language
                     // 0x0409 with code page 0x04B0 gives the block "040904B0".
-                    string strquery = @"\StringFileInfo\" + Lby.ToString("X4") + Hby.ToString("X4") + @"\Description";
+                    string strquery = @"\StringFileInfo\" + Lby.ToString("X4") + Hby.ToString("X4") + @"\FileDescription";
                     //retrive FileDescription property from VersionInformation with VarQueryValue
                     IntPtr ProdDesc;
                     uint Len;
