@@ -12,13 +12,13 @@ dotnet build tests/Tests.csproj -c Release -nologo -v q
 # Each process starts with the signature archive beside the tests (the program deletes it once unpacked).
 # A process that Mono itself ends with a native crash (seen in its X11 drawing) gives no verdict: it runs once more.
 run() {
+  LOG=$(mktemp)
   for TRY in 1 2; do
     cp src/Database/Database.zip tests/bin/Release/net48/Database.rar
-    LOG=$(mktemp)
     xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Release/net48/Tests.dll -parallel none -noshadow "$@" 2>&1 | tee "$LOG" && RC=0 || RC=1
     [ $TRY = 1 ] && grep -aq "Got a SIGSEGV while executing native code" "$LOG" || break
   done
-  cat "$LOG" >> "$OUT"; [ $RC = 0 ] || FAILED=1
+  cat "$LOG" >> "$OUT"; rm -f "$LOG"; [ $RC = 0 ] || FAILED=1
 }
 ALONE=$(awk '/Trait\("Run", "Alone"\)/{a=1} a && /public void /{match($0,/void [A-Za-z0-9_]+/); print substr($0,RSTART+5,RLENGTH-5); a=0}' tests/*.cs)
 run -notrait Run=Alone $(for c in $WINDOWS; do echo -noclass $c; done)
